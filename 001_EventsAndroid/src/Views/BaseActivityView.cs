@@ -1,0 +1,5 @@
+namespace Events.Android.Views
+{
+    [System.Obsolete]
+    public delegate void OnFragmentLoad();
+}

@@ -1,0 +1,18 @@
+using Android.Widget;
+using Android.Graphics;
+using Android.Content;
+
+using Cirrious.MvvmCross.Binding.Droid.Views;
+
+using Events.ViewModels;
+using Events.Android.Adapters;
+
+namespace Events.Android.Views
+{
+    internal sealed class SpeakerListView : BaseContactListView<SpeakerListViewModel>
+    {
+        public SpeakerListView()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Cirrious.MvvmCross.ViewModels;
+using Events.Logging;
+using Events.ViewModels;
+
+namespace Events.AppStartDelegates
+{
+	/// <summary>
+	/// App start for the preview scanner; the hint is only logged.
+	/// </summary>
+	internal sealed class PreviewAppStart : MvxNavigatingObject, IMvxAppStart
+	{
+		private readonly ILogger _logger;
+		
+		public PreviewAppStart(ILogger logger)
+		{
+			_logger = logger;
+		}
+
+		#region IMvxAppStart implemenation
+		void IMvxAppStart.Start(object hint)
+		{
+			_logger.Info("starting with hint: {0}", hint ?? "<null>");
+			
+			ShowViewModel<StartScanViewModel>();
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,12 @@
+namespace Events.Components.Impl
+{
+    /// <summary>
+    /// Image shown on the web view's navigation button.
+    /// </summary>
+    public enum WebViewImageType
+    {
+        Back,
+        Close,
+        Menu
+    }
+}

@@ -1,0 +1,12 @@
+namespace Events.Hooks
+{
+    /// <summary>
+    /// Push registration results and arrivals.
+    /// </summary>
+    public interface IPushHook
+    {
+        void Registered(string deviceToken);
+        void Failed();
+        void ReceivedPushNotification();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Events
+{
+    /// <summary>
+    /// Crash reporting hook; Initialize runs before users are registered.
+    /// </summary>
+    public interface ICrashReporter
+    {
+        void Initialize();
+        void RegisterUser(CrashReporterUser user);
+        void UnRegisterUser();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Events.PlatformBridge
+{
+    /// <summary>
+    /// Whether requests use HTTPS.
+    /// </summary>
+    public interface ISystemApplicationSettings
+    {
+        bool HttpsEnabled { get; }
+    }
+}

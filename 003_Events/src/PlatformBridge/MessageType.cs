@@ -1,0 +1,12 @@
+namespace Events.PlatformBridge
+{
+    /// <summary>
+    /// Kind of message shown by IAlertService.
+    /// </summary>
+    public enum MessageType
+    {
+        Info,
+        Warning,
+        Confirmation
+    }
+}

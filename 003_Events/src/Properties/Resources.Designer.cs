@@ -1,0 +1,96 @@
+namespace Events.Properties {
+    using System.Reflection;
+
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Events.Properties.Resources", IntrospectionExtensions.GetTypeInfo(typeof(Resources)).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string Twitter_ConsumerSecret
+        {
+            get
+            {
+                return ResourceManager.GetString("Twitter_ConsumerSecret", resourceCulture);
+            }
+        }
+
+        internal static string Twitter_OAuthConsumerKey
+        {
+            get
+            {
+                return ResourceManager.GetString("Twitter_OAuthConsumerKey", resourceCulture);
+            }
+        }
+        
+        internal static string Twitter_OAuthToken
+        {
+            get
+            {
+                return ResourceManager.GetString("Twitter_OAuthToken", resourceCulture);
+            }
+        }
+        
+        internal static string Twitter_OAuthVersion
+        {
+            get
+            {
+                return ResourceManager.GetString("Twitter_OAuthVersion", resourceCulture);
+            }
+        }
+
+        internal static string UpdatedContentUriTemplate
+        {
+            get
+            {
+                return ResourceManager.GetString("UpdatedContentUriTemplate", resourceCulture);
+            }
+        }
+      
+        internal static string UpdateServerURI
+        {
+            get
+            {
+                return ResourceManager.GetString("UpdateServerURI", resourceCulture);
+            }
+        }
+        
+        internal static string VersionCheckUriTemplate
+        {
+            get
+            {
+                return ResourceManager.GetString("VersionCheckUriTemplate", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Events.Services.Login
+{
+    public enum LoginType
+    {
+        None,
+        ByName,
+        Vkontakte,
+        Google,
+        Facebook,
+        JavascriptSDK,
+        Twitter
+    }
+}

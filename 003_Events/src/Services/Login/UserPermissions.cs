@@ -1,0 +1,8 @@
+namespace Events.Services.Login
+{
+    public enum UserPermissions
+    {
+        Initial,
+        Full
+    }
+}

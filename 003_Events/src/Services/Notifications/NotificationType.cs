@@ -1,0 +1,8 @@
+namespace Events.Services.Notifications
+{
+    public enum NotificationType
+    {
+        Conference,
+        Report
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Events.Services.l10n
+{
+    public interface IDateTimeFormatter
+    {
+        String Format(DateTime dateTime);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Events.Utils
+{
+    public interface ICacheInitializer
+    {
+        void InitializeCache();
+    }
+}

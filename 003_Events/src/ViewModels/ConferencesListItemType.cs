@@ -1,0 +1,8 @@
+namespace Events.ViewModels
+{
+    public enum ConferencesListItemType
+    {
+        Conference,
+        Section,
+    }
+}

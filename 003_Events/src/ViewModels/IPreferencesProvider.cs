@@ -1,0 +1,9 @@
+using Events.PlatformBridge;
+
+namespace Events.ViewModels
+{
+    public interface IPreferencesProvider
+    {
+        IPreferences Preferences { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Events.ViewModels
+{
+    public enum NetworkingLoginAction
+    {
+        Undefined,
+        Start,
+        Autologin,
+        MeetingStatus
+    }
+}
