@@ -151,8 +151,6 @@ namespace Events
 		{
 			Mvx.RegisterSingleton<IComponentResolver>(new ComponentResolver());
 			Mvx.RegisterSingleton(new NotificationCenter());
-			// ReSharper disable once SuspiciousTypeConversion.Global
-			Mvx.LazyConstructAndRegisterSingleton<ResourceHelper, ResourceHelper>();
 		}
 		private static void RegisterServices()
 		{

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Events.DAL;
 using Events.Domain.Entities;
+using Events.IOC;
 
 namespace Events
 {
+    [Implementation(Scope = Scope.Prototype)]
     public class ContactListDataProvider : IContactListDataProvider
     {
         private readonly IContactAccessor _contactAccessor;

@@ -6,7 +6,6 @@ using Events.Logging;
 using Events.PlatformBridge;
 using System.Text;
 using Cirrious.CrossCore;
-using Events.ServicesInterfaces.Storage;
 
 namespace Events
 {

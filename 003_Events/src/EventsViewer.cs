@@ -7,7 +7,6 @@ using Cirrious.MvvmCross.Community.Plugins.Sqlite;
 
 using Events.IOC;
 using Events.Logging;
-using Events.SynchronizationContext;
 using Events.Services.ServerConfig;
 using Events.DAL;
 using Events.DAL.Accessors.Interface;
@@ -115,6 +114,14 @@ namespace Events
         }
         #endregion
         
+
+        /// <summary>
+        /// The sponsors page published with the conference's content.
+        /// </summary>
+        public Uri GetSponsorUrl()
+        {
+            return UpdateUri.AppendPath("sponsors.html");
+        }
 
         [Obsolete("Use UpdateUri")]
         public string BaseUpdatePath {

@@ -6,18 +6,15 @@ using Events.PlatformBridge;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Community.Plugins.Sqlite;
 using Events.IOC;
-using Events.Helpers;
 using Events.Logging;
 using Events.Data.Domain;
 using Events.DAL;
 using Events.DAL.Repository;
 using Events.DAL.Accessors.Interface;
-using Events.DAL.Accessors.Extensions;
 using Cirrious.CrossCore;
 using Events.DAL.Accessors;
 using Events.Core;
 using Events.ViewModels;
-using Events.Views;
 using Events.Utils;
 using Events.Components;
 

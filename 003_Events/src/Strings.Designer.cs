@@ -1081,5 +1081,23 @@ namespace Events {
                 return ResourceManager.GetString("MenuItem_afterparty", resourceCulture);
             }
         }
+        
+        public static string QrCodeDefault {
+            get {
+                return ResourceManager.GetString("QrCodeDefault", resourceCulture);
+            }
+        }
+        
+        public static string Error_Preview_ConferenceNotFound {
+            get {
+                return ResourceManager.GetString("Error_Preview_ConferenceNotFound", resourceCulture);
+            }
+        }
+        
+        public static string Warning_Template {
+            get {
+                return ResourceManager.GetString("Warning_Template", resourceCulture);
+            }
+        }
     }
 }

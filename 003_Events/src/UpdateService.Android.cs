@@ -1,21 +1,20 @@
 using System.Collections.Generic;
 using Cirrious.CrossCore;
-using Events.Data.Updater.Provider;
 using Events.DAL.Repository;
 using System;
 using Events.Logging;
 using Events.ViewModels;
 using Events.IOC;
 using Cirrious.MvvmCross.Plugins.File;
-using Events.Tasks;
 using Cirrious.CrossCore.Core;
-using Events.Tasks.Impl;
 using Events.Utils;
 using Events.Services.Update;
 using Events.DAL.Accessors.Interface;
 using Events.Services;
 using Events.Services.Update.Transport;
 using Events.Conference;
+using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using Events.Services.Update.Behavior;
 
@@ -128,6 +127,102 @@ namespace Events
 			}
 
 			_logger.Debug("Finish loading unimportant");
+		}
+
+		/// <summary>
+		/// Downloads, for the open conference, each kind of data the server offers in a newer
+		/// version; ApplyUpdate applies them later. UpdateDownload is raised only when something
+		/// was downloaded. One check runs at a time; a kind whose download fails is skipped.
+		/// </summary>
+		public async Task CheckForUpdatesAsync()
+		{
+			IConference conference;
+			lock (_lockObject)
+			{
+				if (_isDownloadingUpdate || !_conferenceManager.IsConferenceOpened)
+				{
+					return;
+				}
+				_isDownloadingUpdate = true;
+				conference = _conferenceManager.CurrentConference;
+			}
+
+			var context = conference.Context;
+			// The time zone comes first: the content's dates are read in it.
+			var updates = new List<IUpdateBehavior>
+			{
+				_updateStrategyFactory.GetTimeZoneUpdate(context),
+				_updateStrategyFactory.GetSettingsUpdate(context),
+				_updateStrategyFactory.GetPersistantUpdate(context),
+				_updateStrategyFactory.GetAttendeesUpdate(context),
+				_updateStrategyFactory.GetLocationsUpdate(context),
+				_updateStrategyFactory.GetIndoorMapUpdate(context),
+				_updateStrategyFactory.GetAboutUpdate(context),
+				_updateStrategyFactory.GetNotificationsUpdate(context),
+				_updateStrategyFactory.GetMeetingsUpdate(context)
+			};
+
+			if (_networkIndicator != null)
+			{
+				_networkIndicator.Start();
+			}
+			OnUpdateTaskStarted(updates);
+			try
+			{
+				PrepareUpdate(conference);
+				await VersionsHelper.SyncVersionsAsync(context, updates).ConfigureAwait(false);
+
+				var pending = new List<IUpdateBehavior>();
+				var downloaded = false;
+				foreach (var update in updates)
+				{
+					try
+					{
+						if (update.ShouldUpdate)
+						{
+							pending.Add(update);
+							downloaded |= await update.LoadUpdateAsync(CancellationToken.None).ConfigureAwait(false);
+						}
+					}
+					catch (WebException e)
+					{
+						pending.Remove(update);
+						_logger.Debug("Failed to download update {0}: {1}", update.GetType().Name, e.Message);
+					}
+				}
+
+				lock (_lockObject)
+				{
+					_updates = downloaded ? pending : null;
+					_downloadedConferenceId = conference.Id;
+				}
+				OnUpdateTaskCompleted(updates, downloaded);
+			}
+			catch (Exception ex)
+			{
+				_logger.Error("Failed to check for updates: " + ex);
+				OnUpdateTaskCompleted(updates, false);
+			}
+			finally
+			{
+				lock (_lockObject)
+				{
+					_isDownloadingUpdate = false;
+				}
+				if (_networkIndicator != null)
+				{
+					_networkIndicator.Stop();
+				}
+			}
+
+			try
+			{
+				await LoadAdditionalResources(conference).ConfigureAwait(false);
+			}
+			catch (Exception ex)
+			{
+				_logger.Debug("Failed to load additional resources: " + ex.Message);
+			}
 		}
 
 		private void OnUpdateTaskStarted(IEnumerable<IUpdateBehavior> updates)

@@ -2,6 +2,7 @@ using System;
 using Cirrious.CrossCore.UI;
 using Events.AppSettings.Configuration;
 using Events.Services;
+using Events.Utils;
 
 namespace Events.AppSettings
 {

@@ -13,7 +13,13 @@ namespace Events.AppSettings
         Browser,
         Branded,
         Preview,
-        MultiEvent
+        MultiEvent,
+        Networking,
+        Schedule,
+        BigComponent,
+        Hub,
+        // The branded event app, whose networking is a feature of the conference.
+        EventNetworking = Branded
     };
 
     /// <summary>

@@ -19,7 +19,7 @@ namespace Events.AppSettings
         public bool PreviewMode { get; set; }
 
         [XmlText]
-        public AppSettings.ServerMode ServerMode { get; set; }
+        public ServerMode ServerMode { get; set; }
 
         [XmlAttribute("type")]
         public ServerType ServerType { get; set; }

@@ -22,7 +22,7 @@ namespace Events.AppStartDelegates
 		{
 			_logger.Info("starting with hint: {0}", hint ?? "<null>");
 
-			ShowViewModel<BrowserListViewModel>();
+			ShowViewModel<MultiEventListViewModel>();
 		}
 
 		#endregion

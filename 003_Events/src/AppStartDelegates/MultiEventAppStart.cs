@@ -62,11 +62,11 @@ namespace Events.AppStartDelegates
         }
         
         ShowViewModel<UniversalWebViewModel>(UniversalWebViewModel.CreateViewModelParametersBundle(
-          internalUrl: parser.InternalUrl,
+          resourceUrl: parser.InternalUrl,
           title: Strings.Title_firstLogin,
-          backAction: Components.Impl.WebViewBackAction.Back,
-          canNavigateUrl: true,
-          hideBottomBar: true,
+          action: Components.Impl.WebViewBackAction.Back,
+          navigationEnabled: true,
+          localUrl: null,
           appStarted: appStarted
         ),
         Events.Navigation.PresentationFactory.CreateModal());

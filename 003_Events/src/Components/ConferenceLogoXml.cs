@@ -109,7 +109,7 @@ namespace Events.Components
 				var menuTextColorAttribute = _settings.Attribute("menuColor");
 				var text = menuTextColorAttribute == null ? null : menuTextColorAttribute.Value;
 
-				MvxColor result;
+				MvxColor result = null;
 				var parsed = text != null && ColorUtils.TryParseColor(text, out result);
 
 				// Falls back to opaque white when the attribute is missing or unparsable.

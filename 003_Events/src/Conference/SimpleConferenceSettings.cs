@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Cirrious.CrossCore.UI;
 using Events.Components;
-using Events.Data.DTO.Conversions;
 using Events.Utils;
 
 namespace Events.Conference

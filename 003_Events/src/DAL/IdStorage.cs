@@ -8,7 +8,6 @@ using System.IO;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.File;
 
-using Events.DAL.Exceptions;
 using Events.Logging;
 using Events.Utils;
 using Events.PlatformBridge;

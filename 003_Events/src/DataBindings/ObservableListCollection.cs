@@ -57,6 +57,11 @@ namespace Events.DataBindings
             base.Sort(comparer);
         }
 
+        void IObservableCollection<T>.Sort(Func<T, IComparable> keySelector)
+        {
+            base.Sort((x, y) => keySelector(x).CompareTo(keySelector(y)));
+        }
+
         #endregion
     }
 }

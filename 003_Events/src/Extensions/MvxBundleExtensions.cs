@@ -2,7 +2,6 @@
 
 
 using Cirrious.MvvmCross.ViewModels;
-using Events.Comparers;
 
 #endregion
 

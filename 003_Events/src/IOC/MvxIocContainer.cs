@@ -7,24 +7,6 @@ using Cirrious.CrossCore.Exceptions;
 using Cirrious.CrossCore.IoC;
 using Events.IOC;
 
-namespace Events.IOC
-{
-
-	[AttributeUsage(AttributeTargets.Interface, Inherited = false, AllowMultiple = false)]
-	internal sealed class CustomResolverAttribute : Attribute
-	{
-
-		public Type ResolverType { get; private set; }
-
-		public CustomResolverAttribute(Type resolverType)
-		{
-			this.ResolverType = resolverType;
-		}
-
-	}
-
-}
-
 namespace Events
 {
 
@@ -52,7 +34,7 @@ namespace Events
 				{
 					// A new resolver instance is created for every parameter, so the resolver type
 					// needs a public parameterless constructor and must implement ICustomResolver.
-					var resolver = Activator.CreateInstance(att.ResolverType) as ICustomResolver;
+					var resolver = Activator.CreateInstance(att.CustomResolverType) as ICustomResolver;
 					parameterValue = resolver.Resolve(parameterInfo.ParameterType, type);
 				}
 				else if (!TryResolve(parameterInfo.ParameterType, out parameterValue))

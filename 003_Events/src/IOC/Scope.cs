@@ -7,6 +7,24 @@ namespace Events.IOC
     {
         Singleton,
 
-        Prototype
+        /// <summary>
+        /// The scope App registers as a singleton.
+        /// </summary>
+        Default = Singleton,
+
+        Prototype,
+
+        // Names the platform's implementations use for the same two scopes.
+        Singletone = Singleton,
+        Application = Singleton,
+        AllDomainLazy = Singleton,
+        Container = Singleton,
+        Deferring = Singleton,
+        InstancePerLifetimeScope = Singleton,
+        Life = Singleton,
+        PerProcess = Singleton,
+        Local = Prototype,
+        PerContext = Prototype,
+        Transient = Prototype
     }
 }

@@ -7,6 +7,9 @@ namespace Events.PlatformBridge
     {
         Info,
         Warning,
-        Confirmation
+        Confirmation,
+        Error = Warning,
+        Success = Confirmation,
+        Ok = Confirmation
     }
 }

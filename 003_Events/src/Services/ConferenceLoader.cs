@@ -80,31 +80,29 @@ namespace Events.Services
 		{
 			var updateFactory = Mvx.Resolve<IUpdateStrategyFactory>();
 
+			var context = conference.Context;
 			var strategies = new List<IUpdateBehavior>();
-			strategies.Add(updateFactory.GetInstance<SpeakersUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<SpeakersUpdateStrategy>());
+			// The time zone comes first: the content's dates are read in it. Settings bring the
+			// conference's configuration; both are mandatory for a downloaded conference.
+			strategies.Add(updateFactory.GetTimeZoneUpdate(context));
+			strategies.Add(updateFactory.GetSettingsUpdate(context));
+			// Speakers, sessions and tracks all come with the content update.
+			strategies.Add(updateFactory.GetPersistantUpdate(context));
 
-			strategies.Add(updateFactory.GetInstance<AttendeeUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<AchievementStrategy>());
-			strategies.Add(updateFactory.GetInstance<TagUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<AboutUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<ScheduleUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<FloorMapUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<VenueUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<SponsorsUpdateStrategy>());
-			strategies.Add(updateFactory.GetInstance<NotificationsUpdate>());
-			strategies.Add(updateFactory.GetInstance<RoomsStrategy>());
-			strategies.Add(updateFactory.GetInstance<MediaPartnersStrategy>());
-			strategies.Add(updateFactory.GetInstance<BattleModeUpdateStrategy>());
+			strategies.Add(updateFactory.GetAttendeesUpdate(context));
+			strategies.Add(updateFactory.GetAboutUpdate(context));
+			strategies.Add(updateFactory.GetIndoorMapUpdate(context));
+			strategies.Add(updateFactory.GetLocationsUpdate(context));
+			strategies.Add(updateFactory.GetSponsorsUpdate(context));
+			strategies.Add(updateFactory.GetNotificationsUpdate(context));
 
-			// The shared converter gets this conference's version before any behavior is
-			// downloaded or applied.
-			Mvx.Resolve<IScheduleConverter>().Version = conference.Version;
-
-			if (_networkReachability.IsReachable)
+			if (_networkReachability.InternetConnectionStatus == NetworkStatus.Reachable)
 			{
 				try
 				{
+					// The versions this conference's server offers are fetched before any
+					// behavior is downloaded; ShouldUpdate compares against them.
+					await VersionsHelper.SyncVersionsAsync(context, strategies).ConfigureAwait(false);
 					foreach (var str in strategies)
 					{
 						await DownloadUpdate(str, false, cancellationToken);
@@ -122,10 +120,6 @@ namespace Events.Services
 			{
 				ApplyUpdate(updateStrategy, false, cancellationToken);
 			}
-
-			// Set even when downloads failed or the network was unreachable. It marks that loading
-			// finished, not that the data is current.
-			conference.UpdateCompleted = true;
 		}
 
 		private async void LoadUnimportantResources(IConference conference)

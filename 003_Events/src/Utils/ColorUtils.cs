@@ -30,7 +30,7 @@ namespace Events.Utils
 		/// <summary>
 		/// Accepts 3, 4, 6 or 8 hex digits. Alpha stays 255 unless the string gives it.
 		/// </summary>
-		public static MvxColor ColorFromHexString(string hexColor)
+		public static MvxColor ColorFromHexString(this string hexColor)
 		{
 			if (hexColor == null)
 			{

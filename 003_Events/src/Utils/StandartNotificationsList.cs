@@ -17,6 +17,8 @@ namespace Events.Utils
         IndoorMapUpdated,
         UpdateDownloaded,
         UpdateApplied,
-        MeetingsUpdated
+        MeetingsUpdated,
+        BroadcastAndroidPhoneVolumeChanged,
+        BroadcastDataReloaded = DataReloaded
     }
 }

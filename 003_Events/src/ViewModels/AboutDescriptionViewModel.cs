@@ -2,8 +2,8 @@ using System.IO;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using Events.Components;
+using Events.Components.Impl;
 using Events.EVResource;
-using Events.Presentation;
 using Events.Services;
 
 namespace Events.ViewModels

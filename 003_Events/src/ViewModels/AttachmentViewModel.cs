@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Events.Components;
+using Events.Components.Impl;
 using Events.DAL.Accessors.Interface;
 using Events.DAL.Repository;
 using Events.Domain.Entities;
@@ -13,11 +14,7 @@ using Events.Services;
 using Cirrious.CrossCore.Core;
 using Events.DataBindings;
 using Events.Logging;
-using Events.Resources;
 using Events.Services.Update;
-using Events.Tasks;
-using Events.Tasks.Impl;
-using Events.Data.Updater.Provider;
 
 namespace Events.ViewModels
 {

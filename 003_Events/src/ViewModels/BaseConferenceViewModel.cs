@@ -8,7 +8,6 @@ using Cirrious.MvvmCross.ViewModels;
 
 using Events.Analytics;
 using Events.Conference;
-using Events.Resources;
 using Events.Services;
 
 

@@ -6,7 +6,6 @@ using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 
 using Events.Analytics;
-using Events.IoC;
 
 
 namespace Events.ViewModels

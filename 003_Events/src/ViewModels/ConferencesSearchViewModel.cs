@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cirrious.MvvmCross.ViewModels;
-using Events.ServicesInterfaces.ServerConfig;
 using Events.IOC;
 using Events.Services;
-using Events.DAL.Accessors.UnfiedAccessor;
-using Events.Managers;
 using Events.DAL;
 using Events.DAL.Accessors.Interface;
 using Cirrious.CrossCore;
 using Events.DataBindings;
 using Events.Logging;
-using Events.Managers.Interfaces;
 using Events.PlatformBridge;
-using Events.ServicesInterfaces.EventsService;
 
 namespace Events.ViewModels
 {

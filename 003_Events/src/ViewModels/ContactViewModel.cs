@@ -353,6 +353,17 @@ namespace Events.ViewModels
 				null);
 		}
 
+		/// <summary>
+		/// The storage announces the change, and the observer set up in Init updates IsFavorite.
+		/// </summary>
+		void ToggleFavorite()
+		{
+			if (IsFavorite)
+				_conference.IdStorage.RemoveIdForKey(Id, IdStorageKeys.FavoriteAttendeeKey);
+			else
+				_conference.IdStorage.AddIdForKey(Id, IdStorageKeys.FavoriteAttendeeKey);
+		}
+
 		public void OnTouch()
 		{
 			IsItemTouched = true;

@@ -2,8 +2,6 @@ using System.Windows.Input;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using Events.Conference;
-using Events.Services.Contacts;
-using Events.Services.Sharing;
 
 namespace Events.ViewModels
 {

@@ -191,6 +191,21 @@ namespace Events.ViewModels
 			_logger.Error("Download failed! Exception: " + e.GetException());
 		}
 
+		/// <summary>
+		/// The cancelled task is let go, and what it had downloaded is removed.
+		/// </summary>
+		private void OnTaskCanceled(object sender, EventArgs e)
+		{
+			var task = sender as IDownloadAsyncTask;
+			task.Canceled -= OnTaskCanceled;
+			Unsubscribe( task );
+			_currentTask = null;
+			InProgress = false;
+			CancelInProgress = false;
+			RemoveTemporaryFiles();
+			_logger.Info("Download canceled");
+		}
+
 		private void RemoveTemporaryFiles(){
 			var path = FullPath( _tmpFileName );
 			if (_fileStore.Exists( path )) {

@@ -9,7 +9,7 @@ using Cirrious.MvvmCross.ViewModels;
 using Events.Analytics;
 using Events.Components;
 using Events.Components.Impl;
-using Events.Components.NetworkingComponent;
+using static Events.Components.NetworkingComponent;
 using Events.Core.PCL40;
 using Events.DAL;
 using Events.DAL.Accessors.Interface;
@@ -697,7 +697,7 @@ namespace Events.ViewModels
 			if(_componentManager.IsFeatureEnabled("Networking"))
 			{
 				var url = UriComposer.EventQuestionsLogin(_conferenceManager.CurrentConference).AbsoluteUri;
-				var bundle = UniversalWebViewModel.CreateViewModelParametersBundle(url, string.Empty, Strings.Title_firstLogin, WebViewBackAction.Back, needClearNavigationHistoryAfterNavigating: true, showInLeftMenu: true);
+				var bundle = UniversalWebViewModel.CreateViewModelParametersBundle(url, string.Empty, Strings.Title_firstLogin, WebViewBackAction.Back);
 				this.ShowViewModel<UniversalWebViewModel>(bundle);
 			}
 			else

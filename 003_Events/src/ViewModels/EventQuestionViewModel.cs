@@ -5,7 +5,6 @@ namespace Events.ViewModels {
 	using Cirrious.CrossCore;
 	using Cirrious.MvvmCross.ViewModels;
 
-	using Events.Components.Exceptions;
 	using Events.DAL.Accessors.Interface;
 	using Events.Logging;
 	using Events.Services.Login;
@@ -18,7 +17,7 @@ namespace Events.ViewModels {
 	/// list can drop it.
 	/// </summary>
 	public sealed class EventQuestionViewModel : BaseConferenceViewModel {
-		readonly EventQuestion _question;
+		EventQuestion _question;
 		readonly ILogger _logger;
 
 		public EventQuestionViewModel(EventQuestion question, ILogger logger) {
@@ -27,6 +26,14 @@ namespace Events.ViewModels {
 		}
 
 		public event EventHandler QuestionDeleted;
+
+		/// <summary>
+		/// Shows the server's newer copy of the same question.
+		/// </summary>
+		internal void UpdateModel(EventQuestion question) {
+			_question = question;
+			RaiseAllPropertiesChanged();
+		}
 
 		internal EventQuestion Model {
 			get { return _question; }

@@ -2,7 +2,6 @@ namespace Events.ViewModels
 {
     using System.Collections.Generic;
     using Events.Data;
-    using Events.Data.Components;
     using Events.DAL.Accessors.Interface;
     using Events.Domain.Entities;
 

@@ -120,15 +120,16 @@ namespace Events.ViewModels
         /// </summary>
         private async Task LoadHomePageAsync()
         {
-            var conferences = _homePageDAO.GetItems();
-            // Materialises the sequence once, so Any and AddList do not enumerate it twice.
+            _homePageLoader = new ConferencesHomePageLoader(_homePageDAO, _conferenceAccessor);
+            var conferences = await _homePageLoader.FetchAsync();
+            // Materialises the sequence once, so Any and AddRange do not enumerate it twice.
             var conferenceSections = conferences as ICollection<ConferenceSectionItem> ?? conferences.ToList();
             if (conferenceSections.Any())
             {
                 InvokeOnMainThread(() =>
                 {
                     Items.Clear();
-                    Items.AddList(conferenceSections);
+                    Items.AddRange(conferenceSections);
                     RaiseAllPropertiesChanged();
                 });
             }

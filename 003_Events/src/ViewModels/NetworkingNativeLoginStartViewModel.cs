@@ -162,10 +162,7 @@ namespace Events.ViewModels
                                                                                     string.Empty,
                                                                                     Strings.Title_firstLogin,
                                                                                     Components.Impl.WebViewBackAction.Back,
-                                                                                    title_2: null, 
-                                                                                    hideMenu: true,
-                                                                                    isLoginPageForFirstRun: true,
-                                                                                    showSkipMenuForLoginScreen: _appWasStartedPreviously);
+                                                                                    showRightButton: _appWasStartedPreviously);
             ShowViewModel<NetworkingLoginViewModel>(parameters);
         }
 

@@ -39,6 +39,8 @@ namespace Events.ViewModels
 		private CancellationTokenSource _cancellationSource;
 
 		private bool _isDownloading;
+		private bool _isDownloadErrorHappened;
+		private bool _isConferencePrepublished;
 		private MvxCommand _downloadConferenceCommand;
 
         public event EventHandler LoadingCompleted;
@@ -66,6 +68,7 @@ namespace Events.ViewModels
 		public void Init(int conferenceId, bool isConferencePrepublished = false)
 		{
 		    _conferenceDescription = _conferenceAccessor.GetDescriptionById(conferenceId, isConferencePrepublished);
+		    _isConferencePrepublished = isConferencePrepublished;
             if (_conferenceDescription == null)
             {
                 _logger.Error("Missed conference description! Terminating");
@@ -82,31 +85,13 @@ namespace Events.ViewModels
             var appsettings = Mvx.Resolve<IAppSettings>();
 			try
 			{
-			    var confStartupBundle = await _openHelper.PrepareStartupBundle(ConferenceId, _conferenceDescription.SourceUrl, _cancellationSource.Token);
-				// A null bundle ends the load quietly, with no alert and no navigation.
-				if (confStartupBundle == null)
-				    return;
-                
-				DownloadCompletionState state = _openHelper.CheckCurrentState(ConferenceId, confStartupBundle);
-				switch (state)
-				{
-					case DownloadCompletionState.ConferenceNotLoaded:
-						// The last cancellation check before the downloaded event is written
-						// locally.
-						_cancellationSource.Token.ThrowIfCancellationRequested();
-						_openHelper.InitializeDownloadedConference(ConferenceId, confStartupBundle);
-						break;
-					case DownloadCompletionState.ConferenceLoadedAndEqual:
-						// An event already stored and unchanged only has to be remembered as the
-						// last one opened.
-						appsettings.LastLoadedConference = ConferenceId;
-						break;
-					default:
-						// Any other state hands control to the reopen alert, and this method does
-						// not navigate.
-						_openHelper.ShowReopenConferenceAlert(ConferenceId, confStartupBundle);
-				        return;
-				}
+			    var confStartupBundle = new ConferenceStartupBundle
+			    {
+			        ConferenceId = ConferenceId,
+			        IsPreview = _isConferencePrepublished,
+			        ServerMode = appsettings.ServerMode
+			    };
+			    await _openHelper.OpenConference(confStartupBundle, _conferenceDescription, false, _cancellationSource.Token);
 			}
 			catch (OperationCanceledException)
 			{
@@ -119,7 +104,7 @@ namespace Events.ViewModels
 				return;
 			}
 
-            // Reached only for the not-loaded and equal states.
+            // Reached once the conference is open.
             NavigateNextPage(ConferenceId);
 		}
 
@@ -164,6 +149,7 @@ namespace Events.ViewModels
         {
             _logger.Error("Failed to download conference", ex);
             _logger.Debug(ex.ToString());
+            IsDownloadErrorHappened = true;
             _alertService.Show(string.Empty, Strings.Network_unreachable_message);
         }
 
@@ -186,6 +172,34 @@ namespace Events.ViewModels
         }
 
 	    #region props
+
+		/// <summary>
+		/// Parameters of Init when the conference is shown from the list.
+		/// </summary>
+		public sealed class NavParameter
+		{
+			public NavParameter(int conferenceId)
+			{
+				this.conferenceId = conferenceId;
+			}
+
+			public int conferenceId { get; private set; }
+		}
+
+		public int ConferenceId { get { return _conferenceDescription.Id; } }
+
+		/// <summary>
+		/// Set when the last download failed; cleared when a download starts.
+		/// </summary>
+		public bool IsDownloadErrorHappened
+		{
+			get { return _isDownloadErrorHappened; }
+			private set
+			{
+				_isDownloadErrorHappened = value;
+				RaisePropertyChanged(() => IsDownloadErrorHappened);
+			}
+		}
 
 		public string Description { get { return _conferenceDescription.Description; } }
 		public string BackroundImagePath { get { return _conferenceDescription.Background; } }

@@ -1,6 +1,4 @@
 using Events.Components;
-using Events.Core.Domain;
-using Events.Core.Presentation;
 
 using Events.Components.Impl;
 using Events.Domain.Entities;

@@ -119,10 +119,10 @@ namespace Events.ViewModels
             {
                 if (IsItemSelected)
                 {
-                    return _left ? SegmentStates.SelectedLeft : SegmentStates.SelectedRight;
+                    return _left ? SegmentStates.LeftSelected : SegmentStates.RightSelected;
                 }
 
-                return _left ? SegmentStates.UnselectedLeft : SegmentStates.UnselectedRight;
+                return _left ? SegmentStates.Left : SegmentStates.Right;
             }
         }
 

@@ -246,14 +246,14 @@ namespace Events.ViewModels
         {
             if (!IsPinCodeValid(PinCode))
             {
-                PinCodeErrorMessage = Strings.Error_Preview_InvalidPin;
+                PinCodeErrorMessage = Strings.Error_Preview_PinCode_Invalid;
                 OpeningStage = OpenConferenceStage.Idle;
                 return;
             }
 
             OpeningStage = OpenConferenceStage.Opening;
 
-            var query = new PreviewByPinCodeProvider(PinCode);
+            var query = new PreviewByPinCodeProvider(Services.ServerConfig.ServerSettings.DefaultSettings.ApiUri, PinCode);
             var startupBundle = new ConferenceStartupBundle().AsQrCode();
 
             try
@@ -275,13 +275,13 @@ namespace Events.ViewModels
             // ConfigureAwait(false) means the code after this may run off the UI thread.
             var dto = await _conferenceService.GetConferenceAsync(uri.AbsoluteUri).ConfigureAwait(false);
 
-            // Saved with a fresh timestamp before opening, so it becomes the last opened
-            // conference even if the open later fails.
-            _conferenceAccessor.PutConferenceDescription(dto, updateTimestamp: true);
+            // Saved before opening, so the description is known even if the open later fails.
+            startupBundle.ConferenceId = dto.Id;
+            _conferenceAccessor.PutConferenceDescription(dto, isConferencePrepublished: startupBundle.IsPreview == true);
 
             try
             {
-                await _openHelper.OpenConference(startupBundle, dto, useCache: true).ConfigureAwait(false);
+                await _openHelper.OpenConference(startupBundle, dto, forceUpdate: false, cancellation: System.Threading.CancellationToken.None).ConfigureAwait(false);
 
                 // With networking on and no login for this conference, the user is sent to sign in
                 // first; otherwise straight to the menu.
@@ -303,8 +303,8 @@ namespace Events.ViewModels
         }
 
         /// <summary>
-        /// Tries the stored preview link first. On any failure, the resolver retries with the
-        /// common preview URI, and an alert is shown only if that also fails.
+        /// Tries the stored preview link first. On any failure, it retries with the common
+        /// preview URI, and an alert is shown only if that also fails.
         /// </summary>
         private async void OpenRecentConference()
         {
@@ -327,12 +327,12 @@ namespace Events.ViewModels
                     }
                     catch (Exception)
                     {
-                        _alertService.Show(Strings.Warning_Template, Strings.Error_Network,
-                                           onOk: () => _logger.Warning(error.Message), onCancel: () => _logger.Warning(error.Message));
+                        _logger.Warning(error.Message);
+                        _alertService.Show(Strings.Warning_Template, Strings.Error_Preview_Network);
                     }
                 };
 
-                await _previewResolver.OpenConferenceWithSubstitutedPreview(lastOpened, OpenConfByAlternativeUrl);
+                OpenConfByAlternativeUrl(ex);
 
                 _logger.Warning(ex.Message);
             }

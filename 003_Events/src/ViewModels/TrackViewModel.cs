@@ -5,7 +5,6 @@ using Cirrious.CrossCore;
 using Cirrious.CrossCore.WeakSubscription;
 using Events.DAL;
 using Events.DataBindings;
-using Events.Presentation;
 using Cirrious.MvvmCross.ViewModels;
 using Events.Domain.Entities;
 

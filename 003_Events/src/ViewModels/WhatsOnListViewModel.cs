@@ -7,7 +7,6 @@ using Events.Utils;
 using Events.Logging;
 using System.Threading.Tasks;
 using Events.Data.Domain;
-using Events.ViewModels.Messages;
 using Events.Conference;
 
 namespace Events.ViewModels

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Events.Views;
 using Events.ViewModels;
 using Events.Core;
 using Events.DAL;
@@ -43,7 +42,7 @@ namespace Events.Components.Impl
 
         Type IUIComponent.ViewModelType
         {
-            get { return typeof (BrowserListViewModel); }
+            get { return typeof (MultiEventListViewModel); }
         }
 
         public void InitComponent()

@@ -8,6 +8,9 @@ namespace Events.Components.Impl
         Menu, // menu
         Back, // back
         Close, // close
-        Custom
+        Custom,
+        Reload,
+        HistoryBack,
+        Cancel
     }
 }

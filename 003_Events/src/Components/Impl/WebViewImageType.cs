@@ -7,6 +7,9 @@ namespace Events.Components.Impl
     {
         Back,
         Close,
-        Menu
+        Menu,
+        Share,
+        ArrowLeft = Back,
+        BackChevron = Back
     }
 }

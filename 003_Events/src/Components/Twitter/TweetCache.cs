@@ -10,8 +10,6 @@ using Events.Utils;
 using Newtonsoft.Json;
 using Cirrious.CrossCore;
 using System.Linq;
-using Events.Twitter;
-using Text = Events.Twitter.Text;
 
 namespace Events.Components.Twitter
 {

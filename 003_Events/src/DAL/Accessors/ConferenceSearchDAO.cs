@@ -46,7 +46,7 @@ namespace Events.DAL.Accessors
             // can still be longer than that.
             var query = Uri.EscapeUriString(searchString.TrimToLength(_maxSearchLength));	
 			// Always queries the default server settings, not a conference-specific server.
-			var uri = ServerConfig.ServerSettings.DefaultSettings.ApiUri.AppendPath("search").WithQueryFormat("query={0}", query);
+			var uri = Services.ServerConfig.ServerSettings.DefaultSettings.ApiUri.AppendPath("search").WithQueryFormat("query={0}", query);
 			
             var rawJsonReply = await new AsyncStringRequest(uri.AbsoluteUri, cancellationToken).StartAsync(null);
 			

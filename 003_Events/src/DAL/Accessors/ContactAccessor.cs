@@ -67,7 +67,7 @@ namespace Events.DAL.Accessors
             using (var conn = CreateConnection())
             {
                 //join Contact with Meeting
-                return (from c in conn.Table<TContactEntity>().Where(c => c.Role == ProgramPosition.Speaker)
+                return (from c in conn.Table<TContactEntity>().Where(c => c.Role == ContactShortEntity.ContactRole.Speaker)
                         join m in conn.Table<MeetingEntity>() on c.Id equals m.InvitedId into ms
                         let item = new Tuple<TContactEntity, MeetingEntity>(c, ms.DefaultIfEmpty().FirstOrDefault())
                         orderby item.Item1.LastName, item.Item1.FirstName

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Linq;
-using Events.Domain.Session;
 using Events.IOC;
 using Events.Data.Domain;
 using Events.Domain.Entities;
-using Events.Logic.Logic;
 using System.Linq.Expressions;
 using Events.Logging;
 
@@ -33,7 +31,7 @@ namespace Events.DAL.Accessors
 
         public List<Events.Domain.Entities.EventShortEntity> All()
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 				using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 				{
@@ -102,7 +100,7 @@ namespace Events.DAL.Accessors
 
         public List<Events.Domain.Entities.EventShortEntity> AllForLocation(int location)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 			{
@@ -146,7 +144,7 @@ namespace Events.DAL.Accessors
 
         public List<Events.Domain.Entities.EventShortEntity> AllForSpeakerId(int speakerId)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 			{
@@ -194,7 +192,7 @@ namespace Events.DAL.Accessors
 
         public List<Events.Domain.Entities.EventShortEntity> AllForTrackId(int trackId)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 			{
@@ -237,7 +235,7 @@ namespace Events.DAL.Accessors
 
         public int EventsCountForTrackId(int trackId)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 			{
@@ -263,7 +261,7 @@ namespace Events.DAL.Accessors
 
         public EventEntity Find(int id)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventEntity>(unitOfWork))
 			{
@@ -342,7 +340,7 @@ namespace Events.DAL.Accessors
         /// </summary>
         public bool CheckExists(int eventId)
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventEntity>(unitOfWork))
 			{
@@ -355,7 +353,7 @@ namespace Events.DAL.Accessors
 
         public List<Events.Domain.Entities.EventShortEntity> AllSortedByLocalStartTime()
         {
-			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (readonly_: false))
+			using (var unitOfWork = _repositoryFactory.NewUnitOfWork (runTransaction: true))
 			{
 			using (var eventRelation = _repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
 			{

@@ -19,7 +19,7 @@ namespace Events.DAL.Accessors
 
         public TrackAccessor()
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             {
                 using (_repositoryFactory.NewRepository<TrackEntity>(unitOfWork))
                 {
@@ -30,14 +30,14 @@ namespace Events.DAL.Accessors
 
         public TrackShortEntity FindShortWithId(int id)
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (var repUsers = _repositoryFactory.NewRepository<TrackShortEntity>(unitOfWork))
                 return repUsers.FindById(id);
         }
 
         public TrackEntity FindWithId(int id)
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (var repUsers = _repositoryFactory.NewRepository<TrackEntity>(unitOfWork))
                 return repUsers.FindById(id);
         }
@@ -47,7 +47,7 @@ namespace Events.DAL.Accessors
         /// </summary>
         public List<TrackShortEntity> All()
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (var repTrackToLocation = _repositoryFactory.NewRepository<TrackToLocationRelation>(unitOfWork))
             using (var repLocations = _repositoryFactory.NewRepository<LocationEntity>(unitOfWork))
             using (var repTracks = _repositoryFactory.NewRepository<TrackShortEntity>(unitOfWork))
@@ -75,7 +75,7 @@ namespace Events.DAL.Accessors
         /// </summary>
         public List<TrackEntity> AllFull()
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (var repTrackToLocation = _repositoryFactory.NewRepository<TrackToLocationRelation>(unitOfWork))
             using (var repLocations = _repositoryFactory.NewRepository<LocationEntity>(unitOfWork))
             using (var repContacts = _repositoryFactory.NewRepository<ContactEntity>(unitOfWork))
@@ -100,7 +100,7 @@ namespace Events.DAL.Accessors
 
         public List<TrackShortEntity> AllWithReports()
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (var repTracks = _repositoryFactory.NewRepository<TrackShortEntity>(unitOfWork))
             {
                 // Only tracks with at least one session are returned. The session count comes from
@@ -115,7 +115,7 @@ namespace Events.DAL.Accessors
         /// </summary>
         public List<ContactEntity> HostsForTrackWithId(int id)
         {
-            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(readOnly: true))
+            using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             using (_repositoryFactory.NewRepository<EventShortEntity>(unitOfWork))
             using (var repContacts = _repositoryFactory.NewRepository<ContactEntity>(unitOfWork))
             using (var repTrackToSpeaker = _repositoryFactory.NewRepository<TrackToSpeakerRelation>(unitOfWork))

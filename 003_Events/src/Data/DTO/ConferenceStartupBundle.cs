@@ -63,5 +63,33 @@ namespace Events.Data.DTO
             }
         }
 
+
+        /// <summary>
+        /// The conference is opened from a scanned QR code; the preview app shows preview content
+        /// unless the bundle says otherwise. The same holds for the two methods below.
+        /// </summary>
+        public ConferenceStartupBundle AsScan()
+        {
+            IsPreview = IsPreview ?? true;
+            return this;
+        }
+
+        /// <summary>
+        /// The conference is opened by a PIN code.
+        /// </summary>
+        public ConferenceStartupBundle AsQrCode()
+        {
+            IsPreview = IsPreview ?? true;
+            return this;
+        }
+
+        /// <summary>
+        /// The conference opened last is opened again.
+        /// </summary>
+        public ConferenceStartupBundle AsRecentlyOpened()
+        {
+            IsPreview = IsPreview ?? true;
+            return this;
+        }
     }
 }

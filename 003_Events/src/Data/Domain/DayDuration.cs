@@ -1,6 +1,5 @@
 using System;
 using Events.Components;
-using Events.Domain.Alerts;
 using Events.Domain.Entities;
 using Events.Utils;
 using Events.Services.Login;

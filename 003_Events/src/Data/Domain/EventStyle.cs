@@ -16,6 +16,13 @@ namespace Events.Data.Domain
         /// <summary>
         /// TypeCount is 5, the number of real styles; None is not counted.
         /// </summary>
-        TypeCount
+        TypeCount,
+
+        // Names the platform's views use for the same styles.
+        Report = SessionEvent,
+        Common = CommonEvent,
+        VirtualEvent = CommonEvent,
+        Filler = FillerEvent,
+        Track = TrackEvent
     }
 }

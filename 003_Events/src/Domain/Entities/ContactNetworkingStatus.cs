@@ -12,6 +12,15 @@ namespace Events.Domain.Entities
         WaitConfirmation = 1,
         NeedConfirmation = 2,
         Confirmed = 4,
-        Cancelled = 8
+        Cancelled = 8,
+
+        // The same statuses as the meeting views and lists name them.
+        Wait = WaitConfirmation,
+        Invited = WaitConfirmation,
+        Confirm = NeedConfirmation,
+        Recieved = NeedConfirmation,
+        Accepted = Confirmed,
+        Canceled = Cancelled,
+        Declined = Cancelled
     }
 }

@@ -1,4 +1,3 @@
-using Events.DataBase.Schema;
 using Newtonsoft.Json;
 
 namespace Events.Domain.Entities

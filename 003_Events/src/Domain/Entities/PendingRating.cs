@@ -1,5 +1,4 @@
 using Cirrious.MvvmCross.Community.Plugins.Sqlite;
-using Events.DataBase.Schema;
 using Events.Data.Domain.Entities;
 
 namespace Events.Domain.Entities

@@ -5,7 +5,8 @@ namespace Events.Net.Reachability
     public enum NetworkStatus
     {
         Unreachable,
-        Reachable
+        Reachable,
+        NotReachable = Unreachable
     };
 
     /// <summary>

@@ -74,7 +74,7 @@ namespace Events.Services.Notifications
 		{
 			if (_appSettings.ApplicationKind != ApplicationKind.Preview)
 			{
-				_notificationService.StopAllScheduleNotifications (eventId, AbstractNotificationService.NotificationType.Report);
+				_notificationService.StopAllScheduleNotifications (eventId, NotificationType.Report);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace Events.Services.Notifications
 				if (eventById != null && eventById.RealStartTimeUtc >= EVDateTime.UtcNow)
 				{
 					_notificationService.ScheduleNotification (cid,
-						AbstractNotificationService.NotificationType.Report, fid);
+						NotificationType.Report, fid);
 					// The storage marker records that a reminder exists, so later passes skip it.
 					storage.AddIdForKey (fid, IdStorageKeys.ReportNotificationKey);
 				}
@@ -101,7 +101,7 @@ namespace Events.Services.Notifications
 			else if (storage.ContainsIdForKey (fid, IdStorageKeys.ReportNotificationKey) && eventById != null && eventById.RealEndTimeUtc > EVDateTime.UtcNow)
 			{
 				_notificationService
-					.StopScheluleNotification (cid, AbstractNotificationService.NotificationType.Report, fid);
+					.StopScheluleNotification (cid, NotificationType.Report, fid);
 				storage.RemoveIdForKey (fid, IdStorageKeys.ReportNotificationKey);
 			}
 		}
@@ -184,7 +184,7 @@ namespace Events.Services.Notifications
 				{
 					// Setting the notification
 					_notificationService.
-						ScheduleNotification(_conferenceManager.CurrentConference.Id, AbstractNotificationService.NotificationType.Conference, notification.Id);
+						ScheduleNotification(_conferenceManager.CurrentConference.Id, NotificationType.Conference, notification.Id);
 														
 					// Marking as configured
 					storage.AddIdForKey (notification.Id, IdStorageKeys.ConferenceNotificationKey);
@@ -216,7 +216,7 @@ namespace Events.Services.Notifications
 				{
 					// Setting the notification
 					_notificationService.
-						ScheduleNotification(_conferenceManager.CurrentConference.Id, AbstractNotificationService.NotificationType.Report, favorite.Id);
+						ScheduleNotification(_conferenceManager.CurrentConference.Id, NotificationType.Report, favorite.Id);
 
 					// Marking as configured
 					storage.AddIdForKey (favorite.Id, IdStorageKeys.ReportNotificationKey);
@@ -233,7 +233,7 @@ namespace Events.Services.Notifications
 		public void StopConferenceNotifications(int eventId)
 		{
 			_logger.Debug ("StopConferenceNotifications: eventId {0}", eventId);
-			_notificationService.StopAllScheduleNotifications (eventId, AbstractNotificationService.NotificationType.Conference);
+			_notificationService.StopAllScheduleNotifications (eventId, NotificationType.Conference);
 
 
 			var storage = Conference.Conference.GetById (eventId).IdStorage;
@@ -250,7 +250,7 @@ namespace Events.Services.Notifications
 		public void StopReportNotifications(int eventId)
 		{
 			_logger.Debug ("StopReportNotifications: eventId {0}", eventId);
-			_notificationService.StopAllScheduleNotifications (eventId, AbstractNotificationService.NotificationType.Report);
+			_notificationService.StopAllScheduleNotifications (eventId, NotificationType.Report);
 
 			var storage = Conference.Conference.GetById (eventId).IdStorage;
 			var allFavoritesSheduled = storage.AllForKey (IdStorageKeys.ReportNotificationKey);

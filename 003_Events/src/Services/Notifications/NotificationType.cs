@@ -3,6 +3,8 @@ namespace Events.Services.Notifications
     public enum NotificationType
     {
         Conference,
-        Report
+        Report,
+        SpeakersReminder = Conference,
+        FavoriteEvent = Report
     }
 }

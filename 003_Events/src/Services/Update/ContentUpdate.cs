@@ -1,7 +1,6 @@
 using Events.DAL.Merger;
 using Events.DAL.Repository;
 using Events.DAL.Accessors.Interface;
-using Events.DAL.Command;
 using Events.Data.Domain;
 using Events.Domain;
 using Events.Domain.Entities;
@@ -40,7 +39,7 @@ namespace Events.Services.Update
             var sessionsRelation = _content.Tracks.SelectMany (track => {
                 var sessions = track.Sessions ?? new List<EventEntity> ();
                 foreach (var s in sessions) {
-                    s.TrackId = track.Id;
+                    s.NullableTrackId = track.Id;
                 }
                 return sessions;
             });
@@ -207,13 +206,13 @@ namespace Events.Services.Update
         {
             var loader = new ResourceLoader (context);
             // Each speaker and session gives two downloads, a thumbnail and a full image, each
-            // into its own folder.
-            loader.AddResourceTask (_content.Speakers.Select(s=>s.Thumbnail), ModelFolderConstants.SpeakerThumbnails, isThumbnails: false, unpack: true);
-            loader.AddResourceTask (_content.Speakers.Select(s=>s.Image), ModelFolderConstants.Speakers, isThumbnails: false, unpack: true);
+            // kept under its own file name in the conference folder.
+            loader.AddResourceTask (_content.Speakers.Select(s=>s.Thumbnail), 1);
+            loader.AddResourceTask (_content.Speakers.Select(s=>s.Image), 1);
             // This reads the content's session list, which by now also holds the track sessions
             // added in Apply if Apply ran first.
-            loader.AddResourceTask (_content.Sessions.Select(s=>s.ThumbnailFile), ModelFolderConstants.SessionThumbnails, isThumbnails: false, unpack: true);
-            loader.AddResourceTask (_content.Sessions.Select(s=>s.ImageFile), ModelFolderConstants.Session, isThumbnails: false, unpack: true);
+            loader.AddResourceTask (_content.Sessions.Select(s=>s.ThumbnailFile), 1);
+            loader.AddResourceTask (_content.Sessions.Select(s=>s.ImageFile), 1);
             return loader;
         }
     }

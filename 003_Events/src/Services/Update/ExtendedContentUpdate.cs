@@ -49,7 +49,7 @@ namespace Events.Services.Update
         {
             var loader = new ResourceLoader(context);
             // Gallery images are given as plain urls and are wrapped as remote files to be queued.
-            loader.AddResourceTask(_content.AfterpartyImages.Select(e => RemoteFile.FromUrl(e.ImageUrl)), ModelFolderConstants.GalleryItems, isThumbnails: false, unpack: true);
+            loader.AddResourceTask(_content.AfterpartyImages.Select(e => RemoteFile.FromUrl(e.ImageUrl)), 1);
             return loader;
         }
     }

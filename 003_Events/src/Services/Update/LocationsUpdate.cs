@@ -3,10 +3,7 @@ using Events.DAL;
 using Newtonsoft.Json;
 using Events.DAL.Merger;
 using Events.DAL.Repository;
-using Events.Data.EF;
 using Events.Domain.Entities;
-using Events.Domain.Payloads;
-using Events.Domain.Results.Base;
 using Events.Logging;
 using Cirrious.CrossCore;
 

@@ -4,7 +4,6 @@ namespace Events.Services.Update
     using Cirrious.MvvmCross.Plugins.File;
     using Events.Conference;
     using Events.DAL.Repository;
-    using Events.Services.Tasks;
     using Events.Utils;
     using System;
 

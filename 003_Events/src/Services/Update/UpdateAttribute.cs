@@ -13,10 +13,10 @@ namespace Events.Services.Update
 
 		private readonly bool _networkingApi;
 
-		public UpdateAttribute(string remoteFileName, bool networkingApi = false)
+		public UpdateAttribute(string remoteFileName, bool useAuth = false)
 		{
 			_remoteFileName = remoteFileName;
-			_networkingApi = networkingApi;
+			_networkingApi = useAuth;
 		}
 
 		public string RemoteFileName

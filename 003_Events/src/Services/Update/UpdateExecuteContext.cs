@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Events.Logging;
-using Events.Utils.TaskScheduler;
 
 namespace Events.Services.Update
 {

@@ -1,5 +1,4 @@
 using System;
-using Events.Schedule;
 
 namespace Events.Services.iOS
 {

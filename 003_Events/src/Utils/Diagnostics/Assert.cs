@@ -165,7 +165,7 @@ namespace Events.Utils.Diagnostics
 		[Conditional("DEBUG")]
 		public static void NotExists(IResource resource)
 		{
-			NotExists(resource, "Resource path '{0}' normally not exist!", resource.Path);
+			NotExists(resource, "Resource path '{0}' normally not exist!", resource.Name);
 		}
 	}
 }

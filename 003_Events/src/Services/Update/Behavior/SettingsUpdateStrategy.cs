@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using System.Threading;
 using Events.Conference;
-using Events.Services.Update.Protocol;
 using Events.Utils;
 using Cirrious.CrossCore;
 using System;

@@ -54,10 +54,10 @@ namespace Events.Services.Update.Behavior
             // The shared source is captured before the request, so cancellation goes through that
             // source only and the caller's token is not observed here.
             var cancellationSource = _cancellationSource;
-            var request = new AsyncStringRequest (_context.GetSponsorUrl ());
+            var request = new AsyncStringRequest (_context.GetSponsorUrl (), cancellationSource.Token);
             // The downloaded content is not used; the method returns true whenever the request
             // completes without throwing.
-            string content = await request.GetResponseAsync (cancellationSource.Token);
+            string content = await request.StartAsync ();
             return true;
         }
 

@@ -1,0 +1,14 @@
+namespace System.Text.RegularExpressions
+{
+    public static class RegexUtils
+    {
+        /// <summary>
+        /// The named group's value converted to T when the group matched, else the default.
+        /// </summary>
+        public static T GetValueIfSuccess<T>(GroupCollection groups, string groupName, T defaultValue)
+        {
+            var group = groups[groupName];
+            return group.Success ? (T)Convert.ChangeType(group.Value, typeof(T), Globalization.CultureInfo.InvariantCulture) : defaultValue;
+        }
+    }
+}
