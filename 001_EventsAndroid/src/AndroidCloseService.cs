@@ -12,7 +12,7 @@ namespace Events.Android
             var activity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
             if (activity is Views.ConferencePresentationView)
             {
-                Navigation.BackNavigation.CreateAction()();
+                Events.Navigation.BackNavigation.CreateAction()();
             }
             else
             {

@@ -9,7 +9,7 @@ using Events.IOC;
 namespace Events.Android
 {
     [Implementation(Scope = Scope.Singleton, Lazy = true, 
-        SupportedApplications = new []{ApplicationKind.Release, ApplicationKind.Obmeno, ApplicationKind.Lordarel})]
+        SupportedApplications = new []{ApplicationKind.Branded})]
     public class AndroidNotificationSettingsManager : INotificationSettingsManager
     {
         private const string CustomNotificationsKey = "customNotifications";

@@ -1,4 +1,5 @@
 using Events.AppSettings;
+using Events.AppSettings.Configuration;
 
 namespace Events.Android
 {

@@ -23,6 +23,7 @@ using Cirrious.MvvmCross.Plugins.File;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using Cirrious.MvvmCross.ViewModels;
 using Events.AppSettings;
+using Events.AppSettings.Configuration;
 using Events.Analytics;
 using Events.PlatformBridge;
 using Events.Android.Services.Azure;
@@ -41,12 +42,8 @@ using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 using Events.Android.Azure;
 using Events.Android.Utils;
-using Events.Services.Notifications.Entities;
-using Events.Android.Services.MobileServices;
-using Events.Android.Controls.ExpansibleTableView;
 using Events.Android.Analytics;
 using Events.Utils;
-using Events.Android.Fragments;
 using Events.Android.Services;
 using Events.Components.CustomNavigation;
 using ZXing.Mobile;
@@ -73,7 +70,7 @@ namespace Events.Android
 			RegisterEssentials ();
 			LoadBundle ();
 
-			var app = new App (Assembly.GetExecutingAssembly ());
+			var app = new Events.App (Assembly.GetExecutingAssembly ());
 			Mvx.Resolve<IAnalyticsService> ().TrackApplicationOpened ();
 
 			return app;

@@ -1,11 +1,9 @@
 using System;
 using System.Globalization;
 
-using Cheeseknife;
 using Cirrious.CrossCore.Converters;
 
 using Events.Components.Impl;
-using Events.Logic.Services;
 using Events.ValuesConversion;
 
 namespace Events.Android

@@ -66,12 +66,9 @@ namespace Events.Android.Analytics
                         return ErrorLevel;
                     case Events.Services.LogLevel.Info:
                         return InfoLevel;
-                    // The SDK has no level above error, so critical maps to it.
-                    case Events.Services.LogLevel.Critical:
-                        return ErrorLevel;
                     case Events.Services.LogLevel.None:
                         return VerboseLevel;
-                    case Events.Services.LogLevel.Warn:
+                    case Events.Services.LogLevel.Warning:
                         return WarningLevel;
                     default:
                         return VerboseLevel;

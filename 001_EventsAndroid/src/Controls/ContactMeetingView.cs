@@ -16,11 +16,9 @@ using Android.Widget;
 
 using ByteSmith.WindowsAzure.Messaging;
 using Cirrious.CrossCore.Converters;
-using Cheeseknife;
 using Cirrious.CrossCore.Plugins;
 using Events.Android.Services;
 using Events.Domain.Entities;
-using Events.Logic.Network;
 
 namespace Events.Android.Controls
 {

@@ -8,9 +8,6 @@ using Android.Widget;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Droid.Platform;
 using Events.Android.Views;
-using Events.Core.Entities;
-using Events.Core.Entities.Abstract;
-using Events.Presentation.Map;
 
 namespace Events.Android.Controls
 {

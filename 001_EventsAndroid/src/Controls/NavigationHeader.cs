@@ -14,7 +14,6 @@ using Android.Widget;
 using Cirrious.CrossCore;
 using Events.Android.Services;
 using Events.Components.Impl;
-using Events.Helpers;
 using Events.ViewModels;
 using Android.Views.Animations;
 using System.IO;

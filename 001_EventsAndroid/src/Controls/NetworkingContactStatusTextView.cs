@@ -5,7 +5,7 @@ using Android.Runtime;
 using Android.Util;
 using Events.Domain.Entities;
 
-using Strings = Events.Resources.Strings;
+using Strings = Events.Strings;
 
 namespace Events.Android.Controls
 {

@@ -8,7 +8,6 @@ using Android.Util;
 using Events.Data.Domain;
 using Events.Services;
 using Events.Domain;
-using Events.Data.Interfaces;
 using Events.Android.Controls.Adapters;
 using Android.Runtime;
 using Android.Graphics;

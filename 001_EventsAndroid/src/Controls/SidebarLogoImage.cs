@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Views;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Events.Android.Misc.Graphics;
-using Events.Android.Services.Images;
 using Size = System.Drawing.Size;
 
 namespace Events.Android.Controls

@@ -8,7 +8,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Cirrious.CrossCore;
-using ColoredSpinner;
+using SelectedItemChangedEventArgs = Events.Android.Controls.ColoredSpinner.SelectedItemChangedEventArgs;
 using Events.Logging;
 using Events.ViewModels;
 using Java.Lang;

@@ -103,9 +103,9 @@ namespace Events.Android.Controls
             base.Prerender(node);
             // The colour is reassigned and redrawn only when it differs, which avoids redundant
             // invalidation.
-            if (ImageView.FrontColor != node.Model.NativeColorObject)
+            if (ImageView.FrontColor != (global::Android.Graphics.Color)node.Model.NativeColorObject)
             {
-                ImageView.FrontColor = node.Model.NativeColorObject;
+                ImageView.FrontColor = (global::Android.Graphics.Color)node.Model.NativeColorObject;
                 ImageView.Invalidate();
             }
 

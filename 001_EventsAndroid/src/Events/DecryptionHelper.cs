@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Events.Logging;
+using Events.EVResource;
 
 namespace Events
 {

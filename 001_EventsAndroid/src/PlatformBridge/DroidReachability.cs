@@ -53,7 +53,7 @@ namespace Events.Android.PlatformBridge
         {
             using (AndroidReachability cm = (AndroidReachability)_androidGlobals.ApplicationContext.GetSystemService(Context.ConnectivityService))
                 using (NetworkInfo networkInfo = cm.ActiveNetworkInfo)
-                    return networkInfo != null && networkInfo.IsConnected ? NetworkStatus.Online : NetworkStatus.Offline;
+                    return networkInfo != null && networkInfo.IsConnected ? NetworkStatus.Reachable : NetworkStatus.Unreachable;
         }
 
         public override NetworkStatus InternetConnectionStatus

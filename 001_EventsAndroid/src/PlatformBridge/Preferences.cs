@@ -18,7 +18,7 @@ namespace Events.Android.PlatformBridge
         public Preferences(
             IMvxAndroidGlobals androidGlobals,
             IConferenceManager conferenceManager)
-            : base(conferenceManager)
+            : base(conferenceManager.IsConferenceOpened ? conferenceManager.CurrentConference.Context : (EVContext)Events.App.Context)
         {
             _androidGlobals = androidGlobals;
         }

@@ -2,6 +2,7 @@ using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
 using Cirrious.MvvmCross.ViewModels;
 using Events.Android.Services.Notifications;
+using Events.Android.Services.Notifications.Entities;
 using Events.Components.CustomNavigation;
 using Events.Components.Impl;
 using Events.DAL;
@@ -56,6 +57,31 @@ namespace Events.Android.Presentation
             Mvx.Resolve<IConfirmationService>().ShowConfirmationDialog(conf);
 		}
 
+        /// <summary>
+        /// Like a favourite reminder, but the confirm button opens what is on now.
+        /// </summary>
+        public void ShowWhatsOn(WhatsOnNotification notification, bool fromThisConference)
+        {
+            var conf = new Confirmation
+            {
+                Message = notification.Message
+            };
+
+            if (fromThisConference)
+            {
+                conf.PositiveButtonText = Strings.Notification_submit_button;
+                conf.NegativeButtonText = Strings.Notification_cancel_button;
+                conf.SuccessCallback = () => _presenter.Show(
+                    new MvxViewModelRequest<WhatsOnListViewModel>(null, null, new MvxRequestedBy(MvxRequestedByType.Bookmark)), false);
+            }
+            else
+            {
+                conf.NegativeButtonText = Strings.Common_OK;
+            }
+
+            Mvx.Resolve<IConfirmationService>().ShowConfirmationDialog(conf);
+        }
+
         private void OpenEvent(int eventId)
         {
             // The event id is passed as a string in the bundle under "eventId", and the request is
@@ -77,12 +103,10 @@ namespace Events.Android.Presentation
 		{
             // The web page opens modally, and its back button walks the page's own history.
             ShowViewModel<UniversalWebViewModel>(
-                UniversalWebViewModel.CreateViewModelParametersBundle(url: notification.Url,
-                    title: notification.Title, 
-                    backAction: WebViewBackAction.InternalHistory, 
-                    showSocialNetworskButtons: true,
-                    showAuthNetworkingButtons: true,
-                    showNavigationButtons: true),
+                UniversalWebViewModel.CreateViewModelParametersBundle(notification.Url, null,
+                    notification.Title, 
+                    WebViewBackAction.Back, 
+                    navigationEnabled: true),
                 PresentationFactory.CreateModal());
         }
 	}

@@ -4,7 +4,7 @@ using Android.App;
 using Android.Content;
 
 using Events.Logging;
-using IUpdateService = Events.Services.IUpdateService;
+using IUpdateService = Events.IUpdateService;
 using MvxUtils = Events.Utils.MvxUtils;
 using EVDateTime = Events.Utils.EVDateTime;
 using DateTimeExt = Events.Utils.DateTimeExt;

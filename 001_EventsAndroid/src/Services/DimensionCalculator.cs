@@ -85,7 +85,7 @@ namespace Events.Android.Services
                 if (PIM < 0)
                 {
                     float pinMinute = Application.Context.Resources.GetDimension(Resource.Dimension.timeline_pin_width);
-                    Log.Debug("DimensionCalculator", $"DP in minute = {pinMinute}");
+                    global::Android.Util.Log.Debug("DimensionCalculator", $"DP in minute = {pinMinute}");
                     PIM = (int) pinMinute;
                 }
                 return PIM;

@@ -43,7 +43,7 @@ namespace Events.Android.Services
                 case LogLevel.Info:
                     Log.Info(tag, message);
                     break;
-                case LogLevel.Trace:
+                case LogLevel.Verbose:
                     Log.Verbose(tag, message);
                     break;
                 case LogLevel.Debug:

@@ -20,7 +20,6 @@ using Events.ViewModels;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Droid;
 using Android.OS;
-using Events.Android.Services.Login;
 using Android.App;
 using Org.Json;
 using System.IO;
@@ -58,14 +57,14 @@ namespace Events.Android.UniversalComponent
 
 		public void Authorize (int conferenceId, string username)
 		{
-			_loginService.Authorize (username, conferenceId, LoginType.JavaScript);
+			_loginService.Authorize (username, conferenceId, LoginType.JavascriptSDK);
 		}
 
 		public void AuthorizeWithPin (string username, string pincode, int conferenceId)
 		{
 			if (!_loginService.IsLoggedIn (conferenceId) ||
 			    _loginService.IsLoggedIn (conferenceId) &&
-			    _loginService.UserInfo (conferenceId).Permissions < InternalPermissions.Viewer)
+			    _loginService.UserInfo (conferenceId).Permissions < UserPermissions.Full)
 			{
 				_loginService.Authorize (username, pincode, conferenceId);
 			}
@@ -222,8 +221,8 @@ namespace Events.Android.UniversalComponent
 			var imageType = GetImageType (type);
 			InvokeActionOnCurrentWebView (vm =>
 			{
-				vm.BackAction = BackActionType.PerformScript;
-				vm.LeftButtonType = ButtonType.Image;
+				vm.BackAction = (int)WebViewBackAction.Custom;
+				vm.LeftButtonType = (int)NavbarButtonType.Image;
 				vm.LeftButtonImageType = imageType;
 			});
 		}
@@ -233,8 +232,8 @@ namespace Events.Android.UniversalComponent
 			var imageType = GetImageType (type);
 			InvokeActionOnCurrentWebView (vm =>
 			{
-				vm.BackAction = BackActionType.PerformScript;
-				vm.RightButtonType = ButtonType.Image;
+				vm.BackAction = (int)WebViewBackAction.Custom;
+				vm.RightButtonType = (int)NavbarButtonType.Image;
 				vm.RightButtonImageType = imageType;
 			});
 		}
@@ -243,8 +242,8 @@ namespace Events.Android.UniversalComponent
 		{
 			InvokeActionOnCurrentWebView (vm =>
 			{
-				vm.BackAction = BackActionType.PerformScript;
-				vm.LeftButtonType = ButtonType.Text;
+				vm.BackAction = (int)WebViewBackAction.Custom;
+				vm.LeftButtonType = (int)NavbarButtonType.Text;
 				vm.LeftButtonText = text;
 			});
 		}
@@ -253,7 +252,7 @@ namespace Events.Android.UniversalComponent
 		{
 			InvokeActionOnCurrentWebView (vm =>
 			{
-				vm.RightButtonType = ButtonType.Text;
+				vm.RightButtonType = (int)NavbarButtonType.Text;
 				vm.RightButtonText = text;
 			});
 		}
@@ -262,8 +261,8 @@ namespace Events.Android.UniversalComponent
 		{
 			InvokeActionOnCurrentWebView(vm =>
 			{
-				vm.BackAction = BackActionType.PerformScript;
-				vm.LeftButtonType = ButtonType.IconFontName;
+				vm.BackAction = (int)WebViewBackAction.Custom;
+				vm.LeftButtonType = (int)NavbarButtonType.Icon;
 				vm.LeftButtonText = icon;
 			});
 		}
@@ -272,7 +271,7 @@ namespace Events.Android.UniversalComponent
 		{
 			InvokeActionOnCurrentWebView(vm =>
 			{
-				vm.RightButtonType = ButtonType.IconFontName;
+				vm.RightButtonType = (int)NavbarButtonType.Icon;
 				vm.RightButtonText = icon;
 			});
 		}

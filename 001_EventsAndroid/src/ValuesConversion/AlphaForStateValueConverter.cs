@@ -7,7 +7,7 @@ using Exception = System.Exception;
 
 namespace Events.Android.ValuesConversion
 {
-	[ValueConverter (key : "AlphaForState")]
+	[ValueConverter ("AlphaForState")]
 	sealed class AlphaForStateValueConverter : MvxValueConverter<bool, float>
 	{
 		private static readonly AlphaForStateValues _defaultAlphaValues = new AlphaForStateValues(trueValue : 1f, falseValue : 0f);

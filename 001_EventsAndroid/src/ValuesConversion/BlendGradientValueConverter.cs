@@ -7,7 +7,7 @@ using Events.ValuesConversion;
 
 namespace Events.Android.ValuesConversion
 {
-    [ValueConverter(key: "BlendGradient")]
+    [ValueConverter("BlendGradient")]
     sealed class BlendGradientValueConverter : MvxValueConverter<string, Drawable>
     {
         public BlendGradientValueConverter()

@@ -29,11 +29,11 @@ namespace Events.Android.ValuesConversion
         {
             switch (value)
             {
-                case SegmentStates.NotSelected:
+                case SegmentStates.Left:
                     return DrawableCreator(leftSegmentName);
                 case SegmentStates.LeftSelected:
                     return DrawableCreator(selectedLeftSegmentName);
-                case SegmentStates.RightNotSelected:
+                case SegmentStates.Right:
                     return DrawableCreator(rightSegmentName);
                 case SegmentStates.RightSelected:
                     return DrawableCreator(selectedRightSegmentName);

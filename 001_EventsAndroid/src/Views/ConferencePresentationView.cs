@@ -27,7 +27,6 @@ using Cirrious.MvvmCross.ViewModels;
 using Com.Lilarcor.Cheeseknife;
 using Events.Android.BroadcastReceivers;
 using Events.Android.Controls;
-using Events.Android.Entities;
 using Events.Android.Presentation;
 using Events.Android.Services;
 using Events.Android.Services.Notifications;
@@ -35,7 +34,6 @@ using Events.Android.Services.Notifications.Entities;
 using Events.Android.Utils;
 using Events.AppSettings;
 using Events.Components.CustomNavigation;
-using Events.MenuItemTypes;
 using Events.PlatformBridge;
 using Events.ViewModels;
 using Java.Lang;
@@ -54,6 +52,7 @@ namespace Events.Android.Views
     /// already exists, and OnResume registers a receiver for the same action while in the
     /// foreground.
     /// </summary>
+    [Activity(Theme = "@style/Theme.Bravodor", LaunchMode = LaunchMode.SingleTop, ScreenOrientation = ScreenOrientation.Portrait)]
     [IntentFilter(new[] { "com.quasalia.events.OPEN_NOTIFICATION" }, Categories = new[] { Intent.CategoryDefault })]
     public sealed class ConferencePresentationView : BaseActionBarActivity<MainMenuViewModel>
     {

@@ -4,7 +4,6 @@ using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Cheeseknife;
 using Cirrious.MvvmCross.Binding.BindingContext;
 using Events.ViewModels;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;

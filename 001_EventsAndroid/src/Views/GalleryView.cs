@@ -9,7 +9,6 @@ using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Events.Android.Controls;
 using Events.Android.Controls.Anumations;
-using Events.Android.Views.Pager;
 using Events.ViewModels;
 using DK.Ostebaronen.Droid.ViewPagerIndicator;
 

@@ -68,7 +68,7 @@ namespace Events.Android.Views
             var propertyName = expression.GetPropertyName();
             // The icon changes only when the image type changes and the header shows both text and
             // icon.
-            if (e.PropertyName == propertyName && ViewModel.LeftButtonType == HeaderIconType.TextAndIcon)
+            if (e.PropertyName == propertyName && ViewModel.LeftButtonType == (int)NavbarButtonType.Image)
             {
                 SetLeftImage(ViewModel.LeftButtonImageType);
             }
@@ -95,7 +95,7 @@ namespace Events.Android.Views
             base.OnPause();
         }
 
-        public override bool OnOptionsItemSelected(IMenuItem item)
+        public override bool OnOptionsItemSelected(global::Android.Views.IMenuItem item)
         {
             switch (item.ItemId)
             {

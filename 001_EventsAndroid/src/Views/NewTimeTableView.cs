@@ -89,7 +89,7 @@ namespace Events.Android.Views
             }
         }
 
-        private DateTime __oldTime = Utils.EVDateTime.Now;
+        private DateTime __oldTime = Events.Utils.EVDateTime.Now;
 
         private ScrollViewWithScrolledEvent VerticalScrollView { get; set; }
 
@@ -443,7 +443,7 @@ namespace Events.Android.Views
         private void OnScrollViewScrolled(object sender, ScrollChangedEventArgs args)
         {
             var y = args.CurrentOrigin.Vertical;
-            var now = Utils.EVDateTime.Now;
+            var now = Events.Utils.EVDateTime.Now;
             var scrollSpeed = Math.Abs(y - ___oldY) / now.Subtract(__oldTime).TotalMilliseconds;
 
             RecalculateY(y);

@@ -10,6 +10,7 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using Events.Android.Controls;
+using ScrollState = Events.Android.Controls.ScrollState;
 using Events.Android.Services.Notifications;
 using Events.Android.Utils;
 using Events.ViewModels;
@@ -18,7 +19,6 @@ using Math = System.Math;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 using Resource = Events.Android.Resource;
-using Events.Android.Selectors;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 
@@ -175,7 +175,7 @@ namespace Events.Android.Views
             }
         }
 
-        public override bool OnOptionsItemSelected(IMenuItem item)
+        public override bool OnOptionsItemSelected(global::Android.Views.IMenuItem item)
         {
             switch (item.ItemId)
             {

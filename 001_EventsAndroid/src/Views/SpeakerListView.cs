@@ -5,7 +5,6 @@ using Android.Content;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 
 using Events.ViewModels;
-using Events.Android.Adapters;
 
 namespace Events.Android.Views
 {

@@ -129,17 +129,17 @@ namespace Events.Android.Views
 					}
 
 					switch (value) {
-					case StartScanViewModel.OpenConferenceStage.Link:
+					case StartScanViewModel.OpenConferenceStage.Opening:
 
 						_progressDialog = ProgressDialog.Show (this, null, Strings.ScanQR_Loading);
 
 						break;
-					case StartScanViewModel.OpenConferenceStage.Validate:
+					case StartScanViewModel.OpenConferenceStage.Scanning:
 
 						_progressDialog = ProgressDialog.Show (this, null, Strings.ScanQR_cameraLaunchingProgress);
 
 						break;
-					case StartScanViewModel.OpenConferenceStage.Nothing:
+					case StartScanViewModel.OpenConferenceStage.Idle:
 
 						_progressDialog = null;
 

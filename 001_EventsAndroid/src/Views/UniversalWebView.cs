@@ -12,7 +12,6 @@ using Android.Widget;
 using Events.Android.Controls;
 using Events.Android.UniversalComponent;
 using Events.Components.Impl;
-using Events.Core.Client;
 using Events.Logging;
 using Events.ViewModels;
 using Cirrious.CrossCore;

@@ -5,11 +5,11 @@ using Events.Conference;
 
 namespace Events.PlatformBridge
 {
-    [Implementation(Scope = Scope.Singleton)]
+    [Implementation(Scope = Scope.Singleton, Lazy = true)]
     internal sealed class DroidTimeZoneProvider : ITimeZoneProvider
     {
         private readonly IConferenceAccessor _conferenceAccessor;
-        public DroidTimeZoneProvider(IConferenceAccessor conferenceAccessor, IConference conference)
+        public DroidTimeZoneProvider(IConferenceAccessor conferenceAccessor)
         {
             _conferenceAccessor = conferenceAccessor;
         }

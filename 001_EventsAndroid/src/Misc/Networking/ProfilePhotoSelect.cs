@@ -4,7 +4,6 @@ using Android.App;
 using Android.Graphics;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Network.Rest;
-using Events.Android.Services.Networking;
 using Events.Android.Services.Photo;
 using Events.Android.Services.Rest;
 using Events.Logging;
@@ -55,7 +54,7 @@ namespace Events.Android.Misc.Networking
             // touches no views.
             using (var upload = await PhotoSelect.SelectAndUploadAsync(_activity, "Choose profile photo", -1, -1).ConfigureAwait(false))
             {
-                var uploadPath = "{0}&event_id={1}".F(UploadUri, eventId);
+                var uploadPath = StringUtils.Apply("{0}&event_id={1}", UploadUri, eventId);
                 
                 var restService = new RestClientService();
 

@@ -12,7 +12,6 @@ using Events.Components.Impl;
 using Events.Domain.Entities;
 using Events.Navigation;
 using Events.ViewModels;
-using Events.Domain.Entities.Impl;
 
 namespace Events.Android.Services.Notifications
 {
@@ -43,7 +42,7 @@ namespace Events.Android.Services.Notifications
         private static void ShowWebNotification(WebNotification notification)
         {
             // Back from the web page dismisses the modal.
-            var viewModelBundle = UniversalWebViewModel.CreateViewModelParametersBundle(notification.Url, String.Empty, notification.Title, WebViewBackAction.Dismiss);
+            var viewModelBundle = UniversalWebViewModel.CreateViewModelParametersBundle(notification.Url, String.Empty, notification.Title, WebViewBackAction.Close);
             var presentationBundle = PresentationFactory.CreateModal();
             // Always recreate web view
             presentationBundle.Data.Add("events.recreate_view", bool.TrueString);

@@ -7,7 +7,6 @@ using Events.Android.BroadcastReceivers;
 using Events.Android.Misc.BroadcastReceivers;
 using Events.Android.Services.Notifications.Entities;
 using Events.Domain.Entities;
-using Events.Domain.Entities.Impl;
 
 namespace Events.Android.Services.Notifications
 {

@@ -2,7 +2,6 @@ using Android.App;
 
 using Events.Android.Services.Notifications.Entities;
 using Events.Domain.Entities;
-using Events.Domain.Entities.Impl;
 
 namespace Events.Android.Services.Notifications
 {

@@ -6,7 +6,6 @@ using Cirrious.CrossCore.Droid;
 using Events.AppSettings;
 using Events.Conference;
 using Events.IOC;
-using Events.Other;
 
 namespace Events.Android.Services.Notifications
 {
@@ -37,7 +36,7 @@ namespace Events.Android.Services.Notifications
               .PutExtras(intent.Extras), null);
         }
 
-        public static void ShowNotification(Context context, Notification notification, Entities.NotificationKind kind, int conferenceId)
+        public static void ShowNotification(Context context, Notification notification, Entities.NotificationKind kind, int conferenceId = -1)
         {
             using (var intent = CreateSelfIntent(context, Actions.Show, notification, kind, conferenceId))
             {
@@ -45,7 +44,7 @@ namespace Events.Android.Services.Notifications
             }
         }
 
-        public static void OpenNotification(Context context, Notification notification, Entities.NotificationKind kind, int conferenceId)
+        public static void OpenNotification(Context context, Notification notification, Entities.NotificationKind kind, int conferenceId = -1)
         {
             using (var intent = CreateSelfIntent(context, Actions.Open, notification, kind, conferenceId))
             {

@@ -1,0 +1,274 @@
+// Stand-in for Android.App's PendingIntent, AlarmManager, NotificationManager and Notification: alarms fire on the host's clock, posted notifications are kept for the launcher.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+
+namespace Android.App
+{
+    [Flags]
+    public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000, Immutable = 0x04000000 }
+
+    public sealed class PendingIntent : Java.Lang.Object
+    {
+        internal enum Kind { Activity, Broadcast, Service }
+
+        sealed class Record
+        {
+            public Kind Kind;
+            public int RequestCode;
+            public Intent Intent;
+            public bool Cancelled;
+        }
+
+        static readonly List<Record> records = new List<Record>();
+        readonly Record record;
+        readonly Context context;
+
+        PendingIntent(Context context, Record record) { this.context = context; this.record = record; }
+
+        // Android's identity of a pending intent: kind, request code and the intent's filter (extras left out).
+        static PendingIntent Get(Context context, Kind kind, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            lock (records)
+            {
+                var existing = records.FirstOrDefault(r => !r.Cancelled && r.Kind == kind && r.RequestCode == requestCode && r.Intent.FilterEquals(intent));
+                if (existing != null && (flags & PendingIntentFlags.CancelCurrent) != 0)
+                {
+                    existing.Cancelled = true;
+                    records.Remove(existing);
+                    existing = null;
+                }
+                if (existing == null)
+                {
+                    if ((flags & PendingIntentFlags.NoCreate) != 0) return null;
+                    existing = new Record { Kind = kind, RequestCode = requestCode, Intent = new Intent(intent) };
+                    records.Add(existing);
+                }
+                else if ((flags & PendingIntentFlags.UpdateCurrent) != 0)
+                    existing.Intent = new Intent(intent);
+                return new PendingIntent(context.ApplicationContext, existing);
+            }
+        }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Activity, requestCode, intent, flags); }
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Broadcast, requestCode, intent, flags); }
+        public static PendingIntent GetService(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Service, requestCode, intent, flags); }
+
+        public string CreatorPackage { get { return AndroidHost.PackageName; } }
+        internal Intent Intent { get { return record.Intent; } }
+        internal bool Cancelled { get { return record.Cancelled; } }
+        internal bool SameAs(PendingIntent other) { return other != null && other.record == record; }
+
+        public void Cancel()
+        {
+            lock (records) { record.Cancelled = true; records.Remove(record); }
+        }
+
+        public void Send() { Send(0); }
+        public void Send(int code)
+        {
+            if (record.Cancelled) throw new CanceledException();
+            var intent = new Intent(record.Intent);
+            switch (record.Kind)
+            {
+                case Kind.Activity: context.StartActivity(intent.AddFlags(ActivityFlags.NewTask)); break;
+                case Kind.Broadcast: context.SendBroadcast(intent); break;
+                case Kind.Service: context.StartService(intent); break;
+            }
+        }
+
+        public override bool Equals(object obj) { var p = obj as PendingIntent; return p != null && p.record == record; }
+        public override int GetHashCode() { return record.GetHashCode(); }
+        public override string ToString() { return "PendingIntent{" + record.Kind + " " + record.Intent + "}"; }
+
+        public class CanceledException : Android.Util.AndroidException { }
+    }
+
+    public enum AlarmType { ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3, RtcWakeup = 0, Rtc = 1 }
+
+    // Alarms are messages on the main looper, due at their time on the host's clock; a repeating one queues itself again.
+    public sealed class AlarmManager : Java.Lang.Object
+    {
+        public const long IntervalFifteenMinutes = 15 * 60 * 1000L;
+        public const long IntervalHalfHour = 2 * IntervalFifteenMinutes;
+        public const long IntervalHour = 2 * IntervalHalfHour;
+        public const long IntervalHalfDay = 12 * IntervalHour;
+        public const long IntervalDay = 2 * IntervalHalfDay;
+
+        internal static readonly AlarmManager Instance = new AlarmManager();
+        readonly List<Alarm> alarms = new List<Alarm>();
+
+        internal sealed class Alarm
+        {
+            public PendingIntent Operation;
+            public long AtMillis;
+            public long Interval;
+        }
+
+        AlarmManager() { }
+
+        static long ToWallClock(AlarmType type, long triggerAt)
+        {
+            return type == AlarmType.ElapsedRealtime || type == AlarmType.ElapsedRealtimeWakeup ? triggerAt + AndroidHost.BootTimeMillis : triggerAt;
+        }
+
+        void Schedule(AlarmType type, long triggerAt, long interval, PendingIntent operation)
+        {
+            Cancel(operation);
+            var alarm = new Alarm { Operation = operation, AtMillis = ToWallClock(type, triggerAt), Interval = interval };
+            lock (alarms) alarms.Add(alarm);
+            Queue(alarm);
+        }
+
+        void Queue(Alarm alarm)
+        {
+            AndroidHost.EnqueueAt(null, alarm, () => Fire(alarm), alarm.AtMillis);
+        }
+
+        void Fire(Alarm alarm)
+        {
+            lock (alarms)
+            {
+                if (!alarms.Contains(alarm)) return;
+                if (alarm.Interval > 0)
+                {
+                    while (alarm.AtMillis <= AndroidHost.CurrentTimeMillis) alarm.AtMillis += alarm.Interval;
+                    Queue(alarm);
+                }
+                else
+                    alarms.Remove(alarm);
+            }
+            AndroidHost.Log("alarm", alarm.Operation.ToString());
+            if (!alarm.Operation.Cancelled)
+                alarm.Operation.Send();
+        }
+
+        internal IList<Alarm> Pending { get { lock (alarms) return alarms.ToList(); } }
+
+        public void Set([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
+        public void SetExact([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
+        public void SetExactAndAllowWhileIdle([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
+        public void SetRepeating([GeneratedEnum] AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, intervalMillis, operation); }
+        public void SetInexactRepeating([GeneratedEnum] AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, intervalMillis, operation); }
+
+        public void Cancel(PendingIntent operation)
+        {
+            lock (alarms)
+                foreach (var a in alarms.Where(a => a.Operation.SameAs(operation)).ToList())
+                {
+                    alarms.Remove(a);
+                    AndroidHost.RemoveMessages(null, a);
+                }
+        }
+
+        // Dispose releases only the wrapper: the service lives on.
+        protected override void Dispose(bool disposing) { }
+    }
+
+    [Flags]
+    public enum NotificationFlags { ShowLights = 1, OngoingEvent = 2, Insistent = 4, OnlyAlertOnce = 8, AutoCancel = 16, NoClear = 32, ForegroundService = 64, HighPriority = 128 }
+
+    [Flags]
+    public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
+
+    public enum NotificationPriority { Min = -2, Low = -1, Default = 0, High = 1, Max = 2 }
+
+    public class Notification : Java.Lang.Object
+    {
+        public Notification() { When = AndroidHost.CurrentTimeMillis; }
+        public Notification(int icon, Java.Lang.ICharSequence tickerText, long when) { Icon = icon; TickerText = tickerText; When = when; }
+
+        public int Icon;
+        public long When;
+        public int Number;
+        public NotificationFlags Flags;
+        public NotificationDefaults Defaults;
+        public PendingIntent ContentIntent;
+        public PendingIntent DeleteIntent;
+        public Java.Lang.ICharSequence TickerText;
+        public Android.Graphics.Bitmap LargeIcon;
+        public int Priority;
+        public Bundle Extras = new Bundle();
+
+        public string ContentTitle { get { return Extras.GetString("android.title"); } }
+        public string ContentText { get { return Extras.GetString("android.text"); } }
+        public override string ToString() { return "Notification(" + ContentTitle + ": " + ContentText + ")"; }
+    }
+
+    public sealed class NotificationManager : Java.Lang.Object
+    {
+        internal static readonly NotificationManager Instance = new NotificationManager();
+        NotificationManager() { }
+
+        public void Notify(int id, Notification notification) { AndroidHost.PostNotification(null, id, notification); }
+        public void Notify(string tag, int id, Notification notification) { AndroidHost.PostNotification(tag, id, notification); }
+        public void Cancel(int id) { AndroidHost.CancelNotification(null, id); }
+        public void Cancel(string tag, int id) { AndroidHost.CancelNotification(tag, id); }
+        public void CancelAll() { AndroidHost.CancelNotification(null, null); }
+        protected override void Dispose(bool disposing) { }
+    }
+
+    public sealed class ActivityManager : Java.Lang.Object
+    {
+        internal static readonly ActivityManager Instance = new ActivityManager();
+        ActivityManager() { }
+
+        public sealed class MemoryInfo : Java.Lang.Object
+        {
+            public long AvailMem;
+            public long TotalMem;
+            public long Threshold;
+            public bool LowMemory;
+        }
+
+        public void GetMemoryInfo(MemoryInfo outInfo)
+        {
+            var total = Java.Lang.Runtime.GetRuntime().MaxMemory() * 8;
+            outInfo.TotalMem = total;
+            outInfo.AvailMem = total - GC.GetTotalMemory(false);
+            outInfo.Threshold = total / 16;
+            outInfo.LowMemory = outInfo.AvailMem < outInfo.Threshold;
+        }
+
+        public int MemoryClass { get { return 256; } }
+        public int LargeMemoryClass { get { return 512; } }
+        protected override void Dispose(bool disposing) { }
+    }
+
+    // Runs each loader's LoadInBackground on a worker thread and reports the result on the main looper.
+    public sealed class LoaderManager : Java.Lang.Object
+    {
+        public interface ILoaderCallbacks : IJavaObject
+        {
+            Loader OnCreateLoader(int id, Bundle args);
+            void OnLoadFinished(Loader loader, Java.Lang.Object data);
+            void OnLoaderReset(Loader loader);
+        }
+
+        readonly Dictionary<int, Loader> loaders = new Dictionary<int, Loader>();
+        internal LoaderManager(Activity activity) { }
+
+        public Loader InitLoader(int id, Bundle args, ILoaderCallbacks callback)
+        {
+            Loader loader;
+            if (loaders.TryGetValue(id, out loader)) return loader;
+            loader = callback.OnCreateLoader(id, args);
+            loader.Id = id;
+            loaders[id] = loader;
+            var cursorLoader = loader as CursorLoader;
+            if (cursorLoader != null)
+                AndroidHost.RunInBackground(() =>
+                {
+                    var cursor = cursorLoader.LoadInBackground();
+                    AndroidHost.Post(() => callback.OnLoadFinished(loader, (Java.Lang.Object)cursor));
+                });
+            return loader;
+        }
+
+        public void DestroyLoader(int id) { loaders.Remove(id); }
+        public Loader GetLoader(int id) { Loader l; return loaders.TryGetValue(id, out l) ? l : null; }
+    }
+}

@@ -1,0 +1,607 @@
+// Stand-in for Android.Graphics: colours compute for real; bitmaps keep their size (image files are measured, not decoded); nothing is ever drawn (Canvas and Paint only keep settings).
+using System;
+using System.Globalization;
+using System.IO;
+using Android.Runtime;
+
+namespace Android.Graphics
+{
+    public struct Color
+    {
+        int argb;
+
+        public Color(int argb) { this.argb = argb; }
+        public Color(byte r, byte g, byte b) : this((int)r, g, b, 255) { }
+        public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
+        public Color(int r, int g, int b) : this(r, g, b, 255) { }
+        public Color(int r, int g, int b, int a) { argb = ((a & 255) << 24) | ((r & 255) << 16) | ((g & 255) << 8) | (b & 255); }
+
+        public byte A { get { return (byte)(argb >> 24); } set { argb = (argb & 0x00FFFFFF) | (value << 24); } }
+        public byte R { get { return (byte)(argb >> 16); } set { argb = (int)((argb & 0xFF00FFFF) | (uint)(value << 16)); } }
+        public byte G { get { return (byte)(argb >> 8); } set { argb = (int)((argb & 0xFFFF00FF) | (uint)(value << 8)); } }
+        public byte B { get { return (byte)argb; } set { argb = (int)((argb & 0xFFFFFF00) | value); } }
+        public int ToArgb() { return argb; }
+
+        public static implicit operator int(Color c) { return c.argb; }
+        public static bool operator ==(Color a, Color b) { return a.argb == b.argb; }
+        public static bool operator !=(Color a, Color b) { return a.argb != b.argb; }
+        public override bool Equals(object obj) { return obj is Color && ((Color)obj).argb == argb; }
+        public override int GetHashCode() { return argb; }
+        public override string ToString() { return "#" + argb.ToString("X8"); }
+
+        public static Color Black { get { return new Color(unchecked((int)0xFF000000)); } }
+        public static Color White { get { return new Color(unchecked((int)0xFFFFFFFF)); } }
+        public static Color Transparent { get { return new Color(0); } }
+        public static Color LightGray { get { return new Color(unchecked((int)0xFFD3D3D3)); } }
+        public static Color Gray { get { return new Color(unchecked((int)0xFF808080)); } }
+        public static Color DarkGray { get { return new Color(unchecked((int)0xFFA9A9A9)); } }
+        public static Color LightSkyBlue { get { return new Color(unchecked((int)0xFF87CEFA)); } }
+        public static Color Red { get { return new Color(unchecked((int)0xFFFF0000)); } }
+        public static Color Green { get { return new Color(unchecked((int)0xFF008000)); } }
+        public static Color Blue { get { return new Color(unchecked((int)0xFF0000FF)); } }
+        public static Color Yellow { get { return new Color(unchecked((int)0xFFFFFF00)); } }
+
+        public static Color Argb(int alpha, int red, int green, int blue) { return new Color(red, green, blue, alpha); }
+        public static Color Rgb(int red, int green, int blue) { return Argb(255, red, green, blue); }
+        public static int GetAlphaComponent(int color) { return (color >> 24) & 255; }
+        public static int GetRedComponent(int color) { return (color >> 16) & 255; }
+        public static int GetGreenComponent(int color) { return (color >> 8) & 255; }
+        public static int GetBlueComponent(int color) { return color & 255; }
+
+        // "#RGB", "#ARGB", "#RRGGBB" and "#AARRGGBB", as in resources; Android's colour names too.
+        public static Color ParseColor(string colorString)
+        {
+            var s = (colorString ?? "").Trim();
+            if (s.StartsWith("#"))
+            {
+                var hex = s.Substring(1);
+                if (hex.Length == 3 || hex.Length == 4)
+                {
+                    var expanded = "";
+                    foreach (var ch in hex) expanded += new string(ch, 2);
+                    hex = expanded;
+                }
+                uint v;
+                if ((hex.Length == 6 || hex.Length == 8) && uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                    return new Color(unchecked((int)(hex.Length == 6 ? v | 0xFF000000 : v)));
+            }
+            switch (s.ToLowerInvariant())
+            {
+                case "black": return Black;
+                case "white": return White;
+                case "transparent": return Transparent;
+                case "gray": case "grey": return Gray;
+                case "lightgray": case "lightgrey": return LightGray;
+                case "red": return Red;
+                case "green": return Green;
+                case "blue": return Blue;
+                case "yellow": return Yellow;
+            }
+            throw new Java.Lang.IllegalArgumentException("Unknown color: " + colorString);
+        }
+
+        public static void ColorToHSV(Color color, float[] hsv)
+        {
+            float r = color.R / 255f, g = color.G / 255f, b = color.B / 255f;
+            float max = Math.Max(r, Math.Max(g, b)), min = Math.Min(r, Math.Min(g, b)), d = max - min;
+            float h = 0;
+            if (d > 0)
+            {
+                if (max == r) h = 60 * (((g - b) / d) % 6);
+                else if (max == g) h = 60 * ((b - r) / d + 2);
+                else h = 60 * ((r - g) / d + 4);
+            }
+            if (h < 0) h += 360;
+            hsv[0] = h;
+            hsv[1] = max == 0 ? 0 : d / max;
+            hsv[2] = max;
+        }
+
+        public static Color HSVToColor(float[] hsv) { return HSVToColor(255, hsv); }
+
+        public static Color HSVToColor(int alpha, float[] hsv)
+        {
+            float h = hsv[0], s = hsv[1], v = hsv[2];
+            float c = v * s, x = c * (1 - Math.Abs((h / 60) % 2 - 1)), m = v - c;
+            float r, g, b;
+            if (h < 60) { r = c; g = x; b = 0; }
+            else if (h < 120) { r = x; g = c; b = 0; }
+            else if (h < 180) { r = 0; g = c; b = x; }
+            else if (h < 240) { r = 0; g = x; b = c; }
+            else if (h < 300) { r = x; g = 0; b = c; }
+            else { r = c; g = 0; b = x; }
+            return new Color((int)Math.Round((r + m) * 255), (int)Math.Round((g + m) * 255), (int)Math.Round((b + m) * 255), alpha);
+        }
+    }
+
+    public sealed class Bitmap : Java.Lang.Object
+    {
+        public sealed class Config : Java.Lang.Object
+        {
+            readonly string name;
+            readonly int bytesPerPixel;
+            Config(string name, int bytesPerPixel) { this.name = name; this.bytesPerPixel = bytesPerPixel; }
+            public static readonly Config Alpha8 = new Config("ALPHA_8", 1);
+            public static readonly Config Argb4444 = new Config("ARGB_4444", 2);
+            public static readonly Config Argb8888 = new Config("ARGB_8888", 4);
+            public static readonly Config Rgb565 = new Config("RGB_565", 2);
+            internal int BytesPerPixel { get { return bytesPerPixel; } }
+            public override string ToString() { return name; }
+        }
+
+        public sealed class CompressFormat : Java.Lang.Object
+        {
+            readonly string name;
+            CompressFormat(string name) { this.name = name; }
+            public static readonly CompressFormat Jpeg = new CompressFormat("JPEG");
+            public static readonly CompressFormat Png = new CompressFormat("PNG");
+            public static readonly CompressFormat Webp = new CompressFormat("WEBP");
+            public override string ToString() { return name; }
+        }
+
+        readonly Config config;
+        internal byte[] Source;
+
+        internal Bitmap(int width, int height, Config config, bool mutable)
+        {
+            Width = Math.Max(1, width);
+            Height = Math.Max(1, height);
+            this.config = config ?? Config.Argb8888;
+            IsMutable = mutable;
+        }
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public bool IsMutable { get; private set; }
+        public bool IsRecycled { get; private set; }
+        public int ByteCount { get { return Width * Height * config.BytesPerPixel; } }
+        public int AllocationByteCount { get { return ByteCount; } }
+        public int RowBytes { get { return Width * config.BytesPerPixel; } }
+        public int Density { get; set; }
+        public bool HasAlpha { get { return true; } }
+        public Config GetConfig() { return config; }
+        public void Recycle() { IsRecycled = true; }
+        public void EraseColor(Color color) { }
+        public int GetPixel(int x, int y) { return 0; }
+        public void SetPixel(int x, int y, Color color) { }
+        public int GetScaledWidth(Canvas canvas) { return Width; }
+        public int GetScaledHeight(Canvas canvas) { return Height; }
+        public Bitmap Copy(Config config, bool isMutable) { return new Bitmap(Width, Height, config, isMutable) { Source = Source }; }
+
+        // Writes the source file's bytes when the bitmap came from one; a drawn-on bitmap has nothing to write.
+        public bool Compress(CompressFormat format, int quality, Stream stream)
+        {
+            if (Source != null) stream.Write(Source, 0, Source.Length);
+            return true;
+        }
+
+        public static Bitmap CreateBitmap(int width, int height, Config config) { return new Bitmap(width, height, config, true); }
+        public static Bitmap CreateBitmap(Bitmap source) { return source.Copy(source.config, false); }
+        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height) { return new Bitmap(width, height, source.config, false); }
+        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) { return new Bitmap(width, height, source.config, false); }
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(dstWidth, dstHeight, src.config, false) { Source = src.Source }; }
+    }
+
+    // Measures PNG, GIF and JPEG files from their headers; other data gives a 1x1 bitmap. InSampleSize divides, InJustDecodeBounds returns null.
+    public static class BitmapFactory
+    {
+        public class Options : Java.Lang.Object
+        {
+            public Bitmap InBitmap;
+            public bool InJustDecodeBounds;
+            public bool InMutable;
+            public int InSampleSize;
+            public bool InPurgeable;
+            public bool InInputShareable;
+            public bool InScaled = true;
+            public int InDensity;
+            public int InTargetDensity;
+            public Bitmap.Config InPreferredConfig;
+            public int OutWidth;
+            public int OutHeight;
+            public string OutMimeType;
+        }
+
+        static bool Measure(byte[] d, out int w, out int h, out string mime)
+        {
+            w = h = 0;
+            mime = null;
+            if (d.Length > 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+            {
+                w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+                h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+                mime = "image/png";
+                return true;
+            }
+            if (d.Length > 10 && d[0] == 'G' && d[1] == 'I' && d[2] == 'F')
+            {
+                w = d[6] | (d[7] << 8);
+                h = d[8] | (d[9] << 8);
+                mime = "image/gif";
+                return true;
+            }
+            if (d.Length > 4 && d[0] == 0xFF && d[1] == 0xD8)
+            {
+                int i = 2;
+                while (i + 9 < d.Length)
+                {
+                    if (d[i] != 0xFF) { i++; continue; }
+                    int marker = d[i + 1];
+                    int len = (d[i + 2] << 8) | d[i + 3];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                    {
+                        h = (d[i + 5] << 8) | d[i + 6];
+                        w = (d[i + 7] << 8) | d[i + 8];
+                        mime = "image/jpeg";
+                        return true;
+                    }
+                    i += 2 + len;
+                }
+            }
+            return false;
+        }
+
+        static Bitmap Decode(byte[] data, Options opts)
+        {
+            if (data == null) return null;
+            int w, h;
+            string mime;
+            if (!Measure(data, out w, out h, out mime)) { w = h = 1; }
+            var sample = opts != null && opts.InSampleSize > 1 ? opts.InSampleSize : 1;
+            w = Math.Max(1, w / sample);
+            h = Math.Max(1, h / sample);
+            if (opts != null)
+            {
+                opts.OutWidth = w;
+                opts.OutHeight = h;
+                opts.OutMimeType = mime;
+                if (opts.InJustDecodeBounds) return null;
+            }
+            return new Bitmap(w, h, opts == null ? null : opts.InPreferredConfig, opts != null && opts.InMutable) { Source = data };
+        }
+
+        public static Bitmap DecodeFile(string pathName) { return DecodeFile(pathName, null); }
+        public static Bitmap DecodeFile(string pathName, Options opts) { return File.Exists(pathName) ? Decode(File.ReadAllBytes(pathName), opts) : null; }
+        public static Bitmap DecodeStream(Stream stream) { return DecodeStream(stream, null, null); }
+        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
+        {
+            if (stream == null) return null;
+            var ms = new MemoryStream();
+            stream.CopyTo(ms);
+            return Decode(ms.ToArray(), opts);
+        }
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return DecodeByteArray(data, offset, length, null); }
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+        {
+            var copy = new byte[length];
+            Array.Copy(data, offset, copy, 0, length);
+            return Decode(copy, opts);
+        }
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) { return DecodeResource(res, id, null); }
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
+        {
+            try
+            {
+                using (var s = res.OpenRawResource(id)) return DecodeStream(s, null, opts);
+            }
+            catch (Android.Content.Res.Resources.NotFoundException)
+            {
+                return Decode(new byte[0], opts);
+            }
+        }
+    }
+
+    public class Canvas : Java.Lang.Object
+    {
+        public Canvas() { }
+        public Canvas(Bitmap bitmap) { Width = bitmap.Width; Height = bitmap.Height; }
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public int Save() { return 1; }
+        public int Save(SaveFlags flags) { return 1; }
+        public void Restore() { }
+        public void RestoreToCount(int count) { }
+        public void Translate(float dx, float dy) { }
+        public void Scale(float sx, float sy) { }
+        public void Rotate(float degrees) { }
+        public void Rotate(float degrees, float px, float py) { }
+        public bool ClipRect(Rect rect) { return true; }
+        public bool ClipRect(RectF rect) { return true; }
+        public bool ClipRect(float left, float top, float right, float bottom) { return true; }
+        public void DrawColor(Color color) { }
+        public void DrawColor(Color color, PorterDuff.Mode mode) { }
+        public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
+        public void DrawRect(Rect r, Paint paint) { }
+        public void DrawRect(RectF r, Paint paint) { }
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
+        public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        public void DrawText(string text, float x, float y, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint) { }
+        public void DrawPath(Path path, Paint paint) { }
+        public void DrawPaint(Paint paint) { }
+    }
+
+    [Flags]
+    public enum SaveFlags { Matrix = 1, Clip = 2, All = 31 }
+
+    public class Path : Java.Lang.Object
+    {
+        public void MoveTo(float x, float y) { }
+        public void LineTo(float x, float y) { }
+        public void Close() { }
+        public void Reset() { }
+        public void AddRoundRect(RectF rect, float rx, float ry, Path.Direction dir) { }
+        public sealed class Direction : Java.Lang.Object
+        {
+            Direction() { }
+            public static readonly Direction Cw = new Direction();
+            public static readonly Direction Ccw = new Direction();
+        }
+    }
+
+    public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+
+    public class Typeface : Java.Lang.Object
+    {
+        Typeface(string source, TypefaceStyle style) { Source = source; Style = style; }
+        internal string Source { get; private set; }
+        public TypefaceStyle Style { get; private set; }
+        public bool IsBold { get { return (Style & TypefaceStyle.Bold) != 0; } }
+        public bool IsItalic { get { return (Style & TypefaceStyle.Italic) != 0; } }
+
+        public static readonly Typeface Default = new Typeface("sans-serif", TypefaceStyle.Normal);
+        public static readonly Typeface DefaultBold = new Typeface("sans-serif", TypefaceStyle.Bold);
+        public static readonly Typeface SansSerif = Default;
+        public static readonly Typeface Serif = new Typeface("serif", TypefaceStyle.Normal);
+        public static readonly Typeface Monospace = new Typeface("monospace", TypefaceStyle.Normal);
+
+        // The font file must exist among the assets, as on Android ("native typeface cannot be made" otherwise).
+        public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path)
+        {
+            using (mgr.Open(path)) { }
+            return new Typeface(path, TypefaceStyle.Normal);
+        }
+
+        public static Typeface CreateFromFile(string path) { return new Typeface(path, TypefaceStyle.Normal); }
+        public static Typeface Create(string familyName, TypefaceStyle style) { return new Typeface(familyName, style); }
+        public static Typeface Create(Typeface family, TypefaceStyle style) { return new Typeface(family == null ? "sans-serif" : family.Source, style); }
+        public static Typeface DefaultFromStyle(TypefaceStyle style) { return new Typeface("sans-serif", style); }
+    }
+
+    public class Paint : Java.Lang.Object
+    {
+        public enum Style { Fill = 0, Stroke = 1, FillAndStroke = 2 }
+
+        [Flags]
+        public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2, Dither = 4 }
+
+        public Paint() { }
+        public Paint(PaintFlags flags) { Flags = flags; }
+        public Paint(Paint paint) { Color = paint.Color; TextSize = paint.TextSize; StrokeWidth = paint.StrokeWidth; typeface = paint.typeface; }
+
+        Typeface typeface;
+        public PaintFlags Flags { get; set; }
+        public Color Color { get; set; }
+        public int Alpha { get { return Color.A; } set { Color = new Color(Color.R, Color.G, Color.B, value); } }
+        public float TextSize { get; set; } = 12;
+        public float StrokeWidth { get; set; }
+        public bool AntiAlias { get; set; }
+        public bool FakeBoldText { get; set; }
+        public Typeface Typeface { get { return typeface; } set { typeface = value; } }
+        public ColorFilter ColorFilter { get; set; }
+        public Shader Shader { get; set; }
+        public Xfermode Xfermode { get; set; }
+        public Style GetStyle() { return style; }
+        Style style;
+        public void SetStyle(Style value) { style = value; }
+        public Typeface SetTypeface(Typeface value) { typeface = value; return value; }
+        public Xfermode SetXfermode(Xfermode value) { Xfermode = value; return value; }
+        public void SetARGB(int a, int r, int g, int b) { Color = new Color(r, g, b, a); }
+
+        // Text metrics of a plain font: every character is about half the text size wide.
+        public float MeasureText(string text) { return (text ?? "").Length * TextSize * 0.5f; }
+        public void GetTextBounds(string text, int start, int end, Rect bounds) { bounds.Set(0, (int)-TextSize, (int)MeasureText(text.Substring(start, end - start)), 0); }
+        public float Ascent() { return -TextSize * 0.8f; }
+        public float Descent() { return TextSize * 0.2f; }
+        public float FontSpacing { get { return TextSize * 1.2f; } }
+    }
+
+    public class Shader : Java.Lang.Object
+    {
+        public enum TileMode { Clamp = 0, Repeat = 1, Mirror = 2 }
+    }
+
+    public class LinearGradient : Shader
+    {
+        public LinearGradient(float x0, float y0, float x1, float y1, int[] colors, float[] positions, TileMode tile) { }
+        public LinearGradient(float x0, float y0, float x1, float y1, Color color0, Color color1, TileMode tile) { }
+    }
+
+    public class Xfermode : Java.Lang.Object { }
+
+    public class PorterDuffXfermode : Xfermode
+    {
+        public PorterDuffXfermode(PorterDuff.Mode mode) { }
+    }
+
+    public class ColorFilter : Java.Lang.Object { }
+
+    public class PorterDuffColorFilter : ColorFilter
+    {
+        public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { Color = color; Mode = mode; }
+        public Color Color { get; private set; }
+        public PorterDuff.Mode Mode { get; private set; }
+    }
+
+    public class ColorMatrixColorFilter : ColorFilter
+    {
+        public ColorMatrixColorFilter(float[] array) { }
+        public ColorMatrixColorFilter(ColorMatrix matrix) { }
+    }
+
+    public class ColorMatrix : Java.Lang.Object
+    {
+        public void SetSaturation(float sat) { }
+    }
+
+    public class PorterDuff : Java.Lang.Object
+    {
+        public sealed class Mode : Java.Lang.Object
+        {
+            readonly string name;
+            Mode(string name) { this.name = name; }
+            public static readonly Mode Clear = new Mode("CLEAR");
+            public static readonly Mode Src = new Mode("SRC");
+            public static readonly Mode Dst = new Mode("DST");
+            public static readonly Mode SrcOver = new Mode("SRC_OVER");
+            public static readonly Mode DstOver = new Mode("DST_OVER");
+            public static readonly Mode SrcIn = new Mode("SRC_IN");
+            public static readonly Mode DstIn = new Mode("DST_IN");
+            public static readonly Mode SrcOut = new Mode("SRC_OUT");
+            public static readonly Mode DstOut = new Mode("DST_OUT");
+            public static readonly Mode SrcAtop = new Mode("SRC_ATOP");
+            public static readonly Mode DstAtop = new Mode("DST_ATOP");
+            public static readonly Mode Multiply = new Mode("MULTIPLY");
+            public static readonly Mode Screen = new Mode("SCREEN");
+            public static readonly Mode Overlay = new Mode("OVERLAY");
+            public override string ToString() { return name; }
+        }
+    }
+
+    public class Point : Java.Lang.Object
+    {
+        public int X;
+        public int Y;
+        public Point() { }
+        public Point(int x, int y) { X = x; Y = y; }
+        public void Set(int x, int y) { X = x; Y = y; }
+    }
+
+    public class PointF : Java.Lang.Object
+    {
+        public float X;
+        public float Y;
+        public PointF() { }
+        public PointF(float x, float y) { X = x; Y = y; }
+        public void Set(float x, float y) { X = x; Y = y; }
+    }
+
+    public sealed class Rect : Java.Lang.Object
+    {
+        public int Left, Top, Right, Bottom;
+        public Rect() { }
+        public Rect(int left, int top, int right, int bottom) { Set(left, top, right, bottom); }
+        public Rect(Rect r) : this(r.Left, r.Top, r.Right, r.Bottom) { }
+        public int Width() { return Right - Left; }
+        public int Height() { return Bottom - Top; }
+        public int CenterX() { return (Left + Right) / 2; }
+        public int CenterY() { return (Top + Bottom) / 2; }
+        public bool IsEmpty { get { return Left >= Right || Top >= Bottom; } }
+        public void Set(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public void Set(Rect r) { Set(r.Left, r.Top, r.Right, r.Bottom); }
+        public void SetEmpty() { Set(0, 0, 0, 0); }
+        public void Offset(int dx, int dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
+        public void Inset(int dx, int dy) { Left += dx; Right -= dx; Top += dy; Bottom -= dy; }
+        public bool Contains(int x, int y) { return x >= Left && x < Right && y >= Top && y < Bottom; }
+        public bool Intersects(int left, int top, int right, int bottom) { return Left < right && left < Right && Top < bottom && top < Bottom; }
+        public static bool Intersects(Rect a, Rect b) { return a.Intersects(b.Left, b.Top, b.Right, b.Bottom); }
+        public bool Intersect(Rect r)
+        {
+            if (!Intersects(r.Left, r.Top, r.Right, r.Bottom)) return false;
+            Set(Math.Max(Left, r.Left), Math.Max(Top, r.Top), Math.Min(Right, r.Right), Math.Min(Bottom, r.Bottom));
+            return true;
+        }
+        public void Union(Rect r) { Set(Math.Min(Left, r.Left), Math.Min(Top, r.Top), Math.Max(Right, r.Right), Math.Max(Bottom, r.Bottom)); }
+        public override bool Equals(object obj) { var r = obj as Rect; return r != null && r.Left == Left && r.Top == Top && r.Right == Right && r.Bottom == Bottom; }
+        public override int GetHashCode() { return Left ^ (Top << 8) ^ (Right << 16) ^ (Bottom << 24); }
+        public override string ToString() { return "Rect(" + Left + ", " + Top + " - " + Right + ", " + Bottom + ")"; }
+    }
+
+    public sealed class RectF : Java.Lang.Object
+    {
+        public float Left, Top, Right, Bottom;
+        public RectF() { }
+        public RectF(float left, float top, float right, float bottom) { Set(left, top, right, bottom); }
+        public RectF(Rect r) : this(r.Left, r.Top, r.Right, r.Bottom) { }
+        public float Width() { return Right - Left; }
+        public float Height() { return Bottom - Top; }
+        public float CenterX() { return (Left + Right) / 2; }
+        public float CenterY() { return (Top + Bottom) / 2; }
+        public void Set(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public bool Contains(float x, float y) { return x >= Left && x < Right && y >= Top && y < Bottom; }
+        public void Offset(float dx, float dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
+    }
+
+    // A 3x3 affine matrix that computes for real (the image zoom binding and bitmap scaling read it back).
+    public class Matrix : Java.Lang.Object
+    {
+        public const int MscaleX = 0, MskewX = 1, MtransX = 2, MskewY = 3, MscaleY = 4, MtransY = 5, Mpersp0 = 6, Mpersp1 = 7, Mpersp2 = 8;
+        readonly float[] v = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
+
+        public Matrix() { }
+        public Matrix(Matrix src) { if (src != null) Set(src); }
+        public Matrix(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        public bool IsIdentity { get { return v[0] == 1 && v[1] == 0 && v[2] == 0 && v[3] == 0 && v[4] == 1 && v[5] == 0; } }
+        public void Reset() { Load(new float[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }); }
+        public void Set(Matrix src) { Load(src.v); }
+        public void GetValues(float[] values) { Array.Copy(v, values, 9); }
+        public void SetValues(float[] values) { Load(values); }
+        void Load(float[] values) { Array.Copy(values, v, 9); }
+
+        static float[] Multiply(float[] a, float[] b)
+        {
+            var r = new float[9];
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    r[i * 3 + j] = a[i * 3] * b[j] + a[i * 3 + 1] * b[3 + j] + a[i * 3 + 2] * b[6 + j];
+            return r;
+        }
+
+        static float[] Translation(float dx, float dy) { return new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 }; }
+        static float[] Scaling(float sx, float sy, float px, float py) { return new float[] { sx, 0, px - sx * px, 0, sy, py - sy * py, 0, 0, 1 }; }
+
+        public void SetTranslate(float dx, float dy) { Load(Translation(dx, dy)); }
+        public void SetScale(float sx, float sy) { Load(Scaling(sx, sy, 0, 0)); }
+        public void SetScale(float sx, float sy, float px, float py) { Load(Scaling(sx, sy, px, py)); }
+        public bool PostTranslate(float dx, float dy) { Load(Multiply(Translation(dx, dy), v)); return true; }
+        public bool PostScale(float sx, float sy) { Load(Multiply(Scaling(sx, sy, 0, 0), v)); return true; }
+        public bool PostScale(float sx, float sy, float px, float py) { Load(Multiply(Scaling(sx, sy, px, py), v)); return true; }
+        public bool PreTranslate(float dx, float dy) { Load(Multiply(v, Translation(dx, dy))); return true; }
+        public bool PreScale(float sx, float sy) { Load(Multiply(v, Scaling(sx, sy, 0, 0))); return true; }
+        public bool PostConcat(Matrix other) { Load(Multiply(other.v, v)); return true; }
+        public bool PreConcat(Matrix other) { Load(Multiply(v, other.v)); return true; }
+        public bool PostRotate(float degrees) { return PostRotate(degrees, 0, 0); }
+        public bool PostRotate(float degrees, float px, float py)
+        {
+            double a = degrees * Math.PI / 180;
+            float c = (float)Math.Cos(a), s = (float)Math.Sin(a);
+            Load(Multiply(new[] { c, -s, px - c * px + s * py, s, c, py - s * px - c * py, 0, 0, 1 }, v));
+            return true;
+        }
+
+        public bool MapRect(RectF rect)
+        {
+            float l = rect.Left * v[0] + v[2], t = rect.Top * v[4] + v[5], r = rect.Right * v[0] + v[2], b = rect.Bottom * v[4] + v[5];
+            rect.Set(Math.Min(l, r), Math.Min(t, b), Math.Max(l, r), Math.Max(t, b));
+            return true;
+        }
+
+        public void MapPoints(float[] pts)
+        {
+            for (int i = 0; i + 1 < pts.Length; i += 2)
+            {
+                float x = pts[i], y = pts[i + 1];
+                pts[i] = v[0] * x + v[1] * y + v[2];
+                pts[i + 1] = v[3] * x + v[4] * y + v[5];
+            }
+        }
+
+        public override bool Equals(object obj) { var m = obj as Matrix; return m != null && System.Linq.Enumerable.SequenceEqual(m.v, v); }
+        public override int GetHashCode() { return v[0].GetHashCode() ^ v[2].GetHashCode() ^ v[5].GetHashCode(); }
+    }
+}

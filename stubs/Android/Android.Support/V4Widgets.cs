@@ -1,0 +1,370 @@
+// Stand-in for the Android Support v4 widgets (ViewPager with PagerAdapter, DrawerLayout, SwipeRefreshLayout) and v4's view helpers: pages and drawers keep their real state; nothing slides or draws.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Database;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Support.V4.View
+{
+    using View = Android.Views.View;
+
+    public abstract class PagerAdapter : Java.Lang.Object
+    {
+        public const int PositionUnchanged = -1;
+        public const int PositionNone = -2;
+        readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+        protected PagerAdapter() { }
+        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public abstract int Count { get; }
+        public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
+        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) { return InstantiateItem((View)container, position); }
+        public virtual Java.Lang.Object InstantiateItem(View container, int position) { throw new Java.Lang.UnsupportedOperationException("Required method instantiateItem was not overridden"); }
+        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { DestroyItem((View)container, position, @object); }
+        public virtual void DestroyItem(View container, int position, Java.Lang.Object @object) { throw new Java.Lang.UnsupportedOperationException("Required method destroyItem was not overridden"); }
+        public virtual void StartUpdate(ViewGroup container) { StartUpdate((View)container); }
+        public virtual void StartUpdate(View container) { }
+        public virtual void FinishUpdate(ViewGroup container) { FinishUpdate((View)container); }
+        public virtual void FinishUpdate(View container) { }
+        public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
+        public virtual int GetItemPosition(Java.Lang.Object @object) { return PositionUnchanged; }
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) { return null; }
+        public string GetPageTitle(int position) { var t = GetPageTitleFormatted(position); return t == null ? null : t.ToString(); }
+        public virtual float GetPageWidth(int position) { return 1; }
+        public virtual Android.OS.IParcelable SaveState() { return null; }
+        public virtual void RestoreState(Android.OS.IParcelable state, Java.Lang.ClassLoader loader) { }
+        public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
+        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
+        public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToArray()) o.OnChanged(); }
+    }
+
+    // Keeps its current page (and OffscreenPageLimit pages either side) instantiated through its adapter.
+    public class ViewPager : ViewGroup
+    {
+        public interface IOnPageChangeListener : IJavaObject
+        {
+            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
+            void OnPageScrollStateChanged(int state);
+            void OnPageSelected(int position);
+        }
+
+        public interface IPageTransformer : IJavaObject { void TransformPage(View page, float position); }
+
+        public class PageSelectedEventArgs : EventArgs
+        {
+            public PageSelectedEventArgs(int position) { Position = position; }
+            public int Position { get; private set; }
+        }
+
+        public class PageScrolledEventArgs : EventArgs
+        {
+            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels) { Position = position; PositionOffset = positionOffset; PositionOffsetPixels = positionOffsetPixels; }
+            public int Position { get; private set; }
+            public float PositionOffset { get; private set; }
+            public int PositionOffsetPixels { get; private set; }
+        }
+
+        public class PageScrollStateChangedEventArgs : EventArgs
+        {
+            public PageScrollStateChangedEventArgs(int state) { State = state; }
+            public int State { get; private set; }
+        }
+
+        sealed class Observer : DataSetObserver
+        {
+            readonly ViewPager pager;
+            public Observer(ViewPager pager) { this.pager = pager; }
+            public override void OnChanged() { pager.DataChanged(); }
+        }
+
+        readonly Dictionary<int, Java.Lang.Object> items = new Dictionary<int, Java.Lang.Object>();
+        readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
+        readonly Observer observer;
+        PagerAdapter adapter;
+        IPageTransformer transformer;
+        int current;
+
+        public ViewPager(Context context) : base(context) { observer = new Observer(this); }
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { observer = new Observer(this); }
+        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { observer = new Observer(this); }
+
+        public event EventHandler<PageSelectedEventArgs> PageSelected;
+        public event EventHandler<PageScrolledEventArgs> PageScrolled;
+        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
+        public int OffscreenPageLimit { get; set; } = 1;
+        public int PageMargin { get; set; }
+        public void SetPageMarginDrawable(int resId) { }
+        public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) { this.transformer = transformer; }
+        public void AddOnPageChangeListener(IOnPageChangeListener l) { listeners.Add(l); }
+        public void RemoveOnPageChangeListener(IOnPageChangeListener l) { listeners.Remove(l); }
+        public void SetOnPageChangeListener(IOnPageChangeListener l) { listeners.Clear(); if (l != null) listeners.Add(l); }
+        public void ClearOnPageChangeListeners() { listeners.Clear(); }
+
+        public PagerAdapter Adapter
+        {
+            get { return adapter; }
+            set
+            {
+                if (adapter != null)
+                {
+                    adapter.UnregisterDataSetObserver(observer);
+                    adapter.StartUpdate(this);
+                    foreach (var kv in items.ToList()) adapter.DestroyItem(this, kv.Key, kv.Value);
+                    adapter.FinishUpdate(this);
+                    items.Clear();
+                    RemoveAllViews();
+                }
+                adapter = value;
+                current = 0;
+                if (adapter != null)
+                {
+                    adapter.RegisterDataSetObserver(observer);
+                    Populate();
+                }
+            }
+        }
+
+        public int CurrentItem { get { return current; } set { SetCurrentItem(value, true); } }
+        public void SetCurrentItem(int item) { SetCurrentItem(item, true); }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            if (adapter == null || adapter.Count == 0) return;
+            item = Math.Max(0, Math.Min(adapter.Count - 1, item));
+            var changed = item != current;
+            current = item;
+            Populate();
+            if (!changed) return;
+            foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
+            if (PageSelected != null) PageSelected(this, new PageSelectedEventArgs(item));
+        }
+
+        void DataChanged()
+        {
+            foreach (var kv in items.ToList())
+            {
+                var p = adapter.GetItemPosition(kv.Value);
+                if (p == PagerAdapter.PositionNone || kv.Key >= adapter.Count)
+                {
+                    adapter.StartUpdate(this);
+                    adapter.DestroyItem(this, kv.Key, kv.Value);
+                    adapter.FinishUpdate(this);
+                    items.Remove(kv.Key);
+                }
+            }
+            if (current >= adapter.Count) current = Math.Max(0, adapter.Count - 1);
+            Populate();
+        }
+
+        void Populate()
+        {
+            var count = adapter.Count;
+            adapter.StartUpdate(this);
+            foreach (var kv in items.ToList())
+                if (Math.Abs(kv.Key - current) > OffscreenPageLimit)
+                {
+                    adapter.DestroyItem(this, kv.Key, kv.Value);
+                    items.Remove(kv.Key);
+                }
+            for (int i = Math.Max(0, current - OffscreenPageLimit); i <= Math.Min(count - 1, current + OffscreenPageLimit); i++)
+                if (!items.ContainsKey(i)) items[i] = adapter.InstantiateItem(this, i);
+            Java.Lang.Object primary;
+            if (items.TryGetValue(current, out primary)) adapter.SetPrimaryItem(this, current, primary);
+            adapter.FinishUpdate(this);
+            if (transformer != null)
+                for (int i = 0; i < ChildCount; i++) transformer.TransformPage(GetChildAt(i), PositionOf(GetChildAt(i)) - current);
+            RequestLayout();
+        }
+
+        int PositionOf(View child)
+        {
+            foreach (var kv in items) if (adapter.IsViewFromObject(child, kv.Value)) return kv.Key;
+            return -1;
+        }
+
+        // The view of the current page (what the user sees), for the launcher.
+        public View CurrentPageView
+        {
+            get
+            {
+                for (int i = 0; i < ChildCount; i++) if (PositionOf(GetChildAt(i)) == current) return GetChildAt(i);
+                return null;
+            }
+        }
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
+        public override bool OnTouchEvent(MotionEvent e) { return false; }
+        public bool ArrowScroll(int direction) { SetCurrentItem(current + (direction == (int)FocusSearchDirection.Left ? -1 : 1)); return true; }
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
+        {
+            base.AddView(child, index, @params ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
+        }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
+    }
+
+    public static class ViewCompat
+    {
+        public static void SetElevation(View view, float elevation) { view.Elevation = elevation; }
+        public static void SetTranslationY(View view, float value) { view.TranslationY = value; }
+        public static void SetAlpha(View view, float value) { view.Alpha = value; }
+        public static bool CanScrollVertically(View v, int direction) { return v.CanScrollVertically(direction); }
+        public static void PostInvalidateOnAnimation(View view) { }
+        public static void PostOnAnimation(View view, Action action) { view.Post(action); }
+    }
+
+    public static class GravityCompat
+    {
+        public const int Start = (int)GravityFlags.Start;
+        public const int End = (int)GravityFlags.End;
+    }
+
+    public static class MotionEventCompat
+    {
+        public static MotionEventActions GetActionMasked(MotionEvent e) { return e.ActionMasked; }
+    }
+}
+
+namespace Android.Support.V4.Widget
+{
+    using View = Android.Views.View;
+
+    // Drawer children (layout_gravity start/left/end/right) are open or closed; the first other child is the content.
+    public class DrawerLayout : ViewGroup
+    {
+        public const int LockModeUnlocked = 0;
+        public const int LockModeLockedClosed = 1;
+        public const int LockModeLockedOpen = 2;
+
+        public interface IDrawerListener : IJavaObject
+        {
+            void OnDrawerClosed(View drawerView);
+            void OnDrawerOpened(View drawerView);
+            void OnDrawerSlide(View drawerView, float slideOffset);
+            void OnDrawerStateChanged(int newState);
+        }
+
+        public class DrawerClosedEventArgs : EventArgs
+        {
+            public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
+            public View DrawerView { get; private set; }
+        }
+
+        public class DrawerOpenedEventArgs : EventArgs
+        {
+            public DrawerOpenedEventArgs(View drawerView) { DrawerView = drawerView; }
+            public View DrawerView { get; private set; }
+        }
+
+        public class DrawerSlideEventArgs : EventArgs
+        {
+            public DrawerSlideEventArgs(View drawerView, float slideOffset) { DrawerView = drawerView; SlideOffset = slideOffset; }
+            public View DrawerView { get; private set; }
+            public float SlideOffset { get; private set; }
+        }
+
+        public class DrawerStateChangedEventArgs : EventArgs
+        {
+            public DrawerStateChangedEventArgs(int newState) { NewState = newState; }
+            public int NewState { get; private set; }
+        }
+
+        public new class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, int gravity) : base(width, height) { Gravity = gravity; }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) Gravity = l.Gravity; }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = (int)new LayoutAttributes(attrs).Gravity("layout_gravity"); }
+            public int Gravity { get; set; }
+        }
+
+        readonly HashSet<View> open = new HashSet<View>();
+        readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
+        int lockMode;
+
+        public DrawerLayout(Context context) : base(context) { }
+        public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+        protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
+        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
+        public event EventHandler<DrawerSlideEventArgs> DrawerSlide;
+        public event EventHandler<DrawerStateChangedEventArgs> DrawerStateChanged;
+        public void SetDrawerListener(IDrawerListener l) { listeners.Clear(); if (l != null) listeners.Add(l); }
+        public void AddDrawerListener(IDrawerListener l) { listeners.Add(l); }
+        public void RemoveDrawerListener(IDrawerListener l) { listeners.Remove(l); }
+        public void SetDrawerShadow(int resId, int gravity) { }
+        public void SetDrawerShadow(Drawable shadowDrawable, int gravity) { }
+        public void SetScrimColor(Android.Graphics.Color color) { }
+        public float DrawerElevation { get; set; }
+        public void SetDrawerLockMode(int mode) { lockMode = mode; if (mode == LockModeLockedClosed) CloseDrawers(); }
+        public void SetDrawerLockMode(int mode, int edgeGravity) { SetDrawerLockMode(mode); }
+        public void SetDrawerLockMode(int mode, View drawerView) { SetDrawerLockMode(mode); }
+        public int GetDrawerLockMode(int edgeGravity) { return lockMode; }
+        public int GetDrawerLockMode(View drawerView) { return lockMode; }
+
+        static int Horizontal(int gravity) { return gravity & 7; }
+
+        bool IsDrawer(View child)
+        {
+            var p = child.LayoutParameters as LayoutParams;
+            return p != null && (Horizontal(p.Gravity) == (int)GravityFlags.Left || Horizontal(p.Gravity) == (int)GravityFlags.Right || (p.Gravity & (int)GravityFlags.Start) == (int)GravityFlags.Start || (p.Gravity & (int)GravityFlags.End) == (int)GravityFlags.End);
+        }
+
+        View FindDrawer(int gravity)
+        {
+            for (int i = 0; i < ChildCount; i++)
+            {
+                var c = GetChildAt(i);
+                var p = c.LayoutParameters as LayoutParams;
+                if (p != null && IsDrawer(c) && Horizontal(p.Gravity) == Horizontal(gravity)) return c;
+            }
+            return null;
+        }
+
+        public bool IsDrawerOpen(View drawer) { return open.Contains(drawer); }
+        public bool IsDrawerOpen(int drawerGravity) { var d = FindDrawer(drawerGravity); return d != null && open.Contains(d); }
+        public bool IsDrawerVisible(View drawer) { return IsDrawerOpen(drawer); }
+        public bool IsDrawerVisible(int drawerGravity) { return IsDrawerOpen(drawerGravity); }
+        public void OpenDrawer(int gravity) { var d = FindDrawer(gravity); if (d != null) OpenDrawer(d); }
+        public void CloseDrawer(int gravity) { var d = FindDrawer(gravity); if (d != null) CloseDrawer(d); }
+
+        // Opening and closing take effect at once; the listeners hear of it from the main looper, when the slide would end.
+        public void OpenDrawer(View drawerView)
+        {
+            if (!open.Add(drawerView)) return;
+            AndroidHost.Post(() =>
+            {
+                foreach (var l in listeners.ToArray()) { l.OnDrawerSlide(drawerView, 1); l.OnDrawerOpened(drawerView); }
+                if (DrawerSlide != null) DrawerSlide(this, new DrawerSlideEventArgs(drawerView, 1));
+                if (DrawerOpened != null) DrawerOpened(this, new DrawerOpenedEventArgs(drawerView));
+            });
+        }
+
+        public void CloseDrawer(View drawerView)
+        {
+            if (!open.Remove(drawerView)) return;
+            AndroidHost.Post(() =>
+            {
+                foreach (var l in listeners.ToArray()) { l.OnDrawerSlide(drawerView, 0); l.OnDrawerClosed(drawerView); }
+                if (DrawerSlide != null) DrawerSlide(this, new DrawerSlideEventArgs(drawerView, 0));
+                if (DrawerClosed != null) DrawerClosed(this, new DrawerClosedEventArgs(drawerView));
+            });
+        }
+
+        public void CloseDrawers() { foreach (var d in open.ToList()) CloseDrawer(d); }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+    }
+}

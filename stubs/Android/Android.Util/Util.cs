@@ -1,0 +1,282 @@
+// Stand-in for Android.Util: Log (to the host's log), IAttributeSet (over a layout's XML attributes), DisplayMetrics of the stand-in screen, TypedValue, a working LruCache.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Android.App;
+using Android.Runtime;
+
+namespace Android.Util
+{
+    public enum LogPriority { Verbose = 2, Debug = 3, Info = 4, Warn = 5, Error = 6, Assert = 7 }
+
+    public static class Log
+    {
+        static int Write(LogPriority p, string tag, string msg)
+        {
+            AndroidHost.Log(p.ToString()[0] + "/" + tag, msg);
+            return 0;
+        }
+
+        static string F(string format, object[] args) { return args == null || args.Length == 0 ? format : string.Format(format, args); }
+
+        public static int Verbose(string tag, string msg) { return Write(LogPriority.Verbose, tag, msg); }
+        public static int Verbose(string tag, string format, params object[] args) { return Write(LogPriority.Verbose, tag, F(format, args)); }
+        public static int Debug(string tag, string msg) { return Write(LogPriority.Debug, tag, msg); }
+        public static int Debug(string tag, string format, params object[] args) { return Write(LogPriority.Debug, tag, F(format, args)); }
+        public static int Info(string tag, string msg) { return Write(LogPriority.Info, tag, msg); }
+        public static int Info(string tag, string format, params object[] args) { return Write(LogPriority.Info, tag, F(format, args)); }
+        public static int Warn(string tag, string msg) { return Write(LogPriority.Warn, tag, msg); }
+        public static int Warn(string tag, string format, params object[] args) { return Write(LogPriority.Warn, tag, F(format, args)); }
+        public static int Warn(string tag, Java.Lang.Throwable tr, string msg) { return Write(LogPriority.Warn, tag, msg + ": " + tr); }
+        public static int Error(string tag, string msg) { return Write(LogPriority.Error, tag, msg); }
+        public static int Error(string tag, string format, params object[] args) { return Write(LogPriority.Error, tag, F(format, args)); }
+        public static int Error(string tag, Java.Lang.Throwable tr, string msg) { return Write(LogPriority.Error, tag, msg + ": " + tr); }
+        public static int Wtf(string tag, string msg) { return Write(LogPriority.Assert, tag, msg); }
+        public static bool IsLoggable(string tag, LogPriority level) { return true; }
+        public static string GetStackTraceString(Java.Lang.Throwable tr) { return tr == null ? "" : tr.ToString(); }
+        public static int WriteLine(LogPriority priority, string tag, string msg) { return Write(priority, tag, msg); }
+    }
+
+    public class AndroidException : Java.Lang.Exception
+    {
+        public AndroidException() { }
+        public AndroidException(string message) : base(message) { }
+    }
+
+    public class AndroidRuntimeException : Java.Lang.RuntimeException
+    {
+        public AndroidRuntimeException(string message) : base(message) { }
+    }
+
+    public interface IAttributeSet : IJavaObject
+    {
+        int AttributeCount { get; }
+        string ClassAttribute { get; }
+        string IdAttribute { get; }
+        string PositionDescription { get; }
+        int StyleAttribute { get; }
+        string GetAttributeName(int index);
+        string GetAttributeValue(int index);
+        string GetAttributeValue(string namespaceURI, string name);
+        bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue);
+        int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue);
+        float GetAttributeFloatValue(string namespaceURI, string attribute, float defaultValue);
+        int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
+        int GetAttributeResourceValue(int index, int defaultValue);
+        int GetAttributeNameResource(int index);
+        int GetIdAttributeResourceValue(int defaultValue);
+    }
+
+    // A layout element's attributes. Names are given as written ("android:id", "local:MvxBind"); a lookup
+    // matches the namespace URI or prefix (or any, when null) and the local or the written name.
+    public sealed class XmlAttributeSet : Java.Lang.Object, IAttributeSet
+    {
+        public sealed class Item
+        {
+            public string Prefix;
+            public string Namespace;
+            public string LocalName;
+            public string Value;
+            public string Name { get { return string.IsNullOrEmpty(Prefix) ? LocalName : Prefix + ":" + LocalName; } }
+        }
+
+        readonly List<Item> items;
+
+        public XmlAttributeSet(IEnumerable<Item> items, string position)
+        {
+            this.items = items.ToList();
+            PositionDescription = position;
+        }
+
+        public IList<Item> Items { get { return items; } }
+        public int AttributeCount { get { return items.Count; } }
+        public string PositionDescription { get; private set; }
+        public string ClassAttribute { get { return GetAttributeValue("", "class"); } }
+        public string IdAttribute { get { return GetAttributeValue(Namespaces.Android, "id"); } }
+        public int StyleAttribute { get { return AppResources.IdOfReference(GetAttributeValue("", "style")); } }
+        public string GetAttributeName(int index) { return items[index].Name; }
+        public string GetAttributeValue(int index) { return items[index].Value; }
+        public int GetAttributeNameResource(int index) { return AppResources.IdOf("attr", items[index].LocalName); }
+
+        Item Find(string ns, string name)
+        {
+            foreach (var i in items)
+                if ((i.LocalName == name || i.Name == name) && (ns == null || ns == i.Namespace || ns == i.Prefix || (ns == "" && i.Prefix == null)))
+                    return i;
+            return null;
+        }
+
+        public string GetAttributeValue(string namespaceURI, string name) { var i = Find(namespaceURI, name); return i == null ? null : i.Value; }
+        public bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue)
+        {
+            var v = AppResources.Resolve(GetAttributeValue(namespaceURI, attribute));
+            return v == null ? defaultValue : v == "true";
+        }
+        public int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue)
+        {
+            int r;
+            return int.TryParse(AppResources.Resolve(GetAttributeValue(namespaceURI, attribute)), NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
+        }
+        public float GetAttributeFloatValue(string namespaceURI, string attribute, float defaultValue)
+        {
+            float r;
+            return float.TryParse(AppResources.Resolve(GetAttributeValue(namespaceURI, attribute)), NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
+        }
+        public int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue)
+        {
+            var v = GetAttributeValue(namespaceURI, attribute);
+            var id = v == null ? 0 : AppResources.IdOfReference(v);
+            return id == 0 ? defaultValue : id;
+        }
+        public int GetAttributeResourceValue(int index, int defaultValue) { var id = AppResources.IdOfReference(items[index].Value); return id == 0 ? defaultValue : id; }
+        public int GetIdAttributeResourceValue(int defaultValue) { return GetAttributeResourceValue(Namespaces.Android, "id", defaultValue); }
+    }
+
+    internal static class Namespaces
+    {
+        public const string Android = "http://schemas.android.com/apk/res/android";
+    }
+
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public const int DensityDefault = 160;
+        public float Density = 3f;
+        public float ScaledDensity = 3f;
+        public int DensityDpi = 480;
+        public int WidthPixels = 1080;
+        public int HeightPixels = 1920;
+        public float Xdpi = 480f;
+        public float Ydpi = 480f;
+        public void SetToDefaults() { }
+    }
+
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+
+    public enum DataType { Null = 0, Reference = 1, Attribute = 2, String = 3, Float = 4, Dimension = 5, Fraction = 6, FirstInt = 16, IntDec = 16, IntHex = 17, IntBoolean = 18, IntColorArgb8 = 28 }
+
+    public class TypedValue : Java.Lang.Object
+    {
+        public DataType Type;
+        public int Data;
+        public int ResourceId;
+        public Java.Lang.ICharSequence String;
+
+        internal static int CreateComplexDimension(int value, ComplexUnitType unit) { return (value << 8) | (int)unit; }
+
+        public static float ApplyDimension([GeneratedEnum] ComplexUnitType unit, float value, DisplayMetrics metrics)
+        {
+            switch (unit)
+            {
+                case ComplexUnitType.Dip: return value * metrics.Density;
+                case ComplexUnitType.Sp: return value * metrics.ScaledDensity;
+                case ComplexUnitType.Pt: return value * metrics.Xdpi / 72f;
+                case ComplexUnitType.In: return value * metrics.Xdpi;
+                case ComplexUnitType.Mm: return value * metrics.Xdpi / 25.4f;
+                default: return value;
+            }
+        }
+
+        public static float ComplexToDimension(int data, DisplayMetrics metrics) { return ApplyDimension((ComplexUnitType)(data & 0xf), data >> 8, metrics); }
+        public static int ComplexToDimensionPixelSize(int data, DisplayMetrics metrics) { return (int)(ComplexToDimension(data, metrics) + 0.5f); }
+    }
+
+    // A least-recently-used cache bounded by SizeOf; EntryRemoved hears of each eviction and replacement.
+    public class LruCache : Java.Lang.Object
+    {
+        readonly LinkedList<KeyValuePair<Java.Lang.Object, Java.Lang.Object>> order = new LinkedList<KeyValuePair<Java.Lang.Object, Java.Lang.Object>>();
+        readonly Dictionary<Java.Lang.Object, LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>>> map = new Dictionary<Java.Lang.Object, LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>>>();
+        int size, maxSize;
+
+        public LruCache(int maxSize) { this.maxSize = maxSize; }
+
+        int hitCount, missCount, putCount, evictionCount;
+        public int HitCount() { return hitCount; }
+        public int MissCount() { return missCount; }
+        public int PutCount() { return putCount; }
+        public int EvictionCount() { return evictionCount; }
+        public int Size() { lock (map) return size; }
+        public int MaxSize() { return maxSize; }
+
+        protected virtual int SizeOf(Java.Lang.Object key, Java.Lang.Object value) { return 1; }
+        protected virtual void EntryRemoved(bool evicted, Java.Lang.Object key, Java.Lang.Object oldValue, Java.Lang.Object newValue) { }
+        protected virtual Java.Lang.Object Create(Java.Lang.Object key) { return null; }
+
+        public Java.Lang.Object Get(Java.Lang.Object key)
+        {
+            lock (map)
+            {
+                LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>> node;
+                if (map.TryGetValue(key, out node))
+                {
+                    order.Remove(node);
+                    order.AddFirst(node);
+                    hitCount++;
+                    return node.Value.Value;
+                }
+                missCount++;
+            }
+            var created = Create(key);
+            if (created != null) Put(key, created);
+            return created;
+        }
+
+        public Java.Lang.Object Put(Java.Lang.Object key, Java.Lang.Object value)
+        {
+            Java.Lang.Object previous = null;
+            lock (map)
+            {
+                putCount++;
+                LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>> node;
+                if (map.TryGetValue(key, out node))
+                {
+                    previous = node.Value.Value;
+                    size -= SizeOf(key, previous);
+                    order.Remove(node);
+                }
+                map[key] = order.AddFirst(new KeyValuePair<Java.Lang.Object, Java.Lang.Object>(key, value));
+                size += SizeOf(key, value);
+            }
+            if (previous != null) EntryRemoved(false, key, previous, value);
+            TrimToSize(maxSize);
+            return previous;
+        }
+
+        public Java.Lang.Object Remove(Java.Lang.Object key)
+        {
+            Java.Lang.Object previous = null;
+            lock (map)
+            {
+                LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>> node;
+                if (!map.TryGetValue(key, out node)) return null;
+                previous = node.Value.Value;
+                map.Remove(key);
+                order.Remove(node);
+                size -= SizeOf(key, previous);
+            }
+            EntryRemoved(false, key, previous, null);
+            return previous;
+        }
+
+        public void TrimToSize(int max)
+        {
+            while (true)
+            {
+                KeyValuePair<Java.Lang.Object, Java.Lang.Object> last;
+                lock (map)
+                {
+                    if (size <= max || order.Count == 0) return;
+                    last = order.Last.Value;
+                    order.RemoveLast();
+                    map.Remove(last.Key);
+                    size -= SizeOf(last.Key, last.Value);
+                    evictionCount++;
+                }
+                EntryRemoved(true, last.Key, last.Value, null);
+            }
+        }
+
+        public void EvictAll() { TrimToSize(-1); }
+        public IDictionary<Java.Lang.Object, Java.Lang.Object> Snapshot() { lock (map) return order.ToDictionary(kv => kv.Key, kv => kv.Value); }
+    }
+}

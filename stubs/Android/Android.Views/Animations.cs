@@ -1,0 +1,290 @@
+// Stand-in for Android.Views.Animations, Android.Animation and Android.Views.InputMethods: animations end at once (their final frame is applied and their end listeners run from the main looper); there is no keyboard.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.Views.Animations
+{
+    public interface IInterpolator : Android.Animation.ITimeInterpolator { }
+
+    public class LinearInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return input; } }
+    public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return (float)(Math.Cos((input + 1) * Math.PI) / 2 + 0.5); } }
+    public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return input * input; } }
+    public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return 1 - (1 - input) * (1 - input); } }
+
+    public static class AnimationUtils
+    {
+        public static IInterpolator LoadInterpolator(Context context, int id)
+        {
+            switch (id)
+            {
+                case Android.Resource.Interpolator.Linear: return new LinearInterpolator();
+                case Android.Resource.Interpolator.Accelerate: return new AccelerateInterpolator();
+                case Android.Resource.Interpolator.Decelerate: return new DecelerateInterpolator();
+                default: return new AccelerateDecelerateInterpolator();
+            }
+        }
+        public static Animation LoadAnimation(Context context, int id) { return new AlphaAnimation(1, 1); }
+        public static long CurrentAnimationTimeMillis() { return SystemClock.UptimeMillis(); }
+    }
+
+    public class Transformation : Java.Lang.Object
+    {
+        public float Alpha { get; set; } = 1;
+        public Android.Graphics.Matrix Matrix { get; } = new Android.Graphics.Matrix();
+    }
+
+    public enum Dimension { Absolute = 0, RelativeToSelf = 1, RelativeToParent = 2 }
+    public enum RepeatMode { Restart = 1, Reverse = 2 }
+
+    public abstract class Animation : Java.Lang.Object
+    {
+        public interface IAnimationListener : IJavaObject
+        {
+            void OnAnimationEnd(Animation animation);
+            void OnAnimationRepeat(Animation animation);
+            void OnAnimationStart(Animation animation);
+        }
+
+        public class AnimationEndEventArgs : EventArgs
+        {
+            public AnimationEndEventArgs(Animation animation) { Animation = animation; }
+            public Animation Animation { get; private set; }
+        }
+
+        public class AnimationStartEventArgs : EventArgs
+        {
+            public AnimationStartEventArgs(Animation animation) { Animation = animation; }
+            public Animation Animation { get; private set; }
+        }
+
+        public class AnimationRepeatEventArgs : EventArgs
+        {
+            public AnimationRepeatEventArgs(Animation animation) { Animation = animation; }
+            public Animation Animation { get; private set; }
+        }
+
+        IAnimationListener listener;
+        bool cancelled;
+
+        protected Animation() { }
+        protected Animation(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public long Duration { get; set; }
+        public long StartOffset { get; set; }
+        public bool FillAfter { get; set; }
+        public bool FillBefore { get; set; } = true;
+        public bool FillEnabled { get; set; }
+        public int RepeatCount { get; set; }
+        public RepeatMode RepeatMode { get; set; } = RepeatMode.Restart;
+        public IInterpolator Interpolator { get; set; }
+        public bool HasStarted { get; private set; }
+        public bool HasEnded { get; private set; }
+        public event EventHandler<AnimationEndEventArgs> AnimationEnd;
+        public event EventHandler<AnimationStartEventArgs> AnimationStart;
+        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
+        public void SetAnimationListener(IAnimationListener l) { listener = l; }
+        public virtual void Initialize(int width, int height, int parentWidth, int parentHeight) { }
+        public void Start() { }
+        public void StartNow() { }
+        public void Reset() { HasStarted = HasEnded = cancelled = false; }
+        public void Cancel() { cancelled = true; }
+        protected virtual void ApplyTransformation(float interpolatedTime, Transformation t) { }
+
+        // Started on a view: from the main looper it starts, jumps to its last frame and, unless it repeats forever, ends.
+        internal void Run(View view)
+        {
+            Reset();
+            AndroidHost.Enqueue(view, this, () =>
+            {
+                if (cancelled) return;
+                HasStarted = true;
+                Initialize(view.Width, view.Height, view.Parent is View ? ((View)view.Parent).Width : 0, view.Parent is View ? ((View)view.Parent).Height : 0);
+                if (listener != null) listener.OnAnimationStart(this);
+                if (AnimationStart != null) AnimationStart(this, new AnimationStartEventArgs(this));
+                var t = new Transformation();
+                ApplyTransformation(1f, t);
+                if (FillAfter) view.Alpha = t.Alpha;
+                if (RepeatCount < 0) return;
+                HasEnded = true;
+                if (listener != null) listener.OnAnimationEnd(this);
+                if (AnimationEnd != null) AnimationEnd(this, new AnimationEndEventArgs(this));
+            }, 0);
+        }
+    }
+
+    public class AlphaAnimation : Animation
+    {
+        readonly float from, to;
+        public AlphaAnimation(float fromAlpha, float toAlpha) { from = fromAlpha; to = toAlpha; }
+        protected override void ApplyTransformation(float interpolatedTime, Transformation t) { t.Alpha = from + (to - from) * interpolatedTime; }
+    }
+
+    public class RotateAnimation : Animation
+    {
+        public RotateAnimation(float fromDegrees, float toDegrees) { }
+        public RotateAnimation(float fromDegrees, float toDegrees, float pivotX, float pivotY) { }
+        public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
+    }
+
+    public class TranslateAnimation : Animation
+    {
+        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
+    }
+
+    public class ScaleAnimation : Animation
+    {
+        public ScaleAnimation(float fromX, float toX, float fromY, float toY) { }
+    }
+
+    public class AnimationSet : Animation
+    {
+        readonly List<Animation> animations = new List<Animation>();
+        public AnimationSet(bool shareInterpolator) { }
+        public void AddAnimation(Animation a) { animations.Add(a); }
+    }
+}
+
+namespace Android.Animation
+{
+    public interface ITimeInterpolator : IJavaObject { float GetInterpolation(float input); }
+
+    public abstract class Animator : Java.Lang.Object
+    {
+        public interface IAnimatorListener : IJavaObject
+        {
+            void OnAnimationCancel(Animator animation);
+            void OnAnimationEnd(Animator animation);
+            void OnAnimationRepeat(Animator animation);
+            void OnAnimationStart(Animator animation);
+        }
+
+        readonly List<IAnimatorListener> listeners = new List<IAnimatorListener>();
+        public event EventHandler AnimationEnd;
+        public event EventHandler AnimationStart;
+        public event EventHandler AnimationCancel;
+
+        public virtual long Duration { get; set; } = 300;
+        public virtual long StartDelay { get; set; }
+        public bool IsRunning { get; private set; }
+        public bool IsStarted { get; private set; }
+        public virtual Animator SetDuration(long duration) { Duration = duration; return this; }
+        public virtual void SetInterpolator(ITimeInterpolator value) { }
+        public void AddListener(IAnimatorListener listener) { listeners.Add(listener); }
+        public void RemoveListener(IAnimatorListener listener) { listeners.Remove(listener); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        protected virtual void ApplyEnd() { }
+        bool cancelled;
+
+        // Ends at once: from the main looper it starts, takes its end values and ends.
+        public virtual void Start()
+        {
+            cancelled = false;
+            IsStarted = IsRunning = true;
+            AndroidHost.Post(() =>
+            {
+                if (cancelled) return;
+                foreach (var l in listeners.ToArray()) l.OnAnimationStart(this);
+                if (AnimationStart != null) AnimationStart(this, EventArgs.Empty);
+                ApplyEnd();
+                IsStarted = IsRunning = false;
+                foreach (var l in listeners.ToArray()) l.OnAnimationEnd(this);
+                if (AnimationEnd != null) AnimationEnd(this, EventArgs.Empty);
+            });
+        }
+
+        public virtual void Cancel()
+        {
+            if (!IsRunning) return;
+            cancelled = true;
+            IsStarted = IsRunning = false;
+            foreach (var l in listeners.ToArray()) l.OnAnimationCancel(this);
+            if (AnimationCancel != null) AnimationCancel(this, EventArgs.Empty);
+            foreach (var l in listeners.ToArray()) l.OnAnimationEnd(this);
+        }
+
+        public virtual void End() { }
+    }
+
+    public class ValueAnimator : Animator
+    {
+        protected float[] Values = new float[0];
+        public float AnimatedFraction { get; private set; }
+        public Java.Lang.Object AnimatedValue { get { return Values.Length == 0 ? null : new Java.Lang.Float(Values[Values.Length - 1]); } }
+        public int RepeatCount { get; set; }
+        public static ValueAnimator OfFloat(params float[] values) { return new ValueAnimator { Values = values }; }
+        public void SetFloatValues(params float[] values) { Values = values; }
+        protected override void ApplyEnd() { AnimatedFraction = 1; }
+    }
+
+    // Sets the named property of its target (a view's alpha, translationX/Y, scaleX/Y, rotation, x, y or a C# property) to its last value.
+    public sealed class ObjectAnimator : ValueAnimator
+    {
+        public Java.Lang.Object Target { get; set; }
+        public string PropertyName { get; set; }
+
+        public static ObjectAnimator OfFloat(Java.Lang.Object target, string propertyName, params float[] values)
+        {
+            return new ObjectAnimator { Target = target, PropertyName = propertyName, Values = values };
+        }
+
+        protected override void ApplyEnd()
+        {
+            base.ApplyEnd();
+            if (Values.Length == 0 || Target == null) return;
+            var v = Values[Values.Length - 1];
+            var view = Target as View;
+            switch (PropertyName.ToLowerInvariant())
+            {
+                case "x": if (view != null) view.SetX(v); return;
+                case "y": if (view != null) view.SetY(v); return;
+            }
+            var p = Target.GetType().GetProperties().FirstOrDefault(x => string.Equals(x.Name, PropertyName, StringComparison.OrdinalIgnoreCase) && x.PropertyType == typeof(float) && x.CanWrite);
+            if (p != null) p.SetValue(Target, v);
+        }
+    }
+
+    public sealed class AnimatorSet : Animator
+    {
+        readonly List<Animator> children = new List<Animator>();
+        public void PlayTogether(params Animator[] items) { children.AddRange(items); }
+        public void PlaySequentially(params Animator[] items) { children.AddRange(items); }
+        public new AnimatorSet SetDuration(long duration) { Duration = duration; foreach (var c in children) c.Duration = duration; return this; }
+        public override void SetInterpolator(ITimeInterpolator value) { foreach (var c in children) c.SetInterpolator(value); }
+        public override void Start() { foreach (var c in children) c.Start(); base.Start(); }
+    }
+
+    public class LayoutTransition : Java.Lang.Object { }
+}
+
+namespace Android.Views.InputMethods
+{
+    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7, ImeNull = 0 }
+
+    [Flags]
+    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+
+    [Flags]
+    public enum ShowSoftInputFlags { None = 0, Implicit = 1, Forced = 2 }
+
+    [Flags]
+    public enum ShowFlags { Implicit = 1, Forced = 2 }
+
+    // There is no soft keyboard: showing and hiding it only records whether it would be up.
+    public sealed class InputMethodManager : Java.Lang.Object
+    {
+        internal static readonly InputMethodManager Instance = new InputMethodManager();
+        public bool IsActive { get; private set; }
+        public bool IsAcceptingText { get { return IsActive; } }
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) { var was = IsActive; IsActive = false; return was; }
+        public bool ShowSoftInput(View view, ShowFlags flags) { IsActive = true; return true; }
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { IsActive = !IsActive; }
+        public void ToggleSoftInputFromWindow(IBinder windowToken, ShowSoftInputFlags showFlags, HideSoftInputFlags hideFlags) { IsActive = !IsActive; }
+        protected override void Dispose(bool disposing) { }
+    }
+}

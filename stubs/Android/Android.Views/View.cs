@@ -1,0 +1,656 @@
+// Stand-in for Android.Views.View: keeps its state (id, visibility, enabled, tag, padding, layout params, scroll, listeners); measures and lays out plainly; never draws.
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views.Animations;
+
+namespace Android.Views
+{
+    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+
+    public enum OverScrollMode { Always = 0, IfContentScrolls = 1, Never = 2 }
+
+    public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
+
+    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
+
+    public enum ImportantForAccessibility { Auto = 0, Yes = 1, No = 2 }
+
+    public interface IViewParent : IJavaObject
+    {
+        IViewParent Parent { get; }
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
+        void RequestLayout();
+    }
+
+    public class View : Java.Lang.Object, Drawable.ICallback
+    {
+        public interface IOnClickListener : IJavaObject { void OnClick(View v); }
+        public interface IOnLongClickListener : IJavaObject { bool OnLongClick(View v); }
+        public interface IOnTouchListener : IJavaObject { bool OnTouch(View v, MotionEvent e); }
+        public interface IOnFocusChangeListener : IJavaObject { void OnFocusChange(View v, bool hasFocus); }
+        public interface IOnLayoutChangeListener : IJavaObject { void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom); }
+        public interface IOnKeyListener : IJavaObject { bool OnKey(View v, Keycode keyCode, KeyEvent e); }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; private set; }
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) { Handled = handled; }
+            public bool Handled { get; set; }
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+            public bool HasFocus { get; private set; }
+        }
+
+        public class KeyEventArgs : EventArgs
+        {
+            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
+            public bool Handled { get; set; }
+            public Keycode KeyCode { get; private set; }
+            public KeyEvent Event { get; private set; }
+        }
+
+        public class LayoutChangeEventArgs : EventArgs
+        {
+            public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
+            {
+                Left = left; Top = top; Right = right; Bottom = bottom; OldLeft = oldLeft; OldTop = oldTop; OldRight = oldRight; OldBottom = oldBottom;
+            }
+            public int Left { get; private set; }
+            public int Top { get; private set; }
+            public int Right { get; private set; }
+            public int Bottom { get; private set; }
+            public int OldLeft { get; private set; }
+            public int OldTop { get; private set; }
+            public int OldRight { get; private set; }
+            public int OldBottom { get; private set; }
+        }
+
+        public static class MeasureSpec
+        {
+            public static int MakeMeasureSpec(int size, [GeneratedEnum] MeasureSpecMode mode) { return (size & 0x3FFFFFFF) | (int)mode; }
+            public static MeasureSpecMode GetMode(int measureSpec) { return (MeasureSpecMode)(measureSpec & unchecked((int)0xC0000000)); }
+            public static int GetSize(int measureSpec) { return measureSpec & 0x3FFFFFFF; }
+        }
+
+        public class BaseSavedState : AbsSavedState
+        {
+            public BaseSavedState(IParcelable superState) : base(superState) { }
+            public BaseSavedState(Parcel source) : base(source) { }
+        }
+
+        public const int NoId = -1;
+        public static readonly int[] EmptyStateSet = new int[0];
+        public static readonly int[] PressedEnabledStateSet = { Android.Resource.Attribute.StatePressed, Android.Resource.Attribute.StateEnabled };
+
+        ViewStates visibility;
+        bool enabled = true;
+        ViewGroup.LayoutParams layoutParams;
+        Drawable background;
+        IOnClickListener clickListener;
+        IOnLongClickListener longClickListener;
+        IOnTouchListener touchListener;
+        IOnFocusChangeListener focusListener;
+        ViewTreeObserver floatingObserver;
+        Dictionary<int, Java.Lang.Object> keyedTags;
+        internal IViewParent parent;
+        internal Window window;
+        int left, top, right, bottom;
+        float alpha = 1;
+
+        public View(Context context) { Context = context; }
+        public View(Context context, IAttributeSet attrs) : this(context, attrs, 0) { }
+        public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0) { }
+        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
+        {
+            Context = context;
+            if (attrs != null) ApplyAttributes(attrs);
+        }
+        protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        // The common layout attributes that a view reads in its constructor.
+        internal virtual void ApplyAttributes(IAttributeSet attrs)
+        {
+            var a = new LayoutAttributes(attrs);
+            var id = a.Reference("id");
+            if (id != 0) Id = id;
+            switch (a.String("visibility"))
+            {
+                case "gone": visibility = ViewStates.Gone; break;
+                case "invisible": visibility = ViewStates.Invisible; break;
+            }
+            var s = a.String("enabled");
+            if (s != null) enabled = s == "true";
+            s = a.String("clickable");
+            if (s != null) Clickable = s == "true";
+            s = a.String("focusable");
+            if (s != null) Focusable = s == "true";
+            s = a.String("tag");
+            if (s != null) Tag = new Java.Lang.String(s);
+            s = a.String("alpha");
+            if (s != null) alpha = a.Float("alpha", 1);
+            s = a.String("contentDescription");
+            if (s != null) ContentDescription = s;
+            var p = a.Dimension("padding", -1);
+            SetPadding(a.Dimension("paddingLeft", a.Dimension("paddingStart", p < 0 ? 0 : p)), a.Dimension("paddingTop", p < 0 ? 0 : p),
+                a.Dimension("paddingRight", a.Dimension("paddingEnd", p < 0 ? 0 : p)), a.Dimension("paddingBottom", p < 0 ? 0 : p));
+            var bg = a.Drawable("background");
+            if (bg != null) background = bg;
+            MinimumHeight = a.Dimension("minHeight", 0);
+            MinimumWidth = a.Dimension("minWidth", 0);
+        }
+
+        public Context Context { get; private set; }
+        public Resources Resources { get { return Context == null ? Resources.Instance : Context.Resources; } }
+        public virtual int Id { get; set; } = NoId;
+        public Java.Lang.Object Tag { get; set; }
+        public Java.Lang.Object GetTag(int key) { Java.Lang.Object v; return keyedTags != null && keyedTags.TryGetValue(key, out v) ? v : null; }
+        public void SetTag(int key, Java.Lang.Object tag) { (keyedTags ?? (keyedTags = new Dictionary<int, Java.Lang.Object>()))[key] = tag; }
+        public string ContentDescription { get; set; }
+        public Java.Lang.ICharSequence ContentDescriptionFormatted { get { return ContentDescription == null ? null : new Java.Lang.String(ContentDescription); } set { ContentDescription = value == null ? null : value.ToString(); } }
+
+        public virtual ViewStates Visibility
+        {
+            get { return visibility; }
+            set
+            {
+                if (visibility == value) return;
+                visibility = value;
+                OnVisibilityChanged(this, value);
+                RequestLayout();
+            }
+        }
+
+        public virtual bool Enabled { get { return enabled; } set { enabled = value; RefreshDrawableState(); } }
+        public virtual bool Activated { get { return activated; } set { activated = value; RefreshDrawableState(); } }
+        bool activated, pressed, selected;
+        public virtual bool Pressed { get { return pressed; } set { pressed = value; RefreshDrawableState(); } }
+        public virtual bool Selected { get { return selected; } set { selected = value; RefreshDrawableState(); } }
+        public bool Clickable { get; set; }
+        public bool LongClickable { get; set; }
+        public bool Focusable { get; set; }
+        public bool FocusableInTouchMode { get; set; }
+        public bool IsFocused { get { return window != null && window.focused == this; } }
+        public virtual bool HasFocus { get { return IsFocused; } }
+        public bool IsShown
+        {
+            get
+            {
+                for (View v = this; v != null; v = v.Parent as View)
+                    if (v.Visibility != ViewStates.Visible) return false;
+                return window != null;
+            }
+        }
+        public bool IsAttachedToWindow { get { return window != null; } }
+        public bool IsInEditMode { get { return false; } }
+        public bool IsInTouchMode { get { return true; } }
+        public bool IsHardwareAccelerated { get { return false; } }
+        public bool WillNotDraw { get; set; }
+        public void SetWillNotDraw(bool value) { WillNotDraw = value; }
+        public bool HapticFeedbackEnabled { get; set; }
+        public bool SoundEffectsEnabled { get; set; }
+        public bool DrawingCacheEnabled { get; set; }
+        public bool HorizontalScrollBarEnabled { get; set; }
+        public bool VerticalScrollBarEnabled { get; set; }
+        public bool HorizontalFadingEdgeEnabled { get; set; }
+        public bool VerticalFadingEdgeEnabled { get; set; }
+        public int MinimumHeight { get; set; }
+        public int MinimumWidth { get; set; }
+        public void SetMinimumHeight(int h) { MinimumHeight = h; }
+        public void SetMinimumWidth(int w) { MinimumWidth = w; }
+        public ImportantForAccessibility ImportantForAccessibility { get; set; }
+        public LayerType LayerType { get; private set; }
+        public void SetLayerType(LayerType type, Paint paint) { LayerType = type; }
+        public int SystemUiVisibility { get; set; }
+        public ViewOutlineProvider OutlineProvider { get; set; }
+        public bool ClipToOutline { get; set; }
+        public bool FitsSystemWindows { get; set; }
+        public void SetFitsSystemWindows(bool value) { FitsSystemWindows = value; }
+
+        public float Alpha { get { return alpha; } set { alpha = value; } }
+        public float Elevation { get; set; }
+        public float TranslationZ { get; set; }
+        public float ScaleX { get; set; } = 1;
+        public float ScaleY { get; set; } = 1;
+        public float PivotX { get; set; }
+        public float PivotY { get; set; }
+        public float TranslationX { get; set; }
+        public float TranslationY { get; set; }
+        public float Rotation { get; set; }
+        public float RotationX { get; set; }
+        public float RotationY { get; set; }
+        public float GetX() { return left + TranslationX; }
+        public float GetY() { return top + TranslationY; }
+        public void SetX(float x) { TranslationX = x - left; }
+        public void SetY(float y) { TranslationY = y - top; }
+
+        public int Left { get { return left; } set { left = value; } }
+        public int Top { get { return top; } set { top = value; } }
+        public int Right { get { return right; } set { right = value; } }
+        public int Bottom { get { return bottom; } set { bottom = value; } }
+        public int Width { get { return right - left; } }
+        public int Height { get { return bottom - top; } }
+        public int MeasuredWidth { get; private set; }
+        public int MeasuredHeight { get; private set; }
+        public int MeasuredWidthAndState { get { return MeasuredWidth; } }
+        public int MeasuredHeightAndState { get { return MeasuredHeight; } }
+        public int Baseline { get { return -1; } }
+
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        public int PaddingStart { get { return PaddingLeft; } }
+        public int PaddingEnd { get { return PaddingRight; } }
+        public virtual void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; RequestLayout(); }
+        public void SetPaddingRelative(int start, int top, int end, int bottom) { SetPadding(start, top, end, bottom); }
+
+        public virtual ViewGroup.LayoutParams LayoutParameters
+        {
+            get { return layoutParams; }
+            set
+            {
+                layoutParams = value;
+                RequestLayout();
+            }
+        }
+
+        public IViewParent Parent { get { return parent; } }
+        public View RootView { get { View v = this; while (v.Parent is View) v = (View)v.Parent; return v; } }
+
+        public Drawable Background { get { return background; } set { SetBackgroundDrawable(value); } }
+        public virtual void SetBackgroundDrawable(Drawable d)
+        {
+            if (background != null) background.Callback = null;
+            background = d;
+            if (d != null) { d.Callback = this; d.SetState(GetDrawableState()); }
+            Invalidate();
+        }
+        public void SetBackground(Drawable d) { SetBackgroundDrawable(d); }
+        public virtual void SetBackgroundColor(Color color) { SetBackgroundDrawable(new ColorDrawable(color)); }
+        public virtual void SetBackgroundResource(int resid) { SetBackgroundDrawable(resid == 0 ? null : Resources.GetDrawable(resid)); }
+        public ColorStateList BackgroundTintList { get; set; }
+
+        public int ScrollX { get; set; }
+        public int ScrollY { get; set; }
+        public virtual void ScrollTo(int x, int y)
+        {
+            if (x == ScrollX && y == ScrollY) return;
+            int ox = ScrollX, oy = ScrollY;
+            ScrollX = x; ScrollY = y;
+            OnScrollChanged(x, y, ox, oy);
+        }
+        public virtual void ScrollBy(int x, int y) { ScrollTo(ScrollX + x, ScrollY + y); }
+        public bool CanScrollVertically(int direction) { return false; }
+        public bool CanScrollHorizontally(int direction) { return false; }
+        public OverScrollMode OverScrollMode { get; set; }
+        public ScrollbarStyles ScrollBarStyle { get; set; }
+        public int ScrollBarSize { get; set; }
+        public bool ScrollbarFadingEnabled { get; set; }
+
+        public Android.Views.Animations.Animation Animation { get; set; }
+        public void StartAnimation(Android.Views.Animations.Animation animation) { Animation = animation; animation.Run(this); }
+        public void SetAnimation(Android.Views.Animations.Animation animation) { Animation = animation; }
+        public void ClearAnimation() { if (Animation != null) Animation.Cancel(); Animation = null; }
+        ViewPropertyAnimator animator;
+        public ViewPropertyAnimator Animate() { return animator ?? (animator = new ViewPropertyAnimator(this)); }
+
+        public Handler Handler { get { return new Handler(Looper.MainLooper); } }
+        public bool Post(Action action) { AndroidHost.Enqueue(this, action, action, 0); return true; }
+        public bool Post(Java.Lang.IRunnable action) { AndroidHost.Enqueue(this, action, action.Run, 0); return true; }
+        public bool PostDelayed(Action action, long delayMillis) { AndroidHost.Enqueue(this, action, action, delayMillis); return true; }
+        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { AndroidHost.Enqueue(this, action, action.Run, delayMillis); return true; }
+        public bool RemoveCallbacks(Action action) { AndroidHost.RemoveMessages(this, action); return true; }
+        public bool RemoveCallbacks(Java.Lang.IRunnable action) { AndroidHost.RemoveMessages(this, action); return true; }
+        public void PostOnAnimation(Action action) { Post(action); }
+
+        public ViewTreeObserver ViewTreeObserver
+        {
+            get
+            {
+                if (window != null) return window.Observer;
+                return floatingObserver ?? (floatingObserver = new ViewTreeObserver());
+            }
+        }
+
+        public IBinder WindowToken { get { return window == null ? null : window.Token; } }
+        public IBinder ApplicationWindowToken { get { return WindowToken; } }
+        public TouchDelegate TouchDelegate { get; set; }
+        public int WindowVisibility { get { return window == null ? (int)ViewStates.Gone : (int)ViewStates.Visible; } }
+        public Display Display { get { return WindowManager.Instance.DefaultDisplay; } }
+
+        public virtual void BringToFront() { var g = Parent as ViewGroup; if (g != null) g.BringChildToFront(this); }
+
+        public static View Inflate(Context context, int resource, ViewGroup root) { return LayoutInflater.From(context).Inflate(resource, root); }
+
+        public View FindViewById(int id) { return id == NoId ? null : FindViewTraversal(id); }
+        public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
+        internal virtual View FindViewTraversal(int id) { return Id == id ? this : null; }
+        public View FindViewWithTag(Java.Lang.Object tag) { return FindViewWithTagTraversal(tag); }
+        internal virtual View FindViewWithTagTraversal(Java.Lang.Object tag) { return tag != null && tag.Equals(Tag) ? this : null; }
+        public View FocusSearch(FocusSearchDirection direction) { return null; }
+
+        public void GetHitRect(Rect outRect) { outRect.Set(left, top, right, bottom); }
+        public bool GetGlobalVisibleRect(Rect r) { var xy = new int[2]; GetLocationOnScreen(xy); r.Set(xy[0], xy[1], xy[0] + Width, xy[1] + Height); return IsShown; }
+        public bool GetLocalVisibleRect(Rect r) { r.Set(0, 0, Width, Height); return IsShown; }
+        public void GetDrawingRect(Rect outRect) { outRect.Set(ScrollX, ScrollY, ScrollX + Width, ScrollY + Height); }
+        public void GetLocationOnScreen(int[] location)
+        {
+            int x = 0, y = 0;
+            for (View v = this; v != null; v = v.Parent as View) { x += v.left - (v == this ? 0 : v.ScrollX); y += v.top - (v == this ? 0 : v.ScrollY); }
+            location[0] = x; location[1] = y;
+        }
+        public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
+        public void GetWindowVisibleDisplayFrame(Rect outRect) { var d = Resources.DisplayMetrics; outRect.Set(0, 0, d.WidthPixels, d.HeightPixels); }
+
+        public event EventHandler Click;
+        public event EventHandler<LongClickEventArgs> LongClick;
+        public event EventHandler<TouchEventArgs> Touch;
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+        public event EventHandler<KeyEventArgs> KeyPress;
+        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+        public event EventHandler<ViewAttachedToWindowEventArgs> ViewAttachedToWindow;
+        public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
+
+        public void SetOnClickListener(IOnClickListener l) { clickListener = l; if (l != null) Clickable = true; }
+        public void SetOnLongClickListener(IOnLongClickListener l) { longClickListener = l; if (l != null) LongClickable = true; }
+        public void SetOnTouchListener(IOnTouchListener l) { touchListener = l; }
+        public void SetOnFocusChangeListener(IOnFocusChangeListener l) { focusListener = l; }
+        public IOnFocusChangeListener OnFocusChangeListener { get { return focusListener; } set { focusListener = value; } }
+        internal bool HasClickHandler { get { return clickListener != null || Click != null; } }
+
+        // A tap as Android's OnTouchEvent ends it: listener, then Click handlers.
+        public virtual bool PerformClick()
+        {
+            var handled = false;
+            if (clickListener != null) { clickListener.OnClick(this); handled = true; }
+            if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
+            return handled;
+        }
+        public bool CallOnClick() { return PerformClick(); }
+        public virtual bool PerformLongClick()
+        {
+            if (longClickListener != null && longClickListener.OnLongClick(this)) return true;
+            if (LongClick != null) { var e = new LongClickEventArgs(true); LongClick(this, e); return e.Handled; }
+            return false;
+        }
+        public bool PerformHapticFeedback(FeedbackConstants feedback) { return false; }
+        public void PlaySoundEffect(SoundEffects soundConstant) { }
+
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (touchListener != null && enabled && touchListener.OnTouch(this, e)) return true;
+            if (Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled) return true;
+            }
+            return OnTouchEvent(e);
+        }
+
+        public virtual bool OnTouchEvent(MotionEvent e)
+        {
+            if (!enabled) return Clickable;
+            if (e.Action == MotionEventActions.Up && (Clickable || HasClickHandler)) { PerformClick(); return true; }
+            return Clickable || LongClickable;
+        }
+
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
+        public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) { return false; }
+        public virtual bool OnKeyUp([GeneratedEnum] Keycode keyCode, KeyEvent e) { return false; }
+        public virtual bool DispatchKeyEvent(KeyEvent e) { return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e); }
+
+        public bool RequestFocus() { return RequestFocus(FocusSearchDirection.Down); }
+        public bool RequestFocus(FocusSearchDirection direction)
+        {
+            if (visibility != ViewStates.Visible) return false;
+            if (window != null) window.SetFocus(this);
+            return true;
+        }
+        public bool RequestFocusFromTouch() { return RequestFocus(); }
+        public virtual void ClearFocus() { if (IsFocused) window.SetFocus(null); }
+        internal void DispatchFocusChanged(bool gained)
+        {
+            OnFocusChanged(gained, FocusSearchDirection.Down, null);
+            if (focusListener != null) focusListener.OnFocusChange(this, gained);
+            if (FocusChange != null) FocusChange(this, new FocusChangeEventArgs(gained));
+        }
+        protected virtual void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Rect previouslyFocusedRect) { }
+
+        public int[] GetDrawableState() { return OnCreateDrawableState(0); }
+        protected virtual int[] OnCreateDrawableState(int extraSpace)
+        {
+            var states = new List<int>();
+            if (enabled) states.Add(Android.Resource.Attribute.StateEnabled);
+            if (pressed) states.Add(Android.Resource.Attribute.StatePressed);
+            if (selected) states.Add(Android.Resource.Attribute.StateSelected);
+            if (activated) states.Add(Android.Resource.Attribute.StateActivated);
+            if (IsFocused) states.Add(Android.Resource.Attribute.StateFocused);
+            return states.ToArray();
+        }
+        protected static int[] MergeDrawableStates(int[] baseState, int[] additionalState)
+        {
+            var r = new List<int>(baseState);
+            r.AddRange(additionalState);
+            return r.ToArray();
+        }
+        public void RefreshDrawableState() { DrawableStateChanged(); }
+        protected virtual void DrawableStateChanged() { if (background != null) background.SetState(GetDrawableState()); }
+        public virtual void JumpDrawablesToCurrentState() { }
+
+        public void InvalidateDrawable(Drawable who) { Invalidate(); }
+        public void ScheduleDrawable(Drawable who, Java.Lang.IRunnable what, long when) { }
+        public void UnscheduleDrawable(Drawable who, Java.Lang.IRunnable what) { }
+
+        public virtual void Invalidate() { }
+        public void Invalidate(Rect dirty) { }
+        public void Invalidate(int l, int t, int r, int b) { }
+        public void PostInvalidate() { }
+        public void PostInvalidateOnAnimation() { }
+        public bool IsLayoutRequested { get; private set; }
+        public virtual void RequestLayout()
+        {
+            if (IsLayoutRequested) return;
+            IsLayoutRequested = true;
+            if (parent != null) parent.RequestLayout();
+            else if (window != null) AndroidHost.RequestLayout();
+        }
+        public void ForceLayout() { IsLayoutRequested = true; }
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) { OnMeasure(widthMeasureSpec, heightMeasureSpec); }
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            SetMeasuredDimension(GetDefaultSize(SuggestedMinimumWidth, widthMeasureSpec), GetDefaultSize(SuggestedMinimumHeight, heightMeasureSpec));
+        }
+        protected int SuggestedMinimumWidth { get { return Math.Max(MinimumWidth, background == null ? 0 : background.MinimumWidth); } }
+        protected int SuggestedMinimumHeight { get { return Math.Max(MinimumHeight, background == null ? 0 : background.MinimumHeight); } }
+        public static int GetDefaultSize(int size, int measureSpec)
+        {
+            var mode = MeasureSpec.GetMode(measureSpec);
+            return mode == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
+        }
+        public static int ResolveSize(int size, int measureSpec)
+        {
+            var mode = MeasureSpec.GetMode(measureSpec);
+            var specSize = MeasureSpec.GetSize(measureSpec);
+            return mode == MeasureSpecMode.Exactly ? specSize : mode == MeasureSpecMode.AtMost ? Math.Min(size, specSize) : size;
+        }
+        public static int ResolveSizeAndState(int size, int measureSpec, int childMeasuredState) { return ResolveSize(size, measureSpec); }
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredWidth = measuredWidth; MeasuredHeight = measuredHeight; }
+
+        public void Layout(int l, int t, int r, int b)
+        {
+            int ol = left, ot = top, or = right, ob = bottom;
+            bool changed = l != ol || t != ot || r != or || b != ob;
+            left = l; top = t; right = r; bottom = b;
+            if (changed) OnSizeChanged(r - l, b - t, or - ol, ob - ot);
+            OnLayout(changed, l, t, r, b);
+            IsLayoutRequested = false;
+            if (changed && LayoutChange != null) LayoutChange(this, new LayoutChangeEventArgs(l, t, r, b, ol, ot, or, ob));
+        }
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
+        protected virtual void OnVisibilityChanged(View changedView, [GeneratedEnum] ViewStates visibility) { }
+        protected virtual void OnFinishInflate() { }
+        internal void PerformFinishInflate() { OnFinishInflate(); }
+        public virtual void Draw(Canvas canvas) { OnDraw(canvas); }
+        protected virtual void OnDraw(Canvas canvas) { }
+        protected virtual void DispatchDraw(Canvas canvas) { }
+        protected virtual void OnAttachedToWindow() { }
+        protected virtual void OnDetachedFromWindow() { }
+        protected virtual void OnWindowVisibilityChanged(ViewStates visibility) { }
+        public virtual void OnWindowFocusChanged(bool hasWindowFocus) { }
+        protected virtual IParcelable OnSaveInstanceState() { return AbsSavedState.EmptyState; }
+        protected virtual void OnRestoreInstanceState(IParcelable state) { }
+        public void SaveHierarchyState(SparseArray container) { }
+        public void RestoreHierarchyState(SparseArray container) { }
+
+        internal virtual void DispatchAttached(Window w)
+        {
+            if (window == w) return;
+            window = w;
+            if (floatingObserver != null) { w.Observer.Merge(floatingObserver); floatingObserver = null; }
+            OnAttachedToWindow();
+            if (ViewAttachedToWindow != null) ViewAttachedToWindow(this, new ViewAttachedToWindowEventArgs(this));
+        }
+
+        internal virtual void DispatchDetached()
+        {
+            if (window == null) return;
+            if (IsFocused) window.focused = null;
+            window = null;
+            OnDetachedFromWindow();
+            if (ViewDetachedFromWindow != null) ViewDetachedFromWindow(this, new ViewDetachedFromWindowEventArgs(this));
+        }
+
+        public override string ToString()
+        {
+            var name = Id == NoId ? null : AppResources.NameOf(Id);
+            return GetType().Name + (name == null ? "" : "#" + name);
+        }
+    }
+
+    public class ViewAttachedToWindowEventArgs : EventArgs
+    {
+        public ViewAttachedToWindowEventArgs(View attachedView) { AttachedView = attachedView; }
+        public View AttachedView { get; private set; }
+    }
+
+    public class ViewDetachedFromWindowEventArgs : EventArgs
+    {
+        public ViewDetachedFromWindowEventArgs(View detachedView) { DetachedView = detachedView; }
+        public View DetachedView { get; private set; }
+    }
+
+    public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
+    public enum FeedbackConstants { LongPress = 0, VirtualKey = 1, KeyboardTap = 3 }
+    public enum SoundEffects { Click = 0 }
+    public enum ScrollbarStyles { InsideOverlay = 0, InsideInset = 16777216, OutsideOverlay = 33554432, OutsideInset = 50331648 }
+
+    public class ViewOutlineProvider : Java.Lang.Object
+    {
+        public static readonly ViewOutlineProvider Background = new ViewOutlineProvider();
+    }
+
+    public abstract class AbsSavedState : Java.Lang.Object, IParcelable
+    {
+        internal static readonly AbsSavedState EmptyState = new EmptyImpl();
+        sealed class EmptyImpl : AbsSavedState { }
+
+        AbsSavedState() { }
+        protected AbsSavedState(IParcelable superState) { SuperState = superState; }
+        protected AbsSavedState(Parcel source) { }
+
+        public IParcelable SuperState { get; private set; }
+        public int DescribeContents() { return 0; }
+        public virtual void WriteToParcel(Parcel dest, [GeneratedEnum] ParcelableWriteFlags flags) { dest.WriteParcelable(SuperState, flags); }
+    }
+
+    public class SparseArray : Java.Lang.Object
+    {
+        readonly Dictionary<int, Java.Lang.Object> map = new Dictionary<int, Java.Lang.Object>();
+        public void Put(int key, Java.Lang.Object value) { map[key] = value; }
+        public Java.Lang.Object Get(int key) { Java.Lang.Object v; return map.TryGetValue(key, out v) ? v : null; }
+        public int Size() { return map.Count; }
+    }
+
+    public class TouchDelegate : Java.Lang.Object
+    {
+        public TouchDelegate(Rect bounds, View delegateView) { Bounds = bounds; DelegateView = delegateView; }
+        public Rect Bounds { get; private set; }
+        public View DelegateView { get; private set; }
+        public virtual bool OnTouchEvent(MotionEvent e) { return DelegateView.DispatchTouchEvent(e); }
+    }
+
+    // Layout listeners of a window; the host calls them after each layout pass.
+    public sealed class ViewTreeObserver : Java.Lang.Object
+    {
+        public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
+        public interface IOnPreDrawListener : IJavaObject { bool OnPreDraw(); }
+        public interface IOnScrollChangedListener : IJavaObject { void OnScrollChanged(); }
+        public interface IOnGlobalFocusChangeListener : IJavaObject { void OnGlobalFocusChanged(View oldFocus, View newFocus); }
+
+        readonly List<IOnGlobalLayoutListener> layout = new List<IOnGlobalLayoutListener>();
+        readonly List<IOnPreDrawListener> preDraw = new List<IOnPreDrawListener>();
+        readonly List<IOnScrollChangedListener> scroll = new List<IOnScrollChangedListener>();
+
+        public bool IsAlive { get; private set; } = true;
+        public event EventHandler GlobalLayout;
+        public event EventHandler<PreDrawEventArgs> PreDraw;
+
+        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Add(l); AndroidHost.RequestLayout(); }
+        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Remove(l); }
+        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener l) { RemoveOnGlobalLayoutListener(l); }
+        public void AddOnPreDrawListener(IOnPreDrawListener l) { CheckAlive(); preDraw.Add(l); AndroidHost.RequestLayout(); }
+        public void RemoveOnPreDrawListener(IOnPreDrawListener l) { CheckAlive(); preDraw.Remove(l); }
+        public void AddOnScrollChangedListener(IOnScrollChangedListener l) { CheckAlive(); scroll.Add(l); }
+        public void RemoveOnScrollChangedListener(IOnScrollChangedListener l) { CheckAlive(); scroll.Remove(l); }
+
+        void CheckAlive() { if (!IsAlive) throw new Java.Lang.IllegalStateException("This ViewTreeObserver is not alive, call getViewTreeObserver() again"); }
+
+        // A detached view's observer hands its listeners to the window's one when the view is attached, and dies.
+        internal void Merge(ViewTreeObserver floating)
+        {
+            layout.AddRange(floating.layout);
+            preDraw.AddRange(floating.preDraw);
+            scroll.AddRange(floating.scroll);
+            GlobalLayout += floating.GlobalLayout;
+            PreDraw += floating.PreDraw;
+            floating.IsAlive = false;
+        }
+
+        internal bool HasLayoutListeners { get { return layout.Count > 0 || GlobalLayout != null || preDraw.Count > 0 || PreDraw != null; } }
+
+        public void DispatchOnGlobalLayout()
+        {
+            foreach (var l in layout.ToArray()) l.OnGlobalLayout();
+            if (GlobalLayout != null) GlobalLayout(this, EventArgs.Empty);
+            foreach (var l in preDraw.ToArray()) l.OnPreDraw();
+            if (PreDraw != null) PreDraw(this, new PreDrawEventArgs(true));
+        }
+
+        public class PreDrawEventArgs : EventArgs
+        {
+            public PreDrawEventArgs(bool handled) { Handled = handled; }
+            public bool Handled { get; set; }
+        }
+    }
+}

@@ -1,0 +1,263 @@
+// Stand-in for Android.Webkit: a WebView with no browser engine: it keeps its URL, history, settings and JavaScript interfaces, and each load "finishes" at once through its clients.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Webkit
+{
+    public enum ClientError { Unknown = -1, HostLookup = -2, UnsupportedAuthScheme = -3, Authentication = -4, ProxyAuthentication = -5, Connect = -6, Io = -7, Timeout = -8, RedirectLoop = -9, UnsupportedScheme = -10, FailedSslHandshake = -11, BadUrl = -12, File = -13, FileNotFound = -14, TooManyRequests = -15 }
+
+    public enum CacheModes { Default = -1, NoCache = 2, CacheElseNetwork = 1, CacheOnly = 3 }
+
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool JavaScriptEnabled { get; set; }
+        public bool DomStorageEnabled { get; set; }
+        public bool DatabaseEnabled { get; set; }
+        public bool AllowFileAccess { get; set; } = true;
+        public bool AllowContentAccess { get; set; } = true;
+        public bool AllowFileAccessFromFileURLs { get; set; }
+        public bool AllowUniversalAccessFromFileURLs { get; set; }
+        public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
+        public bool LoadWithOverviewMode { get; set; }
+        public bool UseWideViewPort { get; set; }
+        public bool BuiltInZoomControls { get; set; }
+        public bool DisplayZoomControls { get; set; }
+        public bool LoadsImagesAutomatically { get; set; } = true;
+        public bool MediaPlaybackRequiresUserGesture { get; set; } = true;
+        public string DefaultTextEncodingName { get; set; } = "UTF-8";
+        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 5.0; Console) AppleWebKit/537.36 (KHTML, like Gecko) Version/4.0 Chrome/37.0.0.0 Mobile Safari/537.36";
+        public CacheModes CacheMode { get; set; } = CacheModes.Default;
+        public int TextZoom { get; set; } = 100;
+        public void SetSupportZoom(bool support) { }
+        public void SetAppCacheEnabled(bool flag) { }
+        public void SetGeolocationEnabled(bool flag) { }
+    }
+
+    public interface IValueCallback : IJavaObject { void OnReceiveValue(Java.Lang.Object value); }
+
+    public interface IWebResourceRequest : IJavaObject
+    {
+        Android.Net.Uri Url { get; }
+        string Method { get; }
+        bool IsForMainFrame { get; }
+        IDictionary<string, string> RequestHeaders { get; }
+    }
+
+    public class WebResourceResponse : Java.Lang.Object
+    {
+        public WebResourceResponse(string mimeType, string encoding, Stream data) { MimeType = mimeType; Encoding = encoding; Data = data; }
+        public string MimeType { get; set; }
+        public string Encoding { get; set; }
+        public Stream Data { get; set; }
+    }
+
+    public class WebResourceError : Java.Lang.Object
+    {
+        public ClientError ErrorCode { get; internal set; }
+        public string Description { get; internal set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class JavascriptInterfaceAttribute : Attribute { }
+
+    public class WebViewClient : Java.Lang.Object
+    {
+        public WebViewClient() { }
+        protected WebViewClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) { return false; }
+        public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) { return ShouldOverrideUrlLoading(view, request.Url.ToString()); }
+        public virtual WebResourceResponse ShouldInterceptRequest(WebView view, string url) { return null; }
+        public virtual WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request) { return ShouldInterceptRequest(view, request.Url.ToString()); }
+        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
+        public virtual void OnPageFinished(WebView view, string url) { }
+        public virtual void OnLoadResource(WebView view, string url) { }
+        public virtual void OnReceivedError(WebView view, [GeneratedEnum] ClientError errorCode, string description, string failingUrl) { }
+        public virtual void OnReceivedError(WebView view, IWebResourceRequest request, WebResourceError error) { }
+        public virtual void OnReceivedSslError(WebView view, SslErrorHandler handler, Android.Net.Http.SslError error) { handler.Cancel(); }
+        public virtual void DoUpdateVisitedHistory(WebView view, string url, bool isReload) { }
+    }
+
+    public class SslErrorHandler : Java.Lang.Object
+    {
+        public void Proceed() { }
+        public void Cancel() { }
+    }
+
+    public class WebChromeClient : Java.Lang.Object
+    {
+        public WebChromeClient() { }
+        protected WebChromeClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual void OnProgressChanged(WebView view, int newProgress) { }
+        public virtual void OnReceivedTitle(WebView view, string title) { }
+        public virtual bool OnJsAlert(WebView view, string url, string message, JsResult result) { return false; }
+        public virtual bool OnConsoleMessage(ConsoleMessage consoleMessage) { return false; }
+    }
+
+    public class JsResult : Java.Lang.Object
+    {
+        public void Confirm() { }
+        public void Cancel() { }
+    }
+
+    public class ConsoleMessage : Java.Lang.Object
+    {
+        public string Message() { return null; }
+    }
+
+    sealed class ResourceRequest : Java.Lang.Object, IWebResourceRequest
+    {
+        public ResourceRequest(string url) { Url = Android.Net.Uri.Parse(url); }
+        public Android.Net.Uri Url { get; private set; }
+        public string Method { get { return "GET"; } }
+        public bool IsForMainFrame { get { return true; } }
+        public IDictionary<string, string> RequestHeaders { get { return new Dictionary<string, string>(); } }
+    }
+
+    public class WebView : AbsoluteLayout
+    {
+        readonly WebSettings settings = new WebSettings();
+        readonly List<string> history = new List<string>();
+        internal readonly Dictionary<string, Java.Lang.Object> Interfaces = new Dictionary<string, Java.Lang.Object>();
+        WebViewClient client = new WebViewClient();
+        WebChromeClient chrome = new WebChromeClient();
+
+        public WebView(Context context) : base(context) { }
+        public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public WebView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public WebSettings Settings { get { return settings; } }
+        public string Url { get; private set; }
+        public string OriginalUrl { get { return Url; } }
+        public string Title { get; private set; }
+        public int Progress { get; private set; }
+        public int ContentHeight { get { return 0; } }
+        public float Scale { get { return 1; } }
+        // The HTML last given with LoadData/LoadDataWithBaseURL.
+        public string LoadedData { get; private set; }
+        public WebViewClient WebViewClient { get { return client; } }
+        public WebChromeClient WebChromeClient { get { return chrome; } }
+
+        public void SetWebViewClient(WebViewClient c) { client = c ?? new WebViewClient(); }
+        public void SetWebChromeClient(WebChromeClient c) { chrome = c ?? new WebChromeClient(); }
+        public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) { Interfaces[interfaceName] = obj; }
+        public void RemoveJavascriptInterface(string interfaceName) { Interfaces.Remove(interfaceName); }
+
+        public void LoadUrl(string url) { LoadUrl(url, null); }
+
+        public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
+        {
+            if (url != null && url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+            {
+                AndroidHost.Log("WebView", "script: " + url);
+                return;
+            }
+            Load(url, null, true);
+        }
+
+        public void LoadData(string data, string mimeType, string encoding) { Load("data:" + mimeType, data, true); }
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Load(baseUrl ?? "about:blank", data, true); }
+        public void PostUrl(string url, byte[] postData) { Load(url, null, true); }
+
+        void Load(string url, string data, bool addToHistory)
+        {
+            Url = url;
+            LoadedData = data;
+            if (addToHistory && (history.Count == 0 || history[history.Count - 1] != url)) history.Add(url);
+            Progress = 0;
+            AndroidHost.Log("WebView", "load " + url);
+            AndroidHost.Enqueue(this, "load", () =>
+            {
+                if (Url != url) return;
+                client.OnPageStarted(this, url, null);
+                Progress = 100;
+                chrome.OnProgressChanged(this, 100);
+                client.DoUpdateVisitedHistory(this, url, false);
+                client.OnPageFinished(this, url);
+            }, 0);
+        }
+
+        public void Reload() { if (Url != null) Load(Url, LoadedData, false); }
+        public void StopLoading() { AndroidHost.RemoveMessages(this, "load"); Progress = 100; }
+        public bool CanGoBack() { return history.Count > 1; }
+        public bool CanGoForward() { return false; }
+        public void GoBack()
+        {
+            if (!CanGoBack()) return;
+            history.RemoveAt(history.Count - 1);
+            Load(history[history.Count - 1], null, false);
+        }
+        public void GoForward() { }
+        public void ClearHistory() { if (history.Count > 1) history.RemoveRange(0, history.Count - 1); }
+        public void ClearCache(bool includeDiskFiles) { }
+        public void ClearFormData() { }
+        public void OnPause() { }
+        public void OnResume() { }
+        public void PauseTimers() { }
+        public void ResumeTimers() { }
+        public void Destroy() { }
+
+        // There is no script engine: a script evaluates to null.
+        public void EvaluateJavascript(string script, IValueCallback resultCallback)
+        {
+            AndroidHost.Log("WebView", "script: " + script);
+            if (resultCallback != null) AndroidHost.Enqueue(this, script, () => resultCallback.OnReceiveValue(new Java.Lang.String("null")), 0);
+        }
+
+        public static void SetWebContentsDebuggingEnabled(bool enabled) { }
+        public override string ToString() { return base.ToString() + (Url == null ? "" : " <" + Url + ">"); }
+    }
+
+    public sealed class MimeTypeMap : Java.Lang.Object
+    {
+        static readonly Dictionary<string, string> types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "pdf", "application/pdf" }, { "doc", "application/msword" }, { "docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document" },
+            { "xls", "application/vnd.ms-excel" }, { "xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" },
+            { "ppt", "application/vnd.ms-powerpoint" }, { "pptx", "application/vnd.openxmlformats-officedocument.presentationml.presentation" },
+            { "txt", "text/plain" }, { "html", "text/html" }, { "htm", "text/html" }, { "js", "application/javascript" }, { "css", "text/css" },
+            { "png", "image/png" }, { "jpg", "image/jpeg" }, { "jpeg", "image/jpeg" }, { "gif", "image/gif" }, { "zip", "application/zip" },
+            { "mp4", "video/mp4" }, { "mp3", "audio/mpeg" }, { "json", "application/json" }, { "xml", "text/xml" }, { "rtf", "application/rtf" },
+        };
+
+        public static MimeTypeMap Singleton { get; } = new MimeTypeMap();
+        public string GetMimeTypeFromExtension(string extension) { string t; return extension != null && types.TryGetValue(extension, out t) ? t : null; }
+        public string GetExtensionFromMimeType(string mimeType) { foreach (var kv in types) if (kv.Value == mimeType) return kv.Key; return null; }
+        public bool HasExtension(string extension) { return extension != null && types.ContainsKey(extension); }
+        public static string GetFileExtensionFromUrl(string url) { var p = (url ?? "").Split('?', '#')[0]; var i = p.LastIndexOf('.'); return i < 0 || i < p.LastIndexOf('/') ? "" : p.Substring(i + 1); }
+    }
+
+    public sealed class CookieManager : Java.Lang.Object
+    {
+        public static CookieManager Instance { get; } = new CookieManager();
+        public void SetAcceptCookie(bool accept) { }
+        public void RemoveAllCookie() { }
+        public void RemoveAllCookies(IValueCallback callback) { }
+        public string GetCookie(string url) { return null; }
+        public void SetCookie(string url, string value) { }
+    }
+}
+
+namespace Android.Net.Http
+{
+    public class SslError : Java.Lang.Object { }
+}
+
+namespace Android.Widget
+{
+    public class AbsoluteLayout : Android.Views.ViewGroup
+    {
+        public AbsoluteLayout(Context context) : base(context) { }
+        public AbsoluteLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public AbsoluteLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected AbsoluteLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+}

@@ -1,0 +1,472 @@
+// Stand-in for Android.Widget's layouts, images, progress bars and scroll views: children, params, scroll and state are kept; layout is plain (frame, or stacked for LinearLayout).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public enum Orientation { Horizontal = 0, Vertical = 1 }
+
+    public class FrameLayout : ViewGroup
+    {
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public new const int MatchParent = -1;
+            public new const int WrapContent = -2;
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = new LayoutAttributes(attrs).Gravity("layout_gravity"); }
+            public GravityFlags Gravity { get; set; }
+        }
+
+        public FrameLayout(Context context) : base(context) { }
+        public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+        protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public Drawable Foreground { get; set; }
+        public bool MeasureAllChildren { get; set; }
+        public void SetForegroundGravity(GravityFlags g) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+    }
+
+    public class LinearLayout : ViewGroup
+    {
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) { Weight = l.Weight; Gravity = l.Gravity; } }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+            {
+                var a = new LayoutAttributes(attrs);
+                Weight = a.Float("layout_weight", 0);
+                Gravity = a.Gravity("layout_gravity");
+            }
+            public float Weight { get; set; }
+            public GravityFlags Gravity { get; set; } = GravityFlags.NoGravity;
+        }
+
+        public LinearLayout(Context context) : base(context) { }
+        public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+        protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        internal override void ApplyAttributes(IAttributeSet attrs)
+        {
+            base.ApplyAttributes(attrs);
+            var a = new LayoutAttributes(attrs);
+            Orientation = a.String("orientation") == "vertical" ? Orientation.Vertical : Orientation.Horizontal;
+            Gravity = a.Gravity("gravity");
+            WeightSum = a.Float("weightSum", -1);
+        }
+
+        public Orientation Orientation { get; set; }
+        public GravityFlags Gravity { get; private set; }
+        public float WeightSum { get; set; } = -1;
+        public bool BaselineAligned { get; set; }
+        public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
+        public void SetHorizontalGravity(GravityFlags gravity) { Gravity = gravity; }
+        public void SetVerticalGravity(GravityFlags gravity) { Gravity = gravity; }
+        public ShowDividers ShowDividers { get; set; }
+        public Drawable DividerDrawable { get; set; }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
+        {
+            return Orientation == Orientation.Horizontal ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent) : new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+        }
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+
+        // Children one after another along the orientation; their weights are not shared out.
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            int along = 0, across = 0;
+            var vertical = Orientation == Orientation.Vertical;
+            foreach (var c in Children)
+            {
+                if (c.Visibility == ViewStates.Gone) continue;
+                MeasureChildWithMargins(c, widthMeasureSpec, vertical ? 0 : along, heightMeasureSpec, vertical ? along : 0);
+                var m = c.LayoutParameters as MarginLayoutParams;
+                int mw = m == null ? 0 : m.LeftMargin + m.RightMargin, mh = m == null ? 0 : m.TopMargin + m.BottomMargin;
+                along += vertical ? c.MeasuredHeight + mh : c.MeasuredWidth + mw;
+                across = Math.Max(across, vertical ? c.MeasuredWidth + mw : c.MeasuredHeight + mh);
+            }
+            int w = vertical ? across : along, h = vertical ? along : across;
+            SetMeasuredDimension(ResolveSize(w + PaddingLeft + PaddingRight, widthMeasureSpec), ResolveSize(h + PaddingTop + PaddingBottom, heightMeasureSpec));
+            // The space left along the orientation is shared by weight, as layout_weight asks.
+            var weighted = Children.Where(c => c.Visibility != ViewStates.Gone && c.LayoutParameters is LayoutParams && ((LayoutParams)c.LayoutParameters).Weight > 0).ToList();
+            var total = weighted.Sum(c => ((LayoutParams)c.LayoutParameters).Weight);
+            var free = (vertical ? MeasuredHeight - PaddingTop - PaddingBottom : MeasuredWidth - PaddingLeft - PaddingRight) - along;
+            if (free <= 0 || total <= 0) return;
+            foreach (var c in weighted)
+            {
+                var extra = (int)(free * ((LayoutParams)c.LayoutParameters).Weight / (WeightSum > 0 ? WeightSum : total));
+                if (vertical) c.Measure(MeasureSpec.MakeMeasureSpec(c.MeasuredWidth, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(c.MeasuredHeight + extra, MeasureSpecMode.Exactly));
+                else c.Measure(MeasureSpec.MakeMeasureSpec(c.MeasuredWidth + extra, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(c.MeasuredHeight, MeasureSpecMode.Exactly));
+            }
+        }
+
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            int pos = Orientation == Orientation.Vertical ? PaddingTop : PaddingLeft;
+            foreach (var c in Children)
+            {
+                if (c.Visibility == ViewStates.Gone) continue;
+                var m = c.LayoutParameters as MarginLayoutParams;
+                int ml = m == null ? 0 : m.LeftMargin, mt = m == null ? 0 : m.TopMargin, mr = m == null ? 0 : m.RightMargin, mb = m == null ? 0 : m.BottomMargin;
+                if (Orientation == Orientation.Vertical)
+                {
+                    c.Layout(PaddingLeft + ml, pos + mt, PaddingLeft + ml + c.MeasuredWidth, pos + mt + c.MeasuredHeight);
+                    pos += mt + c.MeasuredHeight + mb;
+                }
+                else
+                {
+                    c.Layout(pos + ml, PaddingTop + mt, pos + ml + c.MeasuredWidth, PaddingTop + mt + c.MeasuredHeight);
+                    pos += ml + c.MeasuredWidth + mr;
+                }
+            }
+        }
+    }
+
+    [Flags]
+    public enum ShowDividers { None = 0, Beginning = 1, Middle = 2, End = 4 }
+
+    public enum LayoutRules
+    {
+        LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8,
+        AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14,
+        CenterVertical = 15, StartOf = 16, EndOf = 17, AlignStart = 18, AlignEnd = 19, AlignParentStart = 20, AlignParentEnd = 21, True = -1,
+    }
+
+    public class RelativeLayout : ViewGroup
+    {
+        public const int True = -1;
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            readonly int[] rules = new int[22];
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) Array.Copy(l.rules, rules, rules.Length); }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+            {
+                var a = new LayoutAttributes(attrs);
+                foreach (LayoutRules rule in Enum.GetValues(typeof(LayoutRules)))
+                {
+                    if (rule == LayoutRules.True) continue;
+                    var name = "layout_" + char.ToLowerInvariant(rule.ToString()[0]) + rule.ToString().Substring(1);
+                    var v = a.Raw(name);
+                    if (v == null) continue;
+                    rules[(int)rule] = v == "true" ? True : v == "false" ? 0 : a.Reference(name);
+                }
+            }
+            public int[] GetRules() { return rules; }
+            public void AddRule(LayoutRules verb) { rules[(int)verb] = True; }
+            public void AddRule(LayoutRules verb, int anchor) { rules[(int)verb] = anchor; }
+            public void RemoveRule(LayoutRules verb) { rules[(int)verb] = 0; }
+            public bool AlignWithParent { get; set; }
+        }
+
+        public RelativeLayout(Context context) : base(context) { }
+        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+        protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public void SetGravity(GravityFlags gravity) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent); }
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+    }
+
+    public class Space : View
+    {
+        public Space(Context context) : base(context) { }
+        public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class ImageView : View
+    {
+        public sealed class ScaleType : Java.Lang.Object
+        {
+            readonly string name;
+            ScaleType(string name) { this.name = name; }
+            public static readonly ScaleType Matrix = new ScaleType("MATRIX");
+            public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
+            public static readonly ScaleType FitStart = new ScaleType("FIT_START");
+            public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
+            public static readonly ScaleType FitEnd = new ScaleType("FIT_END");
+            public static readonly ScaleType Center = new ScaleType("CENTER");
+            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
+            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
+            internal static ScaleType Parse(string s)
+            {
+                switch (s)
+                {
+                    case "matrix": return Matrix;
+                    case "fitXY": return FitXy;
+                    case "fitStart": return FitStart;
+                    case "fitEnd": return FitEnd;
+                    case "center": return Center;
+                    case "centerCrop": return CenterCrop;
+                    case "centerInside": return CenterInside;
+                    default: return FitCenter;
+                }
+            }
+            public override string ToString() { return name; }
+        }
+
+        Drawable drawable;
+        Matrix imageMatrix = new Matrix();
+
+        public ImageView(Context context) : base(context) { }
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+        protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        internal override void ApplyAttributes(IAttributeSet attrs)
+        {
+            base.ApplyAttributes(attrs);
+            var a = new LayoutAttributes(attrs);
+            var src = a.Drawable("src");
+            if (src != null) drawable = src;
+            var st = a.String("scaleType");
+            if (st != null) scaleType = ScaleType.Parse(st);
+            AdjustViewBounds = a.Bool("adjustViewBounds") == true;
+        }
+
+        ScaleType scaleType = ScaleType.FitCenter;
+        public Drawable Drawable { get { return drawable; } }
+        public Matrix ImageMatrix { get { return imageMatrix; } set { imageMatrix = value ?? new Matrix(); Invalidate(); } }
+        public bool AdjustViewBounds { get; set; }
+        public int MaxWidth { get; private set; } = int.MaxValue;
+        public int MaxHeight { get; private set; } = int.MaxValue;
+        public ColorFilter ColorFilter { get; private set; }
+        public int ImageAlpha { get; set; } = 255;
+        public ColorStateList ImageTintList { get; set; }
+        public bool CropToPadding { get; set; }
+        public ScaleType GetScaleType() { return scaleType; }
+        public void SetScaleType(ScaleType st) { scaleType = st; }
+        public virtual void SetMaxWidth(int maxWidth) { MaxWidth = maxWidth; }
+        public virtual void SetMaxHeight(int maxHeight) { MaxHeight = maxHeight; }
+        public virtual void SetAdjustViewBounds(bool adjust) { AdjustViewBounds = adjust; }
+        public virtual void SetImageDrawable(Drawable d) { drawable = d; RequestLayout(); }
+        public virtual void SetImageBitmap(Bitmap bm) { SetImageDrawable(bm == null ? null : new BitmapDrawable(Resources, bm)); }
+        public virtual void SetImageResource(int resId) { SetImageDrawable(resId == 0 ? null : Resources.GetDrawable(resId)); }
+        public virtual void SetImageURI(Android.Net.Uri uri) { SetImageDrawable(uri == null ? null : Drawable.CreateFromPath(uri.Path)); }
+        public void SetColorFilter(ColorFilter cf) { ColorFilter = cf; }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = new PorterDuffColorFilter(color, mode); }
+        public void SetColorFilter(Color color) { SetColorFilter(color, PorterDuff.Mode.SrcAtop); }
+        public void ClearColorFilter() { ColorFilter = null; }
+        public void SetImageLevel(int level) { if (drawable != null) drawable.SetLevel(level); }
+        public void SetAlpha(int alpha) { ImageAlpha = alpha; }
+        public override string ToString() { return base.ToString() + (drawable == null ? "" : " [" + drawable + "]"); }
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context) { Clickable = true; }
+        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+        public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
+        protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context) { }
+        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        internal override void ApplyAttributes(IAttributeSet attrs)
+        {
+            base.ApplyAttributes(attrs);
+            var a = new LayoutAttributes(attrs);
+            Max = a.Int("max", 100);
+            progress = a.Int("progress", 0);
+            Indeterminate = a.Bool("indeterminate") ?? true;
+        }
+
+        int progress;
+        public virtual bool Indeterminate { get; set; } = true;
+        public int Max { get; set; } = 100;
+        public virtual int Progress { get { return progress; } set { progress = Math.Max(0, Math.Min(Max, value)); OnProgressChanged(); } }
+        public int SecondaryProgress { get; set; }
+        public Drawable IndeterminateDrawable { get; set; }
+        public Drawable ProgressDrawable { get; set; }
+        public ColorStateList ProgressTintList { get; set; }
+        public ColorStateList IndeterminateTintList { get; set; }
+        public void IncrementProgressBy(int diff) { Progress += diff; }
+        internal virtual void OnProgressChanged() { }
+    }
+
+    public abstract class AbsSeekBar : ProgressBar
+    {
+        protected AbsSeekBar(Context context) : base(context) { }
+        protected AbsSeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public Drawable Thumb { get; set; }
+    }
+
+    public class SeekBar : AbsSeekBar
+    {
+        public class ProgressChangedEventArgs : EventArgs
+        {
+            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser) { SeekBar = seekBar; Progress = progress; FromUser = fromUser; }
+            public SeekBar SeekBar { get; private set; }
+            public int Progress { get; private set; }
+            public bool FromUser { get; private set; }
+        }
+
+        public SeekBar(Context context) : base(context) { }
+        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+        internal override void OnProgressChanged() { if (ProgressChanged != null) ProgressChanged(this, new ProgressChangedEventArgs(this, Progress, false)); }
+    }
+
+    public class RatingBar : AbsSeekBar
+    {
+        public class RatingBarChangeEventArgs : EventArgs
+        {
+            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser) { RatingBar = ratingBar; Rating = rating; FromUser = fromUser; }
+            public RatingBar RatingBar { get; private set; }
+            public float Rating { get; private set; }
+            public bool FromUser { get; private set; }
+        }
+
+        public RatingBar(Context context) : base(context) { }
+        public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        float rating;
+        public int NumStars { get; set; } = 5;
+        public float StepSize { get; set; } = 0.5f;
+        public bool IsIndicator { get; set; }
+        public float Rating { get { return rating; } set { rating = value; if (RatingBarChange != null) RatingBarChange(this, new RatingBarChangeEventArgs(this, value, false)); } }
+        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context) { }
+        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public bool FillViewport { get; set; }
+        public bool SmoothScrollingEnabled { get; set; } = true;
+        public int MaxScrollAmount { get { return Height / 2; } }
+        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
+        public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
+        public void SmoothScrollBy(int dx, int dy) { ScrollBy(dx, dy); }
+        public virtual void Fling(int velocityY) { }
+        public bool FullScroll(FocusSearchDirection direction) { ScrollTo(ScrollX, direction == FocusSearchDirection.Down ? Math.Max(0, ChildCount == 0 ? 0 : GetChildAt(0).Height - Height) : 0); return true; }
+        public bool PageScroll(FocusSearchDirection direction) { return FullScroll(direction); }
+        protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
+        {
+            base.OnScrollChanged(l, t, oldl, oldt);
+            if (ScrollChange != null) ScrollChange(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
+        }
+        public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
+        public override bool OnTouchEvent(MotionEvent e) { return true; }
+
+        // The content is measured at its own height (Unspecified), as a scroll view does.
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+            foreach (var c in Children)
+                if (c.Visibility != ViewStates.Gone)
+                    c.Measure(GetChildMeasureSpec(widthMeasureSpec, PaddingLeft + PaddingRight, c.LayoutParameters == null ? ViewGroup.LayoutParams.MatchParent : c.LayoutParameters.Width),
+                        MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
+        }
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context) { }
+        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public bool FillViewport { get; set; }
+        public bool SmoothScrollingEnabled { get; set; } = true;
+        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
+        public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
+        public void SmoothScrollBy(int dx, int dy) { ScrollBy(dx, dy); }
+        public virtual void Fling(int velocityX) { }
+        public bool FullScroll(FocusSearchDirection direction) { return true; }
+        protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
+        {
+            base.OnScrollChanged(l, t, oldl, oldt);
+            if (ScrollChange != null) ScrollChange(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
+        }
+        public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
+        public override bool OnTouchEvent(MotionEvent e) { return true; }
+
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+            foreach (var c in Children)
+                if (c.Visibility != ViewStates.Gone)
+                    c.Measure(MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified),
+                        GetChildMeasureSpec(heightMeasureSpec, PaddingTop + PaddingBottom, c.LayoutParameters == null ? ViewGroup.LayoutParams.MatchParent : c.LayoutParameters.Height));
+        }
+    }
+
+    public class ScrollChangeEventArgs : EventArgs
+    {
+        public ScrollChangeEventArgs(View v, int scrollX, int scrollY, int oldScrollX, int oldScrollY) { V = v; ScrollX = scrollX; ScrollY = scrollY; OldScrollX = oldScrollX; OldScrollY = oldScrollY; }
+        public View V { get; private set; }
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
+        public int OldScrollX { get; private set; }
+        public int OldScrollY { get; private set; }
+    }
+
+    public class ViewAnimator : FrameLayout
+    {
+        public ViewAnimator(Context context) : base(context) { }
+        public ViewAnimator(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        int displayed;
+        public int DisplayedChild
+        {
+            get { return displayed; }
+            set
+            {
+                displayed = ChildCount == 0 ? 0 : (value + ChildCount) % ChildCount;
+                for (int i = 0; i < ChildCount; i++) GetChildAt(i).Visibility = i == displayed ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
+        public View CurrentView { get { return GetChildAt(displayed); } }
+        public void ShowNext() { DisplayedChild = displayed + 1; }
+        public void ShowPrevious() { DisplayedChild = displayed - 1; }
+        public Android.Views.Animations.Animation InAnimation { get; set; }
+        public Android.Views.Animations.Animation OutAnimation { get; set; }
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
+        {
+            base.AddView(child, index, @params);
+            child.Visibility = ChildCount == 1 ? ViewStates.Visible : ViewStates.Gone;
+        }
+    }
+
+    public class ViewFlipper : ViewAnimator
+    {
+        public ViewFlipper(Context context) : base(context) { }
+        public ViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public void StartFlipping() { }
+        public void StopFlipping() { }
+    }
+}
