@@ -136,7 +136,9 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache.Droid
             await _downloads.WaitAsync().ConfigureAwait(false);
             try
             {
-                var response = await new MvxRestClient().MakeStreamRequestAsync(new MvxRestRequest(url, accept: "*/*")).ConfigureAwait(false);
+                var received = new TaskCompletionSource<MvxStreamRestResponse>();
+                new MvxRestClient().MakeRequest(new MvxRestRequest(url, accept: "*/*"), received.SetResult, received.SetException);
+                var response = await received.Task.ConfigureAwait(false);
                 Directory.CreateDirectory(_configuration.CacheFolderPath);
                 var path = System.IO.Path.Combine(_configuration.CacheFolderPath, Guid.NewGuid().ToString("N"));
                 using (var file = System.IO.File.Create(path))

@@ -294,13 +294,12 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
     {
         IMvxAbortable MakeRequest(MvxRestRequest restRequest, Action<MvxStreamRestResponse> successAction, Action<Exception> errorAction);
         IMvxAbortable MakeRequest<TResponse>(MvxRestRequest restRequest, Action<TResponse> successAction, Action<Exception> errorAction) where TResponse : MvxRestResponse;
-        Task<MvxStreamRestResponse> MakeStreamRequestAsync(MvxRestRequest restRequest, CancellationToken cancellationToken = default(CancellationToken));
     }
 
     public interface IMvxJsonRestClient
     {
         Func<IMvxJsonConverter> JsonConverterProvider { get; set; }
-        Task<MvxDecodedRestResponse<T>> MakeRequestAsyncFor<T>(MvxRestRequest restRequest, CancellationToken cancellationToken = default(CancellationToken));
+        IMvxAbortable MakeRequestFor<T>(MvxRestRequest restRequest, Action<MvxDecodedRestResponse<T>> successAction, Action<Exception> errorAction);
     }
 
     // Callbacks run on a worker thread. A failed connection or an error status reaches the error callback
@@ -326,7 +325,7 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
             {
                 try
                 {
-                    successAction((TResponse)(MvxRestResponse)await MakeStreamRequestAsync(restRequest, abortable.Source.Token).ConfigureAwait(false));
+                    successAction((TResponse)(MvxRestResponse)await SendAsync(restRequest, abortable.Source.Token).ConfigureAwait(false));
                 }
                 catch (Exception exception)
                 {
@@ -336,7 +335,7 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
             return abortable;
         }
 
-        public async Task<MvxStreamRestResponse> MakeStreamRequestAsync(MvxRestRequest restRequest, CancellationToken cancellationToken = default(CancellationToken))
+        protected async Task<MvxStreamRestResponse> SendAsync(MvxRestRequest restRequest, CancellationToken cancellationToken)
         {
             string originalHost;
             var uri = EventsServer.Redirect(restRequest.Uri, out originalHost);
@@ -403,9 +402,22 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
 
         public Func<IMvxJsonConverter> JsonConverterProvider { get; set; }
 
-        public async Task<MvxDecodedRestResponse<T>> MakeRequestAsyncFor<T>(MvxRestRequest restRequest, CancellationToken cancellationToken = default(CancellationToken))
+        public IMvxAbortable MakeRequestFor<T>(MvxRestRequest restRequest, Action<MvxDecodedRestResponse<T>> successAction, Action<Exception> errorAction)
         {
-            return Decode<T>(await MakeStreamRequestAsync(restRequest, cancellationToken).ConfigureAwait(false));
+            return MakeRequest(restRequest, response =>
+            {
+                MvxDecodedRestResponse<T> decoded;
+                try
+                {
+                    decoded = Decode<T>(response);
+                }
+                catch (Exception exception)
+                {
+                    errorAction(exception);
+                    return;
+                }
+                successAction(decoded);
+            }, errorAction);
         }
 
         private MvxDecodedRestResponse<T> Decode<T>(MvxStreamRestResponse response)

@@ -60,13 +60,6 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
         void RequestImage(string url, Action<T> success, Action<Exception> error);
     }
 
-    public interface IMvxImageHelper<T> : IDisposable where T : class
-    {
-        string DefaultImagePath { get; set; }
-        string ImageUrl { get; set; }
-        event EventHandler<MvxValueEventArgs<T>> ImageChanged;
-    }
-
     public sealed class PluginLoader : MvxPluginLoader<PluginLoader>
     {
     }

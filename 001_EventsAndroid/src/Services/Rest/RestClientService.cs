@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Network.Rest;
+using Events.Net;
 
 namespace Events.Android.Services.Rest
 {
