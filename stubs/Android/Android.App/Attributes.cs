@@ -87,23 +87,6 @@ namespace Android.App
         public string Name { get; set; }
         public int MaxSdkVersion { get; set; }
     }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class PermissionAttribute : Attribute
-    {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public Protection ProtectionLevel { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class UsesFeatureAttribute : Attribute
-    {
-        public UsesFeatureAttribute() { }
-        public UsesFeatureAttribute(string name) { Name = name; }
-        public string Name { get; set; }
-        public bool Required { get; set; }
-    }
 }
 
 namespace Android.Content
@@ -118,17 +101,4 @@ namespace Android.Content
         public string Permission { get; set; }
         public string Process { get; set; }
     }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
-    public sealed class ContentProviderAttribute : Attribute
-    {
-        public ContentProviderAttribute(string[] authorities) { Authorities = authorities; }
-        public string[] Authorities { get; private set; }
-        public bool Exported { get; set; }
-    }
-}
-
-namespace Android.Content.PM
-{
-    public enum Protection { Normal = 0, Dangerous = 1, Signature = 2, SignatureOrSystem = 3 }
 }

@@ -174,7 +174,6 @@ namespace Android.App
     [Flags]
     public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
 
-    public enum NotificationPriority { Min = -2, Low = -1, Default = 0, High = 1, Max = 2 }
 
     public class Notification : Java.Lang.Object
     {

@@ -212,7 +212,7 @@ namespace Android.Content
             if (intent.Action == null ? actions.Count == 0 : !actions.Contains(intent.Action))
                 return false;
             var cats = intent.Categories ?? new string[0];
-            if (cats.Any(c => !categories.Contains(c) && !(c == Intent.CategoryLauncher && categories.Count == 0)))
+            if (cats.Any(c => !categories.Contains(c)))
                 return false;
             var data = intent.Data;
             if (schemes.Count == 0)

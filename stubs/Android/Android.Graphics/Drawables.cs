@@ -203,18 +203,4 @@ namespace Android.Graphics.Drawables
         public ColorStateList Color { get; private set; }
     }
 
-    public class AnimationDrawable : DrawableContainer
-    {
-        public void Start() { }
-        public void Stop() { }
-        public bool IsRunning { get { return false; } }
-    }
-
-    public class TransitionDrawable : LayerDrawable
-    {
-        public TransitionDrawable(Drawable[] layers) : base(layers) { }
-        public void StartTransition(int durationMillis) { }
-        public void ReverseTransition(int duration) { }
-        public bool CrossFadeEnabled { get; set; }
-    }
 }

@@ -298,7 +298,6 @@ namespace Android.Graphics
         public int Width { get; private set; }
         public int Height { get; private set; }
         public int Save() { return 1; }
-        public int Save(SaveFlags flags) { return 1; }
         public void Restore() { }
         public void RestoreToCount(int count) { }
         public void Translate(float dx, float dy) { }
@@ -324,9 +323,6 @@ namespace Android.Graphics
         public void DrawPath(Path path, Paint paint) { }
         public void DrawPaint(Paint paint) { }
     }
-
-    [Flags]
-    public enum SaveFlags { Matrix = 1, Clip = 2, All = 31 }
 
     public class Path : Java.Lang.Object
     {
@@ -394,12 +390,10 @@ namespace Android.Graphics
         public Typeface Typeface { get { return typeface; } set { typeface = value; } }
         public ColorFilter ColorFilter { get; set; }
         public Shader Shader { get; set; }
-        public Xfermode Xfermode { get; set; }
         public Style GetStyle() { return style; }
         Style style;
         public void SetStyle(Style value) { style = value; }
         public Typeface SetTypeface(Typeface value) { typeface = value; return value; }
-        public Xfermode SetXfermode(Xfermode value) { Xfermode = value; return value; }
         public void SetARGB(int a, int r, int g, int b) { Color = new Color(r, g, b, a); }
 
         // Text metrics of a plain font: every character is about half the text size wide.
@@ -415,18 +409,6 @@ namespace Android.Graphics
         public enum TileMode { Clamp = 0, Repeat = 1, Mirror = 2 }
     }
 
-    public class LinearGradient : Shader
-    {
-        public LinearGradient(float x0, float y0, float x1, float y1, int[] colors, float[] positions, TileMode tile) { }
-        public LinearGradient(float x0, float y0, float x1, float y1, Color color0, Color color1, TileMode tile) { }
-    }
-
-    public class Xfermode : Java.Lang.Object { }
-
-    public class PorterDuffXfermode : Xfermode
-    {
-        public PorterDuffXfermode(PorterDuff.Mode mode) { }
-    }
 
     public class ColorFilter : Java.Lang.Object { }
 
@@ -435,17 +417,6 @@ namespace Android.Graphics
         public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { Color = color; Mode = mode; }
         public Color Color { get; private set; }
         public PorterDuff.Mode Mode { get; private set; }
-    }
-
-    public class ColorMatrixColorFilter : ColorFilter
-    {
-        public ColorMatrixColorFilter(float[] array) { }
-        public ColorMatrixColorFilter(ColorMatrix matrix) { }
-    }
-
-    public class ColorMatrix : Java.Lang.Object
-    {
-        public void SetSaturation(float sat) { }
     }
 
     public class PorterDuff : Java.Lang.Object

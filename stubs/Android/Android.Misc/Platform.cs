@@ -259,7 +259,6 @@ namespace Android.Text
             return new Spanned(System.Net.WebUtility.HtmlDecode(s));
         }
 
-        public static ISpanned FromHtml(string source, FromHtmlOptions flags) { return FromHtml(source); }
 
         sealed class Spanned : Java.Lang.Object, ISpanned
         {
@@ -274,7 +273,6 @@ namespace Android.Text
         }
     }
 
-    public enum FromHtmlOptions { ModeLegacy = 0, ModeCompact = 63 }
 }
 
 namespace Android.Text.Util
@@ -288,15 +286,6 @@ namespace Android.Text.Method
     public interface IMovementMethod : IJavaObject { }
     public interface ITransformationMethod : IJavaObject { }
 
-    public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
-    {
-        public static IMovementMethod Instance { get; } = new LinkMovementMethod();
-    }
-
-    public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-    {
-        public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
-    }
 }
 
 namespace Android.Text.Format
@@ -573,10 +562,4 @@ namespace Android.Accounts
 
 namespace Android.Telephony
 {
-    public class TelephonyManager : Java.Lang.Object
-    {
-        public string DeviceId { get { return "000000000000000"; } }
-        public string NetworkOperatorName { get { return ""; } }
-        public string SimCountryIso { get { return ""; } }
-    }
 }

@@ -290,10 +290,6 @@ namespace Android.OS
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) { return new Java.IO.File(AndroidHost.DataPath("external", type)); }
     }
 
-    public sealed class PowerManager : Java.Lang.Object
-    {
-        public bool IsScreenOn { get { return true; } }
-    }
 }
 
 namespace Java.Lang

@@ -556,7 +556,6 @@ namespace Android.Support.V4.App
         }
     }
 
-    public class ListFragment : Fragment { }
 
     public abstract class FragmentStatePagerAdapter : Android.Support.V4.View.PagerAdapter
     {
@@ -645,21 +644,6 @@ namespace Android.Support.V4.App
 
         public abstract class Style : Java.Lang.Object { internal virtual void Apply(Notification n) { } }
 
-        public class BigTextStyle : Style
-        {
-            string text;
-            public BigTextStyle BigText(string cs) { text = cs; return this; }
-            internal override void Apply(Notification n) { n.Extras.PutString("android.bigText", text); }
-        }
-
-        public class InboxStyle : Style
-        {
-            readonly List<string> lines = new List<string>();
-            public InboxStyle AddLine(string cs) { lines.Add(cs); return this; }
-            public InboxStyle SetBigContentTitle(string title) { return this; }
-            public InboxStyle SetSummaryText(string cs) { return this; }
-            internal override void Apply(Notification n) { n.Extras.PutStringArray("android.textLines", lines.ToArray()); }
-        }
     }
 
     public class NotificationManagerCompat : Java.Lang.Object
@@ -691,9 +675,4 @@ namespace Android.Support.V4.Content
         public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) { return Android.Content.PM.Permission.Granted; }
     }
 
-    public abstract class WakefulBroadcastReceiver : BroadcastReceiver
-    {
-        public static ComponentName StartWakefulService(Context context, Intent intent) { return context.StartService(intent); }
-        public static bool CompleteWakefulIntent(Intent intent) { return true; }
-    }
 }

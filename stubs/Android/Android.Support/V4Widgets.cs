@@ -220,16 +220,6 @@ namespace Android.Support.V4.View
         public static void PostOnAnimation(View view, Action action) { view.Post(action); }
     }
 
-    public static class GravityCompat
-    {
-        public const int Start = (int)GravityFlags.Start;
-        public const int End = (int)GravityFlags.End;
-    }
-
-    public static class MotionEventCompat
-    {
-        public static MotionEventActions GetActionMasked(MotionEvent e) { return e.ActionMasked; }
-    }
 }
 
 namespace Android.Support.V4.Widget

@@ -132,22 +132,6 @@ namespace Android.Views.Animations
         public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
     }
 
-    public class TranslateAnimation : Animation
-    {
-        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
-    }
-
-    public class ScaleAnimation : Animation
-    {
-        public ScaleAnimation(float fromX, float toX, float fromY, float toY) { }
-    }
-
-    public class AnimationSet : Animation
-    {
-        readonly List<Animation> animations = new List<Animation>();
-        public AnimationSet(bool shareInterpolator) { }
-        public void AddAnimation(Animation a) { animations.Add(a); }
-    }
 }
 
 namespace Android.Animation

@@ -37,7 +37,6 @@ namespace Android.Views
         public interface IOnTouchListener : IJavaObject { bool OnTouch(View v, MotionEvent e); }
         public interface IOnFocusChangeListener : IJavaObject { void OnFocusChange(View v, bool hasFocus); }
         public interface IOnLayoutChangeListener : IJavaObject { void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom); }
-        public interface IOnKeyListener : IJavaObject { bool OnKey(View v, Keycode keyCode, KeyEvent e); }
 
         public class TouchEventArgs : EventArgs
         {
@@ -204,7 +203,6 @@ namespace Android.Views
         public bool WillNotDraw { get; set; }
         public void SetWillNotDraw(bool value) { WillNotDraw = value; }
         public bool HapticFeedbackEnabled { get; set; }
-        public bool SoundEffectsEnabled { get; set; }
         public bool DrawingCacheEnabled { get; set; }
         public bool HorizontalScrollBarEnabled { get; set; }
         public bool VerticalScrollBarEnabled { get; set; }
@@ -300,7 +298,6 @@ namespace Android.Views
         public bool CanScrollVertically(int direction) { return false; }
         public bool CanScrollHorizontally(int direction) { return false; }
         public OverScrollMode OverScrollMode { get; set; }
-        public ScrollbarStyles ScrollBarStyle { get; set; }
         public int ScrollBarSize { get; set; }
         public bool ScrollbarFadingEnabled { get; set; }
 
@@ -390,8 +387,6 @@ namespace Android.Views
             if (LongClick != null) { var e = new LongClickEventArgs(true); LongClick(this, e); return e.Handled; }
             return false;
         }
-        public bool PerformHapticFeedback(FeedbackConstants feedback) { return false; }
-        public void PlaySoundEffect(SoundEffects soundConstant) { }
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
@@ -561,9 +556,6 @@ namespace Android.Views
     }
 
     public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
-    public enum FeedbackConstants { LongPress = 0, VirtualKey = 1, KeyboardTap = 3 }
-    public enum SoundEffects { Click = 0 }
-    public enum ScrollbarStyles { InsideOverlay = 0, InsideInset = 16777216, OutsideOverlay = 33554432, OutsideInset = 50331648 }
 
     public class ViewOutlineProvider : Java.Lang.Object
     {
@@ -606,7 +598,6 @@ namespace Android.Views
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
         public interface IOnPreDrawListener : IJavaObject { bool OnPreDraw(); }
         public interface IOnScrollChangedListener : IJavaObject { void OnScrollChanged(); }
-        public interface IOnGlobalFocusChangeListener : IJavaObject { void OnGlobalFocusChanged(View oldFocus, View newFocus); }
 
         readonly List<IOnGlobalLayoutListener> layout = new List<IOnGlobalLayoutListener>();
         readonly List<IOnPreDrawListener> preDraw = new List<IOnPreDrawListener>();

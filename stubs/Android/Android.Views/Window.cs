@@ -33,7 +33,6 @@ namespace Android.Views
         Center = 17, Fill = 119, ClipVertical = 128, ClipHorizontal = 8, RelativeLayoutDirection = 8388608, Start = 8388611, End = 8388613,
     }
 
-    public enum WindowFeatures { NoTitle = 1, ActionBar = 8, ActionBarOverlay = 9, ContentTransitions = 12 }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
@@ -49,18 +48,16 @@ namespace Android.Views
         public WindowManagerFlags Flags { get; set; }
         public SoftInput SoftInputMode { get; set; }
         public int WindowAnimations { get; set; }
-        public WindowManagerTypes Type { get; set; }
 
         public int CopyFrom(WindowManagerLayoutParams o)
         {
             Width = o.Width; Height = o.Height; Gravity = o.Gravity; X = o.X; Y = o.Y; HorizontalMargin = o.HorizontalMargin;
             VerticalMargin = o.VerticalMargin; DimAmount = o.DimAmount; Alpha = o.Alpha; Flags = o.Flags; SoftInputMode = o.SoftInputMode;
-            WindowAnimations = o.WindowAnimations; Type = o.Type;
+            WindowAnimations = o.WindowAnimations;
             return 1;
         }
     }
 
-    public enum WindowManagerTypes { Application = 2, ApplicationPanel = 1000, Toast = 2005, SystemAlert = 2003 }
 
     public class Window : Java.Lang.Object
     {
@@ -99,7 +96,6 @@ namespace Android.Views
         public void SetBackgroundDrawableResource(int resId) { BackgroundDrawable = Context.Resources.GetDrawable(resId); }
         public void SetLayout(int width, int height) { attributes.Width = width; attributes.Height = height; }
         public void SetGravity(GravityFlags gravity) { attributes.Gravity = gravity; }
-        public bool RequestFeature(WindowFeatures featureId) { return true; }
         public void SetWindowAnimations(int resId) { attributes.WindowAnimations = resId; }
         public View FindViewById(int id) { return decor.FindViewById(id); }
         public void SetContentView(View view)
@@ -255,7 +251,6 @@ namespace Android.Views
         bool HasVisibleItems { get; }
     }
 
-    public interface ISubMenu : IMenu { }
 
     [Flags]
     public enum ShowAsAction { Never = 0, IfRoom = 1, Always = 2, WithText = 4, CollapseActionView = 8 }

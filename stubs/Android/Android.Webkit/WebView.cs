@@ -59,12 +59,6 @@ namespace Android.Webkit
         public Stream Data { get; set; }
     }
 
-    public class WebResourceError : Java.Lang.Object
-    {
-        public ClientError ErrorCode { get; internal set; }
-        public string Description { get; internal set; }
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class JavascriptInterfaceAttribute : Attribute { }
 
@@ -80,15 +74,7 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView view, string url) { }
         public virtual void OnLoadResource(WebView view, string url) { }
         public virtual void OnReceivedError(WebView view, [GeneratedEnum] ClientError errorCode, string description, string failingUrl) { }
-        public virtual void OnReceivedError(WebView view, IWebResourceRequest request, WebResourceError error) { }
-        public virtual void OnReceivedSslError(WebView view, SslErrorHandler handler, Android.Net.Http.SslError error) { handler.Cancel(); }
         public virtual void DoUpdateVisitedHistory(WebView view, string url, bool isReload) { }
-    }
-
-    public class SslErrorHandler : Java.Lang.Object
-    {
-        public void Proceed() { }
-        public void Cancel() { }
     }
 
     public class WebChromeClient : Java.Lang.Object
@@ -97,19 +83,6 @@ namespace Android.Webkit
         protected WebChromeClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual void OnProgressChanged(WebView view, int newProgress) { }
         public virtual void OnReceivedTitle(WebView view, string title) { }
-        public virtual bool OnJsAlert(WebView view, string url, string message, JsResult result) { return false; }
-        public virtual bool OnConsoleMessage(ConsoleMessage consoleMessage) { return false; }
-    }
-
-    public class JsResult : Java.Lang.Object
-    {
-        public void Confirm() { }
-        public void Cancel() { }
-    }
-
-    public class ConsoleMessage : Java.Lang.Object
-    {
-        public string Message() { return null; }
     }
 
     sealed class ResourceRequest : Java.Lang.Object, IWebResourceRequest
@@ -235,15 +208,6 @@ namespace Android.Webkit
         public static string GetFileExtensionFromUrl(string url) { var p = (url ?? "").Split('?', '#')[0]; var i = p.LastIndexOf('.'); return i < 0 || i < p.LastIndexOf('/') ? "" : p.Substring(i + 1); }
     }
 
-    public sealed class CookieManager : Java.Lang.Object
-    {
-        public static CookieManager Instance { get; } = new CookieManager();
-        public void SetAcceptCookie(bool accept) { }
-        public void RemoveAllCookie() { }
-        public void RemoveAllCookies(IValueCallback callback) { }
-        public string GetCookie(string url) { return null; }
-        public void SetCookie(string url, string value) { }
-    }
 }
 
 namespace Android.Net.Http

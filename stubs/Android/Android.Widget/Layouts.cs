@@ -462,11 +462,4 @@ namespace Android.Widget
         }
     }
 
-    public class ViewFlipper : ViewAnimator
-    {
-        public ViewFlipper(Context context) : base(context) { }
-        public ViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void StartFlipping() { }
-        public void StopFlipping() { }
-    }
 }

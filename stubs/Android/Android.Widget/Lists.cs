@@ -443,13 +443,6 @@ namespace Android.Widget
         }
     }
 
-    public class GridView : AbsListView
-    {
-        public GridView(Context context) : base(context) { }
-        public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public int NumColumns { get; set; }
-    }
-
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
         protected AbsSpinner(Context context) : base(context) { }

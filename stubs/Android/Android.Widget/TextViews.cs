@@ -253,12 +253,6 @@ namespace Android.Widget
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class ToggleButton : CompoundButton
-    {
-        public ToggleButton(Context context) : base(context) { }
-        public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
     public enum ToastLength { Short = 0, Long = 1 }
 
     // A shown toast is recorded by the host (its text, or the texts of its custom view).

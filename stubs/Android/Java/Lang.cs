@@ -86,18 +86,11 @@ namespace Java.Lang
         ICharSequence SubSequenceFormatted(int start, int end);
     }
 
-    public interface IComparable : IJavaObject
-    {
-        int CompareTo(Object another);
-    }
-
     public interface IRunnable : IJavaObject
     {
         void Run();
     }
 
-    public interface IIterable : IJavaObject { }
-    public interface ICloneable : IJavaObject { }
 
     public sealed class String : Object, ICharSequence
     {

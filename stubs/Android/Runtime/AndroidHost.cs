@@ -287,8 +287,6 @@ namespace Android.App
                 case Context.LayoutInflaterService: return LayoutInflater.From(context);
                 case Context.WindowService: return WindowManager.Instance;
                 case Context.AccountService: return Android.Accounts.AccountManager.Get(context);
-                case Context.PowerService: return new PowerManager();
-                case Context.TelephonyService: return new Android.Telephony.TelephonyManager();
                 default: return null;
             }
         }
