@@ -126,7 +126,7 @@ namespace Events
  
 		void ShowSelf()
 		{
-			ShowViewModel<TimeTableItemViewModel> (new { id = Id.Value }, null, MvxRequestedBy.UserAction);
+			ShowViewModel<TimeTableItemViewModel> (new { eventId = Id.Value }, null, MvxRequestedBy.UserAction);
 
 			Cirrious.CrossCore.Mvx.Resolve<Analytics.IAnalyticsService>()
 				.TrackSessionDetailsViewedEvent("From Schedule", Title);

@@ -131,8 +131,8 @@ namespace Events
 
 		/// <summary>
 		/// Downloads, for the open conference, each kind of data the server offers in a newer
-		/// version; ApplyUpdate applies them later. UpdateDownload is raised only when something
-		/// was downloaded. One check runs at a time; a kind whose download fails is skipped.
+		/// version; ApplyUpdate applies them later. UpdateDownload is raised only when a newer
+		/// version was downloaded. One check runs at a time; a kind whose download fails is skipped.
 		/// </summary>
 		public async Task CheckForUpdatesAsync()
 		{
@@ -181,7 +181,10 @@ namespace Events
 						if (update.ShouldUpdate)
 						{
 							pending.Add(update);
-							downloaded |= await update.LoadUpdateAsync(CancellationToken.None).ConfigureAwait(false);
+							// Only a newer data version makes an update; the unversioned kinds
+							// (notifications) load on every check and go along with one.
+							var loaded = await update.LoadUpdateAsync(CancellationToken.None).ConfigureAwait(false);
+							downloaded |= loaded && update.VersionKey != null;
 						}
 					}
 					catch (WebException e)
@@ -263,6 +266,9 @@ namespace Events
         private void NotifyUpdateApplied()
         {
             Mvx.Resolve<NotificationCenter>().PostNotification(this, StandartNotificationsList.UpdateApplied);
+            // The schedule is laid out anew from the applied data, and the timetable is told.
+            Mvx.Resolve<IScheduleCalculatorService>().Reset();
+            Mvx.Resolve<NotificationCenter>().PostNotification(this, StandartNotificationsList.DataReloaded);
             if (UpdateApplied != null)
                 UpdateApplied(this, EventArgs.Empty);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Google Play services' availability check: present unless EVENTS_NO_PLAY_SERVICES=1; the error dialog is a plain host dialog.
+// Stand-in for Google Play services' availability check: present unless EVENTS_NO_PLAY_SERVICES=1; it gives no error dialog of its own.
 using System;
 using Android.App;
 using Android.Content;
@@ -18,15 +18,10 @@ namespace Android.Gms.Common
 			return Environment.GetEnvironmentVariable("EVENTS_NO_PLAY_SERVICES") == "1" ? ConnectionResult.ServiceMissing : ConnectionResult.Success;
 		}
 
-		/// <summary>A dialog telling what is wrong, or null when the status is no error.</summary>
+		/// <summary>Play services' own dialog leads to the Play Store, which this phone has not: there is none, and the caller shows its own.</summary>
 		public static Dialog GetErrorDialog(int errorCode, Activity activity, int requestCode)
 		{
-			if (errorCode == ConnectionResult.Success)
-				return null;
-			return new AlertDialog.Builder(activity)
-				.SetTitle("Get Google Play services")
-				.SetMessage("This app won't run without Google Play services, which are missing from your phone.")
-				.Create();
+			return null;
 		}
 	}
 }

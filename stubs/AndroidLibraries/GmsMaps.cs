@@ -76,6 +76,8 @@ namespace Android.Gms.Maps
 		}
 
 		public int MapType { get; set; }
+		/// <summary>What the map shows, for the launcher.</summary>
+		public IList<Marker> Markers { get { return _markers; } }
 		public CameraPosition CameraPosition { get; private set; }
 
 		public Marker AddMarker(MarkerOptions options)

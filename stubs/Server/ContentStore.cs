@@ -24,6 +24,9 @@ namespace Events.Server
 
         public string Root => root;
 
+        /// <summary>Set by the switch --networking true: the served Settings.xml turns on the Networking component.</summary>
+        public bool Networking { get; init; }
+
         public string EventDir(int id)
         {
             var dir = Path.Combine(Root, "event-" + id);
@@ -71,6 +74,8 @@ namespace Events.Server
                     foreach (var attribute in settings.DescendantsAndSelf().Attributes())
                         if (XmlUrlAttributes.Contains(attribute.Name.LocalName))
                             attribute.Value = Absolute(baseUri, attribute.Value);
+                    if (Networking)
+                        settings.Element("UIComponents")?.Add(new XElement("Networking"));
                     return Results.Text(settings.ToString(), "application/xml");
                 case "about.html":
                     return Results.File(Path.Combine(dir, file), "text/html");

@@ -1,4 +1,4 @@
-// Stand-in for the app's servers: routes each request by its Host header and path to the content, networking, tables or Twitter stand-in.
+// Stand-in for the app's servers: routes each request by its Host header and path to the content, networking, tables, Twitter or notification hub stand-in.
 using System;
 using System.IO;
 using Microsoft.AspNetCore.Builder;
@@ -28,7 +28,7 @@ namespace Events.Server
             var dataRoot = Option(builder, "data", "EVENTS_SERVER_DATA") ?? Directory.CreateTempSubdirectory("events-server-").FullName;
             Directory.CreateDirectory(dataRoot);
 
-            var content = new ContentStore(Path.GetFullPath(contentRoot));
+            var content = new ContentStore(Path.GetFullPath(contentRoot)) { Networking = Option(builder, "networking", "EVENTS_SERVER_NETWORKING") == "true" };
             var app = builder.Build();
             app.Use(async (context, next) =>
             {
@@ -48,6 +48,7 @@ namespace Events.Server
             Networking.Map(app, content, Path.GetFullPath(dataRoot));
             Tables.Map(app, Path.GetFullPath(dataRoot));
             Tweets.Map(app, content);
+            NotificationHub.Map(app, Path.GetFullPath(dataRoot));
             app.Lifetime.ApplicationStarted.Register(() =>
                 Console.WriteLine("Listening on {0}; content {1}; data {2}", string.Join(", ", app.Urls), content.Root, dataRoot));
             app.Run();

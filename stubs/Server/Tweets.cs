@@ -35,7 +35,7 @@ namespace Events.Server
                 if (!HasBearer(c))
                     return Results.Unauthorized();
                 var terms = c.Request.Query["q"].ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                var found = Page(c, All(c, content).Where(t => terms.All(term => Matches(t, term))));
+                var found = Page(c, All(c, content).Where(t => terms.All(term => Matches(t, term))), 15);
                 return Results.Text(new JsonObject { ["statuses"] = found }.ToJsonString(), "application/json");
             }).RequireHost(Program.TwitterHost);
 
@@ -45,7 +45,7 @@ namespace Events.Server
                     return Results.Unauthorized();
                 var user = c.Request.Query["screen_name"].ToString().TrimStart('@');
                 var found = Page(c, All(c, content).Where(t =>
-                    string.Equals((string)t["user"]["screen_name"], user, StringComparison.OrdinalIgnoreCase)));
+                    string.Equals((string)t["user"]["screen_name"], user, StringComparison.OrdinalIgnoreCase)), 20);
                 return Results.Text(found.ToJsonString(), "application/json");
             }).RequireHost(Program.TwitterHost);
         }
@@ -61,8 +61,8 @@ namespace Events.Server
             return ((string)tweet["text"]).Contains(term, StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>since_id (exclusive) and max_id (inclusive), newest first, count tweets (20 by default).</summary>
-        static JsonArray Page(HttpContext context, IEnumerable<JsonObject> tweets)
+        /// <summary>since_id (exclusive) and max_id (inclusive), newest first, count tweets (the endpoint's default when not given).</summary>
+        static JsonArray Page(HttpContext context, IEnumerable<JsonObject> tweets, int defaultCount)
         {
             var query = context.Request.Query;
             ulong sinceId, maxId;
@@ -72,7 +72,7 @@ namespace Events.Server
             if (ulong.TryParse(query["max_id"], out maxId))
                 tweets = tweets.Where(t => (ulong)t["id"] <= maxId);
             if (!int.TryParse(query["count"], out count) || count <= 0)
-                count = 20;
+                count = defaultCount;
             return new JsonArray(tweets.OrderByDescending(t => (ulong)t["id"]).Take(count).Select(t => (JsonNode)t).ToArray());
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.Net;
 using Cirrious.CrossCore.Droid;
@@ -20,6 +21,8 @@ namespace Events.Android.PlatformBridge
     {
         readonly IMvxAndroidGlobals _androidGlobals;
         readonly IList<WeakReference<EventHandler<NetworkReachabilityStatusChangedEventArgs>>> _weakSubscriptionList = new List<WeakReference<EventHandler<NetworkReachabilityStatusChangedEventArgs>>>();
+        // Each handler lives as long as its target, which the weak list alone would not keep it for.
+        readonly ConditionalWeakTable<object, List<Delegate>> _handlersOfTargets = new ConditionalWeakTable<object, List<Delegate>>();
 
         public DroidReachability(IMvxAndroidGlobals androidGlobals)
         {
@@ -68,6 +71,7 @@ namespace Events.Android.PlatformBridge
                 lock (_weakSubscriptionList)
                 {
                     _weakSubscriptionList.Add(new WeakReference<EventHandler<NetworkReachabilityStatusChangedEventArgs>>(value));
+                    _handlersOfTargets.GetOrCreateValue(value.Target ?? this).Add(value);
                 }
             }
             // The loop runs over a snapshot because entries are removed from the list inside it.

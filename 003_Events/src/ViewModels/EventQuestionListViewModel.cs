@@ -531,6 +531,8 @@ namespace Events.ViewModels
 
 				foreach (EventQuestionViewModel item in toAdd)
 				{
+					// The place is found on the main thread, after the removals queued above.
+					InvokeOnMainThread(() => {
 					bool added = false;
 
 					// Each new item goes before the first item with a later Timestamp, so the list
@@ -540,10 +542,7 @@ namespace Events.ViewModels
 					{
 						if (Items[i].Model.Timestamp > item.Model.Timestamp)
 						{
-							// The lambda captures the loop variable i. If it runs after the loop
-							// has moved on, it uses the value i has at that moment, not the one
-							// that matched.
-							InvokeOnMainThread(() => this.Items.Insert(i, item));
+							this.Items.Insert(i, item);
 							added = true;
 							break;
 						}
@@ -551,8 +550,9 @@ namespace Events.ViewModels
 
 					if (!added)
 					{
-						InvokeOnMainThread(() => this.Items.Add(item));
+						this.Items.Add(item);
 					}
+					});
 
 					++addItemsCount;
 				}

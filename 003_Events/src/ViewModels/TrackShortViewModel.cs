@@ -89,7 +89,7 @@ namespace Events.ViewModels
 			var requestedBy = new MvxRequestedBy(MvxRequestedByType.NewStackNoAction, RequestedByAdditional);
 
 			ShowViewModel<TrackViewModel>(
-				new{id = Track.Id},
+				new{trackId = Track.Id},
 				null,
 				requestedBy 
 			);

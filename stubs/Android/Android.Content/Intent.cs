@@ -217,7 +217,7 @@ namespace Android.Content
             var data = intent.Data;
             if (schemes.Count == 0)
                 return data == null || intent.Type != null;
-            if (data == null || !schemes.Any(s => string.Equals(s, data.Scheme, StringComparison.OrdinalIgnoreCase)))
+            if (data == null || !schemes.Any(s => string.Equals(Res.Resources.Instance.ResolveReference(s), data.Scheme, StringComparison.OrdinalIgnoreCase)))
                 return false;
             if (hosts.Count > 0 && !hosts.Any(h => string.Equals(h, data.Host, StringComparison.OrdinalIgnoreCase)))
                 return false;

@@ -13,6 +13,7 @@ namespace Android
             public const int List = 0x0102000a;
             public const int Message = 0x0102000b;
             public const int Progress = 0x0102000d;
+            public const int SecondaryProgress = 0x0102000f;
             public const int Text1 = 0x01020014;
             public const int Text2 = 0x01020015;
             public const int Title = 0x01020016;

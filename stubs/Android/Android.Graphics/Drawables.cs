@@ -97,8 +97,8 @@ namespace Android.Graphics.Drawables
     public class BitmapDrawable : Drawable
     {
         public BitmapDrawable() { }
-        public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
-        public BitmapDrawable(Resources res, Bitmap bitmap) { Bitmap = bitmap; }
+        public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; ResourceName = bitmap == null ? null : bitmap.ResourceName; }
+        public BitmapDrawable(Resources res, Bitmap bitmap) : this(bitmap) { }
         public BitmapDrawable(Resources res, string filepath) { Bitmap = BitmapFactory.DecodeFile(filepath); }
         public BitmapDrawable(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 

@@ -116,6 +116,9 @@ namespace Android.Graphics
 
     public sealed class Bitmap : Java.Lang.Object
     {
+        // The drawable it was decoded from, for the screen's text.
+        internal string ResourceName { get; set; }
+
         public sealed class Config : Java.Lang.Object
         {
             readonly string name;
@@ -282,7 +285,10 @@ namespace Android.Graphics
         {
             try
             {
-                using (var s = res.OpenRawResource(id)) return DecodeStream(s, null, opts);
+                Bitmap bitmap;
+                using (var s = res.OpenRawResource(id)) bitmap = DecodeStream(s, null, opts);
+                if (bitmap != null) bitmap.ResourceName = res.GetResourceEntryName(id);
+                return bitmap;
             }
             catch (Android.Content.Res.Resources.NotFoundException)
             {

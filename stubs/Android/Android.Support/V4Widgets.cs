@@ -91,6 +91,8 @@ namespace Android.Support.V4.View
         PagerAdapter adapter;
         IPageTransformer transformer;
         int current;
+        // As on Android, the pages come with the pager's first layout, for the item current then.
+        bool laidOut;
 
         public ViewPager(Context context) : base(context) { observer = new Observer(this); }
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { observer = new Observer(this); }
@@ -127,7 +129,7 @@ namespace Android.Support.V4.View
                 if (adapter != null)
                 {
                     adapter.RegisterDataSetObserver(observer);
-                    Populate();
+                    if (laidOut) Populate(); else RequestLayout();
                 }
             }
         }
@@ -141,7 +143,7 @@ namespace Android.Support.V4.View
             item = Math.Max(0, Math.Min(adapter.Count - 1, item));
             var changed = item != current;
             current = item;
-            Populate();
+            if (laidOut) Populate(); else RequestLayout();
             if (!changed) return;
             foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
             if (PageSelected != null) PageSelected(this, new PageSelectedEventArgs(item));
@@ -161,7 +163,7 @@ namespace Android.Support.V4.View
                 }
             }
             if (current >= adapter.Count) current = Math.Max(0, adapter.Count - 1);
-            Populate();
+            if (laidOut) Populate();
         }
 
         void Populate()
@@ -198,6 +200,12 @@ namespace Android.Support.V4.View
                 for (int i = 0; i < ChildCount; i++) if (PositionOf(GetChildAt(i)) == current) return GetChildAt(i);
                 return null;
             }
+        }
+
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            if (!laidOut && adapter != null) { laidOut = true; Populate(); }
+            base.OnLayout(changed, l, t, r, b);
         }
 
         public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }

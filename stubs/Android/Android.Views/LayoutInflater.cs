@@ -181,6 +181,16 @@ namespace Android.Views
                     if (t == null && name.StartsWith("com.google.", StringComparison.OrdinalIgnoreCase))
                         t = assemblies.SelectMany(SafeTypes).FirstOrDefault(x => string.Equals(x.FullName, name.Substring(11), StringComparison.OrdinalIgnoreCase));
                 }
+                // The package holds the classes of every library the app was built with, also those only its layouts name.
+                if (t == null && name.Contains(".") && !packageLoaded && AndroidHost.AppAssembly != null)
+                {
+                    packageLoaded = true;
+                    var loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+                    foreach (var f in System.IO.Directory.GetFiles(System.IO.Path.GetDirectoryName(AndroidHost.AppAssembly.Location), "*.dll"))
+                        if (!loaded.Contains(System.IO.Path.GetFileNameWithoutExtension(f)))
+                            try { Assembly.LoadFrom(f); } catch (Exception) { }
+                    return ResolveViewType(name);
+                }
                 types[name] = t;
                 return t;
             }
@@ -193,7 +203,13 @@ namespace Android.Views
             var ctor = t.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Context), typeof(IAttributeSet) }, null);
             try
             {
-                if (ctor != null) return (View)ctor.Invoke(new object[] { context, attrs });
+                if (ctor != null)
+                {
+                    var bound = (View)ctor.Invoke(new object[] { context, attrs });
+                    // A Java binding's constructor hands its arguments to Java's, which isn't here: do what View's would.
+                    if (bound.Context == null) { bound.Context = context; if (attrs != null) bound.ApplyAttributes(attrs); }
+                    return bound;
+                }
                 ctor = t.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Context) }, null);
                 if (ctor == null) throw new InflateException((attrs == null ? name : attrs.PositionDescription) + ": no constructor (Context, IAttributeSet) on " + t.FullName);
                 var view = (View)ctor.Invoke(new object[] { context });
@@ -213,7 +229,7 @@ namespace Android.Views
             catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); }
         }
 
-        static bool referencesLoaded;
+        static bool referencesLoaded, packageLoaded;
 
         static Assembly[] LoadedAssemblies()
         {

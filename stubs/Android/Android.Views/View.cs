@@ -155,7 +155,7 @@ namespace Android.Views
             MinimumWidth = a.Dimension("minWidth", 0);
         }
 
-        public Context Context { get; private set; }
+        public Context Context { get; internal set; }
         public Resources Resources { get { return Context == null ? Resources.Instance : Context.Resources; } }
         public virtual int Id { get; set; } = NoId;
         public Java.Lang.Object Tag { get; set; }
@@ -356,7 +356,9 @@ namespace Android.Views
         public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
         public void GetWindowVisibleDisplayFrame(Rect outRect) { var d = Resources.DisplayMetrics; outRect.Set(0, 0, d.WidthPixels, d.HeightPixels); }
 
-        public event EventHandler Click;
+        EventHandler click;
+        // Adding a handler makes the view clickable, as the listener behind it does on Android.
+        public event EventHandler Click { add { click += value; Clickable = true; } remove { click -= value; } }
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -370,14 +372,14 @@ namespace Android.Views
         public void SetOnTouchListener(IOnTouchListener l) { touchListener = l; }
         public void SetOnFocusChangeListener(IOnFocusChangeListener l) { focusListener = l; }
         public IOnFocusChangeListener OnFocusChangeListener { get { return focusListener; } set { focusListener = value; } }
-        internal bool HasClickHandler { get { return clickListener != null || Click != null; } }
+        internal bool HasClickHandler { get { return clickListener != null || click != null; } }
 
         // A tap as Android's OnTouchEvent ends it: listener, then Click handlers.
         public virtual bool PerformClick()
         {
             var handled = false;
             if (clickListener != null) { clickListener.OnClick(this); handled = true; }
-            if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
+            if (click != null) { click(this, EventArgs.Empty); handled = true; }
             return handled;
         }
         public bool CallOnClick() { return PerformClick(); }

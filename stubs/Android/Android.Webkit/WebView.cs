@@ -1,4 +1,4 @@
-// Stand-in for Android.Webkit: a WebView with no browser engine: it keeps its URL, history, settings and JavaScript interfaces, and each load "finishes" at once through its clients.
+// Stand-in for Android.Webkit: a WebView with no browser engine: it keeps its URL, history, settings and JavaScript interfaces; each load asks its client for the page and the page's scripts (ShouldInterceptRequest), else fetches the page's text over HTTP, runs nothing, and finishes or fails through its clients.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -96,9 +96,11 @@ namespace Android.Webkit
 
     public class WebView : AbsoluteLayout
     {
+        static readonly System.Text.RegularExpressions.Regex ScriptSource = new System.Text.RegularExpressions.Regex(@"<script[^>]*\bsrc\s*=\s*[""']([^""']+)[""']", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         readonly WebSettings settings = new WebSettings();
         readonly List<string> history = new List<string>();
-        internal readonly Dictionary<string, Java.Lang.Object> Interfaces = new Dictionary<string, Java.Lang.Object>();
+        readonly Dictionary<string, Java.Lang.Object> interfaces = new Dictionary<string, Java.Lang.Object>();
+        readonly List<string> servedResources = new List<string>();
         WebViewClient client = new WebViewClient();
         WebChromeClient chrome = new WebChromeClient();
 
@@ -114,15 +116,20 @@ namespace Android.Webkit
         public int Progress { get; private set; }
         public int ContentHeight { get { return 0; } }
         public float Scale { get { return 1; } }
-        // The HTML last given with LoadData/LoadDataWithBaseURL.
+        // The HTML last given with LoadData/LoadDataWithBaseURL, and the base URL it came with.
         public string LoadedData { get; private set; }
+        public string BaseUrl { get; private set; }
         public WebViewClient WebViewClient { get { return client; } }
         public WebChromeClient WebChromeClient { get { return chrome; } }
+        // The objects given to AddJavascriptInterface, by the name a page's scripts call them by.
+        public IDictionary<string, Java.Lang.Object> JavascriptInterfaces { get { return interfaces; } }
+        // The URLs of the pages and scripts that the app's client served itself (ShouldInterceptRequest).
+        public IList<string> ServedResources { get { return servedResources; } }
 
         public void SetWebViewClient(WebViewClient c) { client = c ?? new WebViewClient(); }
         public void SetWebChromeClient(WebChromeClient c) { chrome = c ?? new WebChromeClient(); }
-        public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) { Interfaces[interfaceName] = obj; }
-        public void RemoveJavascriptInterface(string interfaceName) { Interfaces.Remove(interfaceName); }
+        public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) { interfaces[interfaceName] = obj; }
+        public void RemoveJavascriptInterface(string interfaceName) { interfaces.Remove(interfaceName); }
 
         public void LoadUrl(string url) { LoadUrl(url, null); }
 
@@ -133,17 +140,25 @@ namespace Android.Webkit
                 AndroidHost.Log("WebView", "script: " + url);
                 return;
             }
-            Load(url, null, true);
+            Load(url, null, null, true);
         }
 
-        public void LoadData(string data, string mimeType, string encoding) { Load("data:" + mimeType, data, true); }
-        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Load(baseUrl ?? "about:blank", data, true); }
-        public void PostUrl(string url, byte[] postData) { Load(url, null, true); }
+        public void LoadData(string data, string mimeType, string encoding) { Load("data:" + mimeType, data, null, true); }
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Load(baseUrl ?? "about:blank", data, baseUrl, true); }
+        public void PostUrl(string url, byte[] postData) { Load(url, null, null, true); }
 
-        void Load(string url, string data, bool addToHistory)
+        // A link on the page is followed: the client may take the navigation over, else the page loads here.
+        public void FollowLink(string url)
+        {
+            AndroidHost.Log("WebView", "link: " + url);
+            if (!client.ShouldOverrideUrlLoading(this, new ResourceRequest(url))) Load(url, null, null, true);
+        }
+
+        void Load(string url, string data, string baseUrl, bool addToHistory)
         {
             Url = url;
             LoadedData = data;
+            BaseUrl = baseUrl;
             if (addToHistory && (history.Count == 0 || history[history.Count - 1] != url)) history.Add(url);
             Progress = 0;
             AndroidHost.Log("WebView", "load " + url);
@@ -151,6 +166,17 @@ namespace Android.Webkit
             {
                 if (Url != url) return;
                 client.OnPageStarted(this, url, null);
+                ClientError error = 0;
+                var html = data ?? Fetch(url, out error);
+                if (error != 0)
+                    client.OnReceivedError(this, error, "net::ERR " + error, url);
+                else
+                    foreach (System.Text.RegularExpressions.Match m in ScriptSource.Matches(html ?? ""))
+                    {
+                        Uri page, script;
+                        if (Uri.TryCreate(m.Groups[1].Value, UriKind.Absolute, out script) || Uri.TryCreate(url, UriKind.Absolute, out page) && Uri.TryCreate(page, m.Groups[1].Value, out script))
+                            Intercept(script.ToString());
+                    }
                 Progress = 100;
                 chrome.OnProgressChanged(this, 100);
                 client.DoUpdateVisitedHistory(this, url, false);
@@ -158,7 +184,37 @@ namespace Android.Webkit
             }, 0);
         }
 
-        public void Reload() { if (Url != null) Load(Url, LoadedData, false); }
+        // The page's text when the client serves it, or the host answers it (http, https, file); nothing is run.
+        string Fetch(string url, out ClientError error)
+        {
+            error = 0;
+            var served = Intercept(url);
+            if (served != null) return served;
+            var uri = Android.Net.Uri.Parse(url);
+            try
+            {
+                if (uri.Scheme == "file") return System.IO.File.ReadAllText(uri.Path);
+                if (uri.Scheme != "http" && uri.Scheme != "https") return null;
+                var connection = (Java.Net.HttpURLConnection)new Java.Net.URL(url).OpenConnection();
+                var type = connection.ContentType ?? "";
+                if (connection.ResponseCode >= 400 || !type.Contains("html")) return null;
+                using (var reader = new StreamReader(connection.InputStream)) return reader.ReadToEnd();
+            }
+            catch (Java.Net.UnknownHostException) { error = ClientError.HostLookup; }
+            catch (IOException) { error = uri.Scheme == "file" ? ClientError.FileNotFound : ClientError.Io; }
+            return null;
+        }
+
+        string Intercept(string url)
+        {
+            var response = client.ShouldInterceptRequest(this, new ResourceRequest(url));
+            if (response == null || response.Data == null) return null;
+            servedResources.Add(url);
+            AndroidHost.Log("WebView", "served by the app: " + url + " (" + response.MimeType + ")");
+            using (var reader = new StreamReader(response.Data)) return reader.ReadToEnd();
+        }
+
+        public void Reload() { if (Url != null) Load(Url, LoadedData, BaseUrl, false); }
         public void StopLoading() { AndroidHost.RemoveMessages(this, "load"); Progress = 100; }
         public bool CanGoBack() { return history.Count > 1; }
         public bool CanGoForward() { return false; }
@@ -166,7 +222,7 @@ namespace Android.Webkit
         {
             if (!CanGoBack()) return;
             history.RemoveAt(history.Count - 1);
-            Load(history[history.Count - 1], null, false);
+            Load(history[history.Count - 1], null, null, false);
         }
         public void GoForward() { }
         public void ClearHistory() { if (history.Count > 1) history.RemoveRange(0, history.Count - 1); }

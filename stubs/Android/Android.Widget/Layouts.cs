@@ -300,7 +300,17 @@ namespace Android.Widget
             var a = new LayoutAttributes(attrs);
             Max = a.Int("max", 100);
             progress = a.Int("progress", 0);
-            Indeterminate = a.Bool("indeterminate") ?? true;
+            var horizontal = (attrs.GetAttributeValue("", "style") ?? "").Contains("Horizontal");
+            Indeterminate = a.Bool("indeterminate") ?? !horizontal;
+            // The horizontal style's progress drawable: a background layer, then the secondary progress and the progress, clipped.
+            if (horizontal)
+            {
+                var layers = new LayerDrawable(new Drawable[] { new ColorDrawable(), new ClipDrawable(new ColorDrawable(), 3, ClipDrawableOrientation.Horizontal), new ClipDrawable(new ColorDrawable(), 3, ClipDrawableOrientation.Horizontal) });
+                layers.SetId(0, global::Android.Resource.Id.Background);
+                layers.SetId(1, global::Android.Resource.Id.SecondaryProgress);
+                layers.SetId(2, global::Android.Resource.Id.Progress);
+                ProgressDrawable = layers;
+            }
         }
 
         int progress;

@@ -178,6 +178,7 @@ namespace Android.Widget
         IOnItemSelectedListener itemSelectedListener;
         readonly Observer observer;
         internal bool Dirty;
+        internal int ItemsScrolled;
         int selected = InvalidPosition;
 
         protected AdapterView(Context context) : base(context) { observer = new Observer(this); }
@@ -198,7 +199,8 @@ namespace Android.Widget
 
         public int Count { get { return RawAdapter == null ? 0 : RawAdapter.Count; } }
         public int FirstVisiblePosition { get { return 0; } }
-        public int LastVisiblePosition { get { return ChildCount - 1; } }
+        // The last child whose top is above the bottom edge; before the first layout, the last child.
+        public int LastVisiblePosition { get { var i = ChildCount - 1; while (Height > 0 && i > 0 && GetChildAt(i).Top >= Height - PaddingBottom) i--; return i; } }
         public View EmptyView { get; set; }
         public virtual View SelectedView { get { return GetChildAt(selected - FirstVisiblePosition); } }
         public int SelectedItemPosition { get { return selected; } }
@@ -312,7 +314,7 @@ namespace Android.Widget
 
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
-            int y = PaddingTop - ScrollY;
+            int y = PaddingTop - ScrollY - ItemsScrolled;
             for (int i = 0; i < ChildCount; i++)
             {
                 var c = GetChildAt(i);
@@ -397,6 +399,35 @@ namespace Android.Widget
         public void ScrollListBy(int y) { }
         public void InvalidateViews() { DataChanged(); }
 
+        // A drag past the touch slop scrolls the items (the row under the finger gets no tap), as AbsListView moves its
+        // children, and then calls OnScrollChanged and the scroll listeners.
+        const int TouchSlop = 24;
+        int motionY;
+        bool dragging;
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev) { var was = dragging; Track(ev); return was || dragging; }
+        public override bool OnTouchEvent(MotionEvent e) { Track(e); return true; }
+
+        void Track(MotionEvent e)
+        {
+            var y = (int)e.GetY();
+            if (e.ActionMasked == MotionEventActions.Down) { motionY = y; dragging = false; }
+            else if (e.ActionMasked != MotionEventActions.Move) dragging = false;
+            else if (dragging || Math.Abs(y - motionY) > TouchSlop) { dragging = true; ScrollItemsTo(ItemsScrolled + motionY - y); motionY = y; }
+        }
+
+        internal void ScrollItemsTo(int y)
+        {
+            var last = ChildCount == 0 ? null : GetChildAt(ChildCount - 1);
+            y = Math.Max(0, Math.Min(y, last == null ? 0 : last.Bottom + ItemsScrolled + PaddingBottom - Height));
+            if (y == ItemsScrolled) return;
+            ItemsScrolled = y;
+            OnLayout(false, Left, Top, Right, Bottom);
+            OnScrollChanged(0, 0, 0, 0);
+            if (scrollListener != null) scrollListener.OnScroll(this, FirstVisiblePosition, ChildCount, Count);
+            if (Scroll != null) Scroll(this, new ScrollEventArgs(this, FirstVisiblePosition, ChildCount, Count));
+        }
+
         internal override void Populate()
         {
             base.Populate();
@@ -431,7 +462,7 @@ namespace Android.Widget
         public void AddFooterView(View v) { footers.Add(v); DataChanged(); }
         public void AddFooterView(View v, Java.Lang.Object data, bool isSelectable) { AddFooterView(v); }
         public bool RemoveFooterView(View v) { var r = footers.Remove(v); DataChanged(); return r; }
-        public void SetSelectionFromTop(int position, int y) { SetSelection(position); }
+        public void SetSelectionFromTop(int position, int y) { SetSelection(position); var c = GetChildAt(position); ScrollItemsTo(c == null ? 0 : c.Top + ItemsScrolled - PaddingTop - y); }
         public void SetSelectionAfterHeaderView() { SetSelection(headers.Count); }
 
         internal override void Populate()

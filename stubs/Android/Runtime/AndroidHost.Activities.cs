@@ -62,6 +62,16 @@ namespace Android.App
             return null;
         }
 
+        // The phone's gallery answers a request for a picture with its one picture, a blank 1x1 PNG.
+        static Intent GalleryPick(Intent intent)
+        {
+            if (intent.Action != Intent.ActionPick && intent.Action != Intent.ActionGetContent || !(intent.Type ?? "").StartsWith("image/")) return null;
+            var file = System.IO.Path.Combine(DataPath("gallery"), "picture.png");
+            if (!System.IO.File.Exists(file))
+                System.IO.File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
+            return new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file)));
+        }
+
         static ActivityAttribute Info(Type t) { return t.GetCustomAttribute<ActivityAttribute>(false) ?? new ActivityAttribute(); }
 
         internal static void StartActivity(Context from, Intent intent, int requestCode, Activity resultTo)
@@ -73,7 +83,10 @@ namespace Android.App
                     intent = (Intent)intent.GetParcelableExtra(Intent.ExtraIntent);
                 HandToOtherApp(new Intent(intent), "activity");
                 if (resultTo != null && requestCode >= 0)
-                    Post(() => resultTo.PerformActivityResult(requestCode, Result.Canceled, null));
+                {
+                    var picked = GalleryPick(intent);
+                    Post(() => resultTo.PerformActivityResult(requestCode, picked == null ? Result.Canceled : Result.Ok, picked));
+                }
                 return;
             }
             Log("ActivityManager", "START " + intent + " -> " + target.FullName);

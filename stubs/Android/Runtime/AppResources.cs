@@ -85,6 +85,8 @@ namespace Android.App
             Dictionary<string, int> byName;
             int id;
             var t = android ? Framework : App;
+            // Framework names are written as in Android ("list", "simple_list_item_1") and declared as in Xamarin ("List", "SimpleListItem1").
+            if (android) name = string.Concat(name.Split('_').Where(p => p.Length > 0).Select(p => char.ToUpperInvariant(p[0]) + p.Substring(1)));
             if (t.ByName.TryGetValue(Kind(type), out byName) && (byName.TryGetValue(name, out id) || byName.TryGetValue(name.Replace('.', '_'), out id)))
                 return id;
             return 0;

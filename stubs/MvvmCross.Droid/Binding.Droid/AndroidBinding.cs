@@ -129,13 +129,14 @@ namespace Cirrious.MvvmCross.Binding.Droid
         }
     }
 
-    // The bindings the layouts use that reflection alone does not give: two-way text and checked state, visibility from bool.
+    // The bindings the layouts use that reflection alone does not give: two-way text and checked state, visibility from ViewStates or bool.
     public static class MvxAndroidTargetBindings
     {
         public static void Register(IMvxTargetBindingFactoryRegistry registry)
         {
             registry.RegisterCustomBindingFactory<TextView>("Text", v => new MvxTextViewTextTargetBinding(v));
             registry.RegisterCustomBindingFactory<CompoundButton>("Checked", v => new MvxCompoundButtonCheckedTargetBinding(v));
+            registry.RegisterCustomBindingFactory<View>("Visibility", v => new MvxViewVisibleTargetBinding(v, false));
             registry.RegisterCustomBindingFactory<View>("Visible", v => new MvxViewVisibleTargetBinding(v, false));
             registry.RegisterCustomBindingFactory<View>("Hidden", v => new MvxViewVisibleTargetBinding(v, true));
         }
@@ -233,7 +234,7 @@ namespace Cirrious.MvvmCross.Binding.Droid.Target
         }
     }
 
-    // "Visible" shows the view for true and hides it (Gone) for false; "Hidden" the other way round.
+    // "Visible" shows the view for true and hides it (Gone) otherwise, "Hidden" the other way round; "Visibility" takes ViewStates, or a bool as "Visible" does.
     public class MvxViewVisibleTargetBinding : MvxAndroidTargetBinding
     {
         private readonly bool _inverted;
@@ -246,12 +247,13 @@ namespace Cirrious.MvvmCross.Binding.Droid.Target
 
         public override Type TargetType
         {
-            get { return typeof(bool); }
+            get { return typeof(object); }
         }
 
         protected override void SetValueImpl(object target, object value)
         {
-            ((View)target).Visibility = (bool)value != _inverted ? ViewStates.Visible : ViewStates.Gone;
+            ((View)target).Visibility = value is ViewStates ? (ViewStates)value
+                : (value is bool && (bool)value) != _inverted ? ViewStates.Visible : ViewStates.Gone;
         }
     }
 }

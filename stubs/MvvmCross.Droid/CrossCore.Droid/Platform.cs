@@ -1,10 +1,11 @@
-// Stand-in for MvvmCross 3's Cirrious.CrossCore.Droid(.Platform): the Android globals, the current top activity (tracked through the application's activity lifecycle callbacks) and the main-thread dispatcher posting to the main looper.
+// Stand-in for MvvmCross 3's Cirrious.CrossCore.Droid(.Platform): the Android globals, the current top activity (tracked through the application's activity lifecycle callbacks) and the main-thread dispatcher posting to the main looper, and the trace into the Android log.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Util;
 using Cirrious.CrossCore.Core;
 using Cirrious.CrossCore.Platform;
 
@@ -63,13 +64,24 @@ namespace Cirrious.CrossCore.Droid.Platform
                 _activities.Remove(activity);
         }
 
-        public void OnActivityCreated(Activity activity, Bundle savedInstanceState) { OnCreate(activity); }
-        public void OnActivityStarted(Activity activity) { MoveToTop(activity); }
-        public void OnActivityResumed(Activity activity) { OnResume(activity); }
+        // As in MvvmCross 3, only the app's MvvmCross views report their lifetime: another library's activity (a sign-in page) never becomes the top one.
+        public void OnActivityCreated(Activity activity, Bundle savedInstanceState) { if (activity is Cirrious.MvvmCross.Droid.Views.IMvxAndroidView) OnCreate(activity); }
+        public void OnActivityStarted(Activity activity) { if (activity is Cirrious.MvvmCross.Droid.Views.IMvxAndroidView) MoveToTop(activity); }
+        public void OnActivityResumed(Activity activity) { if (activity is Cirrious.MvvmCross.Droid.Views.IMvxAndroidView) OnResume(activity); }
         public void OnActivityPaused(Activity activity) { }
         public void OnActivityStopped(Activity activity) { }
         public void OnActivitySaveInstanceState(Activity activity, Bundle outState) { }
         public void OnActivityDestroyed(Activity activity) { OnDestroy(activity); }
+    }
+
+    // MvvmCross's trace on Android: into the Android log, by level.
+    public class MvxDebugTrace : IMvxTrace
+    {
+        public void Trace(MvxTraceLevel level, string tag, string message)
+        {
+            var priority = level == MvxTraceLevel.Error ? LogPriority.Error : level == MvxTraceLevel.Warning ? LogPriority.Warn : LogPriority.Debug;
+            Log.WriteLine(priority, tag, message);
+        }
     }
 
     // Runs the action at once on the main thread, otherwise posts it to the main looper; failures are traced, not thrown.

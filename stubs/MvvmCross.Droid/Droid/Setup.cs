@@ -49,6 +49,9 @@ namespace Cirrious.MvvmCross.Droid.Platform
             get { return _applicationContext; }
         }
 
+        // The activity whose creation runs the setup: the top activity while the setup runs.
+        internal Activity StartingActivity { get; set; }
+
         public virtual Assembly ExecutableAssembly
         {
             get { return GetType().Assembly; }
@@ -58,10 +61,13 @@ namespace Cirrious.MvvmCross.Droid.Platform
         {
             var ioc = CreateIocProvider();
             ioc.RegisterSingleton(typeof(IMvxIoCProvider), ioc);
+            Mvx.RegisterSingleton<IMvxTrace>(new MvxDebugTrace());
             InitializeFirstChance();
 
             Mvx.RegisterSingleton<IMvxAndroidGlobals>(this);
             var monitor = new MvxAndroidLifetimeMonitor();
+            if (StartingActivity != null)
+                monitor.OnCreate(StartingActivity);
             Mvx.RegisterSingleton<IMvxAndroidCurrentTopActivity>(monitor);
             Mvx.RegisterSingleton<IMvxAndroidActivityLifetimeListener>(monitor);
             var application = _applicationContext as Application;
@@ -287,18 +293,24 @@ namespace Cirrious.MvvmCross.Droid.Platform
 
         public void EnsureInitialized()
         {
+            EnsureInitialized(null);
+        }
+
+        internal void EnsureInitialized(Activity startingActivity)
+        {
             lock (Lock)
             {
                 if (_initialized)
                     return;
                 _initialized = true;
+                _setup.StartingActivity = startingActivity;
                 _setup.Initialize();
             }
         }
 
         public void InitializeFromSplashScreen(IMvxAndroidSplashScreenActivity splashScreen)
         {
-            EnsureInitialized();
+            EnsureInitialized(splashScreen as Activity);
             splashScreen.InitializationComplete();
         }
 

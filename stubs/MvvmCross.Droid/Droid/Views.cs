@@ -74,7 +74,7 @@ namespace Cirrious.MvvmCross.Droid.Views
         public static void OnViewCreate(this IMvxAndroidView view, Bundle bundle)
         {
             var activity = (Activity)view;
-            MvxAndroidSetupSingleton.EnsureSingletonAvailable(activity.ApplicationContext).EnsureInitialized();
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(activity.ApplicationContext).EnsureInitialized(activity);
             IMvxAndroidActivityLifetimeListener listener;
             if (Mvx.TryResolve(out listener))
                 listener.OnCreate(activity);

@@ -12,20 +12,22 @@ namespace Cirrious.CrossCore.Plugins
     {
     }
 
-    // Base of each plugin's PluginLoader: Load runs once per loader type, however often EnsureLoaded is called.
+    // Base of each plugin's PluginLoader: Load runs once per loader type and IoC container (MvvmCross keeps the loaded
+    // plugins in the container's plugin manager), however often EnsureLoaded is called.
     public abstract class MvxPluginLoader<TSelf> : IMvxPluginLoader where TSelf : MvxPluginLoader<TSelf>, new()
     {
         public static readonly TSelf Instance = new TSelf();
         private static readonly object Gate = new object();
-        private static bool _loaded;
+        private static object _loadedInto;
 
         public void EnsureLoaded()
         {
             lock (Gate)
             {
-                if (_loaded)
+                var container = Core.MvxSingleton<IoC.IMvxIoCProvider>.Instance;
+                if (_loadedInto == container)
                     return;
-                _loaded = true;
+                _loadedInto = container;
             }
             Load();
         }

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Globalization;
+using System.Reflection;
 using Cirrious.CrossCore.Plugins;
 using SQLite;
 
@@ -45,7 +47,8 @@ namespace Cirrious.MvvmCross.Community.Plugins.Sqlite
 
     // Dates are stored as text, as the plugin's sqlite-net did. Before a type is first used, its mapping is built
     // with this plugin's attributes applied: [PrimaryKey]/[AutoIncrement] on the Id property (the only key
-    // property the entities have) and [Column] names.
+    // property the entities have) and [Column] names. Like the plugin's sqlite-net, it maps every writable
+    // property, also one whose setter isn't public (sqlite-net-pcl leaves those out).
     public class SQLiteConnection : SQLite.SQLiteConnection, ISQLiteConnection
     {
         private readonly HashSet<Type> _mapped = new HashSet<Type>();
@@ -66,8 +69,19 @@ namespace Cirrious.MvvmCross.Community.Plugins.Sqlite
             if (id != null && Attribute.IsDefined(id, typeof(PrimaryKeyAttribute), true))
                 flags |= CreateFlags.ImplicitPK | (Attribute.IsDefined(id, typeof(AutoIncrementAttribute), true) ? CreateFlags.AutoIncPK : CreateFlags.None);
 
+            var mapping = base.GetMapping(type, flags);
+            var columns = mapping.Columns.Concat(type.GetProperties()
+                .Where(p => p.CanWrite && p.GetSetMethod() == null && !Attribute.IsDefined(p, typeof(SQLite.IgnoreAttribute), true) && mapping.FindColumnWithPropertyName(p.Name) == null)
+                .Select(p => new TableMapping.Column(new WritableProperty(p), flags))).ToArray();
+            if (columns.Length > mapping.Columns.Length)
+            {
+                Action<string, object> set = (name, value) => typeof(TableMapping).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mapping, value);
+                set("<Columns>k__BackingField", columns);
+                set("_insertColumns", columns.Where(c => !c.IsAutoInc).ToArray());
+                set("_insertOrReplaceColumns", columns);
+            }
             var nameProperty = typeof(TableMapping.Column).GetProperty("Name");
-            foreach (var column in base.GetMapping(type, flags).Columns)
+            foreach (var column in mapping.Columns)
             {
                 var attribute = column.PropertyInfo == null ? null : (ColumnAttribute)Attribute.GetCustomAttribute(column.PropertyInfo, typeof(ColumnAttribute), true);
                 if (attribute != null)
@@ -95,6 +109,30 @@ namespace Cirrious.MvvmCross.Community.Plugins.Sqlite
         int SQLite.ISQLiteConnection.Delete(object objectToDelete) { Map(objectToDelete.GetType()); return Delete(objectToDelete); }
         int SQLite.ISQLiteConnection.Delete<T>(object primaryKey) { Map(typeof(T)); return Delete<T>(primaryKey); }
         int SQLite.ISQLiteConnection.DeleteAll<T>() { Map(typeof(T)); return DeleteAll<T>(); }
+    }
+
+    // A property with a non-public setter, shown to sqlite-net as writable.
+    internal sealed class WritableProperty : PropertyInfo
+    {
+        private readonly PropertyInfo _p;
+        public WritableProperty(PropertyInfo p) { _p = p; }
+        public override string Name => _p.Name;
+        public override Type PropertyType => _p.PropertyType;
+        public override Type DeclaringType => _p.DeclaringType;
+        public override Type ReflectedType => _p.ReflectedType;
+        public override PropertyAttributes Attributes => _p.Attributes;
+        public override bool CanRead => true;
+        public override bool CanWrite => true;
+        public override MethodInfo[] GetAccessors(bool nonPublic) => _p.GetAccessors(true);
+        public override MethodInfo GetGetMethod(bool nonPublic) => _p.GetGetMethod(true);
+        public override MethodInfo GetSetMethod(bool nonPublic) => _p.GetSetMethod(true);
+        public override ParameterInfo[] GetIndexParameters() => _p.GetIndexParameters();
+        public override object GetValue(object obj, BindingFlags f, Binder b, object[] i, CultureInfo c) => _p.GetValue(obj, f, b, i, c);
+        public override void SetValue(object obj, object v, BindingFlags f, Binder b, object[] i, CultureInfo c) => _p.SetValue(obj, v, f, b, i, c);
+        public override object[] GetCustomAttributes(bool inherit) => _p.GetCustomAttributes(inherit);
+        public override object[] GetCustomAttributes(Type t, bool inherit) => _p.GetCustomAttributes(t, inherit);
+        public override bool IsDefined(Type t, bool inherit) => _p.IsDefined(t, inherit);
+        public override IList<CustomAttributeData> GetCustomAttributesData() => _p.GetCustomAttributesData();
     }
 
     public sealed class PluginLoader : MvxPluginLoader<PluginLoader>

@@ -39,9 +39,12 @@ namespace Events.Android.Controls.InfiniteViewFlipper
             }
         }
 
-        public override bool OnTouchEvent(MotionEvent e)
+        /// <summary>
+        /// The pull sees every touch on the list, the ones that its rows take too.
+        /// </summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
         {
-            return _pullToRefresh.OnTouchEvent(e) || base.OnTouchEvent(e);
+            return _pullToRefresh.OnTouchEvent(e) || base.DispatchTouchEvent(e);
         }
 
         protected override void OnScrollChanged(int l, int t, int oldl, int oldt)

@@ -62,7 +62,8 @@ namespace Events.Android.Controls.PullToRefresh
         }
 
         /// <summary>
-        /// The list scrolls as usual until it is at its top and the finger moves down.
+        /// The list scrolls as usual until it is at its top and the finger moves down; the pull is
+        /// measured from where the list reached its top.
         /// </summary>
         private sealed class ScrollingState : IScrollingState
         {
@@ -73,7 +74,12 @@ namespace Events.Android.Controls.PullToRefresh
 
             public bool HandleMovement(MotionEvent motionEvent, PullToRefreshComponent component)
             {
-                if (!component.IsAtTop || component.PullDistance(motionEvent) <= 0)
+                if (!component.IsAtTop)
+                {
+                    component._startY = motionEvent.GetY();
+                    return false;
+                }
+                if (component.PullDistance(motionEvent) <= 0)
                 {
                     return false;
                 }

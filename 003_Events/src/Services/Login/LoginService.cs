@@ -14,10 +14,10 @@ using Events.Utils;
 namespace Events.Services.Login
 {
     /// <summary>
-    /// Creates a new instance for each resolve. DeviceId is still stable across instances because
-    /// it is stored in preferences.
+    /// One instance is shared, so a screen that subscribes to its events hears the sign-up done on
+    /// another screen. DeviceId is stored in preferences.
     /// </summary>
-    [Implementation(Scope = Scope.Prototype)]
+    [Implementation(Scope = Scope.Singleton, Lazy = true)]
     internal sealed class LoginService : ILoginService
     {
         /// <summary>
@@ -90,8 +90,7 @@ namespace Events.Services.Login
         /// </summary>
         public IDisposable AuthorizationCompleteSubscribe(EventHandler handler)
         {
-            return AuthorizationComplete
-                .Subscribe(e => e += handler, e => e -= handler);
+            return handler.Subscribe(h => AuthorizationComplete += h, h => AuthorizationComplete -= h);
         }
 
 

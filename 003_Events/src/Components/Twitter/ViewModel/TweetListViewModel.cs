@@ -229,10 +229,11 @@ namespace Events.Components.Twitter.ViewModel
 		{
 			get
 			{
-				// The flag is created lazily as false the first time a service is seen.
+				// The flag is created lazily as false the first time a service is seen; a failed
+				// request reads it from a worker thread too, so the entry is set rather than added.
 				if (!_isRefreshingHead.ContainsKey(TwitterService))
 				{
-					_isRefreshingHead.Add(TwitterService, false);
+					_isRefreshingHead[TwitterService] = false;
 				}
 				return _isRefreshingHead[TwitterService];
 			}
@@ -254,7 +255,7 @@ namespace Events.Components.Twitter.ViewModel
 			{
 				if (!_isRefreshingTail.ContainsKey(TwitterService))
 				{
-					_isRefreshingTail.Add(TwitterService, false);
+					_isRefreshingTail[TwitterService] = false;
 				}
 				return _isRefreshingTail[TwitterService];
 			}

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Webkit;
+using Cirrious.CrossCore;
+using Events.Android.Services;
+using Events.Android.Services.PushNotifications;
+using Events.Android.Views;
+using Events.DAL.Accessors.Interface;
+using Events.Domain.Entities;
+using Events.PlatformBridge;
+using Events.Server;
+using Events.Services;
+using Events.Services.Login;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Logging;
+using PushSharp.Client;
+using Xunit;
+
+namespace Events.Tests.Push
+{
+    /// <summary>
+    /// Push registration and messages, and the system broadcasts the app listens for, on the app started from the
+    /// bundled conference, with the server stand-in's notification hub and tables on this machine.
+    /// </summary>
+    [Collection("Android host")]
+    public sealed class PushTests : IDisposable
+    {
+        private const string Hub = "events";
+        private static readonly XNamespace Bus = "http://schemas.microsoft.com/netservices/2010/10/servicebus/connect";
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "events-push-" + Guid.NewGuid().ToString("N"));
+        private readonly WebApplication _server;
+
+        public PushTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var builder = WebApplication.CreateBuilder();
+            builder.Logging.ClearProviders();
+            builder.WebHost.UseUrls(address);
+            _server = builder.Build();
+            NotificationHub.Map(_server, _root);
+            Tables.Map(_server, _root);
+            Await(_server.StartAsync());
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", address);
+            ToMenu();
+        }
+
+        private static void ToMenu()
+        {
+            Settle();
+            while (!(AndroidHost.CurrentActivity is ConferencePresentationView) && AndroidHost.Back())
+                Settle();
+        }
+
+        public void Dispose()
+        {
+            foreach (var dialog in AndroidHost.Dialogs)
+                AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Keys.First());
+            ToMenu();
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
+            Await(_server.StopAsync());
+            Directory.Delete(_root, true);
+        }
+
+        private static void Settle()
+        {
+            AndroidHost.RunUntilIdle(300, 10000);
+        }
+
+        /// <summary>A push as Google's service delivers it: the c2dm RECEIVE broadcast with the message's extras.</summary>
+        private static void Push(params string[] extras)
+        {
+            var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+            for (var i = 0; i < extras.Length; i += 2)
+                intent.PutExtra(extras[i], extras[i + 1]);
+            AndroidHost.SendSystemBroadcast(intent);
+            Settle();
+        }
+
+        /// <summary>Waits for the app's work as the phone's main thread does: running what it posts meanwhile.</summary>
+        private static void Await(Task task)
+        {
+            while (!task.IsCompleted)
+                AndroidHost.RunUntilIdle(20, 200);
+            task.GetAwaiter().GetResult();
+        }
+
+        private static IEnumerable<View> Descendants(View view)
+        {
+            var group = view as ViewGroup;
+            return new[] { view }.Concat(Enumerable.Range(0, group == null ? 0 : group.ChildCount).SelectMany(i => Descendants(group.GetChildAt(i))));
+        }
+
+        /// <summary>The hub's settings, as the decrypted app settings would give them, pointing at the server stand-in.</summary>
+        private sealed class HubSettings : INotificationSettingsManager
+        {
+            public readonly List<string> Custom = new List<string>();
+            public string Endpoint = "sb://events-test.servicebus.windows.net/";
+            public IEnumerable<string> BundledNotificationTags { get { return new string[0]; } }
+            public IEnumerable<string> CustomNotificationTags { get { return Custom; } }
+            public string ConnectionString { get { return Endpoint == null ? "" : "Endpoint=" + Endpoint + ";SharedAccessKeyName=DefaultFullSharedAccessSignature;SharedAccessKey=c2VjcmV0"; } }
+            public string NotificationHub { get { return Endpoint == null ? "" : Hub; } }
+            public void AddNotificationTag(string tag) { Custom.Add(tag); }
+            public void RemoveNotificationTag(string tag) { Custom.Remove(tag); }
+        }
+
+        /// <summary>The registrations the hub keeps.</summary>
+        private List<XElement> Kept()
+        {
+            var path = Path.Combine(_root, "hubs", Hub + ".xml");
+            return File.Exists(path) ? XElement.Load(path).Descendants(Bus + "GcmTemplateRegistrationDescription").ToList() : new List<XElement>();
+        }
+
+        /// <summary>The registrations the hub keeps, as token and tags.</summary>
+        private List<string> Registrations()
+        {
+            return Kept().Select(d => d.Element(Bus + "GcmRegistrationId").Value + " " + d.Element(Bus + "Tags").Value).ToList();
+        }
+
+        // ---- the jobs ----
+
+        [Fact]
+        public void APushMessageShowsItsAlertAndText()
+        {
+            Push("alert", "Room change", "inAppMessage", "The keynote moves to Room A");
+
+            var dialog = AndroidHost.Dialogs.Single();
+            Assert.Equal("Room change", AndroidHost.DialogTitle(dialog));
+            Assert.Equal("The keynote moves to Room A", AndroidHost.DialogMessage(dialog));
+        }
+
+        [Fact]
+        public void WithAPushServiceTheRegistrationIdReachesThePushServiceThatThenTakesTheUsersTags()
+        {
+            var context = Application.Context;
+            var settings = Mvx.Resolve<INotificationSettingsManager>();
+            // The phone started without a push service: nothing was registered.
+            Assert.False(PushClient.IsRegistered(context));
+            Environment.SetEnvironmentVariable("EVENTS_PUSH_DEVICE", "1");
+            try
+            {
+                PushNotificationHelper.RegisterForRemoteNotifications(context);
+                Settle();
+
+                Assert.True(PushClient.IsRegistered(context));
+                Await(Mvx.Resolve<IPushNotificationService>().AddTag("user-123451"));
+                Assert.Contains("android-user-123451", settings.CustomNotificationTags);
+            }
+            finally
+            {
+                PushClient.UnRegister(context);
+                Settle();
+                settings.RemoveNotificationTag("android-user-123451");
+                Environment.SetEnvironmentVariable("EVENTS_PUSH_DEVICE", null);
+            }
+        }
+
+        [Fact]
+        public void TheHubKeepsOneTemplateRegistrationOfTheDeviceWithItsLatestTags()
+        {
+            var push = new PushNotificationService(new HubSettings());
+            push.SetToken("device-a");
+
+            Await(push.RegisterTags(new List<string> { "conference-1001", "android-user-123451" }));
+            Await(push.RegisterTags(new List<string> { "conference-1001" }));
+
+            Assert.Equal(new[] { "device-a conference-1001" }, Registrations());
+            var kept = Kept().Single();
+            Assert.Equal(Constants.SmsTemplateName, kept.Element(Bus + "TemplateName").Value);
+            Assert.Contains("\"inAppMessage\":\"$(inAppMessage)\",\"url\":\"$(url)\",\"events_push\":\"true\"", kept.Element(Bus + "BodyTemplate").Value);
+        }
+
+        [Fact]
+        public void NetworkComingBackSendsTheRatingsThatWaitedForIt()
+        {
+            var pending = Mvx.Resolve<IPendingRatingAccessor>();
+            pending.Add(new PendingRating { UserId = Mvx.Resolve<ILoginService>().DeviceId, SessionId = 107, Rating = 4 });
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            AndroidHost.SetOnline(false);
+            AndroidHost.SetOnline(true);
+            for (var waited = 0; waited < 5000 && pending.GetAll().Any(p => p.SessionId == 107); waited += 100)
+                Thread.Sleep(100);
+
+            Assert.DoesNotContain(pending.GetAll(), p => p.SessionId == 107);
+            Assert.Contains("\"SessionId\": 107", File.ReadAllText(Path.Combine(_root, "tables", "SessionRating.json")));
+        }
+
+        [Fact]
+        public void SettingTheClockMarksTheNewsForReload()
+        {
+            var preferences = Mvx.Resolve<IPreferences>();
+            preferences.PutPreference("TweetListNeedUpdate", false);
+
+            AndroidHost.SendSystemBroadcast(new Intent(Intent.ActionTimeSet));
+
+            Assert.True((bool)preferences.GetPreference("TweetListNeedUpdate", false));
+        }
+
+        // ---- the rules they rest on ----
+
+        [Fact]
+        public void AUrlMakesAWebNotificationAndTheSystemsResetMessageShowsNothing()
+        {
+            Push("CMD", "RST_FULL", "from", "google.com/iid", "alert", "Reset");
+            Assert.Empty(AndroidHost.Dialogs);
+            Assert.IsType<ConferencePresentationView>(AndroidHost.CurrentActivity);
+
+            // The url wins: the text is dropped and the page opens.
+            Push("alert", "Live", "inAppMessage", "dropped", "url", "https://storage.conferences.example/event-1001/pages/live.html");
+
+            var modal = Assert.IsType<ModalView>(AndroidHost.CurrentActivity);
+            Assert.Equal("https://storage.conferences.example/event-1001/pages/live.html", Descendants(modal.Window.DecorView).OfType<WebView>().Single().Url);
+            Assert.Empty(AndroidHost.Dialogs);
+        }
+
+        [Fact]
+        public void TheTagListIsTheUsersTagsPrefixedOnceAndRegisteredWholeEachTime()
+        {
+            var settings = new HubSettings();
+            var push = new PushNotificationService(settings);
+            // Without a token nothing is kept or sent.
+            Await(push.AddTag("user-1"));
+            Assert.Empty(settings.Custom);
+
+            push.SetToken("device-b");
+            Await(push.AddTag("user-1"));
+            Await(push.AddTag("user-1"));
+            Await(push.AddTag("user-2"));
+            Assert.Equal(new[] { "device-b android-user-1,android-user-2" }, Registrations());
+            Await(push.RemoveTag("user-1"));
+            Assert.Equal(new[] { "device-b android-user-2" }, Registrations());
+            Assert.Equal(new[] { "android-user-2" }, settings.Custom);
+            // The last tag can't go: an empty list is refused.
+            Assert.Throws<InvalidOperationException>(() => Await(push.RemoveTag("user-2")));
+
+            // With the app's empty settings there is no hub to register with: the failure is logged, not thrown.
+            var unset = new PushNotificationService(new HubSettings { Endpoint = null });
+            unset.SetToken("device-c");
+            Await(unset.RegisterTags(new List<string> { "android-user-3" }));
+            Assert.Equal(new[] { "device-b android-user-2" }, Registrations());
+        }
+    }
+}

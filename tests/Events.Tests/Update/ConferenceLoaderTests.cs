@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Cirrious.CrossCore;
+using Events.DAL;
+using Events.DAL.Accessors.Interface;
+using Events.Domain.Entities;
+using Events.Net.Reachability;
+using Events.Services;
+using Events.Services.Notifications;
+using Events.Services.Update;
+using Events.Tests.Core;
+using Xunit;
+
+namespace Events.Tests.Update
+{
+    /// <summary>
+    /// A conference opened for the first time is loaded from the server stand-in's content host
+    /// by ConferenceLoader, with every strategy, and its images land in the conference folder.
+    /// </summary>
+    public class ConferenceLoaderTests
+    {
+        private sealed class Online : INetworkReachability
+        {
+            public NetworkStatus InternetConnectionStatus { get { return NetworkStatus.Reachable; } }
+            public event EventHandler<NetworkReachabilityStatusChangedEventArgs> ReachabilityChanged;
+            public void ThrowIfNetworkIsUnreachable() { }
+        }
+
+        private sealed class NoNotifications : AbstractNotificationService
+        {
+            public override void ScheduleNotification(int eventId, NotificationType type, int objectId) { }
+            public override void StopScheluleNotification(int eventId, NotificationType type, int objectId) { }
+            public override void StopAllScheduleNotifications(int eventId, NotificationType type) { }
+        }
+
+        private sealed class NoCache : IMvxCacheLoader
+        {
+            public System.Threading.Tasks.Task<bool> DownloadToCache(string url) { return System.Threading.Tasks.Task.FromResult(false); }
+        }
+
+        [Fact]
+        public void ANewConferenceGetsTheServersContentAndImages()
+        {
+            var conference = TestApp.OpenNewConference();
+            Mvx.RegisterSingleton<INetworkReachability>(new Online());
+            Mvx.RegisterSingleton<AbstractNotificationService>(new NoNotifications());
+            Mvx.RegisterSingleton<IMvxCacheLoader>(new NoCache());
+            using (var connection = Mvx.Resolve<ISQLiteConnectionProvider>().Create(conference.Context))
+            {
+                connection.CreateTable(typeof(ConferenceEntity));
+                connection.Insert(new ConferenceEntity { Id = conference.Id });
+            }
+            using (var server = new ContentServer())
+            {
+                var settings = Path.Combine(server.AddConference(conference.Id, "event-1001"), "Settings.xml");
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace("id=\"1001\"", "id=\"" + conference.Id + "\""));
+
+                Mvx.Resolve<IConferenceLoader>().LoadAsync(conference).Wait();
+
+                Assert.Contains("Closing keynote: what comes next", Mvx.Resolve<ISessionsAccessor>().All().Select(s => s.Title));
+                Assert.Contains("Smirnova", Mvx.Resolve<IContactAccessor>().AllSpeakers<ContactShortEntity>().Select(c => c.LastName));
+                Assert.Equal(3, Mvx.Resolve<ILocationAccessor>().All().Count());
+                Assert.False(VersionsHelper.ShouldUpdate("content"));
+                var image = Path.Combine(conference.Context.Root, "speaker205_s.png");
+                for (var i = 0; i < 100 && !File.Exists(image); i++)
+                    Thread.Sleep(50);
+                Assert.True(File.Exists(image));
+            }
+        }
+    }
+}
