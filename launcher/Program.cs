@@ -30,6 +30,10 @@ namespace Events.Launcher
                 data = Path.Combine(Path.GetTempPath(), "events-phone-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             AndroidHost.DataDirectory = data;
             AndroidHost.AppAssembly = typeof(Events.Android.Setup).Assembly;
+            // The phone's date, e.g. ANDROID_CLOCK=2026-12-20T07:00:00Z; the real time when unset.
+            DateTimeOffset clock;
+            if (DateTimeOffset.TryParse(Environment.GetEnvironmentVariable("ANDROID_CLOCK"), out clock))
+                AndroidHost.SetClock(clock);
             var verbose = Environment.GetEnvironmentVariable("EVENTS_LOG") == "1";
             // Crashes and errors go to standard error; the whole log too with EVENTS_LOG=1.
             AndroidHost.Logged += e =>

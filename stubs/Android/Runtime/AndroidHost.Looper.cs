@@ -24,7 +24,14 @@ namespace Android.App
         static int busy;
         static bool layoutRequested;
         static Thread mainThread;
-        internal static readonly long BootTimeMillis = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000;
+        internal static long BootTimeMillis = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000;
+
+        // Sets the phone's clock, as its user could in the settings, before the app starts; the phone then seems booted an hour before.
+        public static void SetClock(DateTimeOffset time)
+        {
+            Interlocked.Exchange(ref offsetMillis, time.ToUnixTimeMilliseconds() - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            BootTimeMillis = CurrentTimeMillis - 3600000;
+        }
 
         // Milliseconds since 1970 (UTC) on the host's clock: real time plus all the time AdvanceTime has let pass.
         public static long CurrentTimeMillis { get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + Interlocked.Read(ref offsetMillis); } }

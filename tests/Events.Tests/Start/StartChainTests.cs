@@ -24,6 +24,8 @@ namespace Events.Tests.Start
         {
             AndroidHost.DataDirectory = Path.Combine(Path.GetTempPath(), "events-host-tests-" + Guid.NewGuid().ToString("N"));
             AndroidHost.AppAssembly = typeof(Setup).Assembly;
+            // A week before the bundled conference (20-21 December 2026), whatever the day the tests run.
+            AndroidHost.SetClock(new DateTimeOffset(2026, 12, 13, 9, 0, 0, TimeSpan.Zero));
             AndroidHost.Launch();
             Started = AndroidHost.CurrentActivity;
             StartCrashes = AndroidHost.Crashes;
