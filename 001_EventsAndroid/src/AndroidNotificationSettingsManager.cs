@@ -9,7 +9,7 @@ using Events.IOC;
 namespace Events.Android
 {
     [Implementation(Scope = Scope.Singleton, Lazy = true, 
-        SupportedApplications = new []{ApplicationKind.Branded})]
+        SupportedApplications = new []{ApplicationKind.Release, ApplicationKind.Obmeno, ApplicationKind.Lordarel})]
     public class AndroidNotificationSettingsManager : INotificationSettingsManager
     {
         private const string CustomNotificationsKey = "customNotifications";

@@ -1,5 +1,4 @@
 using Events.AppSettings;
-using Events.AppSettings.Configuration;
 
 namespace Events.Android
 {

@@ -23,7 +23,6 @@ using Cirrious.MvvmCross.Plugins.File;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using Cirrious.MvvmCross.ViewModels;
 using Events.AppSettings;
-using Events.AppSettings.Configuration;
 using Events.Analytics;
 using Events.PlatformBridge;
 using Events.Android.Services.Azure;

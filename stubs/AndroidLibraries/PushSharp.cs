@@ -92,7 +92,6 @@ namespace PushSharp.Client
 	/// <summary>Turns the push service's intents into the registration and message callbacks.</summary>
 	public abstract class PushHandlerServiceBase : IntentService
 	{
-		public const string ActionRemoteNotification = "pushsharp.client.PushHandlerService.ACTION_REMOTE_NOTIFICATION";
 
 		protected PushHandlerServiceBase(params string[] senderIds)
 		{

@@ -34,19 +34,6 @@ namespace DK.Ostebaronen.Droid.ViewPagerIndicator
 			Invalidate();
 		}
 
-		public void OnPageScrollStateChanged(int state)
-		{
-		}
-
-		public void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
-		{
-			if (!Snap && _currentPage != position)
-			{
-				_currentPage = position;
-				Invalidate();
-			}
-		}
-
 		public void OnPageSelected(int position)
 		{
 			_currentPage = position;

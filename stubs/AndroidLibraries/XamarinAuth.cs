@@ -10,12 +10,6 @@ namespace Xamarin.Auth
 {
 	public class Account
 	{
-		public Account()
-		{
-			Properties = new Dictionary<string, string>();
-		}
-
-		public string Username { get; set; }
 		public Dictionary<string, string> Properties { get; private set; }
 	}
 

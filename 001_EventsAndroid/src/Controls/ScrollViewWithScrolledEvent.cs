@@ -56,7 +56,7 @@ namespace Events.Android.Controls
             var handler = FlingEvent;
             if (handler != null)
             {
-                handler(this, new FlingEventArgs(velocityY));
+                handler(this, new FlingEventArgs());
             }
         }
 
@@ -120,12 +120,6 @@ namespace Events.Android.Controls
 
         public sealed class FlingEventArgs : EventArgs
         {
-            public FlingEventArgs(int velocityY)
-            {
-                VelocityY = velocityY;
-            }
-
-            public int VelocityY { get; private set; }
         }
 
         public sealed class TouchEventArgs : EventArgs

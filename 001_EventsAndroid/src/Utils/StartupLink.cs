@@ -70,10 +70,10 @@ namespace Events.Android.Utils
 
                 if (match.Success)
                 {
-                    string component = RegexUtils.GetValueIfSuccess(match.Groups, "component", default(string));
-                    string conferenceId = RegexUtils.GetValueIfSuccess(match.Groups, "conferenceId", default(string));
-                    string action = RegexUtils.GetValueIfSuccess(match.Groups, "action", default(string));
-                    string paramsStr = RegexUtils.GetValueIfSuccess(match.Groups, "params", default(string));
+                    string component = match.Groups.GetValueIfSuccess("component");
+                    string conferenceId = match.Groups.GetValueIfSuccess("conferenceId");
+                    string action = match.Groups.GetValueIfSuccess("action");
+                    string paramsStr = match.Groups.GetValueIfSuccess("params");
 
                     Dictionary<string, string> paramsDict = 
                         new Dictionary<string, string>();
@@ -140,10 +140,10 @@ namespace Events.Android.Utils
                     // This writes "True" exactly as bool.TrueString does in AutologinLink, so
                     // consumers see the same flag text for both links.
                     Params.Add("appstart#meeting", true.ToString());
-                    Params.Add("meetingId", RegexUtils.GetValueIfSuccess(match.Groups, "meetingId", default(string)));
-                    Params.Add("appId", RegexUtils.GetValueIfSuccess(match.Groups, "appId", default(string)));
-                    Params.Add("conferenceId", RegexUtils.GetValueIfSuccess(match.Groups, "conferenceId", default(string)));
-                    Params.Add("pin", RegexUtils.GetValueIfSuccess(match.Groups, "pin", default(string)));
+                    Params.Add("meetingId", match.Groups.GetValueIfSuccess("meetingId"));
+                    Params.Add("appId", match.Groups.GetValueIfSuccess("appId"));
+                    Params.Add("conferenceId", match.Groups.GetValueIfSuccess("conferenceId"));
+                    Params.Add("pin", match.Groups.GetValueIfSuccess("pin"));
                 }
                 else
                 {

@@ -20,7 +20,6 @@ using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.MvvmCross.Plugins.Color.Droid;
 using Com.Lilarcor.Cheeseknife;
 using Events.Android.Controls;
-using ScrollState = Events.Android.Controls.ScrollState;
 using Events.Android.Controls.Adapters;
 using Events.Android.Services.Notifications;
 using Events.Android.Utils;

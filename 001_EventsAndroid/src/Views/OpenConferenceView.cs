@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using Events.Android.Controls;
-using ScrollState = Events.Android.Controls.ScrollState;
 using Events.Android.Services.Notifications;
 using Events.Android.Utils;
 using Events.ViewModels;

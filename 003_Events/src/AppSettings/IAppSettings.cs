@@ -19,7 +19,11 @@ namespace Events.AppSettings
         BigComponent,
         Hub,
         // The branded event app, whose networking is a feature of the conference.
-        EventNetworking = Branded
+        EventNetworking = Branded,
+        // Brand builds of the branded app.
+        Release = Branded,
+        Obmeno = Branded,
+        Lordarel = Branded
     };
 
     /// <summary>

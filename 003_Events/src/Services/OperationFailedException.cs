@@ -7,14 +7,5 @@ namespace Events.Services
     /// </summary>
     public class OperationFailedException : Exception
     {
-        public OperationFailedException(string message)
-            : base(message)
-        {
-        }
-
-        public OperationFailedException(string message, Exception inner)
-            : base(message, inner)
-        {
-        }
     }
 }

@@ -10,5 +10,13 @@ namespace System.Text.RegularExpressions
             var group = groups[groupName];
             return group.Success ? (T)Convert.ChangeType(group.Value, typeof(T), Globalization.CultureInfo.InvariantCulture) : defaultValue;
         }
+
+        /// <summary>
+        /// The named group's value when the group matched, else null.
+        /// </summary>
+        public static string GetValueIfSuccess(this GroupCollection groups, string groupName)
+        {
+            return GetValueIfSuccess(groups, groupName, default(string));
+        }
     }
 }

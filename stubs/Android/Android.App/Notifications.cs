@@ -9,7 +9,7 @@ using Android.Runtime;
 namespace Android.App
 {
     [Flags]
-    public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000, Immutable = 0x04000000 }
+    public enum PendingIntentFlags { NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000 }
 
     public sealed class PendingIntent : Java.Lang.Object
     {
@@ -52,20 +52,9 @@ namespace Android.App
                 return new PendingIntent(context.ApplicationContext, existing);
             }
         }
-
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Activity, requestCode, intent, flags); }
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Broadcast, requestCode, intent, flags); }
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Service, requestCode, intent, flags); }
-
-        public string CreatorPackage { get { return AndroidHost.PackageName; } }
-        internal Intent Intent { get { return record.Intent; } }
         internal bool Cancelled { get { return record.Cancelled; } }
         internal bool SameAs(PendingIntent other) { return other != null && other.record == record; }
-
-        public void Cancel()
-        {
-            lock (records) { record.Cancelled = true; records.Remove(record); }
-        }
 
         public void Send() { Send(0); }
         public void Send(int code)
@@ -87,16 +76,11 @@ namespace Android.App
         public class CanceledException : Android.Util.AndroidException { }
     }
 
-    public enum AlarmType { ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3, RtcWakeup = 0, Rtc = 1 }
+    public enum AlarmType { ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3, RtcWakeup = 0 }
 
     // Alarms are messages on the main looper, due at their time on the host's clock; a repeating one queues itself again.
     public sealed class AlarmManager : Java.Lang.Object
     {
-        public const long IntervalFifteenMinutes = 15 * 60 * 1000L;
-        public const long IntervalHalfHour = 2 * IntervalFifteenMinutes;
-        public const long IntervalHour = 2 * IntervalHalfHour;
-        public const long IntervalHalfDay = 12 * IntervalHour;
-        public const long IntervalDay = 2 * IntervalHalfDay;
 
         internal static readonly AlarmManager Instance = new AlarmManager();
         readonly List<Alarm> alarms = new List<Alarm>();
@@ -146,13 +130,9 @@ namespace Android.App
                 alarm.Operation.Send();
         }
 
-        internal IList<Alarm> Pending { get { lock (alarms) return alarms.ToList(); } }
-
         public void Set([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
         public void SetExact([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
-        public void SetExactAndAllowWhileIdle([GeneratedEnum] AlarmType type, long triggerAtMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, 0, operation); }
         public void SetRepeating([GeneratedEnum] AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, intervalMillis, operation); }
-        public void SetInexactRepeating([GeneratedEnum] AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) { Schedule(type, triggerAtMillis, intervalMillis, operation); }
 
         public void Cancel(PendingIntent operation)
         {
@@ -169,27 +149,19 @@ namespace Android.App
     }
 
     [Flags]
-    public enum NotificationFlags { ShowLights = 1, OngoingEvent = 2, Insistent = 4, OnlyAlertOnce = 8, AutoCancel = 16, NoClear = 32, ForegroundService = 64, HighPriority = 128 }
-
-    [Flags]
-    public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
+    public enum NotificationFlags { AutoCancel = 16 }
 
 
     public class Notification : Java.Lang.Object
     {
         public Notification() { When = AndroidHost.CurrentTimeMillis; }
-        public Notification(int icon, Java.Lang.ICharSequence tickerText, long when) { Icon = icon; TickerText = tickerText; When = when; }
 
         public int Icon;
         public long When;
         public int Number;
         public NotificationFlags Flags;
-        public NotificationDefaults Defaults;
         public PendingIntent ContentIntent;
-        public PendingIntent DeleteIntent;
-        public Java.Lang.ICharSequence TickerText;
         public Android.Graphics.Bitmap LargeIcon;
-        public int Priority;
         public Bundle Extras = new Bundle();
 
         public string ContentTitle { get { return Extras.GetString("android.title"); } }
@@ -203,10 +175,6 @@ namespace Android.App
         NotificationManager() { }
 
         public void Notify(int id, Notification notification) { AndroidHost.PostNotification(null, id, notification); }
-        public void Notify(string tag, int id, Notification notification) { AndroidHost.PostNotification(tag, id, notification); }
-        public void Cancel(int id) { AndroidHost.CancelNotification(null, id); }
-        public void Cancel(string tag, int id) { AndroidHost.CancelNotification(tag, id); }
-        public void CancelAll() { AndroidHost.CancelNotification(null, null); }
         protected override void Dispose(bool disposing) { }
     }
 
@@ -231,9 +199,6 @@ namespace Android.App
             outInfo.Threshold = total / 16;
             outInfo.LowMemory = outInfo.AvailMem < outInfo.Threshold;
         }
-
-        public int MemoryClass { get { return 256; } }
-        public int LargeMemoryClass { get { return 512; } }
         protected override void Dispose(bool disposing) { }
     }
 
@@ -266,8 +231,5 @@ namespace Android.App
                 });
             return loader;
         }
-
-        public void DestroyLoader(int id) { loaders.Remove(id); }
-        public Loader GetLoader(int id) { Loader l; return loaders.TryGetValue(id, out l) ? l : null; }
     }
 }

@@ -10,10 +10,7 @@ using Android.Util;
 
 namespace Android.Content
 {
-    public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 32768, MultiProcess = 4 }
-
-    [Flags]
-    public enum Bind { None = 0, AutoCreate = 1 }
+    public enum FileCreationMode { Private = 0 }
 
     public abstract class Context : Java.Lang.Object
     {
@@ -24,13 +21,7 @@ namespace Android.Content
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string WindowService = "window";
-        public const string TelephonyService = "phone";
         public const string AccountService = "account";
-        public const string PowerService = "power";
-        public const string ClipboardService = "clipboard";
-        public const string AudioService = "audio";
-        public const string VibratorService = "vibrator";
-        public const string WifiService = "wifi";
 
         protected Context() { }
         protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
@@ -40,11 +31,9 @@ namespace Android.Content
         public virtual AssetManager Assets { get { return AssetManager.Instance; } }
         public virtual PackageManager PackageManager { get { return PackageManager.Instance; } }
         public virtual string PackageName { get { return AndroidHost.PackageName; } }
-        public virtual ApplicationInfo ApplicationInfo { get { return new ApplicationInfo { PackageName = PackageName, DataDir = AndroidHost.DataPath() }; } }
         public virtual Resources.Theme Theme { get { return Resources.Theme.Default; } }
         public virtual Looper MainLooper { get { return Looper.MainLooper; } }
         public virtual ContentResolver ContentResolver { get { return ContentResolver.Instance; } }
-        public virtual Java.Lang.ClassLoader ClassLoader { get { return new Java.Lang.ClassLoader(); } }
 
         public virtual Java.IO.File FilesDir { get { return new Java.IO.File(AndroidHost.DataPath("files")); } }
         public virtual Java.IO.File CacheDir { get { return new Java.IO.File(AndroidHost.DataPath("cache")); } }
@@ -53,67 +42,24 @@ namespace Android.Content
         {
             return new Java.IO.File(type == null ? AndroidHost.DataPath("external", "files") : AndroidHost.DataPath("external", "files", type));
         }
-        public virtual Java.IO.File GetDir(string name, FileCreationMode mode) { return new Java.IO.File(AndroidHost.DataPath("app_" + name)); }
         public virtual Java.IO.File GetDatabasePath(string name)
         {
             AndroidHost.DataPath("databases");
             return new Java.IO.File(Path.IsPathRooted(name) ? name : Path.Combine(AndroidHost.DataPath("databases"), name));
         }
-        public virtual Java.IO.File GetFileStreamPath(string name) { return new Java.IO.File(Path.Combine(AndroidHost.DataPath("files"), name)); }
-        public virtual bool DeleteDatabase(string name) { var f = GetDatabasePath(name); return f.Delete(); }
-        public virtual bool DeleteFile(string name) { return GetFileStreamPath(name).Delete(); }
-        public virtual Stream OpenFileInput(string name) { return File.OpenRead(GetFileStreamPath(name).AbsolutePath); }
-        public virtual Stream OpenFileOutput(string name, FileCreationMode mode)
-        {
-            return new FileStream(GetFileStreamPath(name).AbsolutePath, mode == FileCreationMode.Append ? FileMode.Append : FileMode.Create);
-        }
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) { return SharedPreferences.Get(name); }
 
         public virtual Java.Lang.Object GetSystemService(string name) { return AndroidHost.GetSystemService(this, name); }
-        public Java.Lang.Object GetSystemService(Java.Lang.Class serviceClass) { return null; }
-
-        public string GetString(int resId) { return Resources.GetString(resId); }
-        public string GetString(int resId, params Java.Lang.Object[] formatArgs) { return Resources.GetString(resId, formatArgs); }
-        public Java.Lang.ICharSequence GetText(int resId) { return new Java.Lang.String(Resources.GetString(resId)); }
-        public string GetTextFormatted(int resId) { return Resources.GetString(resId); }
-
-        public TypedArray ObtainStyledAttributes(int[] attrs) { return Theme.ObtainStyledAttributes(attrs); }
         public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs) { return Theme.ObtainStyledAttributes(set, attrs, 0, 0); }
-        public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) { return Theme.ObtainStyledAttributes(set, attrs, defStyleAttr, defStyleRes); }
-        public TypedArray ObtainStyledAttributes(int resid, int[] attrs) { return Theme.ObtainStyledAttributes(attrs); }
 
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { return AndroidHost.RegisterReceiver(this, receiver, filter); }
-        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, string permission, Handler scheduler) { return RegisterReceiver(receiver, filter); }
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) { AndroidHost.UnregisterReceiver(receiver); }
         public virtual void SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(this, intent, false, null, 0, null, null); }
-        public virtual void SendBroadcast(Intent intent, string receiverPermission) { SendBroadcast(intent); }
         public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission) { AndroidHost.SendBroadcast(this, intent, true, null, 0, null, null); }
-        public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission, BroadcastReceiver resultReceiver, Handler scheduler, [GeneratedEnum] Result initialCode, string initialData, Bundle initialExtras)
-        {
-            AndroidHost.SendBroadcast(this, intent, true, resultReceiver, (int)initialCode, initialData, initialExtras);
-        }
 
         public virtual void StartActivity(Intent intent) { AndroidHost.StartActivity(this, intent, -1, null); }
-        public virtual void StartActivity(Intent intent, Bundle options) { StartActivity(intent); }
-        public void StartActivity(Type type) { StartActivity(new Intent(this, type)); }
         public virtual ComponentName StartService(Intent service) { return AndroidHost.StartService(this, service); }
-        public virtual bool StopService(Intent service) { return AndroidHost.StopService(service); }
-        public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) { return false; }
-        public virtual void UnbindService(IServiceConnection conn) { }
-
-        public virtual Permission CheckCallingOrSelfPermission(string permission) { return Permission.Granted; }
-        public virtual Permission CheckSelfPermission(string permission) { return Permission.Granted; }
-        public virtual Context CreatePackageContext(string packageName, PackageContextFlags flags) { return this; }
-    }
-
-    [Flags]
-    public enum PackageContextFlags { IgnoreSecurity = 2, IncludeCode = 1 }
-
-    public interface IServiceConnection : IJavaObject
-    {
-        void OnServiceConnected(ComponentName name, IBinder service);
-        void OnServiceDisconnected(ComponentName name);
     }
 
     public class ContextWrapper : Context
@@ -135,9 +81,7 @@ namespace Android.Content
         {
             return new Android.Database.MatrixCursor(projection ?? new string[0]);
         }
-        public Android.Net.Uri Insert(Android.Net.Uri url, ContentValues values) { return null; }
         public Stream OpenInputStream(Android.Net.Uri uri) { return File.OpenRead(uri.Path); }
-        public string GetType(Android.Net.Uri uri) { return null; }
     }
 
     public sealed class ContentValues : Java.Lang.Object, IParcelable
@@ -145,13 +89,6 @@ namespace Android.Content
         readonly System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
         public void Put(string key, string value) { values[key] = value; }
         public void Put(string key, int value) { values[key] = value; }
-        public void Put(string key, long value) { values[key] = value; }
-        public void Put(string key, bool value) { values[key] = value; }
-        public void Put(string key, double value) { values[key] = value; }
-        public void Put(string key, byte[] value) { values[key] = value; }
-        public string GetAsString(string key) { object v; return values.TryGetValue(key, out v) && v != null ? v.ToString() : null; }
-        public bool ContainsKey(string key) { return values.ContainsKey(key); }
-        public int Size() { return values.Count; }
         public int DescribeContents() { return 0; }
         public void WriteToParcel(Parcel dest, ParcelableWriteFlags flags) { dest.WriteValue(this); }
     }
@@ -160,10 +97,8 @@ namespace Android.Content
     {
         public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
         public ComponentName(Context context, Type type) : this(context == null ? AndroidHost.PackageName : context.PackageName, type.FullName) { Type = type; }
-        public ComponentName(Context context, string className) : this(context == null ? AndroidHost.PackageName : context.PackageName, className) { }
         public string PackageName { get; private set; }
         public string ClassName { get; private set; }
-        public string ShortClassName { get { return ClassName; } }
         internal Type Type { get; set; }
         public string FlattenToString() { return PackageName + "/" + ClassName; }
         public override string ToString() { return "ComponentInfo{" + FlattenToString() + "}"; }
@@ -190,11 +125,6 @@ namespace Android.Content
         void OnDismiss(IDialogInterface dialog);
     }
 
-    public interface IDialogInterfaceOnShowListener : IJavaObject
-    {
-        void OnShow(IDialogInterface dialog);
-    }
-
     public class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which) { Which = which; }
@@ -205,7 +135,6 @@ namespace Android.Content
     {
         public const int ButtonPositive = -1;
         public const int ButtonNegative = -2;
-        public const int ButtonNeutral = -3;
     }
 
     public abstract class Loader : Java.Lang.Object
@@ -218,7 +147,6 @@ namespace Android.Content
     // Loads a cursor from the content resolver in the background and hands it back on the main looper.
     public class CursorLoader : Loader
     {
-        public CursorLoader(Context context) : base(context) { }
         public CursorLoader(Context context, Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) : base(context)
         {
             Uri = uri; Projection = projection; Selection = selection; SelectionArgs = selectionArgs; SortOrder = sortOrder;

@@ -12,22 +12,8 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        NoHistory = 0x40000000,
-        SingleTop = 0x20000000,
-        NewTask = 0x10000000,
-        MultipleTask = 0x08000000,
-        ClearTop = 0x04000000,
-        ForwardResult = 0x02000000,
-        ExcludeFromRecents = 0x00800000,
-        BroughtToFront = 0x00400000,
-        ResetTaskIfNeeded = 0x00200000,
-        ClearWhenTaskReset = 0x00080000,
-        NoAnimation = 0x00010000,
-        ReorderToFront = 0x00020000,
+        NoHistory = 0x40000000, SingleTop = 0x20000000, NewTask = 0x10000000, ClearTop = 0x04000000, ReorderToFront = 0x00020000,
         ClearTask = 0x00008000,
-        TaskOnHome = 0x00004000,
-        GrantReadUriPermission = 0x00000001,
-        IncludeStoppedPackages = 0x00000020,
     }
 
     public class Intent : Java.Lang.Object, IParcelable
@@ -44,24 +30,11 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionTimeSet = "android.intent.action.TIME_SET";
-        public const string ActionTimeChanged = "android.intent.action.TIME_SET";
         public const string ActionTimezoneChanged = "android.intent.action.TIMEZONE_CHANGED";
-        public const string ActionDateChanged = "android.intent.action.DATE_CHANGED";
-        public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
-        public const string ActionScreenOn = "android.intent.action.SCREEN_ON";
-        public const string ActionScreenOff = "android.intent.action.SCREEN_OFF";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryHome = "android.intent.category.HOME";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
-        public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraStream = "android.intent.extra.STREAM";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
         public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraPhoneNumber = "android.intent.extra.PHONE_NUMBER";
 
         Bundle extras;
         readonly List<string> categories = new List<string>();
@@ -70,26 +43,22 @@ namespace Android.Content
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); }
-        public Intent(string action, Android.Net.Uri uri, Context packageContext, Type type) : this(packageContext, type) { Action = action; Data = uri; }
         public Intent(Intent o)
         {
             Action = o.Action; Data = o.Data; Type = o.Type; Flags = o.Flags; Component = o.Component; Package = o.Package;
             categories.AddRange(o.categories);
             if (o.extras != null) extras = new Bundle(o.extras);
         }
-        public Intent(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
         public string DataString { get { return Data == null ? null : Data.ToString(); } }
         public string Type { get; set; }
-        public string Scheme { get { return Data == null ? null : Data.Scheme; } }
         public ActivityFlags Flags { get; set; }
         public ComponentName Component { get; set; }
         public string Package { get; set; }
         public ICollection<string> Categories { get { return categories.Count == 0 ? null : categories.ToList(); } }
         public Bundle Extras { get { return extras == null ? null : new Bundle(extras); } }
-        internal Bundle ExtrasOrNull { get { return extras; } }
         Bundle E { get { return extras ?? (extras = new Bundle()); } }
 
         public Intent SetAction(string action) { Action = action; return this; }
@@ -103,43 +72,22 @@ namespace Android.Content
         public Intent SetPackage(string package) { Package = package; return this; }
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
         public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
-        public Intent SetClassName(Context packageContext, string className) { Component = new ComponentName(packageContext, className); return this; }
-        public Intent SetClassName(string packageName, string className) { Component = new ComponentName(packageName, className); return this; }
 
         public Intent PutExtra(string name, string value) { E.PutString(name, value); return this; }
         public Intent PutExtra(string name, int value) { E.PutInt(name, value); return this; }
-        public Intent PutExtra(string name, long value) { E.PutLong(name, value); return this; }
         public Intent PutExtra(string name, bool value) { E.PutBoolean(name, value); return this; }
-        public Intent PutExtra(string name, double value) { E.PutDouble(name, value); return this; }
-        public Intent PutExtra(string name, float value) { E.PutFloat(name, value); return this; }
-        public Intent PutExtra(string name, string[] value) { E.PutStringArray(name, value); return this; }
         public Intent PutExtra(string name, Bundle value) { E.PutBundle(name, value); return this; }
         public Intent PutExtra(string name, IParcelable value) { E.PutParcelable(name, value); return this; }
-        public Intent PutExtra(string name, Java.Lang.ICharSequence value) { E.PutCharSequence(name, value); return this; }
         public Intent PutExtras(Bundle extras) { if (extras != null) E.PutAll(extras); return this; }
-        public Intent PutExtras(Intent src) { if (src.extras != null) E.PutAll(src.extras); return this; }
         public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) { E.PutParcelableArrayList(name, value); return this; }
-        public Intent PutStringArrayListExtra(string name, IList<string> value) { E.PutStringArrayList(name, value); return this; }
-        public void RemoveExtra(string name) { if (extras != null) extras.Remove(name); }
-        public bool HasExtra(string name) { return extras != null && extras.ContainsKey(name); }
 
         public string GetStringExtra(string name) { return extras == null ? null : extras.GetString(name); }
         public int GetIntExtra(string name, int defaultValue) { return extras == null ? defaultValue : extras.GetInt(name, defaultValue); }
-        public long GetLongExtra(string name, long defaultValue) { return extras == null ? defaultValue : extras.GetLong(name, defaultValue); }
         public bool GetBooleanExtra(string name, bool defaultValue) { return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue); }
-        public double GetDoubleExtra(string name, double defaultValue) { return extras == null || !extras.ContainsKey(name) ? defaultValue : extras.GetDouble(name); }
-        public string[] GetStringArrayExtra(string name) { return extras == null ? null : extras.GetStringArray(name); }
         public Bundle GetBundleExtra(string name) { return extras == null ? null : extras.GetBundle(name); }
         public Java.Lang.Object GetParcelableExtra(string name) { return extras == null ? null : extras.GetParcelable(name); }
-        public IList<IParcelable> GetParcelableArrayListExtra(string name) { return extras == null ? null : extras.GetParcelableArrayList(name); }
 
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) { return AndroidHost.ResolveActivity(this); }
-
-        public static Intent CreateChooser(Intent target, string title)
-        {
-            return new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
-        }
-        public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title) { return CreateChooser(target, title == null ? null : title.ToString()); }
 
         public bool FilterEquals(Intent other)
         {
@@ -167,8 +115,6 @@ namespace Android.Content
 
     public class IntentFilter : Java.Lang.Object
     {
-        public const int SystemHighPriority = 1000;
-        public const int SystemLowPriority = -1000;
 
         readonly List<string> actions = new List<string>();
         readonly List<string> categories = new List<string>();
@@ -179,18 +125,10 @@ namespace Android.Content
 
         public IntentFilter() { }
         public IntentFilter(string action) { AddAction(action); }
-        public IntentFilter(string action, string dataType) { AddAction(action); }
 
         public int Priority { get; set; }
         public void AddAction(string action) { if (action != null && !actions.Contains(action)) actions.Add(action); }
         public void AddCategory(string category) { if (!categories.Contains(category)) categories.Add(category); }
-        public void AddDataScheme(string scheme) { schemes.Add(scheme); }
-        public void AddDataAuthority(string host, string port) { hosts.Add(host); }
-        public void AddDataPath(string path, int type) { if (type == 1) pathPrefixes.Add(path); else pathPatterns.Add(path); }
-        public bool HasAction(string action) { return actions.Contains(action); }
-        public int CountActions() { return actions.Count; }
-        public string GetAction(int index) { return actions[index]; }
-        public void SetPriority(int priority) { Priority = priority; }
 
         internal static IntentFilter FromAttribute(IntentFilterAttribute a)
         {
@@ -246,32 +184,10 @@ namespace Android.Content
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         protected BroadcastReceiver() { }
-        protected BroadcastReceiver(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public abstract void OnReceive(Context context, Intent intent);
 
         internal AndroidHost.BroadcastRecord Pending { get; set; }
-
-        public bool IsOrderedBroadcast { get { return Pending != null && Pending.Ordered; } }
-        public int ResultCode { get { return Pending == null ? 0 : Pending.Code; } set { if (Pending != null) Pending.Code = value; } }
-        public string ResultData { get { return Pending == null ? null : Pending.Data; } set { if (Pending != null) Pending.Data = value; } }
-        public Bundle GetResultExtras(bool makeMap)
-        {
-            if (Pending == null) return null;
-            if (Pending.Extras == null && makeMap) Pending.Extras = new Bundle();
-            return Pending.Extras;
-        }
-        public void SetResultExtras(Bundle extras) { if (Pending != null) Pending.Extras = extras; }
-        public void SetResult(int code, string data, Bundle extras) { ResultCode = code; ResultData = data; SetResultExtras(extras); }
-        public bool AbortBroadcast { get { return Pending != null && Pending.Aborted; } }
-        public bool GetAbortBroadcast() { return AbortBroadcast; }
         public void InvokeAbortBroadcast() { if (Pending != null && Pending.Ordered) Pending.Aborted = true; }
-        public void ClearAbortBroadcast() { if (Pending != null) Pending.Aborted = false; }
-        public PendingResult GoAsync() { return new PendingResult(); }
-
-        public sealed class PendingResult : Java.Lang.Object
-        {
-            public void Finish() { }
-        }
     }
 }

@@ -17,12 +17,8 @@ namespace Android.Content.Res
     {
         internal static readonly Resources Instance = new Resources();
         static readonly DisplayMetrics metrics = new DisplayMetrics();
-        static readonly Configuration configuration = new Configuration();
-
-        public static Resources System { get { return Instance; } }
 
         public DisplayMetrics DisplayMetrics { get { return metrics; } }
-        public Configuration Configuration { get { return configuration; } }
 
         XElement Value(int id, string type)
         {
@@ -40,39 +36,12 @@ namespace Android.Content.Res
             return Unescape(AppResources.Resolve(Value(id, "string").Value));
         }
 
-        public string GetString(int id, params Java.Lang.Object[] formatArgs)
-        {
-            return Java.Util.Formatter.Format(GetString(id), formatArgs.Select(Unwrap).ToArray());
-        }
-
-        // The .NET value of a boxed Java value, for formatting.
-        static object Unwrap(Java.Lang.Object o)
-        {
-            if (o is Java.Lang.Integer || o is Java.Lang.Long) return ((Java.Lang.Number)o).LongValue();
-            if (o is Java.Lang.Number) return ((Java.Lang.Number)o).DoubleValue();
-            if (o is Java.Lang.Boolean) return (bool)(Java.Lang.Boolean)o;
-            return o == null ? null : o.ToString();
-        }
-
-        public Java.Lang.ICharSequence GetText(int id) { return new Java.Lang.String(GetString(id)); }
-        public string GetQuantityString(int id, int quantity, params Java.Lang.Object[] formatArgs) { return GetString(id, formatArgs); }
-
         static string Unescape(string s)
         {
             s = s.Trim();
             if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') s = s.Substring(1, s.Length - 2);
             return s.Replace("\\n", "\n").Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\t", "\t");
         }
-
-        public string[] GetStringArray(int id)
-        {
-            return Value(id, "array").Elements("item").Select(i => Unescape(AppResources.Resolve(i.Value))).ToArray();
-        }
-
-        public int[] GetIntArray(int id) { return GetStringArray(id).Select(s => int.Parse(s, CultureInfo.InvariantCulture)).ToArray(); }
-
-        public int GetInteger(int id) { return int.Parse(AppResources.Resolve(Value(id, "integer").Value).Trim(), CultureInfo.InvariantCulture); }
-        public bool GetBoolean(int id) { return AppResources.Resolve(Value(id, "bool").Value).Trim() == "true"; }
 
         public Color GetColor(int id)
         {
@@ -84,8 +53,6 @@ namespace Android.Content.Res
             }
             return Color.ParseColor(AppResources.Resolve(Value(id, "color").Value).Trim());
         }
-
-        public Color GetColor(int id, Theme theme) { return GetColor(id); }
 
         public ColorStateList GetColorStateList(int id)
         {
@@ -120,7 +87,6 @@ namespace Android.Content.Res
 
         public float GetDimension(int id) { return ParseDimension(Value(id, "dimen").Value); }
         public int GetDimensionPixelSize(int id) { var v = GetDimension(id); return v == 0 ? 0 : Math.Max(1, (int)(v + 0.5f)); }
-        public int GetDimensionPixelOffset(int id) { return (int)GetDimension(id); }
 
         public Drawable GetDrawable(int id)
         {
@@ -129,8 +95,6 @@ namespace Android.Content.Res
             if (kind == "Color") return new ColorDrawable(GetColor(id));
             return Drawable.FromResource(id, name);
         }
-
-        public Drawable GetDrawable(int id, Theme theme) { return GetDrawable(id); }
 
         public int GetIdentifier(string name, string defType, string defPackage)
         {
@@ -148,9 +112,6 @@ namespace Android.Content.Res
             return name;
         }
 
-        public string GetResourceName(int id) { return AndroidHost.PackageName + ":" + GetResourceEntryName(id); }
-        public string GetResourceTypeName(int id) { string k, n; return AppResources.TryName(id, out k, out n) ? k.ToLowerInvariant() : null; }
-
         public Stream OpenRawResource(int id)
         {
             string kind, name;
@@ -160,20 +121,15 @@ namespace Android.Content.Res
             return File.OpenRead(file);
         }
 
-        public TypedArray ObtainAttributes(IAttributeSet set, int[] attrs) { return new TypedArray(set, attrs); }
-
         public class NotFoundException : AndroidException
         {
-            public NotFoundException() { }
             public NotFoundException(string message) : base(message) { }
         }
 
         public sealed class Theme : Java.Lang.Object
         {
             internal static readonly Theme Default = new Theme();
-            public TypedArray ObtainStyledAttributes(int[] attrs) { return new TypedArray(null, attrs); }
             public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) { return new TypedArray(set, attrs); }
-            public TypedArray ObtainStyledAttributes(int resid, int[] attrs) { return new TypedArray(null, attrs); }
 
             // Theme attributes the app asks for: the action bar size; anything else is not resolved.
             public bool ResolveAttribute(int resid, TypedValue outValue, bool resolveRefs)
@@ -197,9 +153,6 @@ namespace Android.Content.Res
 
         internal TypedArray(IAttributeSet set, int[] attrs) { this.set = set; this.attrs = attrs ?? new int[0]; }
 
-        public int Length() { return attrs.Length; }
-        public int IndexCount { get { return Enumerable.Range(0, attrs.Length).Count(HasValue); } }
-
         string Raw(int index)
         {
             if (set == null || index < 0 || index >= attrs.Length) return null;
@@ -208,22 +161,9 @@ namespace Android.Content.Res
             var v = set.GetAttributeValue(null, name);
             return v;
         }
-
-        public bool HasValue(int index) { return Raw(index) != null; }
         public string GetString(int index) { var v = Raw(index); return v == null ? null : AppResources.Resolve(v); }
-        public string GetNonResourceString(int index) { return Raw(index); }
-        public Java.Lang.ICharSequence GetText(int index) { var s = GetString(index); return s == null ? null : new Java.Lang.String(s); }
         public bool GetBoolean(int index, bool defValue) { var s = GetString(index); return s == null ? defValue : s == "true"; }
         public int GetInt(int index, int defValue) { int v; return int.TryParse(GetString(index), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defValue; }
-        public int GetInteger(int index, int defValue) { return GetInt(index, defValue); }
-        public float GetFloat(int index, float defValue) { float v; return float.TryParse(GetString(index), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defValue; }
-        public float GetDimension(int index, float defValue) { var s = Raw(index); return s == null ? defValue : Resources.ParseDimension(s); }
-        public int GetDimensionPixelSize(int index, int defValue) { var s = Raw(index); return s == null ? defValue : (int)(Resources.ParseDimension(s) + 0.5f); }
-        public int GetDimensionPixelOffset(int index, int defValue) { return GetDimensionPixelSize(index, defValue); }
-        public int GetLayoutDimension(int index, int defValue) { return GetDimensionPixelSize(index, defValue); }
-        public Color GetColor(int index, int defValue) { var s = GetString(index); return s == null ? new Color(defValue) : Color.ParseColor(s); }
-        public int GetResourceId(int index, int defValue) { var s = Raw(index); var id = s == null ? 0 : AppResources.IdOfReference(s); return id == 0 ? defValue : id; }
-        public Drawable GetDrawable(int index) { var id = GetResourceId(index, 0); return id == 0 ? null : Resources.Instance.GetDrawable(id); }
         public void Recycle() { }
     }
 
@@ -236,7 +176,6 @@ namespace Android.Content.Res
 
         public static ColorStateList ValueOf(Color color) { return new ColorStateList(new[] { new int[0] }, new[] { color.ToArgb() }); }
         public int DefaultColor { get { return colors.Length == 0 ? 0 : colors[colors.Length - 1]; } }
-        public bool IsStateful { get { return states.Length > 1; } }
 
         // The first entry whose states all hold (a negative id: the state must be off).
         public int GetColorForState(int[] stateSet, int defaultColor)
@@ -247,17 +186,6 @@ namespace Android.Content.Res
                     return colors[i];
             return defaultColor;
         }
-    }
-
-    public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2, Square = 3 }
-
-    public sealed class Configuration : Java.Lang.Object
-    {
-        public Orientation Orientation = Orientation.Portrait;
-        public Java.Util.Locale Locale { get { return Java.Util.Locale.Default; } set { } }
-        public int ScreenWidthDp = 360;
-        public int ScreenHeightDp = 640;
-        public float FontScale = 1;
     }
 
     // The app's Assets folder, found beside the app's assembly.
@@ -277,8 +205,6 @@ namespace Android.Content.Res
             return File.OpenRead(path);
         }
 
-        public Stream Open(string fileName, Access accessMode) { return Open(fileName); }
-
         public string[] List(string path)
         {
             var dir = PathOf(path ?? "");
@@ -288,6 +214,4 @@ namespace Android.Content.Res
 
         protected override void Dispose(bool disposing) { }
     }
-
-    public enum Access { Unknown = 0, Random = 1, Streaming = 2, Buffer = 3 }
 }

@@ -7,32 +7,20 @@ namespace Android
         {
             public const int Background = 0x01020000;
             public const int Content = 0x01020002;
-            public const int Empty = 0x01020004;
             public const int Home = 0x0102002c;
-            public const int Icon = 0x01020006;
             public const int List = 0x0102000a;
-            public const int Message = 0x0102000b;
             public const int Progress = 0x0102000d;
             public const int SecondaryProgress = 0x0102000f;
-            public const int Text1 = 0x01020014;
-            public const int Text2 = 0x01020015;
-            public const int Title = 0x01020016;
-            public const int Button1 = 0x01020019;
-            public const int Button2 = 0x0102001a;
-            public const int Button3 = 0x0102001b;
         }
 
         public sealed class Attribute
         {
             public const int StateFocused = 0x0101009c;
             public const int StateEnabled = 0x0101009e;
-            public const int StateChecked = 0x010100a0;
             public const int StateSelected = 0x010100a1;
             public const int StatePressed = 0x010100a7;
             public const int StateActivated = 0x010102fe;
             public const int ActionBarSize = 0x010102eb;
-            public const int SelectableItemBackground = 0x0101030e;
-            public const int TextColorPrimary = 0x01010036;
         }
 
         public sealed class Color
@@ -48,14 +36,6 @@ namespace Android
             public const int Accelerate = 0x010a0005;
             public const int Decelerate = 0x010a0006;
             public const int Linear = 0x010a0008;
-        }
-
-        public sealed class Layout
-        {
-            public const int SimpleListItem1 = 0x01090003;
-            public const int SimpleListItem2 = 0x01090004;
-            public const int SimpleSpinnerItem = 0x01090008;
-            public const int SimpleSpinnerDropDownItem = 0x01090009;
         }
 
         public sealed class String

@@ -13,29 +13,19 @@ namespace Android.Content
     public interface ISharedPreferences : IJavaObject
     {
         IDictionary<string, object> All { get; }
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
         bool GetBoolean(string key, bool defValue);
-        float GetFloat(string key, float defValue);
         int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
         string GetString(string key, string defValue);
-        ICollection<string> GetStringSet(string key, ICollection<string> defValues);
-        void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener);
-        void UnregisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener);
     }
 
     public interface ISharedPreferencesEditor : IJavaObject
     {
         void Apply();
-        ISharedPreferencesEditor Clear();
         bool Commit();
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
         ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
         ISharedPreferencesEditor Remove(string key);
     }
 
@@ -123,16 +113,10 @@ namespace Android.Content
         }
 
         public IDictionary<string, object> All { get { lock (values) return new Dictionary<string, object>(values); } }
-        public bool Contains(string key) { lock (values) return values.ContainsKey(key); }
         public ISharedPreferencesEditor Edit() { return new Editor(this); }
         public bool GetBoolean(string key, bool defValue) { return Read(key, defValue); }
-        public float GetFloat(string key, float defValue) { return Read(key, defValue); }
         public int GetInt(string key, int defValue) { return Read(key, defValue); }
-        public long GetLong(string key, long defValue) { return Read(key, defValue); }
         public string GetString(string key, string defValue) { return Read(key, defValue); }
-        public ICollection<string> GetStringSet(string key, ICollection<string> defValues) { return Read(key, defValues); }
-        public void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener) { lock (listeners) listeners.Add(listener); }
-        public void UnregisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener) { lock (listeners) listeners.Remove(listener); }
 
         // Dispose releases only the wrapper: the shared instance stays usable, as on Android.
         protected override void Dispose(bool disposing) { }
@@ -152,14 +136,9 @@ namespace Android.Content
                 else { changes[key] = value; removals.Remove(key); }
                 return this;
             }
-
-            public ISharedPreferencesEditor Clear() { clear = true; return this; }
             public ISharedPreferencesEditor PutBoolean(string key, bool value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutFloat(string key, float value) { return Put(key, value); }
             public ISharedPreferencesEditor PutInt(string key, int value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutLong(string key, long value) { return Put(key, value); }
             public ISharedPreferencesEditor PutString(string key, string value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values) { return Put(key, values == null ? null : values.ToList()); }
             public ISharedPreferencesEditor Remove(string key) { return Put(key, null); }
             public void Apply() { Commit(); }
 

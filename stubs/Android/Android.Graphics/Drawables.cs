@@ -11,9 +11,6 @@ namespace Android.Graphics.Drawables
     {
         public interface ICallback : IJavaObject
         {
-            void InvalidateDrawable(Drawable who);
-            void ScheduleDrawable(Drawable who, Java.Lang.IRunnable what, long when);
-            void UnscheduleDrawable(Drawable who, Java.Lang.IRunnable what);
         }
 
         Rect bounds = new Rect();
@@ -24,38 +21,19 @@ namespace Android.Graphics.Drawables
 
         internal int ResourceId { get; set; }
         internal string ResourceName { get; set; }
-        public Rect Bounds { get { return bounds; } set { bounds = value ?? new Rect(); } }
         public virtual int IntrinsicWidth { get { return -1; } }
         public virtual int IntrinsicHeight { get { return -1; } }
         public virtual int MinimumWidth { get { return Math.Max(0, IntrinsicWidth); } }
         public virtual int MinimumHeight { get { return Math.Max(0, IntrinsicHeight); } }
-        public virtual int Alpha { get; set; } = 255;
         public ColorFilter ColorFilter { get; private set; }
         public ICallback Callback { get; set; }
-        public int Level { get; private set; }
-        public virtual int Opacity { get { return -3; } }
-        public virtual bool IsStateful { get { return false; } }
-        public bool IsVisible { get; private set; } = true;
         public virtual Drawable Current { get { return this; } }
-
-        public virtual void Draw(Canvas canvas) { }
         public void SetBounds(int left, int top, int right, int bottom) { bounds = new Rect(left, top, right, bottom); OnBoundsChange(bounds); }
-        public virtual void SetAlpha(int alpha) { Alpha = alpha; }
         public virtual void SetColorFilter(ColorFilter filter) { ColorFilter = filter; }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) { SetColorFilter(new PorterDuffColorFilter(color, mode)); }
-        public void SetColorFilter(int color, PorterDuff.Mode mode) { SetColorFilter(new PorterDuffColorFilter(new Color(color), mode)); }
-        public void ClearColorFilter() { ColorFilter = null; }
-        public virtual void SetTint(int tintColor) { }
-        public virtual void SetTintList(ColorStateList tint) { }
-        public virtual Drawable Mutate() { return this; }
-        public bool SetLevel(int level) { Level = level; return OnLevelChange(level); }
         public virtual bool SetState(int[] stateSet) { state = stateSet ?? new int[0]; return OnStateChange(state); }
         public int[] GetState() { return state; }
-        public virtual bool SetVisible(bool visible, bool restart) { IsVisible = visible; return true; }
-        public void InvalidateSelf() { if (Callback != null) Callback.InvalidateDrawable(this); }
-        public virtual ConstantState GetConstantState() { return new ConstantState(this); }
         protected virtual void OnBoundsChange(Rect bounds) { }
-        protected virtual bool OnLevelChange(int level) { return false; }
         protected virtual bool OnStateChange(int[] state) { return false; }
 
         // A drawable resource: a colour value, or a file under Resources/drawable (a bitmap is measured).
@@ -72,26 +50,7 @@ namespace Android.Graphics.Drawables
             return d;
         }
 
-        public static Drawable CreateFromPath(string pathName)
-        {
-            var b = BitmapFactory.DecodeFile(pathName);
-            return b == null ? null : new BitmapDrawable(b);
-        }
-
-        public static Drawable CreateFromStream(System.IO.Stream stream, string srcName)
-        {
-            var b = BitmapFactory.DecodeStream(stream);
-            return b == null ? null : new BitmapDrawable(b);
-        }
-
         public override string ToString() { return GetType().Name + (ResourceName == null ? "" : "(@drawable/" + ResourceName + ")"); }
-
-        public class ConstantState : Java.Lang.Object
-        {
-            readonly Drawable drawable;
-            internal ConstantState(Drawable drawable) { this.drawable = drawable; }
-            public virtual Drawable NewDrawable() { return drawable; }
-        }
     }
 
     public class BitmapDrawable : Drawable
@@ -99,16 +58,11 @@ namespace Android.Graphics.Drawables
         public BitmapDrawable() { }
         public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; ResourceName = bitmap == null ? null : bitmap.ResourceName; }
         public BitmapDrawable(Resources res, Bitmap bitmap) : this(bitmap) { }
-        public BitmapDrawable(Resources res, string filepath) { Bitmap = BitmapFactory.DecodeFile(filepath); }
         public BitmapDrawable(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Bitmap Bitmap { get; private set; }
-        public Paint Paint { get; } = new Paint();
-        public Android.Views.GravityFlags Gravity { get; set; }
         public override int IntrinsicWidth { get { return Bitmap == null ? -1 : Bitmap.Width; } }
         public override int IntrinsicHeight { get { return Bitmap == null ? -1 : Bitmap.Height; } }
-        public void SetTileModeXY(Shader.TileMode x, Shader.TileMode y) { }
-        public void SetAntiAlias(bool aa) { }
     }
 
     public class ColorDrawable : Drawable
@@ -119,11 +73,11 @@ namespace Android.Graphics.Drawables
         public override string ToString() { return "ColorDrawable(" + Color + ")"; }
     }
 
-    public enum ShapeType { Rectangle = 0, Oval = 1, Line = 2, Ring = 3 }
+    public enum ShapeType { Rectangle = 0 }
 
     public class GradientDrawable : Drawable
     {
-        public enum Orientation { TopBottom, TrBl, RightLeft, BrTl, BottomTop, BlTr, LeftRight, TlBr }
+        public enum Orientation { TopBottom, LeftRight }
 
         public GradientDrawable() { }
         public GradientDrawable(Orientation orientation, int[] colors) { GradientOrientation = orientation; Colors = colors; }
@@ -133,15 +87,8 @@ namespace Android.Graphics.Drawables
         public ShapeType Shape { get; private set; }
         public float CornerRadius { get; private set; }
         public void SetColor(int argb) { Colors = new[] { argb }; }
-        public void SetColor(Color color) { Colors = new[] { color.ToArgb() }; }
-        public void SetColors(int[] colors) { Colors = colors; }
         public void SetCornerRadius(float radius) { CornerRadius = radius; }
-        public void SetCornerRadii(float[] radii) { }
         public void SetShape(ShapeType shape) { Shape = shape; }
-        public void SetStroke(int width, Color color) { }
-        public void SetStroke(int width, int color) { }
-        public void SetSize(int width, int height) { }
-        public void SetGradientType(int type) { }
     }
 
     public class LayerDrawable : Drawable
@@ -153,17 +100,11 @@ namespace Android.Graphics.Drawables
 
         public int NumberOfLayers { get { return layers.Length; } }
         public Drawable GetDrawable(int index) { return layers[index]; }
-        public int GetId(int index) { return ids[index]; }
         public void SetId(int index, int id) { ids[index] = id; }
         public Drawable FindDrawableByLayerId(int id)
         {
             for (int i = 0; i < layers.Length; i++) if (ids[i] == id) return layers[i];
             return null;
-        }
-        public bool SetDrawableByLayerId(int id, Drawable drawable)
-        {
-            for (int i = 0; i < layers.Length; i++) if (ids[i] == id) { layers[i] = drawable; return true; }
-            return false;
         }
         public void SetLayerInset(int index, int l, int t, int r, int b) { }
     }
@@ -179,7 +120,6 @@ namespace Android.Graphics.Drawables
         readonly List<KeyValuePair<int[], Drawable>> states = new List<KeyValuePair<int[], Drawable>>();
         public StateListDrawable() { }
         public void AddState(int[] stateSet, Drawable drawable) { states.Add(new KeyValuePair<int[], Drawable>(stateSet ?? new int[0], drawable)); SetState(GetState()); }
-        public override bool IsStateful { get { return true; } }
         protected override bool OnStateChange(int[] state)
         {
             var match = states.FirstOrDefault(s => s.Key.All(x => x > 0 ? state.Contains(x) : !state.Contains(-x)));
@@ -195,7 +135,7 @@ namespace Android.Graphics.Drawables
     }
 
     [Flags]
-    public enum ClipDrawableOrientation { Horizontal = 1, Vertical = 2 }
+    public enum ClipDrawableOrientation { Horizontal = 1 }
 
     public class RippleDrawable : LayerDrawable
     {

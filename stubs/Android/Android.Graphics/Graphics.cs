@@ -11,9 +11,7 @@ namespace Android.Graphics
         int argb;
 
         public Color(int argb) { this.argb = argb; }
-        public Color(byte r, byte g, byte b) : this((int)r, g, b, 255) { }
         public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
-        public Color(int r, int g, int b) : this(r, g, b, 255) { }
         public Color(int r, int g, int b, int a) { argb = ((a & 255) << 24) | ((r & 255) << 16) | ((g & 255) << 8) | (b & 255); }
 
         public byte A { get { return (byte)(argb >> 24); } set { argb = (argb & 0x00FFFFFF) | (value << 24); } }
@@ -34,7 +32,6 @@ namespace Android.Graphics
         public static Color Transparent { get { return new Color(0); } }
         public static Color LightGray { get { return new Color(unchecked((int)0xFFD3D3D3)); } }
         public static Color Gray { get { return new Color(unchecked((int)0xFF808080)); } }
-        public static Color DarkGray { get { return new Color(unchecked((int)0xFFA9A9A9)); } }
         public static Color LightSkyBlue { get { return new Color(unchecked((int)0xFF87CEFA)); } }
         public static Color Red { get { return new Color(unchecked((int)0xFFFF0000)); } }
         public static Color Green { get { return new Color(unchecked((int)0xFF008000)); } }
@@ -43,10 +40,6 @@ namespace Android.Graphics
 
         public static Color Argb(int alpha, int red, int green, int blue) { return new Color(red, green, blue, alpha); }
         public static Color Rgb(int red, int green, int blue) { return Argb(255, red, green, blue); }
-        public static int GetAlphaComponent(int color) { return (color >> 24) & 255; }
-        public static int GetRedComponent(int color) { return (color >> 16) & 255; }
-        public static int GetGreenComponent(int color) { return (color >> 8) & 255; }
-        public static int GetBlueComponent(int color) { return color & 255; }
 
         // "#RGB", "#ARGB", "#RRGGBB" and "#AARRGGBB", as in resources; Android's colour names too.
         public static Color ParseColor(string colorString)
@@ -138,7 +131,6 @@ namespace Android.Graphics
             CompressFormat(string name) { this.name = name; }
             public static readonly CompressFormat Jpeg = new CompressFormat("JPEG");
             public static readonly CompressFormat Png = new CompressFormat("PNG");
-            public static readonly CompressFormat Webp = new CompressFormat("WEBP");
             public override string ToString() { return name; }
         }
 
@@ -159,17 +151,8 @@ namespace Android.Graphics
         public bool IsRecycled { get; private set; }
         public int ByteCount { get { return Width * Height * config.BytesPerPixel; } }
         public int AllocationByteCount { get { return ByteCount; } }
-        public int RowBytes { get { return Width * config.BytesPerPixel; } }
-        public int Density { get; set; }
-        public bool HasAlpha { get { return true; } }
         public Config GetConfig() { return config; }
         public void Recycle() { IsRecycled = true; }
-        public void EraseColor(Color color) { }
-        public int GetPixel(int x, int y) { return 0; }
-        public void SetPixel(int x, int y, Color color) { }
-        public int GetScaledWidth(Canvas canvas) { return Width; }
-        public int GetScaledHeight(Canvas canvas) { return Height; }
-        public Bitmap Copy(Config config, bool isMutable) { return new Bitmap(Width, Height, config, isMutable) { Source = Source }; }
 
         // Writes the source file's bytes when the bitmap came from one; a drawn-on bitmap has nothing to write.
         public bool Compress(CompressFormat format, int quality, Stream stream)
@@ -177,11 +160,6 @@ namespace Android.Graphics
             if (Source != null) stream.Write(Source, 0, Source.Length);
             return true;
         }
-
-        public static Bitmap CreateBitmap(int width, int height, Config config) { return new Bitmap(width, height, config, true); }
-        public static Bitmap CreateBitmap(Bitmap source) { return source.Copy(source.config, false); }
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height) { return new Bitmap(width, height, source.config, false); }
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) { return new Bitmap(width, height, source.config, false); }
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(dstWidth, dstHeight, src.config, false) { Source = src.Source }; }
     }
 
@@ -194,11 +172,6 @@ namespace Android.Graphics
             public bool InJustDecodeBounds;
             public bool InMutable;
             public int InSampleSize;
-            public bool InPurgeable;
-            public bool InInputShareable;
-            public bool InScaled = true;
-            public int InDensity;
-            public int InTargetDensity;
             public Bitmap.Config InPreferredConfig;
             public int OutWidth;
             public int OutHeight;
@@ -273,13 +246,6 @@ namespace Android.Graphics
             stream.CopyTo(ms);
             return Decode(ms.ToArray(), opts);
         }
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return DecodeByteArray(data, offset, length, null); }
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
-        {
-            var copy = new byte[length];
-            Array.Copy(data, offset, copy, 0, length);
-            return Decode(copy, opts);
-        }
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) { return DecodeResource(res, id, null); }
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
         {
@@ -299,67 +265,21 @@ namespace Android.Graphics
 
     public class Canvas : Java.Lang.Object
     {
-        public Canvas() { }
-        public Canvas(Bitmap bitmap) { Width = bitmap.Width; Height = bitmap.Height; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
         public int Save() { return 1; }
         public void Restore() { }
-        public void RestoreToCount(int count) { }
         public void Translate(float dx, float dy) { }
-        public void Scale(float sx, float sy) { }
         public void Rotate(float degrees) { }
-        public void Rotate(float degrees, float px, float py) { }
-        public bool ClipRect(Rect rect) { return true; }
-        public bool ClipRect(RectF rect) { return true; }
-        public bool ClipRect(float left, float top, float right, float bottom) { return true; }
         public void DrawColor(Color color) { }
-        public void DrawColor(Color color, PorterDuff.Mode mode) { }
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
-        public void DrawRect(Rect r, Paint paint) { }
-        public void DrawRect(RectF r, Paint paint) { }
-        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
-        public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
-        public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
-        public void DrawText(string text, float x, float y, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint) { }
-        public void DrawPath(Path path, Paint paint) { }
-        public void DrawPaint(Paint paint) { }
     }
 
-    public class Path : Java.Lang.Object
-    {
-        public void MoveTo(float x, float y) { }
-        public void LineTo(float x, float y) { }
-        public void Close() { }
-        public void Reset() { }
-        public void AddRoundRect(RectF rect, float rx, float ry, Path.Direction dir) { }
-        public sealed class Direction : Java.Lang.Object
-        {
-            Direction() { }
-            public static readonly Direction Cw = new Direction();
-            public static readonly Direction Ccw = new Direction();
-        }
-    }
-
-    public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+    public enum TypefaceStyle { Normal = 0 }
 
     public class Typeface : Java.Lang.Object
     {
         Typeface(string source, TypefaceStyle style) { Source = source; Style = style; }
         internal string Source { get; private set; }
         public TypefaceStyle Style { get; private set; }
-        public bool IsBold { get { return (Style & TypefaceStyle.Bold) != 0; } }
-        public bool IsItalic { get { return (Style & TypefaceStyle.Italic) != 0; } }
-
-        public static readonly Typeface Default = new Typeface("sans-serif", TypefaceStyle.Normal);
-        public static readonly Typeface DefaultBold = new Typeface("sans-serif", TypefaceStyle.Bold);
-        public static readonly Typeface SansSerif = Default;
-        public static readonly Typeface Serif = new Typeface("serif", TypefaceStyle.Normal);
-        public static readonly Typeface Monospace = new Typeface("monospace", TypefaceStyle.Normal);
 
         // The font file must exist among the assets, as on Android ("native typeface cannot be made" otherwise).
         public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path)
@@ -367,52 +287,25 @@ namespace Android.Graphics
             using (mgr.Open(path)) { }
             return new Typeface(path, TypefaceStyle.Normal);
         }
-
-        public static Typeface CreateFromFile(string path) { return new Typeface(path, TypefaceStyle.Normal); }
-        public static Typeface Create(string familyName, TypefaceStyle style) { return new Typeface(familyName, style); }
         public static Typeface Create(Typeface family, TypefaceStyle style) { return new Typeface(family == null ? "sans-serif" : family.Source, style); }
-        public static Typeface DefaultFromStyle(TypefaceStyle style) { return new Typeface("sans-serif", style); }
     }
 
     public class Paint : Java.Lang.Object
     {
-        public enum Style { Fill = 0, Stroke = 1, FillAndStroke = 2 }
-
-        [Flags]
-        public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2, Dither = 4 }
 
         public Paint() { }
-        public Paint(PaintFlags flags) { Flags = flags; }
-        public Paint(Paint paint) { Color = paint.Color; TextSize = paint.TextSize; StrokeWidth = paint.StrokeWidth; typeface = paint.typeface; }
 
         Typeface typeface;
-        public PaintFlags Flags { get; set; }
         public Color Color { get; set; }
-        public int Alpha { get { return Color.A; } set { Color = new Color(Color.R, Color.G, Color.B, value); } }
         public float TextSize { get; set; } = 12;
         public float StrokeWidth { get; set; }
-        public bool AntiAlias { get; set; }
-        public bool FakeBoldText { get; set; }
         public Typeface Typeface { get { return typeface; } set { typeface = value; } }
-        public ColorFilter ColorFilter { get; set; }
-        public Shader Shader { get; set; }
-        public Style GetStyle() { return style; }
-        Style style;
-        public void SetStyle(Style value) { style = value; }
         public Typeface SetTypeface(Typeface value) { typeface = value; return value; }
-        public void SetARGB(int a, int r, int g, int b) { Color = new Color(r, g, b, a); }
 
         // Text metrics of a plain font: every character is about half the text size wide.
         public float MeasureText(string text) { return (text ?? "").Length * TextSize * 0.5f; }
         public void GetTextBounds(string text, int start, int end, Rect bounds) { bounds.Set(0, (int)-TextSize, (int)MeasureText(text.Substring(start, end - start)), 0); }
-        public float Ascent() { return -TextSize * 0.8f; }
-        public float Descent() { return TextSize * 0.2f; }
         public float FontSpacing { get { return TextSize * 1.2f; } }
-    }
-
-    public class Shader : Java.Lang.Object
-    {
-        public enum TileMode { Clamp = 0, Repeat = 1, Mirror = 2 }
     }
 
 
@@ -431,20 +324,7 @@ namespace Android.Graphics
         {
             readonly string name;
             Mode(string name) { this.name = name; }
-            public static readonly Mode Clear = new Mode("CLEAR");
-            public static readonly Mode Src = new Mode("SRC");
-            public static readonly Mode Dst = new Mode("DST");
-            public static readonly Mode SrcOver = new Mode("SRC_OVER");
-            public static readonly Mode DstOver = new Mode("DST_OVER");
             public static readonly Mode SrcIn = new Mode("SRC_IN");
-            public static readonly Mode DstIn = new Mode("DST_IN");
-            public static readonly Mode SrcOut = new Mode("SRC_OUT");
-            public static readonly Mode DstOut = new Mode("DST_OUT");
-            public static readonly Mode SrcAtop = new Mode("SRC_ATOP");
-            public static readonly Mode DstAtop = new Mode("DST_ATOP");
-            public static readonly Mode Multiply = new Mode("MULTIPLY");
-            public static readonly Mode Screen = new Mode("SCREEN");
-            public static readonly Mode Overlay = new Mode("OVERLAY");
             public override string ToString() { return name; }
         }
     }
@@ -454,17 +334,10 @@ namespace Android.Graphics
         public int X;
         public int Y;
         public Point() { }
-        public Point(int x, int y) { X = x; Y = y; }
-        public void Set(int x, int y) { X = x; Y = y; }
     }
 
     public class PointF : Java.Lang.Object
     {
-        public float X;
-        public float Y;
-        public PointF() { }
-        public PointF(float x, float y) { X = x; Y = y; }
-        public void Set(float x, float y) { X = x; Y = y; }
     }
 
     public sealed class Rect : Java.Lang.Object
@@ -472,27 +345,8 @@ namespace Android.Graphics
         public int Left, Top, Right, Bottom;
         public Rect() { }
         public Rect(int left, int top, int right, int bottom) { Set(left, top, right, bottom); }
-        public Rect(Rect r) : this(r.Left, r.Top, r.Right, r.Bottom) { }
         public int Width() { return Right - Left; }
-        public int Height() { return Bottom - Top; }
-        public int CenterX() { return (Left + Right) / 2; }
-        public int CenterY() { return (Top + Bottom) / 2; }
-        public bool IsEmpty { get { return Left >= Right || Top >= Bottom; } }
         public void Set(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public void Set(Rect r) { Set(r.Left, r.Top, r.Right, r.Bottom); }
-        public void SetEmpty() { Set(0, 0, 0, 0); }
-        public void Offset(int dx, int dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
-        public void Inset(int dx, int dy) { Left += dx; Right -= dx; Top += dy; Bottom -= dy; }
-        public bool Contains(int x, int y) { return x >= Left && x < Right && y >= Top && y < Bottom; }
-        public bool Intersects(int left, int top, int right, int bottom) { return Left < right && left < Right && Top < bottom && top < Bottom; }
-        public static bool Intersects(Rect a, Rect b) { return a.Intersects(b.Left, b.Top, b.Right, b.Bottom); }
-        public bool Intersect(Rect r)
-        {
-            if (!Intersects(r.Left, r.Top, r.Right, r.Bottom)) return false;
-            Set(Math.Max(Left, r.Left), Math.Max(Top, r.Top), Math.Min(Right, r.Right), Math.Min(Bottom, r.Bottom));
-            return true;
-        }
-        public void Union(Rect r) { Set(Math.Min(Left, r.Left), Math.Min(Top, r.Top), Math.Max(Right, r.Right), Math.Max(Bottom, r.Bottom)); }
         public override bool Equals(object obj) { var r = obj as Rect; return r != null && r.Left == Left && r.Top == Top && r.Right == Right && r.Bottom == Bottom; }
         public override int GetHashCode() { return Left ^ (Top << 8) ^ (Right << 16) ^ (Bottom << 24); }
         public override string ToString() { return "Rect(" + Left + ", " + Top + " - " + Right + ", " + Bottom + ")"; }
@@ -500,34 +354,14 @@ namespace Android.Graphics
 
     public sealed class RectF : Java.Lang.Object
     {
-        public float Left, Top, Right, Bottom;
-        public RectF() { }
-        public RectF(float left, float top, float right, float bottom) { Set(left, top, right, bottom); }
-        public RectF(Rect r) : this(r.Left, r.Top, r.Right, r.Bottom) { }
-        public float Width() { return Right - Left; }
-        public float Height() { return Bottom - Top; }
-        public float CenterX() { return (Left + Right) / 2; }
-        public float CenterY() { return (Top + Bottom) / 2; }
-        public void Set(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public bool Contains(float x, float y) { return x >= Left && x < Right && y >= Top && y < Bottom; }
-        public void Offset(float dx, float dy) { Left += dx; Right += dx; Top += dy; Bottom += dy; }
     }
 
     // A 3x3 affine matrix that computes for real (the image zoom binding and bitmap scaling read it back).
     public class Matrix : Java.Lang.Object
     {
-        public const int MscaleX = 0, MskewX = 1, MtransX = 2, MskewY = 3, MscaleY = 4, MtransY = 5, Mpersp0 = 6, Mpersp1 = 7, Mpersp2 = 8;
         readonly float[] v = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
 
         public Matrix() { }
-        public Matrix(Matrix src) { if (src != null) Set(src); }
-        public Matrix(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
-
-        public bool IsIdentity { get { return v[0] == 1 && v[1] == 0 && v[2] == 0 && v[3] == 0 && v[4] == 1 && v[5] == 0; } }
-        public void Reset() { Load(new float[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }); }
-        public void Set(Matrix src) { Load(src.v); }
-        public void GetValues(float[] values) { Array.Copy(v, values, 9); }
-        public void SetValues(float[] values) { Load(values); }
         void Load(float[] values) { Array.Copy(values, v, 9); }
 
         static float[] Multiply(float[] a, float[] b)
@@ -541,42 +375,8 @@ namespace Android.Graphics
 
         static float[] Translation(float dx, float dy) { return new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 }; }
         static float[] Scaling(float sx, float sy, float px, float py) { return new float[] { sx, 0, px - sx * px, 0, sy, py - sy * py, 0, 0, 1 }; }
-
-        public void SetTranslate(float dx, float dy) { Load(Translation(dx, dy)); }
         public void SetScale(float sx, float sy) { Load(Scaling(sx, sy, 0, 0)); }
-        public void SetScale(float sx, float sy, float px, float py) { Load(Scaling(sx, sy, px, py)); }
         public bool PostTranslate(float dx, float dy) { Load(Multiply(Translation(dx, dy), v)); return true; }
-        public bool PostScale(float sx, float sy) { Load(Multiply(Scaling(sx, sy, 0, 0), v)); return true; }
-        public bool PostScale(float sx, float sy, float px, float py) { Load(Multiply(Scaling(sx, sy, px, py), v)); return true; }
-        public bool PreTranslate(float dx, float dy) { Load(Multiply(v, Translation(dx, dy))); return true; }
-        public bool PreScale(float sx, float sy) { Load(Multiply(v, Scaling(sx, sy, 0, 0))); return true; }
-        public bool PostConcat(Matrix other) { Load(Multiply(other.v, v)); return true; }
-        public bool PreConcat(Matrix other) { Load(Multiply(v, other.v)); return true; }
-        public bool PostRotate(float degrees) { return PostRotate(degrees, 0, 0); }
-        public bool PostRotate(float degrees, float px, float py)
-        {
-            double a = degrees * Math.PI / 180;
-            float c = (float)Math.Cos(a), s = (float)Math.Sin(a);
-            Load(Multiply(new[] { c, -s, px - c * px + s * py, s, c, py - s * px - c * py, 0, 0, 1 }, v));
-            return true;
-        }
-
-        public bool MapRect(RectF rect)
-        {
-            float l = rect.Left * v[0] + v[2], t = rect.Top * v[4] + v[5], r = rect.Right * v[0] + v[2], b = rect.Bottom * v[4] + v[5];
-            rect.Set(Math.Min(l, r), Math.Min(t, b), Math.Max(l, r), Math.Max(t, b));
-            return true;
-        }
-
-        public void MapPoints(float[] pts)
-        {
-            for (int i = 0; i + 1 < pts.Length; i += 2)
-            {
-                float x = pts[i], y = pts[i + 1];
-                pts[i] = v[0] * x + v[1] * y + v[2];
-                pts[i + 1] = v[3] * x + v[4] * y + v[5];
-            }
-        }
 
         public override bool Equals(object obj) { var m = obj as Matrix; return m != null && System.Linq.Enumerable.SequenceEqual(m.v, v); }
         public override int GetHashCode() { return v[0].GetHashCode() ^ v[2].GetHashCode() ^ v[5].GetHashCode(); }

@@ -20,52 +20,21 @@ namespace Android.Support.V4.App
         internal FragmentManager Manager;
         internal FragmentActivity Host;
         internal int ContainerId;
-        internal bool FromLayout;
         FragmentManager childManager;
 
         public Fragment() { }
-        protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public static Fragment Instantiate(Context context, string fname) { return Instantiate(context, fname, null); }
-        public static Fragment Instantiate(Context context, string fname, Bundle args)
-        {
-            var t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fname, false)).FirstOrDefault(x => x != null);
-            var f = (Fragment)Activator.CreateInstance(t, true);
-            if (args != null) f.Arguments = args;
-            return f;
-        }
 
         public FragmentActivity Activity { get { return Host; } }
-        public Context Context { get { return Host; } }
-        public Android.Content.Res.Resources Resources { get { return Host == null ? Android.Content.Res.Resources.Instance : Host.Resources; } }
         public View View { get; private set; }
         public Bundle Arguments { get; set; }
         public FragmentManager FragmentManager { get { return Manager; } }
         public FragmentManager ChildFragmentManager { get { return childManager ?? (childManager = new FragmentManager(Host, this) { State = State }); } }
-        public Fragment ParentFragment { get { return Manager == null ? null : Manager.Parent; } }
-        public int Id { get { return ContainerId; } }
         public string Tag { get; internal set; }
         public bool IsAdded { get { return Host != null && Manager != null && Manager.Contains(this); } }
         public bool IsDetached { get; internal set; }
         public bool IsRemoving { get; internal set; }
         public bool IsHidden { get; internal set; }
-        public bool IsResumed { get { return State == FragmentState.Resumed; } }
-        public bool IsVisible { get { return IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible; } }
-        public bool IsInLayout { get { return FromLayout; } }
-        public bool RetainInstance { get; set; }
-        public bool UserVisibleHint { get; set; } = true;
         public bool HasOptionsMenu { get; private set; }
-        public Fragment TargetFragment { get; private set; }
-        public int TargetRequestCode { get; private set; }
-        public void SetTargetFragment(Fragment fragment, int requestCode) { TargetFragment = fragment; TargetRequestCode = requestCode; }
-        public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; }
-        public void SetMenuVisibility(bool menuVisible) { }
-        public string GetString(int resId) { return Resources.GetString(resId); }
-        public string GetString(int resId, params Java.Lang.Object[] formatArgs) { return Resources.GetString(resId, formatArgs); }
-        public Java.Lang.ICharSequence GetText(int resId) { return Resources.GetText(resId); }
-        public LayoutInflater LayoutInflater { get { return Host.LayoutInflater; } }
-        public void StartActivity(Intent intent) { Host.StartActivity(intent); }
-        public void StartActivityForResult(Intent intent, int requestCode) { Host.StartActivityFromFragment(this, intent, requestCode); }
 
         public virtual void OnAttach(Android.App.Activity activity) { }
         public virtual void OnAttach(Context context) { var a = context as Android.App.Activity; if (a != null) OnAttach(a); }
@@ -85,9 +54,7 @@ namespace Android.Support.V4.App
         public virtual void OnLowMemory() { }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-        public virtual void OnPrepareOptionsMenu(IMenu menu) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
 
         // Moves this fragment up or down its lifecycle to the state given, as Android's FragmentManager does.
@@ -184,12 +151,9 @@ namespace Android.Support.V4.App
         FragmentManager fragments;
 
         public FragmentActivity() { }
-        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public FragmentManager SupportFragmentManager { get { return fragments ?? (fragments = new FragmentManager(this, null)); } }
-        public LoaderManager SupportLoaderManager { get { return null; } }
         public virtual void OnAttachFragment(Fragment fragment) { }
-        public virtual void SupportInvalidateOptionsMenu() { InvalidateOptionsMenu(); }
 
         protected override void OnCreate(Bundle savedInstanceState) { base.OnCreate(savedInstanceState); SupportFragmentManager.DispatchState(FragmentState.Created); }
         protected override void OnStart()
@@ -224,11 +188,6 @@ namespace Android.Support.V4.App
         }
 
         Fragment resultFragment;
-        internal void StartActivityFromFragment(Fragment fragment, Intent intent, int requestCode)
-        {
-            resultFragment = fragment;
-            StartActivityForResult(intent, requestCode);
-        }
 
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -247,8 +206,6 @@ namespace Android.Support.V4.App
 
         public interface IBackStackEntry : IJavaObject
         {
-            int Id { get; }
-            string Name { get; }
         }
 
         readonly List<Fragment> added = new List<Fragment>();
@@ -263,18 +220,12 @@ namespace Android.Support.V4.App
         internal FragmentManager(FragmentActivity host, Fragment parent) { this.host = host; Parent = parent; }
 
         public IList<Fragment> Fragments { get { return added.ToList(); } }
-        public int BackStackEntryCount { get { return backStack.Count; } }
-        public IBackStackEntry GetBackStackEntryAt(int index) { return backStack[index]; }
-        public bool IsDestroyed { get { return host != null && host.IsDestroyed; } }
         internal bool Contains(Fragment f) { return added.Contains(f); }
 
         public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
-        public void AddOnBackStackChangedListener(IFragmentManagerOnBackStackChangedListener l) { listeners.Add(l); }
-        public void RemoveOnBackStackChangedListener(IFragmentManagerOnBackStackChangedListener l) { listeners.Remove(l); }
 
         // A fragment with that id (its container's) or declared with it in a layout; the last added first.
         public Fragment FindFragmentById(int id) { return added.LastOrDefault(f => f.ContainerId == id); }
-        public Fragment FindFragmentByTag(string tag) { return tag == null ? null : added.LastOrDefault(f => f.Tag == tag); }
 
         internal ViewGroup FindContainer(int id)
         {
@@ -351,21 +302,11 @@ namespace Android.Support.V4.App
 
         internal void SaveState(Bundle outState) { foreach (var f in added.ToList()) f.PerformSaveInstanceState(new Bundle()); }
 
-        public void PopBackStack() { AndroidHost.Post(() => PopBackStackImmediate()); }
-        public void PopBackStack(string name, int flags) { AndroidHost.Post(() => PopBackStackImmediate(name, flags)); }
-        public void PopBackStack(int id, int flags) { AndroidHost.Post(() => PopTo(backStack.FindLastIndex(t => t.Index == id), flags)); }
-
         public bool PopBackStackImmediate()
         {
             ExecutePendingTransactions();
             if (backStack.Count == 0) return false;
             return PopTo(backStack.Count - 1, PopBackStackInclusive);
-        }
-
-        public bool PopBackStackImmediate(string name, int flags)
-        {
-            ExecutePendingTransactions();
-            return PopTo(name == null ? backStack.Count - 1 : backStack.FindLastIndex(t => t.Name == name), name == null ? PopBackStackInclusive : flags);
         }
 
         bool PopTo(int index, int flags)
@@ -386,9 +327,6 @@ namespace Android.Support.V4.App
 
     public class FragmentTransaction : Java.Lang.Object, FragmentManager.IBackStackEntry
     {
-        public const int TransitFragmentOpen = 4097;
-        public const int TransitFragmentClose = 8194;
-        public const int TransitFragmentFade = 4099;
 
         enum Op { Add, Remove, Replace, Hide, Show, Attach, Detach }
 
@@ -409,10 +347,6 @@ namespace Android.Support.V4.App
 
         internal bool AddedToBackStack { get; private set; }
         internal int Index { get; set; } = -1;
-        public int Id { get { return Index; } }
-        public string Name { get; private set; }
-        public bool IsEmpty { get { return steps.Count == 0; } }
-        public bool IsAddToBackStackAllowed { get { return true; } }
 
         FragmentTransaction Add(Op op, Fragment f, int containerId, string tag)
         {
@@ -424,19 +358,7 @@ namespace Android.Support.V4.App
         public FragmentTransaction Add(int containerViewId, Fragment fragment) { return Add(Op.Add, fragment, containerViewId, null); }
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { return Add(Op.Add, fragment, containerViewId, tag); }
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) { return Add(Op.Replace, fragment, containerViewId, null); }
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { return Add(Op.Replace, fragment, containerViewId, tag); }
         public FragmentTransaction Remove(Fragment fragment) { return Add(Op.Remove, fragment, 0, null); }
-        public FragmentTransaction Hide(Fragment fragment) { return Add(Op.Hide, fragment, 0, null); }
-        public FragmentTransaction Show(Fragment fragment) { return Add(Op.Show, fragment, 0, null); }
-        public FragmentTransaction Attach(Fragment fragment) { return Add(Op.Attach, fragment, 0, null); }
-        public FragmentTransaction Detach(Fragment fragment) { return Add(Op.Detach, fragment, 0, null); }
-        public FragmentTransaction AddToBackStack(string name) { AddedToBackStack = true; Name = name; return this; }
-        public FragmentTransaction DisallowAddToBackStack() { return this; }
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) { return this; }
-        public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) { return this; }
-        public FragmentTransaction SetTransition(int transit) { return this; }
-        public FragmentTransaction SetTransitionStyle(int styleRes) { return this; }
-        public FragmentTransaction SetBreadCrumbTitle(string text) { return this; }
 
         // Commit runs the transaction from the main looper (as Android does); the "Now" forms run it at once.
         public int Commit() { CheckCommit(); manager.Run(this, false); return AddedToBackStack ? 0 : -1; }
@@ -500,18 +422,13 @@ namespace Android.Support.V4.App
     // Its dialog is created when it is added and shown while it is started.
     public class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
     {
-        public const int StyleNormal = 0;
-        public const int StyleNoTitle = 1;
-        public const int StyleNoFrame = 2;
 
         public DialogFragment() { }
-        protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
         public bool ShowsDialog { get; set; } = true;
         public int Theme { get; private set; }
-        public void SetStyle(int style, int theme) { Theme = theme; }
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(Activity, Theme); }
         public virtual void OnCancel(IDialogInterface dialog) { }
@@ -521,11 +438,7 @@ namespace Android.Support.V4.App
         }
 
         bool dismissing;
-
-        public void Show(FragmentManager manager, string tag) { manager.BeginTransaction().Add(this, tag).Commit(); }
-        public int Show(FragmentTransaction transaction, string tag) { return transaction.Add(this, tag).Commit(); }
         public void Dismiss() { DismissInternal(); }
-        public void DismissAllowingStateLoss() { DismissInternal(); }
 
         void DismissInternal()
         {
@@ -564,7 +477,6 @@ namespace Android.Support.V4.App
         readonly Dictionary<int, Fragment> fragments = new Dictionary<int, Fragment>();
 
         protected FragmentStatePagerAdapter(FragmentManager fm) { manager = fm; }
-        protected FragmentStatePagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public abstract Fragment GetItem(int position);
 
@@ -597,16 +509,8 @@ namespace Android.Support.V4.App
         public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object) { return ((Fragment)@object).View == view; }
     }
 
-    public abstract class FragmentPagerAdapter : FragmentStatePagerAdapter
-    {
-        protected FragmentPagerAdapter(FragmentManager fm) : base(fm) { }
-    }
-
     public static class NotificationCompat
     {
-        public const int PriorityDefault = 0;
-        public const int PriorityHigh = 1;
-        public const int DefaultAll = -1;
 
         public class Builder : Java.Lang.Object
         {
@@ -616,41 +520,15 @@ namespace Android.Support.V4.App
             public Builder(Context context) { this.context = context; }
 
             public Builder SetContentTitle(string title) { n.Extras.PutString("android.title", title); return this; }
-            public Builder SetContentTitle(Java.Lang.ICharSequence title) { return SetContentTitle(title == null ? null : title.ToString()); }
             public Builder SetContentText(string text) { n.Extras.PutString("android.text", text); return this; }
-            public Builder SetContentText(Java.Lang.ICharSequence text) { return SetContentText(text == null ? null : text.ToString()); }
-            public Builder SetSubText(string text) { n.Extras.PutString("android.subText", text); return this; }
-            public Builder SetTicker(string text) { n.TickerText = new Java.Lang.String(text ?? ""); return this; }
             public Builder SetSmallIcon(int icon) { n.Icon = icon; return this; }
             public Builder SetLargeIcon(Android.Graphics.Bitmap icon) { n.LargeIcon = icon; return this; }
             public Builder SetAutoCancel(bool autoCancel) { if (autoCancel) n.Flags |= NotificationFlags.AutoCancel; else n.Flags &= ~NotificationFlags.AutoCancel; return this; }
-            public Builder SetOngoing(bool ongoing) { if (ongoing) n.Flags |= NotificationFlags.OngoingEvent; return this; }
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
-            public Builder SetDeleteIntent(PendingIntent intent) { n.DeleteIntent = intent; return this; }
             public Builder SetNumber(int number) { n.Number = number; return this; }
-            public Builder SetWhen(long when) { n.When = when; return this; }
-            public Builder SetShowWhen(bool show) { return this; }
-            public Builder SetPriority(int priority) { n.Priority = priority; return this; }
-            public Builder SetDefaults(int defaults) { n.Defaults = (NotificationDefaults)defaults; return this; }
-            public Builder SetColor(int argb) { return this; }
-            public Builder SetGroup(string groupKey) { n.Extras.PutString("android.support.groupKey", groupKey); return this; }
-            public Builder SetGroupSummary(bool summary) { n.Extras.PutBoolean("android.support.isGroupSummary", summary); return this; }
-            public Builder SetStyle(Style style) { if (style != null) style.Apply(n); return this; }
-            public Builder SetVibrate(long[] pattern) { return this; }
-            public Builder SetSound(Android.Net.Uri sound) { return this; }
-            public Builder SetLights(int argb, int onMs, int offMs) { return this; }
             public Notification Build() { return n; }
         }
 
-        public abstract class Style : Java.Lang.Object { internal virtual void Apply(Notification n) { } }
-
-    }
-
-    public class NotificationManagerCompat : Java.Lang.Object
-    {
-        public static NotificationManagerCompat From(Context context) { return new NotificationManagerCompat(); }
-        public void Notify(int id, Notification notification) { AndroidHost.PostNotification(null, id, notification); }
-        public void Cancel(int id) { AndroidHost.CancelNotification(null, id); }
     }
 }
 
@@ -664,15 +542,6 @@ namespace Android.Support.V4.Content
         public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidHost.RegisterReceiver(null, receiver, filter, "local"); }
         public void UnregisterReceiver(BroadcastReceiver receiver) { AndroidHost.UnregisterReceiver(receiver, "local"); }
         public bool SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(AndroidHost.Application, intent, false, null, 0, null, null, "local"); return true; }
-        public void SendBroadcastSync(Intent intent) { SendBroadcast(intent); AndroidHost.RunUntilIdle(); }
-    }
-
-    public class ContextCompat : Java.Lang.Object
-    {
-        public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) { return context.Resources.GetDrawable(id); }
-        public static Android.Graphics.Color GetColor(Context context, int id) { return context.Resources.GetColor(id); }
-        public static Android.Content.Res.ColorStateList GetColorStateList(Context context, int id) { return context.Resources.GetColorStateList(id); }
-        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) { return Android.Content.PM.Permission.Granted; }
     }
 
 }

@@ -22,7 +22,6 @@ namespace Android.Support.V4.View
         readonly List<DataSetObserver> observers = new List<DataSetObserver>();
 
         protected PagerAdapter() { }
-        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public abstract int Count { get; }
         public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
@@ -36,14 +35,8 @@ namespace Android.Support.V4.View
         public virtual void FinishUpdate(View container) { }
         public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public virtual int GetItemPosition(Java.Lang.Object @object) { return PositionUnchanged; }
-        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) { return null; }
-        public string GetPageTitle(int position) { var t = GetPageTitleFormatted(position); return t == null ? null : t.ToString(); }
-        public virtual float GetPageWidth(int position) { return 1; }
-        public virtual Android.OS.IParcelable SaveState() { return null; }
-        public virtual void RestoreState(Android.OS.IParcelable state, Java.Lang.ClassLoader loader) { }
         public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
         public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
-        public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToArray()) o.OnChanged(); }
     }
 
     // Keeps its current page (and OffscreenPageLimit pages either side) instantiated through its adapter.
@@ -51,8 +44,6 @@ namespace Android.Support.V4.View
     {
         public interface IOnPageChangeListener : IJavaObject
         {
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-            void OnPageScrollStateChanged(int state);
             void OnPageSelected(int position);
         }
 
@@ -62,20 +53,6 @@ namespace Android.Support.V4.View
         {
             public PageSelectedEventArgs(int position) { Position = position; }
             public int Position { get; private set; }
-        }
-
-        public class PageScrolledEventArgs : EventArgs
-        {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels) { Position = position; PositionOffset = positionOffset; PositionOffsetPixels = positionOffsetPixels; }
-            public int Position { get; private set; }
-            public float PositionOffset { get; private set; }
-            public int PositionOffsetPixels { get; private set; }
-        }
-
-        public class PageScrollStateChangedEventArgs : EventArgs
-        {
-            public PageScrollStateChangedEventArgs(int state) { State = state; }
-            public int State { get; private set; }
         }
 
         sealed class Observer : DataSetObserver
@@ -99,16 +76,9 @@ namespace Android.Support.V4.View
         protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { observer = new Observer(this); }
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
-        public event EventHandler<PageScrolledEventArgs> PageScrolled;
-        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
         public int OffscreenPageLimit { get; set; } = 1;
-        public int PageMargin { get; set; }
-        public void SetPageMarginDrawable(int resId) { }
         public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) { this.transformer = transformer; }
         public void AddOnPageChangeListener(IOnPageChangeListener l) { listeners.Add(l); }
-        public void RemoveOnPageChangeListener(IOnPageChangeListener l) { listeners.Remove(l); }
-        public void SetOnPageChangeListener(IOnPageChangeListener l) { listeners.Clear(); if (l != null) listeners.Add(l); }
-        public void ClearOnPageChangeListeners() { listeners.Clear(); }
 
         public PagerAdapter Adapter
         {
@@ -135,7 +105,6 @@ namespace Android.Support.V4.View
         }
 
         public int CurrentItem { get { return current; } set { SetCurrentItem(value, true); } }
-        public void SetCurrentItem(int item) { SetCurrentItem(item, true); }
 
         public void SetCurrentItem(int item, bool smoothScroll)
         {
@@ -192,16 +161,6 @@ namespace Android.Support.V4.View
             return -1;
         }
 
-        // The view of the current page (what the user sees), for the launcher.
-        public View CurrentPageView
-        {
-            get
-            {
-                for (int i = 0; i < ChildCount; i++) if (PositionOf(GetChildAt(i)) == current) return GetChildAt(i);
-                return null;
-            }
-        }
-
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             if (!laidOut && adapter != null) { laidOut = true; Populate(); }
@@ -210,22 +169,11 @@ namespace Android.Support.V4.View
 
         public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
         public override bool OnTouchEvent(MotionEvent e) { return false; }
-        public bool ArrowScroll(int direction) { SetCurrentItem(current + (direction == (int)FocusSearchDirection.Left ? -1 : 1)); return true; }
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
             base.AddView(child, index, @params ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
         }
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
-    }
-
-    public static class ViewCompat
-    {
-        public static void SetElevation(View view, float elevation) { view.Elevation = elevation; }
-        public static void SetTranslationY(View view, float value) { view.TranslationY = value; }
-        public static void SetAlpha(View view, float value) { view.Alpha = value; }
-        public static bool CanScrollVertically(View v, int direction) { return v.CanScrollVertically(direction); }
-        public static void PostInvalidateOnAnimation(View view) { }
-        public static void PostOnAnimation(View view, Action action) { view.Post(action); }
     }
 
 }
@@ -239,14 +187,12 @@ namespace Android.Support.V4.Widget
     {
         public const int LockModeUnlocked = 0;
         public const int LockModeLockedClosed = 1;
-        public const int LockModeLockedOpen = 2;
 
         public interface IDrawerListener : IJavaObject
         {
             void OnDrawerClosed(View drawerView);
             void OnDrawerOpened(View drawerView);
             void OnDrawerSlide(View drawerView, float slideOffset);
-            void OnDrawerStateChanged(int newState);
         }
 
         public class DrawerClosedEventArgs : EventArgs
@@ -268,16 +214,9 @@ namespace Android.Support.V4.Widget
             public float SlideOffset { get; private set; }
         }
 
-        public class DrawerStateChangedEventArgs : EventArgs
-        {
-            public DrawerStateChangedEventArgs(int newState) { NewState = newState; }
-            public int NewState { get; private set; }
-        }
-
         public new class LayoutParams : ViewGroup.MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, int gravity) : base(width, height) { Gravity = gravity; }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) Gravity = l.Gravity; }
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = (int)new LayoutAttributes(attrs).Gravity("layout_gravity"); }
             public int Gravity { get; set; }
@@ -289,51 +228,14 @@ namespace Android.Support.V4.Widget
 
         public DrawerLayout(Context context) : base(context) { }
         public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
-        protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
         public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
         public event EventHandler<DrawerSlideEventArgs> DrawerSlide;
-        public event EventHandler<DrawerStateChangedEventArgs> DrawerStateChanged;
-        public void SetDrawerListener(IDrawerListener l) { listeners.Clear(); if (l != null) listeners.Add(l); }
-        public void AddDrawerListener(IDrawerListener l) { listeners.Add(l); }
-        public void RemoveDrawerListener(IDrawerListener l) { listeners.Remove(l); }
         public void SetDrawerShadow(int resId, int gravity) { }
-        public void SetDrawerShadow(Drawable shadowDrawable, int gravity) { }
-        public void SetScrimColor(Android.Graphics.Color color) { }
-        public float DrawerElevation { get; set; }
         public void SetDrawerLockMode(int mode) { lockMode = mode; if (mode == LockModeLockedClosed) CloseDrawers(); }
-        public void SetDrawerLockMode(int mode, int edgeGravity) { SetDrawerLockMode(mode); }
-        public void SetDrawerLockMode(int mode, View drawerView) { SetDrawerLockMode(mode); }
-        public int GetDrawerLockMode(int edgeGravity) { return lockMode; }
-        public int GetDrawerLockMode(View drawerView) { return lockMode; }
-
-        static int Horizontal(int gravity) { return gravity & 7; }
-
-        bool IsDrawer(View child)
-        {
-            var p = child.LayoutParameters as LayoutParams;
-            return p != null && (Horizontal(p.Gravity) == (int)GravityFlags.Left || Horizontal(p.Gravity) == (int)GravityFlags.Right || (p.Gravity & (int)GravityFlags.Start) == (int)GravityFlags.Start || (p.Gravity & (int)GravityFlags.End) == (int)GravityFlags.End);
-        }
-
-        View FindDrawer(int gravity)
-        {
-            for (int i = 0; i < ChildCount; i++)
-            {
-                var c = GetChildAt(i);
-                var p = c.LayoutParameters as LayoutParams;
-                if (p != null && IsDrawer(c) && Horizontal(p.Gravity) == Horizontal(gravity)) return c;
-            }
-            return null;
-        }
 
         public bool IsDrawerOpen(View drawer) { return open.Contains(drawer); }
-        public bool IsDrawerOpen(int drawerGravity) { var d = FindDrawer(drawerGravity); return d != null && open.Contains(d); }
-        public bool IsDrawerVisible(View drawer) { return IsDrawerOpen(drawer); }
-        public bool IsDrawerVisible(int drawerGravity) { return IsDrawerOpen(drawerGravity); }
-        public void OpenDrawer(int gravity) { var d = FindDrawer(gravity); if (d != null) OpenDrawer(d); }
-        public void CloseDrawer(int gravity) { var d = FindDrawer(gravity); if (d != null) CloseDrawer(d); }
 
         // Opening and closing take effect at once; the listeners hear of it from the main looper, when the slide would end.
         public void OpenDrawer(View drawerView)

@@ -8,7 +8,7 @@ using Android.Runtime;
 
 namespace Android.Util
 {
-    public enum LogPriority { Verbose = 2, Debug = 3, Info = 4, Warn = 5, Error = 6, Assert = 7 }
+    public enum LogPriority { Verbose = 2, Debug = 3, Info = 4, Warn = 5, Error = 6 }
 
     public static class Log
     {
@@ -25,16 +25,10 @@ namespace Android.Util
         public static int Debug(string tag, string msg) { return Write(LogPriority.Debug, tag, msg); }
         public static int Debug(string tag, string format, params object[] args) { return Write(LogPriority.Debug, tag, F(format, args)); }
         public static int Info(string tag, string msg) { return Write(LogPriority.Info, tag, msg); }
-        public static int Info(string tag, string format, params object[] args) { return Write(LogPriority.Info, tag, F(format, args)); }
         public static int Warn(string tag, string msg) { return Write(LogPriority.Warn, tag, msg); }
         public static int Warn(string tag, string format, params object[] args) { return Write(LogPriority.Warn, tag, F(format, args)); }
-        public static int Warn(string tag, Java.Lang.Throwable tr, string msg) { return Write(LogPriority.Warn, tag, msg + ": " + tr); }
         public static int Error(string tag, string msg) { return Write(LogPriority.Error, tag, msg); }
         public static int Error(string tag, string format, params object[] args) { return Write(LogPriority.Error, tag, F(format, args)); }
-        public static int Error(string tag, Java.Lang.Throwable tr, string msg) { return Write(LogPriority.Error, tag, msg + ": " + tr); }
-        public static int Wtf(string tag, string msg) { return Write(LogPriority.Assert, tag, msg); }
-        public static bool IsLoggable(string tag, LogPriority level) { return true; }
-        public static string GetStackTraceString(Java.Lang.Throwable tr) { return tr == null ? "" : tr.ToString(); }
         public static int WriteLine(LogPriority priority, string tag, string msg) { return Write(priority, tag, msg); }
     }
 
@@ -51,21 +45,9 @@ namespace Android.Util
 
     public interface IAttributeSet : IJavaObject
     {
-        int AttributeCount { get; }
-        string ClassAttribute { get; }
-        string IdAttribute { get; }
         string PositionDescription { get; }
-        int StyleAttribute { get; }
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
         string GetAttributeValue(string namespaceURI, string name);
-        bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue);
-        int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue);
-        float GetAttributeFloatValue(string namespaceURI, string attribute, float defaultValue);
         int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
-        int GetAttributeResourceValue(int index, int defaultValue);
-        int GetAttributeNameResource(int index);
-        int GetIdAttributeResourceValue(int defaultValue);
     }
 
     // A layout element's attributes. Names are given as written ("android:id", "local:MvxBind"); a lookup
@@ -88,16 +70,7 @@ namespace Android.Util
             this.items = items.ToList();
             PositionDescription = position;
         }
-
-        public IList<Item> Items { get { return items; } }
-        public int AttributeCount { get { return items.Count; } }
         public string PositionDescription { get; private set; }
-        public string ClassAttribute { get { return GetAttributeValue("", "class"); } }
-        public string IdAttribute { get { return GetAttributeValue(Namespaces.Android, "id"); } }
-        public int StyleAttribute { get { return AppResources.IdOfReference(GetAttributeValue("", "style")); } }
-        public string GetAttributeName(int index) { return items[index].Name; }
-        public string GetAttributeValue(int index) { return items[index].Value; }
-        public int GetAttributeNameResource(int index) { return AppResources.IdOf("attr", items[index].LocalName); }
 
         Item Find(string ns, string name)
         {
@@ -108,29 +81,12 @@ namespace Android.Util
         }
 
         public string GetAttributeValue(string namespaceURI, string name) { var i = Find(namespaceURI, name); return i == null ? null : i.Value; }
-        public bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue)
-        {
-            var v = AppResources.Resolve(GetAttributeValue(namespaceURI, attribute));
-            return v == null ? defaultValue : v == "true";
-        }
-        public int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue)
-        {
-            int r;
-            return int.TryParse(AppResources.Resolve(GetAttributeValue(namespaceURI, attribute)), NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-        }
-        public float GetAttributeFloatValue(string namespaceURI, string attribute, float defaultValue)
-        {
-            float r;
-            return float.TryParse(AppResources.Resolve(GetAttributeValue(namespaceURI, attribute)), NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-        }
         public int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue)
         {
             var v = GetAttributeValue(namespaceURI, attribute);
             var id = v == null ? 0 : AppResources.IdOfReference(v);
             return id == 0 ? defaultValue : id;
         }
-        public int GetAttributeResourceValue(int index, int defaultValue) { var id = AppResources.IdOfReference(items[index].Value); return id == 0 ? defaultValue : id; }
-        public int GetIdAttributeResourceValue(int defaultValue) { return GetAttributeResourceValue(Namespaces.Android, "id", defaultValue); }
     }
 
     internal static class Namespaces
@@ -140,27 +96,21 @@ namespace Android.Util
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public const int DensityDefault = 160;
         public float Density = 3f;
         public float ScaledDensity = 3f;
-        public int DensityDpi = 480;
         public int WidthPixels = 1080;
         public int HeightPixels = 1920;
         public float Xdpi = 480f;
-        public float Ydpi = 480f;
-        public void SetToDefaults() { }
     }
 
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+    public enum ComplexUnitType { Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
 
-    public enum DataType { Null = 0, Reference = 1, Attribute = 2, String = 3, Float = 4, Dimension = 5, Fraction = 6, FirstInt = 16, IntDec = 16, IntHex = 17, IntBoolean = 18, IntColorArgb8 = 28 }
+    public enum DataType { Dimension = 5 }
 
     public class TypedValue : Java.Lang.Object
     {
         public DataType Type;
         public int Data;
-        public int ResourceId;
-        public Java.Lang.ICharSequence String;
 
         internal static int CreateComplexDimension(int value, ComplexUnitType unit) { return (value << 8) | (int)unit; }
 
@@ -193,10 +143,7 @@ namespace Android.Util
         int hitCount, missCount, putCount, evictionCount;
         public int HitCount() { return hitCount; }
         public int MissCount() { return missCount; }
-        public int PutCount() { return putCount; }
-        public int EvictionCount() { return evictionCount; }
         public int Size() { lock (map) return size; }
-        public int MaxSize() { return maxSize; }
 
         protected virtual int SizeOf(Java.Lang.Object key, Java.Lang.Object value) { return 1; }
         protected virtual void EntryRemoved(bool evicted, Java.Lang.Object key, Java.Lang.Object oldValue, Java.Lang.Object newValue) { }
@@ -277,6 +224,5 @@ namespace Android.Util
         }
 
         public void EvictAll() { TrimToSize(-1); }
-        public IDictionary<Java.Lang.Object, Java.Lang.Object> Snapshot() { lock (map) return order.ToDictionary(kv => kv.Key, kv => kv.Value); }
     }
 }

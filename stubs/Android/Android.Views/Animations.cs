@@ -12,10 +12,10 @@ namespace Android.Views.Animations
 {
     public interface IInterpolator : Android.Animation.ITimeInterpolator { }
 
-    public class LinearInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return input; } }
-    public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return (float)(Math.Cos((input + 1) * Math.PI) / 2 + 0.5); } }
-    public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return input * input; } }
-    public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) { return 1 - (1 - input) * (1 - input); } }
+    public class LinearInterpolator : Java.Lang.Object, IInterpolator { }
+    public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { }
+    public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { }
+    public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { }
 
     public static class AnimationUtils
     {
@@ -29,25 +29,18 @@ namespace Android.Views.Animations
                 default: return new AccelerateDecelerateInterpolator();
             }
         }
-        public static Animation LoadAnimation(Context context, int id) { return new AlphaAnimation(1, 1); }
-        public static long CurrentAnimationTimeMillis() { return SystemClock.UptimeMillis(); }
     }
 
     public class Transformation : Java.Lang.Object
     {
         public float Alpha { get; set; } = 1;
-        public Android.Graphics.Matrix Matrix { get; } = new Android.Graphics.Matrix();
     }
-
-    public enum Dimension { Absolute = 0, RelativeToSelf = 1, RelativeToParent = 2 }
-    public enum RepeatMode { Restart = 1, Reverse = 2 }
 
     public abstract class Animation : Java.Lang.Object
     {
         public interface IAnimationListener : IJavaObject
         {
             void OnAnimationEnd(Animation animation);
-            void OnAnimationRepeat(Animation animation);
             void OnAnimationStart(Animation animation);
         }
 
@@ -63,37 +56,21 @@ namespace Android.Views.Animations
             public Animation Animation { get; private set; }
         }
 
-        public class AnimationRepeatEventArgs : EventArgs
-        {
-            public AnimationRepeatEventArgs(Animation animation) { Animation = animation; }
-            public Animation Animation { get; private set; }
-        }
-
         IAnimationListener listener;
         bool cancelled;
 
         protected Animation() { }
-        protected Animation(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public long Duration { get; set; }
-        public long StartOffset { get; set; }
         public bool FillAfter { get; set; }
-        public bool FillBefore { get; set; } = true;
-        public bool FillEnabled { get; set; }
         public int RepeatCount { get; set; }
-        public RepeatMode RepeatMode { get; set; } = RepeatMode.Restart;
         public IInterpolator Interpolator { get; set; }
         public bool HasStarted { get; private set; }
         public bool HasEnded { get; private set; }
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
-        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
-        public void SetAnimationListener(IAnimationListener l) { listener = l; }
         public virtual void Initialize(int width, int height, int parentWidth, int parentHeight) { }
-        public void Start() { }
-        public void StartNow() { }
         public void Reset() { HasStarted = HasEnded = cancelled = false; }
-        public void Cancel() { cancelled = true; }
         protected virtual void ApplyTransformation(float interpolatedTime, Transformation t) { }
 
         // Started on a view: from the main looper it starts, jumps to its last frame and, unless it repeats forever, ends.
@@ -127,16 +104,14 @@ namespace Android.Views.Animations
 
     public class RotateAnimation : Animation
     {
-        public RotateAnimation(float fromDegrees, float toDegrees) { }
         public RotateAnimation(float fromDegrees, float toDegrees, float pivotX, float pivotY) { }
-        public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
     }
 
 }
 
 namespace Android.Animation
 {
-    public interface ITimeInterpolator : IJavaObject { float GetInterpolation(float input); }
+    public interface ITimeInterpolator : IJavaObject { }
 
     public abstract class Animator : Java.Lang.Object
     {
@@ -151,17 +126,11 @@ namespace Android.Animation
         readonly List<IAnimatorListener> listeners = new List<IAnimatorListener>();
         public event EventHandler AnimationEnd;
         public event EventHandler AnimationStart;
-        public event EventHandler AnimationCancel;
 
         public virtual long Duration { get; set; } = 300;
-        public virtual long StartDelay { get; set; }
         public bool IsRunning { get; private set; }
         public bool IsStarted { get; private set; }
-        public virtual Animator SetDuration(long duration) { Duration = duration; return this; }
         public virtual void SetInterpolator(ITimeInterpolator value) { }
-        public void AddListener(IAnimatorListener listener) { listeners.Add(listener); }
-        public void RemoveListener(IAnimatorListener listener) { listeners.Remove(listener); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         protected virtual void ApplyEnd() { }
         bool cancelled;
 
@@ -181,28 +150,12 @@ namespace Android.Animation
                 if (AnimationEnd != null) AnimationEnd(this, EventArgs.Empty);
             });
         }
-
-        public virtual void Cancel()
-        {
-            if (!IsRunning) return;
-            cancelled = true;
-            IsStarted = IsRunning = false;
-            foreach (var l in listeners.ToArray()) l.OnAnimationCancel(this);
-            if (AnimationCancel != null) AnimationCancel(this, EventArgs.Empty);
-            foreach (var l in listeners.ToArray()) l.OnAnimationEnd(this);
-        }
-
-        public virtual void End() { }
     }
 
     public class ValueAnimator : Animator
     {
         protected float[] Values = new float[0];
         public float AnimatedFraction { get; private set; }
-        public Java.Lang.Object AnimatedValue { get { return Values.Length == 0 ? null : new Java.Lang.Float(Values[Values.Length - 1]); } }
-        public int RepeatCount { get; set; }
-        public static ValueAnimator OfFloat(params float[] values) { return new ValueAnimator { Values = values }; }
-        public void SetFloatValues(params float[] values) { Values = values; }
         protected override void ApplyEnd() { AnimatedFraction = 1; }
     }
 
@@ -237,37 +190,28 @@ namespace Android.Animation
     {
         readonly List<Animator> children = new List<Animator>();
         public void PlayTogether(params Animator[] items) { children.AddRange(items); }
-        public void PlaySequentially(params Animator[] items) { children.AddRange(items); }
         public new AnimatorSet SetDuration(long duration) { Duration = duration; foreach (var c in children) c.Duration = duration; return this; }
         public override void SetInterpolator(ITimeInterpolator value) { foreach (var c in children) c.SetInterpolator(value); }
         public override void Start() { foreach (var c in children) c.Start(); base.Start(); }
     }
-
-    public class LayoutTransition : Java.Lang.Object { }
 }
 
 namespace Android.Views.InputMethods
 {
-    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7, ImeNull = 0 }
+    public enum ImeAction { Go = 2 }
 
     [Flags]
-    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    public enum HideSoftInputFlags { None = 0 }
 
     [Flags]
-    public enum ShowSoftInputFlags { None = 0, Implicit = 1, Forced = 2 }
-
-    [Flags]
-    public enum ShowFlags { Implicit = 1, Forced = 2 }
+    public enum ShowSoftInputFlags { None = 0 }
 
     // There is no soft keyboard: showing and hiding it only records whether it would be up.
     public sealed class InputMethodManager : Java.Lang.Object
     {
         internal static readonly InputMethodManager Instance = new InputMethodManager();
         public bool IsActive { get; private set; }
-        public bool IsAcceptingText { get { return IsActive; } }
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) { var was = IsActive; IsActive = false; return was; }
-        public bool ShowSoftInput(View view, ShowFlags flags) { IsActive = true; return true; }
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { IsActive = !IsActive; }
         public void ToggleSoftInputFromWindow(IBinder windowToken, ShowSoftInputFlags showFlags, HideSoftInputFlags hideFlags) { IsActive = !IsActive; }
         protected override void Dispose(bool disposing) { }
     }

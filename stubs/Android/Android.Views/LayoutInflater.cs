@@ -41,11 +41,9 @@ namespace Android.Views
 
         public LayoutInflater(Context context) { Context = context; }
         protected LayoutInflater(LayoutInflater original, Context newContext) { Context = newContext; Factory = original.Factory; }
-        protected LayoutInflater(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public Context Context { get; private set; }
         public IFactory Factory { get; set; }
-        public IFactory2 Factory2 { get { return Factory as IFactory2; } set { Factory = value; } }
 
         public static LayoutInflater From(Context context)
         {
@@ -153,7 +151,6 @@ namespace Android.Views
         }
 
         protected virtual View OnCreateView(string name, IAttributeSet attrs) { return CreateViewFromTag(name, Context, attrs); }
-        public View CreateView(string name, string prefix, IAttributeSet attrs) { return CreateViewFromTag(prefix + name, Context, attrs); }
 
         // The view class for a layout tag: a widget's short name (Android.Widget, Android.Views, Android.Webkit) or a full class
         // name, matched case-insensitively against the loaded assemblies, or against a type's [Register] Java name.

@@ -15,13 +15,9 @@ namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
-    public enum OverScrollMode { Always = 0, IfContentScrolls = 1, Never = 2 }
+    public enum OverScrollMode { Never = 2 }
 
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
-
-    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
-
-    public enum ImportantForAccessibility { Auto = 0, Yes = 1, No = 2 }
 
     public interface IViewParent : IJavaObject
     {
@@ -33,10 +29,8 @@ namespace Android.Views
     public class View : Java.Lang.Object, Drawable.ICallback
     {
         public interface IOnClickListener : IJavaObject { void OnClick(View v); }
-        public interface IOnLongClickListener : IJavaObject { bool OnLongClick(View v); }
         public interface IOnTouchListener : IJavaObject { bool OnTouch(View v, MotionEvent e); }
         public interface IOnFocusChangeListener : IJavaObject { void OnFocusChange(View v, bool hasFocus); }
-        public interface IOnLayoutChangeListener : IJavaObject { void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom); }
 
         public class TouchEventArgs : EventArgs
         {
@@ -47,22 +41,12 @@ namespace Android.Views
 
         public class LongClickEventArgs : EventArgs
         {
-            public LongClickEventArgs(bool handled) { Handled = handled; }
-            public bool Handled { get; set; }
         }
 
         public class FocusChangeEventArgs : EventArgs
         {
             public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
             public bool HasFocus { get; private set; }
-        }
-
-        public class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
-            public bool Handled { get; set; }
-            public Keycode KeyCode { get; private set; }
-            public KeyEvent Event { get; private set; }
         }
 
         public class LayoutChangeEventArgs : EventArgs
@@ -95,15 +79,12 @@ namespace Android.Views
         }
 
         public const int NoId = -1;
-        public static readonly int[] EmptyStateSet = new int[0];
-        public static readonly int[] PressedEnabledStateSet = { Android.Resource.Attribute.StatePressed, Android.Resource.Attribute.StateEnabled };
 
         ViewStates visibility;
         bool enabled = true;
         ViewGroup.LayoutParams layoutParams;
         Drawable background;
         IOnClickListener clickListener;
-        IOnLongClickListener longClickListener;
         IOnTouchListener touchListener;
         IOnFocusChangeListener focusListener;
         ViewTreeObserver floatingObserver;
@@ -162,7 +143,6 @@ namespace Android.Views
         public Java.Lang.Object GetTag(int key) { Java.Lang.Object v; return keyedTags != null && keyedTags.TryGetValue(key, out v) ? v : null; }
         public void SetTag(int key, Java.Lang.Object tag) { (keyedTags ?? (keyedTags = new Dictionary<int, Java.Lang.Object>()))[key] = tag; }
         public string ContentDescription { get; set; }
-        public Java.Lang.ICharSequence ContentDescriptionFormatted { get { return ContentDescription == null ? null : new Java.Lang.String(ContentDescription); } set { ContentDescription = value == null ? null : value.ToString(); } }
 
         public virtual ViewStates Visibility
         {
@@ -184,7 +164,6 @@ namespace Android.Views
         public bool Clickable { get; set; }
         public bool LongClickable { get; set; }
         public bool Focusable { get; set; }
-        public bool FocusableInTouchMode { get; set; }
         public bool IsFocused { get { return window != null && window.focused == this; } }
         public virtual bool HasFocus { get { return IsFocused; } }
         public bool IsShown
@@ -196,45 +175,18 @@ namespace Android.Views
                 return window != null;
             }
         }
-        public bool IsAttachedToWindow { get { return window != null; } }
         public bool IsInEditMode { get { return false; } }
-        public bool IsInTouchMode { get { return true; } }
-        public bool IsHardwareAccelerated { get { return false; } }
-        public bool WillNotDraw { get; set; }
-        public void SetWillNotDraw(bool value) { WillNotDraw = value; }
-        public bool HapticFeedbackEnabled { get; set; }
-        public bool DrawingCacheEnabled { get; set; }
-        public bool HorizontalScrollBarEnabled { get; set; }
-        public bool VerticalScrollBarEnabled { get; set; }
-        public bool HorizontalFadingEdgeEnabled { get; set; }
-        public bool VerticalFadingEdgeEnabled { get; set; }
         public int MinimumHeight { get; set; }
         public int MinimumWidth { get; set; }
-        public void SetMinimumHeight(int h) { MinimumHeight = h; }
-        public void SetMinimumWidth(int w) { MinimumWidth = w; }
-        public ImportantForAccessibility ImportantForAccessibility { get; set; }
-        public LayerType LayerType { get; private set; }
-        public void SetLayerType(LayerType type, Paint paint) { LayerType = type; }
-        public int SystemUiVisibility { get; set; }
-        public ViewOutlineProvider OutlineProvider { get; set; }
-        public bool ClipToOutline { get; set; }
-        public bool FitsSystemWindows { get; set; }
-        public void SetFitsSystemWindows(bool value) { FitsSystemWindows = value; }
 
         public float Alpha { get { return alpha; } set { alpha = value; } }
         public float Elevation { get; set; }
-        public float TranslationZ { get; set; }
         public float ScaleX { get; set; } = 1;
         public float ScaleY { get; set; } = 1;
         public float PivotX { get; set; }
         public float PivotY { get; set; }
         public float TranslationX { get; set; }
         public float TranslationY { get; set; }
-        public float Rotation { get; set; }
-        public float RotationX { get; set; }
-        public float RotationY { get; set; }
-        public float GetX() { return left + TranslationX; }
-        public float GetY() { return top + TranslationY; }
         public void SetX(float x) { TranslationX = x - left; }
         public void SetY(float y) { TranslationY = y - top; }
 
@@ -246,18 +198,12 @@ namespace Android.Views
         public int Height { get { return bottom - top; } }
         public int MeasuredWidth { get; private set; }
         public int MeasuredHeight { get; private set; }
-        public int MeasuredWidthAndState { get { return MeasuredWidth; } }
-        public int MeasuredHeightAndState { get { return MeasuredHeight; } }
-        public int Baseline { get { return -1; } }
 
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
         public int PaddingRight { get; private set; }
         public int PaddingBottom { get; private set; }
-        public int PaddingStart { get { return PaddingLeft; } }
-        public int PaddingEnd { get { return PaddingRight; } }
         public virtual void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; RequestLayout(); }
-        public void SetPaddingRelative(int start, int top, int end, int bottom) { SetPadding(start, top, end, bottom); }
 
         public virtual ViewGroup.LayoutParams LayoutParameters
         {
@@ -270,7 +216,6 @@ namespace Android.Views
         }
 
         public IViewParent Parent { get { return parent; } }
-        public View RootView { get { View v = this; while (v.Parent is View) v = (View)v.Parent; return v; } }
 
         public Drawable Background { get { return background; } set { SetBackgroundDrawable(value); } }
         public virtual void SetBackgroundDrawable(Drawable d)
@@ -283,7 +228,6 @@ namespace Android.Views
         public void SetBackground(Drawable d) { SetBackgroundDrawable(d); }
         public virtual void SetBackgroundColor(Color color) { SetBackgroundDrawable(new ColorDrawable(color)); }
         public virtual void SetBackgroundResource(int resid) { SetBackgroundDrawable(resid == 0 ? null : Resources.GetDrawable(resid)); }
-        public ColorStateList BackgroundTintList { get; set; }
 
         public int ScrollX { get; set; }
         public int ScrollY { get; set; }
@@ -295,27 +239,17 @@ namespace Android.Views
             OnScrollChanged(x, y, ox, oy);
         }
         public virtual void ScrollBy(int x, int y) { ScrollTo(ScrollX + x, ScrollY + y); }
-        public bool CanScrollVertically(int direction) { return false; }
-        public bool CanScrollHorizontally(int direction) { return false; }
         public OverScrollMode OverScrollMode { get; set; }
-        public int ScrollBarSize { get; set; }
-        public bool ScrollbarFadingEnabled { get; set; }
 
         public Android.Views.Animations.Animation Animation { get; set; }
         public void StartAnimation(Android.Views.Animations.Animation animation) { Animation = animation; animation.Run(this); }
-        public void SetAnimation(Android.Views.Animations.Animation animation) { Animation = animation; }
-        public void ClearAnimation() { if (Animation != null) Animation.Cancel(); Animation = null; }
         ViewPropertyAnimator animator;
         public ViewPropertyAnimator Animate() { return animator ?? (animator = new ViewPropertyAnimator(this)); }
 
         public Handler Handler { get { return new Handler(Looper.MainLooper); } }
         public bool Post(Action action) { AndroidHost.Enqueue(this, action, action, 0); return true; }
-        public bool Post(Java.Lang.IRunnable action) { AndroidHost.Enqueue(this, action, action.Run, 0); return true; }
         public bool PostDelayed(Action action, long delayMillis) { AndroidHost.Enqueue(this, action, action, delayMillis); return true; }
-        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { AndroidHost.Enqueue(this, action, action.Run, delayMillis); return true; }
         public bool RemoveCallbacks(Action action) { AndroidHost.RemoveMessages(this, action); return true; }
-        public bool RemoveCallbacks(Java.Lang.IRunnable action) { AndroidHost.RemoveMessages(this, action); return true; }
-        public void PostOnAnimation(Action action) { Post(action); }
 
         public ViewTreeObserver ViewTreeObserver
         {
@@ -327,10 +261,7 @@ namespace Android.Views
         }
 
         public IBinder WindowToken { get { return window == null ? null : window.Token; } }
-        public IBinder ApplicationWindowToken { get { return WindowToken; } }
         public TouchDelegate TouchDelegate { get; set; }
-        public int WindowVisibility { get { return window == null ? (int)ViewStates.Gone : (int)ViewStates.Visible; } }
-        public Display Display { get { return WindowManager.Instance.DefaultDisplay; } }
 
         public virtual void BringToFront() { var g = Parent as ViewGroup; if (g != null) g.BringChildToFront(this); }
 
@@ -339,22 +270,9 @@ namespace Android.Views
         public View FindViewById(int id) { return id == NoId ? null : FindViewTraversal(id); }
         public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
         internal virtual View FindViewTraversal(int id) { return Id == id ? this : null; }
-        public View FindViewWithTag(Java.Lang.Object tag) { return FindViewWithTagTraversal(tag); }
         internal virtual View FindViewWithTagTraversal(Java.Lang.Object tag) { return tag != null && tag.Equals(Tag) ? this : null; }
-        public View FocusSearch(FocusSearchDirection direction) { return null; }
 
         public void GetHitRect(Rect outRect) { outRect.Set(left, top, right, bottom); }
-        public bool GetGlobalVisibleRect(Rect r) { var xy = new int[2]; GetLocationOnScreen(xy); r.Set(xy[0], xy[1], xy[0] + Width, xy[1] + Height); return IsShown; }
-        public bool GetLocalVisibleRect(Rect r) { r.Set(0, 0, Width, Height); return IsShown; }
-        public void GetDrawingRect(Rect outRect) { outRect.Set(ScrollX, ScrollY, ScrollX + Width, ScrollY + Height); }
-        public void GetLocationOnScreen(int[] location)
-        {
-            int x = 0, y = 0;
-            for (View v = this; v != null; v = v.Parent as View) { x += v.left - (v == this ? 0 : v.ScrollX); y += v.top - (v == this ? 0 : v.ScrollY); }
-            location[0] = x; location[1] = y;
-        }
-        public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
-        public void GetWindowVisibleDisplayFrame(Rect outRect) { var d = Resources.DisplayMetrics; outRect.Set(0, 0, d.WidthPixels, d.HeightPixels); }
 
         EventHandler click;
         // Adding a handler makes the view clickable, as the listener behind it does on Android.
@@ -362,16 +280,12 @@ namespace Android.Views
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<KeyEventArgs> KeyPress;
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
         public event EventHandler<ViewAttachedToWindowEventArgs> ViewAttachedToWindow;
         public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
 
         public void SetOnClickListener(IOnClickListener l) { clickListener = l; if (l != null) Clickable = true; }
-        public void SetOnLongClickListener(IOnLongClickListener l) { longClickListener = l; if (l != null) LongClickable = true; }
         public void SetOnTouchListener(IOnTouchListener l) { touchListener = l; }
-        public void SetOnFocusChangeListener(IOnFocusChangeListener l) { focusListener = l; }
-        public IOnFocusChangeListener OnFocusChangeListener { get { return focusListener; } set { focusListener = value; } }
         internal bool HasClickHandler { get { return clickListener != null || click != null; } }
 
         // A tap as Android's OnTouchEvent ends it: listener, then Click handlers.
@@ -381,13 +295,6 @@ namespace Android.Views
             if (clickListener != null) { clickListener.OnClick(this); handled = true; }
             if (click != null) { click(this, EventArgs.Empty); handled = true; }
             return handled;
-        }
-        public bool CallOnClick() { return PerformClick(); }
-        public virtual bool PerformLongClick()
-        {
-            if (longClickListener != null && longClickListener.OnLongClick(this)) return true;
-            if (LongClick != null) { var e = new LongClickEventArgs(true); LongClick(this, e); return e.Handled; }
-            return false;
         }
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
@@ -410,9 +317,6 @@ namespace Android.Views
         }
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
-        public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) { return false; }
-        public virtual bool OnKeyUp([GeneratedEnum] Keycode keyCode, KeyEvent e) { return false; }
-        public virtual bool DispatchKeyEvent(KeyEvent e) { return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e); }
 
         public bool RequestFocus() { return RequestFocus(FocusSearchDirection.Down); }
         public bool RequestFocus(FocusSearchDirection direction)
@@ -421,8 +325,6 @@ namespace Android.Views
             if (window != null) window.SetFocus(this);
             return true;
         }
-        public bool RequestFocusFromTouch() { return RequestFocus(); }
-        public virtual void ClearFocus() { if (IsFocused) window.SetFocus(null); }
         internal void DispatchFocusChanged(bool gained)
         {
             OnFocusChanged(gained, FocusSearchDirection.Down, null);
@@ -442,25 +344,10 @@ namespace Android.Views
             if (IsFocused) states.Add(Android.Resource.Attribute.StateFocused);
             return states.ToArray();
         }
-        protected static int[] MergeDrawableStates(int[] baseState, int[] additionalState)
-        {
-            var r = new List<int>(baseState);
-            r.AddRange(additionalState);
-            return r.ToArray();
-        }
         public void RefreshDrawableState() { DrawableStateChanged(); }
         protected virtual void DrawableStateChanged() { if (background != null) background.SetState(GetDrawableState()); }
-        public virtual void JumpDrawablesToCurrentState() { }
-
-        public void InvalidateDrawable(Drawable who) { Invalidate(); }
-        public void ScheduleDrawable(Drawable who, Java.Lang.IRunnable what, long when) { }
-        public void UnscheduleDrawable(Drawable who, Java.Lang.IRunnable what) { }
 
         public virtual void Invalidate() { }
-        public void Invalidate(Rect dirty) { }
-        public void Invalidate(int l, int t, int r, int b) { }
-        public void PostInvalidate() { }
-        public void PostInvalidateOnAnimation() { }
         public bool IsLayoutRequested { get; private set; }
         public virtual void RequestLayout()
         {
@@ -469,7 +356,6 @@ namespace Android.Views
             if (parent != null) parent.RequestLayout();
             else if (window != null) AndroidHost.RequestLayout();
         }
-        public void ForceLayout() { IsLayoutRequested = true; }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { OnMeasure(widthMeasureSpec, heightMeasureSpec); }
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -489,7 +375,6 @@ namespace Android.Views
             var specSize = MeasureSpec.GetSize(measureSpec);
             return mode == MeasureSpecMode.Exactly ? specSize : mode == MeasureSpecMode.AtMost ? Math.Min(size, specSize) : size;
         }
-        public static int ResolveSizeAndState(int size, int measureSpec, int childMeasuredState) { return ResolveSize(size, measureSpec); }
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredWidth = measuredWidth; MeasuredHeight = measuredHeight; }
 
         public void Layout(int l, int t, int r, int b)
@@ -508,17 +393,11 @@ namespace Android.Views
         protected virtual void OnVisibilityChanged(View changedView, [GeneratedEnum] ViewStates visibility) { }
         protected virtual void OnFinishInflate() { }
         internal void PerformFinishInflate() { OnFinishInflate(); }
-        public virtual void Draw(Canvas canvas) { OnDraw(canvas); }
         protected virtual void OnDraw(Canvas canvas) { }
-        protected virtual void DispatchDraw(Canvas canvas) { }
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
-        protected virtual void OnWindowVisibilityChanged(ViewStates visibility) { }
-        public virtual void OnWindowFocusChanged(bool hasWindowFocus) { }
         protected virtual IParcelable OnSaveInstanceState() { return AbsSavedState.EmptyState; }
         protected virtual void OnRestoreInstanceState(IParcelable state) { }
-        public void SaveHierarchyState(SparseArray container) { }
-        public void RestoreHierarchyState(SparseArray container) { }
 
         internal virtual void DispatchAttached(Window w)
         {
@@ -557,12 +436,7 @@ namespace Android.Views
         public View DetachedView { get; private set; }
     }
 
-    public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
-
-    public class ViewOutlineProvider : Java.Lang.Object
-    {
-        public static readonly ViewOutlineProvider Background = new ViewOutlineProvider();
-    }
+    public enum FocusSearchDirection { Down = 130 }
 
     public abstract class AbsSavedState : Java.Lang.Object, IParcelable
     {
@@ -578,20 +452,11 @@ namespace Android.Views
         public virtual void WriteToParcel(Parcel dest, [GeneratedEnum] ParcelableWriteFlags flags) { dest.WriteParcelable(SuperState, flags); }
     }
 
-    public class SparseArray : Java.Lang.Object
-    {
-        readonly Dictionary<int, Java.Lang.Object> map = new Dictionary<int, Java.Lang.Object>();
-        public void Put(int key, Java.Lang.Object value) { map[key] = value; }
-        public Java.Lang.Object Get(int key) { Java.Lang.Object v; return map.TryGetValue(key, out v) ? v : null; }
-        public int Size() { return map.Count; }
-    }
-
     public class TouchDelegate : Java.Lang.Object
     {
         public TouchDelegate(Rect bounds, View delegateView) { Bounds = bounds; DelegateView = delegateView; }
         public Rect Bounds { get; private set; }
         public View DelegateView { get; private set; }
-        public virtual bool OnTouchEvent(MotionEvent e) { return DelegateView.DispatchTouchEvent(e); }
     }
 
     // Layout listeners of a window; the host calls them after each layout pass.
@@ -599,7 +464,7 @@ namespace Android.Views
     {
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
         public interface IOnPreDrawListener : IJavaObject { bool OnPreDraw(); }
-        public interface IOnScrollChangedListener : IJavaObject { void OnScrollChanged(); }
+        public interface IOnScrollChangedListener : IJavaObject { }
 
         readonly List<IOnGlobalLayoutListener> layout = new List<IOnGlobalLayoutListener>();
         readonly List<IOnPreDrawListener> preDraw = new List<IOnPreDrawListener>();
@@ -612,10 +477,6 @@ namespace Android.Views
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Add(l); AndroidHost.RequestLayout(); }
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Remove(l); }
         public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener l) { RemoveOnGlobalLayoutListener(l); }
-        public void AddOnPreDrawListener(IOnPreDrawListener l) { CheckAlive(); preDraw.Add(l); AndroidHost.RequestLayout(); }
-        public void RemoveOnPreDrawListener(IOnPreDrawListener l) { CheckAlive(); preDraw.Remove(l); }
-        public void AddOnScrollChangedListener(IOnScrollChangedListener l) { CheckAlive(); scroll.Add(l); }
-        public void RemoveOnScrollChangedListener(IOnScrollChangedListener l) { CheckAlive(); scroll.Remove(l); }
 
         void CheckAlive() { if (!IsAlive) throw new Java.Lang.IllegalStateException("This ViewTreeObserver is not alive, call getViewTreeObserver() again"); }
 
@@ -629,8 +490,6 @@ namespace Android.Views
             PreDraw += floating.PreDraw;
             floating.IsAlive = false;
         }
-
-        internal bool HasLayoutListeners { get { return layout.Count > 0 || GlobalLayout != null || preDraw.Count > 0 || PreDraw != null; } }
 
         public void DispatchOnGlobalLayout()
         {

@@ -13,7 +13,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height) { Width = width; Height = height; }
@@ -24,7 +23,6 @@ namespace Android.Views
                 Width = a.LayoutSize("layout_width");
                 Height = a.LayoutSize("layout_height");
             }
-            protected LayoutParams(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
             public int Width { get; set; }
             public int Height { get; set; }
@@ -52,8 +50,6 @@ namespace Android.Views
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
-            public int MarginStart { get { return LeftMargin; } set { LeftMargin = value; } }
-            public int MarginEnd { get { return RightMargin; } set { RightMargin = value; } }
             public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
 
@@ -82,26 +78,15 @@ namespace Android.Views
         public View GetChildAt(int index) { return index >= 0 && index < children.Count ? children[index] : null; }
         public int IndexOfChild(View child) { return children.IndexOf(child); }
         internal IList<View> Children { get { return children; } }
-        public View FocusedChild { get { return children.FirstOrDefault(c => c.HasFocus); } }
         public override bool HasFocus { get { return IsFocused || children.Any(c => c.HasFocus); } }
-        public bool ClipChildren { get; set; }
-        public bool ClipToPadding { get; set; }
-        public void SetClipChildren(bool clip) { ClipChildren = clip; }
-        public void SetClipToPadding(bool clip) { ClipToPadding = clip; }
-        public DescendantFocusability DescendantFocusability { get; set; }
-        public bool MotionEventSplittingEnabled { get; set; }
-        public Android.Animation.LayoutTransition LayoutTransition { get; set; }
         public event EventHandler<ChildViewAddedEventArgs> ChildViewAdded;
         public event EventHandler<ChildViewAddedEventArgs> ChildViewRemoved;
         bool addStatesFromChildren;
         public void SetAddStatesFromChildren(bool addsStates) { addStatesFromChildren = addsStates; }
-        public bool AddStatesFromChildren() { return addStatesFromChildren; }
-        public void SetOnHierarchyChangeListener(IOnHierarchyChangeListener listener) { hierarchyListener = listener; }
         IOnHierarchyChangeListener hierarchyListener;
 
         public virtual void AddView(View child) { AddView(child, -1); }
         public virtual void AddView(View child, int index) { AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams()); }
-        public virtual void AddView(View child, int width, int height) { var p = GenerateDefaultLayoutParams(); p.Width = width; p.Height = height; AddView(child, -1, p); }
         public virtual void AddView(View child, LayoutParams @params) { AddView(child, -1, @params); }
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
@@ -142,13 +127,9 @@ namespace Android.Views
             if (ChildViewRemoved != null) ChildViewRemoved(this, new ChildViewAddedEventArgs(this, child));
             RequestLayout();
         }
-
-        public void RemoveViewInLayout(View view) { RemoveView(view); }
         public virtual void RemoveViews(int start, int count) { for (int i = 0; i < count; i++) RemoveViewAt(start); }
-        public virtual void RemoveViewsInLayout(int start, int count) { RemoveViews(start, count); }
         public virtual void RemoveAllViews() { while (children.Count > 0) RemoveViewAt(children.Count - 1); }
         public void RemoveAllViewsInLayout() { RemoveAllViews(); }
-        public virtual void UpdateViewLayout(View view, LayoutParams @params) { view.LayoutParameters = @params; }
         public virtual void OnViewAdded(View child) { }
         public virtual void OnViewRemoved(View child) { }
         public virtual void BringChildToFront(View child)
@@ -252,11 +233,6 @@ namespace Android.Views
                 GetChildMeasureSpec(parentHeightMeasureSpec, PaddingTop + PaddingBottom + mh + heightUsed, p.Height));
         }
 
-        protected void MeasureChildren(int widthMeasureSpec, int heightMeasureSpec)
-        {
-            foreach (var c in children) if (c.Visibility != ViewStates.Gone) MeasureChild(c, widthMeasureSpec, heightMeasureSpec);
-        }
-
         public static int GetChildMeasureSpec(int spec, int padding, int childDimension)
         {
             var mode = MeasureSpec.GetMode(spec);
@@ -279,18 +255,11 @@ namespace Android.Views
         }
 
         public override void RequestLayout() { base.RequestLayout(); }
-        public void RequestChildFocus(View child, View focused) { }
-        public void ChildDrawableStateChanged(View child) { if (addStatesFromChildren) RefreshDrawableState(); }
-        public void StartViewTransition(View view) { }
-        public void EndViewTransition(View view) { }
     }
-
-    public enum DescendantFocusability { BeforeDescendants = 131072, AfterDescendants = 262144, BlockDescendants = 393216 }
 
     public interface IViewManager : IJavaObject
     {
         void AddView(View view, ViewGroup.LayoutParams @params);
         void RemoveView(View view);
-        void UpdateViewLayout(View view, ViewGroup.LayoutParams @params);
     }
 }

@@ -12,33 +12,18 @@ using Android.Widget;
 
 namespace Android.Webkit
 {
-    public enum ClientError { Unknown = -1, HostLookup = -2, UnsupportedAuthScheme = -3, Authentication = -4, ProxyAuthentication = -5, Connect = -6, Io = -7, Timeout = -8, RedirectLoop = -9, UnsupportedScheme = -10, FailedSslHandshake = -11, BadUrl = -12, File = -13, FileNotFound = -14, TooManyRequests = -15 }
-
-    public enum CacheModes { Default = -1, NoCache = 2, CacheElseNetwork = 1, CacheOnly = 3 }
+    public enum ClientError { HostLookup = -2, Io = -7, FileNotFound = -14 }
 
     public class WebSettings : Java.Lang.Object
     {
         public bool JavaScriptEnabled { get; set; }
         public bool DomStorageEnabled { get; set; }
-        public bool DatabaseEnabled { get; set; }
         public bool AllowFileAccess { get; set; } = true;
         public bool AllowContentAccess { get; set; } = true;
         public bool AllowFileAccessFromFileURLs { get; set; }
         public bool AllowUniversalAccessFromFileURLs { get; set; }
-        public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool DisplayZoomControls { get; set; }
-        public bool LoadsImagesAutomatically { get; set; } = true;
-        public bool MediaPlaybackRequiresUserGesture { get; set; } = true;
         public string DefaultTextEncodingName { get; set; } = "UTF-8";
         public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 5.0; Console) AppleWebKit/537.36 (KHTML, like Gecko) Version/4.0 Chrome/37.0.0.0 Mobile Safari/537.36";
-        public CacheModes CacheMode { get; set; } = CacheModes.Default;
-        public int TextZoom { get; set; } = 100;
-        public void SetSupportZoom(bool support) { }
-        public void SetAppCacheEnabled(bool flag) { }
-        public void SetGeolocationEnabled(bool flag) { }
     }
 
     public interface IValueCallback : IJavaObject { void OnReceiveValue(Java.Lang.Object value); }
@@ -46,9 +31,6 @@ namespace Android.Webkit
     public interface IWebResourceRequest : IJavaObject
     {
         Android.Net.Uri Url { get; }
-        string Method { get; }
-        bool IsForMainFrame { get; }
-        IDictionary<string, string> RequestHeaders { get; }
     }
 
     public class WebResourceResponse : Java.Lang.Object
@@ -65,14 +47,12 @@ namespace Android.Webkit
     public class WebViewClient : Java.Lang.Object
     {
         public WebViewClient() { }
-        protected WebViewClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) { return false; }
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) { return ShouldOverrideUrlLoading(view, request.Url.ToString()); }
         public virtual WebResourceResponse ShouldInterceptRequest(WebView view, string url) { return null; }
         public virtual WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request) { return ShouldInterceptRequest(view, request.Url.ToString()); }
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
-        public virtual void OnLoadResource(WebView view, string url) { }
         public virtual void OnReceivedError(WebView view, [GeneratedEnum] ClientError errorCode, string description, string failingUrl) { }
         public virtual void DoUpdateVisitedHistory(WebView view, string url, bool isReload) { }
     }
@@ -80,18 +60,13 @@ namespace Android.Webkit
     public class WebChromeClient : Java.Lang.Object
     {
         public WebChromeClient() { }
-        protected WebChromeClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual void OnProgressChanged(WebView view, int newProgress) { }
-        public virtual void OnReceivedTitle(WebView view, string title) { }
     }
 
     sealed class ResourceRequest : Java.Lang.Object, IWebResourceRequest
     {
         public ResourceRequest(string url) { Url = Android.Net.Uri.Parse(url); }
         public Android.Net.Uri Url { get; private set; }
-        public string Method { get { return "GET"; } }
-        public bool IsForMainFrame { get { return true; } }
-        public IDictionary<string, string> RequestHeaders { get { return new Dictionary<string, string>(); } }
     }
 
     public class WebView : AbsoluteLayout
@@ -106,21 +81,13 @@ namespace Android.Webkit
 
         public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public WebView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public WebSettings Settings { get { return settings; } }
         public string Url { get; private set; }
-        public string OriginalUrl { get { return Url; } }
-        public string Title { get; private set; }
         public int Progress { get; private set; }
-        public int ContentHeight { get { return 0; } }
-        public float Scale { get { return 1; } }
         // The HTML last given with LoadData/LoadDataWithBaseURL, and the base URL it came with.
         public string LoadedData { get; private set; }
         public string BaseUrl { get; private set; }
-        public WebViewClient WebViewClient { get { return client; } }
-        public WebChromeClient WebChromeClient { get { return chrome; } }
         // The objects given to AddJavascriptInterface, by the name a page's scripts call them by.
         public IDictionary<string, Java.Lang.Object> JavascriptInterfaces { get { return interfaces; } }
         // The URLs of the pages and scripts that the app's client served itself (ShouldInterceptRequest).
@@ -129,7 +96,6 @@ namespace Android.Webkit
         public void SetWebViewClient(WebViewClient c) { client = c ?? new WebViewClient(); }
         public void SetWebChromeClient(WebChromeClient c) { chrome = c ?? new WebChromeClient(); }
         public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) { interfaces[interfaceName] = obj; }
-        public void RemoveJavascriptInterface(string interfaceName) { interfaces.Remove(interfaceName); }
 
         public void LoadUrl(string url) { LoadUrl(url, null); }
 
@@ -142,10 +108,7 @@ namespace Android.Webkit
             }
             Load(url, null, null, true);
         }
-
-        public void LoadData(string data, string mimeType, string encoding) { Load("data:" + mimeType, data, null, true); }
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Load(baseUrl ?? "about:blank", data, baseUrl, true); }
-        public void PostUrl(string url, byte[] postData) { Load(url, null, null, true); }
 
         // A link on the page is followed: the client may take the navigation over, else the page loads here.
         public void FollowLink(string url)
@@ -217,22 +180,12 @@ namespace Android.Webkit
         public void Reload() { if (Url != null) Load(Url, LoadedData, BaseUrl, false); }
         public void StopLoading() { AndroidHost.RemoveMessages(this, "load"); Progress = 100; }
         public bool CanGoBack() { return history.Count > 1; }
-        public bool CanGoForward() { return false; }
         public void GoBack()
         {
             if (!CanGoBack()) return;
             history.RemoveAt(history.Count - 1);
             Load(history[history.Count - 1], null, null, false);
         }
-        public void GoForward() { }
-        public void ClearHistory() { if (history.Count > 1) history.RemoveRange(0, history.Count - 1); }
-        public void ClearCache(bool includeDiskFiles) { }
-        public void ClearFormData() { }
-        public void OnPause() { }
-        public void OnResume() { }
-        public void PauseTimers() { }
-        public void ResumeTimers() { }
-        public void Destroy() { }
 
         // There is no script engine: a script evaluates to null.
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
@@ -240,8 +193,6 @@ namespace Android.Webkit
             AndroidHost.Log("WebView", "script: " + script);
             if (resultCallback != null) AndroidHost.Enqueue(this, script, () => resultCallback.OnReceiveValue(new Java.Lang.String("null")), 0);
         }
-
-        public static void SetWebContentsDebuggingEnabled(bool enabled) { }
         public override string ToString() { return base.ToString() + (Url == null ? "" : " <" + Url + ">"); }
     }
 
@@ -259,17 +210,11 @@ namespace Android.Webkit
 
         public static MimeTypeMap Singleton { get; } = new MimeTypeMap();
         public string GetMimeTypeFromExtension(string extension) { string t; return extension != null && types.TryGetValue(extension, out t) ? t : null; }
-        public string GetExtensionFromMimeType(string mimeType) { foreach (var kv in types) if (kv.Value == mimeType) return kv.Key; return null; }
-        public bool HasExtension(string extension) { return extension != null && types.ContainsKey(extension); }
-        public static string GetFileExtensionFromUrl(string url) { var p = (url ?? "").Split('?', '#')[0]; var i = p.LastIndexOf('.'); return i < 0 || i < p.LastIndexOf('/') ? "" : p.Substring(i + 1); }
     }
 
 }
 
-namespace Android.Net.Http
-{
-    public class SslError : Java.Lang.Object { }
-}
+namespace Android.Net.Http { internal static class NamespaceHolder { } }
 
 namespace Android.Widget
 {
@@ -277,7 +222,5 @@ namespace Android.Widget
     {
         public AbsoluteLayout(Context context) : base(context) { }
         public AbsoluteLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public AbsoluteLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected AbsoluteLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 }

@@ -19,9 +19,7 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public new const int MatchParent = -1;
-            public new const int WrapContent = -2;
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = new LayoutAttributes(attrs).Gravity("layout_gravity"); }
             public GravityFlags Gravity { get; set; }
@@ -31,11 +29,6 @@ namespace Android.Widget
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
-        protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public Drawable Foreground { get; set; }
-        public bool MeasureAllChildren { get; set; }
-        public void SetForegroundGravity(GravityFlags g) { }
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
         protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
@@ -62,7 +55,6 @@ namespace Android.Widget
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal override void ApplyAttributes(IAttributeSet attrs)
@@ -77,12 +69,7 @@ namespace Android.Widget
         public Orientation Orientation { get; set; }
         public GravityFlags Gravity { get; private set; }
         public float WeightSum { get; set; } = -1;
-        public bool BaselineAligned { get; set; }
         public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
-        public void SetHorizontalGravity(GravityFlags gravity) { Gravity = gravity; }
-        public void SetVerticalGravity(GravityFlags gravity) { Gravity = gravity; }
-        public ShowDividers ShowDividers { get; set; }
-        public Drawable DividerDrawable { get; set; }
 
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
         {
@@ -143,14 +130,10 @@ namespace Android.Widget
         }
     }
 
-    [Flags]
-    public enum ShowDividers { None = 0, Beginning = 1, Middle = 2, End = 4 }
-
     public enum LayoutRules
     {
-        LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8,
-        AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14,
-        CenterVertical = 15, StartOf = 16, EndOf = 17, AlignStart = 18, AlignEnd = 19, AlignParentStart = 20, AlignParentEnd = 21, True = -1,
+        Below = 3, AlignParentLeft = 9, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14,
+        CenterVertical = 15, True = -1,
     }
 
     public class RelativeLayout : ViewGroup
@@ -174,30 +157,17 @@ namespace Android.Widget
                     rules[(int)rule] = v == "true" ? True : v == "false" ? 0 : a.Reference(name);
                 }
             }
-            public int[] GetRules() { return rules; }
             public void AddRule(LayoutRules verb) { rules[(int)verb] = True; }
-            public void AddRule(LayoutRules verb, int anchor) { rules[(int)verb] = anchor; }
-            public void RemoveRule(LayoutRules verb) { rules[(int)verb] = 0; }
-            public bool AlignWithParent { get; set; }
         }
 
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public void SetGravity(GravityFlags gravity) { }
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent); }
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }
         protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
         protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
-    }
-
-    public class Space : View
-    {
-        public Space(Context context) : base(context) { }
-        public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class ImageView : View
@@ -258,24 +228,13 @@ namespace Android.Widget
         public int MaxWidth { get; private set; } = int.MaxValue;
         public int MaxHeight { get; private set; } = int.MaxValue;
         public ColorFilter ColorFilter { get; private set; }
-        public int ImageAlpha { get; set; } = 255;
-        public ColorStateList ImageTintList { get; set; }
-        public bool CropToPadding { get; set; }
-        public ScaleType GetScaleType() { return scaleType; }
         public void SetScaleType(ScaleType st) { scaleType = st; }
         public virtual void SetMaxWidth(int maxWidth) { MaxWidth = maxWidth; }
         public virtual void SetMaxHeight(int maxHeight) { MaxHeight = maxHeight; }
-        public virtual void SetAdjustViewBounds(bool adjust) { AdjustViewBounds = adjust; }
         public virtual void SetImageDrawable(Drawable d) { drawable = d; RequestLayout(); }
         public virtual void SetImageBitmap(Bitmap bm) { SetImageDrawable(bm == null ? null : new BitmapDrawable(Resources, bm)); }
         public virtual void SetImageResource(int resId) { SetImageDrawable(resId == 0 ? null : Resources.GetDrawable(resId)); }
-        public virtual void SetImageURI(Android.Net.Uri uri) { SetImageDrawable(uri == null ? null : Drawable.CreateFromPath(uri.Path)); }
-        public void SetColorFilter(ColorFilter cf) { ColorFilter = cf; }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = new PorterDuffColorFilter(color, mode); }
-        public void SetColorFilter(Color color) { SetColorFilter(color, PorterDuff.Mode.SrcAtop); }
-        public void ClearColorFilter() { ColorFilter = null; }
-        public void SetImageLevel(int level) { if (drawable != null) drawable.SetLevel(level); }
-        public void SetAlpha(int alpha) { ImageAlpha = alpha; }
         public override string ToString() { return base.ToString() + (drawable == null ? "" : " [" + drawable + "]"); }
     }
 
@@ -283,16 +242,12 @@ namespace Android.Widget
     {
         public ImageButton(Context context) : base(context) { Clickable = true; }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
-        public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
-        protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public class ProgressBar : View
     {
         public ProgressBar(Context context) : base(context) { }
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal override void ApplyAttributes(IAttributeSet attrs)
         {
@@ -317,56 +272,9 @@ namespace Android.Widget
         public virtual bool Indeterminate { get; set; } = true;
         public int Max { get; set; } = 100;
         public virtual int Progress { get { return progress; } set { progress = Math.Max(0, Math.Min(Max, value)); OnProgressChanged(); } }
-        public int SecondaryProgress { get; set; }
         public Drawable IndeterminateDrawable { get; set; }
         public Drawable ProgressDrawable { get; set; }
-        public ColorStateList ProgressTintList { get; set; }
-        public ColorStateList IndeterminateTintList { get; set; }
-        public void IncrementProgressBy(int diff) { Progress += diff; }
         internal virtual void OnProgressChanged() { }
-    }
-
-    public abstract class AbsSeekBar : ProgressBar
-    {
-        protected AbsSeekBar(Context context) : base(context) { }
-        protected AbsSeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public Drawable Thumb { get; set; }
-    }
-
-    public class SeekBar : AbsSeekBar
-    {
-        public class ProgressChangedEventArgs : EventArgs
-        {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser) { SeekBar = seekBar; Progress = progress; FromUser = fromUser; }
-            public SeekBar SeekBar { get; private set; }
-            public int Progress { get; private set; }
-            public bool FromUser { get; private set; }
-        }
-
-        public SeekBar(Context context) : base(context) { }
-        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
-        internal override void OnProgressChanged() { if (ProgressChanged != null) ProgressChanged(this, new ProgressChangedEventArgs(this, Progress, false)); }
-    }
-
-    public class RatingBar : AbsSeekBar
-    {
-        public class RatingBarChangeEventArgs : EventArgs
-        {
-            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser) { RatingBar = ratingBar; Rating = rating; FromUser = fromUser; }
-            public RatingBar RatingBar { get; private set; }
-            public float Rating { get; private set; }
-            public bool FromUser { get; private set; }
-        }
-
-        public RatingBar(Context context) : base(context) { }
-        public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        float rating;
-        public int NumStars { get; set; } = 5;
-        public float StepSize { get; set; } = 0.5f;
-        public bool IsIndicator { get; set; }
-        public float Rating { get { return rating; } set { rating = value; if (RatingBarChange != null) RatingBarChange(this, new RatingBarChangeEventArgs(this, value, false)); } }
-        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
     }
 
     public class ScrollView : FrameLayout
@@ -374,17 +282,8 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public bool FillViewport { get; set; }
-        public bool SmoothScrollingEnabled { get; set; } = true;
-        public int MaxScrollAmount { get { return Height / 2; } }
         public event EventHandler<ScrollChangeEventArgs> ScrollChange;
-        public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
-        public void SmoothScrollBy(int dx, int dy) { ScrollBy(dx, dy); }
         public virtual void Fling(int velocityY) { }
-        public bool FullScroll(FocusSearchDirection direction) { ScrollTo(ScrollX, direction == FocusSearchDirection.Down ? Math.Max(0, ChildCount == 0 ? 0 : GetChildAt(0).Height - Height) : 0); return true; }
-        public bool PageScroll(FocusSearchDirection direction) { return FullScroll(direction); }
         protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
         {
             base.OnScrollChanged(l, t, oldl, oldt);
@@ -409,15 +308,8 @@ namespace Android.Widget
         public HorizontalScrollView(Context context) : base(context) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public bool FillViewport { get; set; }
-        public bool SmoothScrollingEnabled { get; set; } = true;
         public event EventHandler<ScrollChangeEventArgs> ScrollChange;
         public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
-        public void SmoothScrollBy(int dx, int dy) { ScrollBy(dx, dy); }
-        public virtual void Fling(int velocityX) { }
-        public bool FullScroll(FocusSearchDirection direction) { return true; }
         protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
         {
             base.OnScrollChanged(l, t, oldl, oldt);
@@ -444,32 +336,6 @@ namespace Android.Widget
         public int ScrollY { get; private set; }
         public int OldScrollX { get; private set; }
         public int OldScrollY { get; private set; }
-    }
-
-    public class ViewAnimator : FrameLayout
-    {
-        public ViewAnimator(Context context) : base(context) { }
-        public ViewAnimator(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        int displayed;
-        public int DisplayedChild
-        {
-            get { return displayed; }
-            set
-            {
-                displayed = ChildCount == 0 ? 0 : (value + ChildCount) % ChildCount;
-                for (int i = 0; i < ChildCount; i++) GetChildAt(i).Visibility = i == displayed ? ViewStates.Visible : ViewStates.Gone;
-            }
-        }
-        public View CurrentView { get { return GetChildAt(displayed); } }
-        public void ShowNext() { DisplayedChild = displayed + 1; }
-        public void ShowPrevious() { DisplayedChild = displayed - 1; }
-        public Android.Views.Animations.Animation InAnimation { get; set; }
-        public Android.Views.Animations.Animation OutAnimation { get; set; }
-        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
-        {
-            base.AddView(child, index, @params);
-            child.Visibility = ChildCount == 1 ? ViewStates.Visible : ViewStates.Gone;
-        }
     }
 
 }

@@ -14,8 +14,6 @@ namespace Android.Widget
     public interface IAdapter : IJavaObject
     {
         int Count { get; }
-        bool HasStableIds { get; }
-        bool IsEmpty { get; }
         int ViewTypeCount { get; }
         Java.Lang.Object GetItem(int position);
         long GetItemId(int position);
@@ -27,13 +25,10 @@ namespace Android.Widget
 
     public interface IListAdapter : IAdapter
     {
-        bool AreAllItemsEnabled();
-        bool IsEnabled(int position);
     }
 
     public interface ISpinnerAdapter : IAdapter
     {
-        View GetDropDownView(int position, View convertView, ViewGroup parent);
     }
 
     public interface ISectionIndexer : IJavaObject
@@ -43,78 +38,22 @@ namespace Android.Widget
         Java.Lang.Object[] GetSections();
     }
 
-    public interface IFilterable : IJavaObject { Filter Filter { get; } }
-
-    public abstract class Filter : Java.Lang.Object { }
-
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
         readonly List<DataSetObserver> observers = new List<DataSetObserver>();
 
         protected BaseAdapter() { }
-        protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public abstract int Count { get; }
         public abstract Java.Lang.Object GetItem(int position);
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
-        public virtual bool HasStableIds { get { return false; } }
-        public virtual bool IsEmpty { get { return Count == 0; } }
         public virtual int ViewTypeCount { get { return 1; } }
         public virtual int GetItemViewType(int position) { return 0; }
-        public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) { return GetView(position, convertView, parent); }
-        public virtual bool AreAllItemsEnabled() { return true; }
-        public virtual bool IsEnabled(int position) { return true; }
         public virtual void RegisterDataSetObserver(DataSetObserver observer) { lock (observers) observers.Add(observer); }
         public virtual void UnregisterDataSetObserver(DataSetObserver observer) { lock (observers) observers.Remove(observer); }
         public virtual void NotifyDataSetChanged() { foreach (var o in Observers) o.OnChanged(); }
-        public virtual void NotifyDataSetInvalidated() { foreach (var o in Observers) o.OnInvalidated(); }
         DataSetObserver[] Observers { get { lock (observers) return observers.ToArray(); } }
-    }
-
-    public abstract class BaseAdapter<T> : BaseAdapter
-    {
-        protected BaseAdapter() { }
-        public abstract T this[int position] { get; }
-        public override Java.Lang.Object GetItem(int position) { return Android.OS.Bundle.ToJava(this[position]); }
-    }
-
-    public class ArrayAdapter<T> : BaseAdapter<T>
-    {
-        readonly Context context;
-        readonly int resource;
-        readonly List<T> items;
-
-        public ArrayAdapter(Context context, int textViewResourceId) : this(context, textViewResourceId, new List<T>()) { }
-        public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects) { this.context = context; resource = textViewResourceId; items = objects.ToList(); }
-        public ArrayAdapter(Context context, int textViewResourceId, T[] objects) : this(context, textViewResourceId, (IList<T>)objects) { }
-
-        public Context Context { get { return context; } }
-        public override T this[int position] { get { return items[position]; } }
-        public override int Count { get { return items.Count; } }
-        public override long GetItemId(int position) { return position; }
-        public void Add(T item) { items.Add(item); NotifyDataSetChanged(); }
-        public void AddAll(ICollection<T> collection) { items.AddRange(collection); NotifyDataSetChanged(); }
-        public void Clear() { items.Clear(); NotifyDataSetChanged(); }
-        public void SetDropDownViewResource(int resource) { }
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            var view = convertView as TextView;
-            if (view == null)
-            {
-                var inflated = resource == Android.Resource.Layout.SimpleListItem1 || resource == Android.Resource.Layout.SimpleSpinnerItem || resource == Android.Resource.Layout.SimpleSpinnerDropDownItem
-                    ? new TextView(context) { Id = Android.Resource.Id.Text1 } : LayoutInflater.From(context).Inflate(resource, parent, false);
-                view = inflated as TextView ?? inflated.FindViewById<TextView>(Android.Resource.Id.Text1);
-            }
-            view.Text = Convert.ToString(items[position]);
-            return view;
-        }
-    }
-
-    public class ArrayAdapter : ArrayAdapter<Java.Lang.Object>
-    {
-        public ArrayAdapter(Context context, int textViewResourceId) : base(context, textViewResourceId) { }
     }
 
     // An adapter view holds one child per item of its adapter: it rebuilds them at the layout pass after the adapter changes.
@@ -124,7 +63,6 @@ namespace Android.Widget
         public const long InvalidRowId = long.MinValue;
 
         public interface IOnItemClickListener : IJavaObject { void OnItemClick(AdapterView parent, View view, int position, long id); }
-        public interface IOnItemLongClickListener : IJavaObject { bool OnItemLongClick(AdapterView parent, View view, int position, long id); }
         public interface IOnItemSelectedListener : IJavaObject
         {
             void OnItemSelected(AdapterView parent, View view, int position, long id);
@@ -142,12 +80,8 @@ namespace Android.Widget
 
         public class ItemLongClickEventArgs : EventArgs
         {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) { Handled = handled; Parent = parent; View = view; Position = position; Id = id; }
             public bool Handled { get; set; }
-            public AdapterView Parent { get; private set; }
-            public View View { get; private set; }
             public int Position { get; private set; }
-            public long Id { get; private set; }
         }
 
         public class ItemSelectedEventArgs : EventArgs
@@ -170,11 +104,9 @@ namespace Android.Widget
             readonly AdapterView owner;
             public Observer(AdapterView owner) { this.owner = owner; }
             public override void OnChanged() { owner.DataChanged(); }
-            public override void OnInvalidated() { owner.DataChanged(); }
         }
 
         IOnItemClickListener itemClickListener;
-        IOnItemLongClickListener itemLongClickListener;
         IOnItemSelectedListener itemSelectedListener;
         readonly Observer observer;
         internal bool Dirty;
@@ -184,7 +116,6 @@ namespace Android.Widget
         protected AdapterView(Context context) : base(context) { observer = new Observer(this); }
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { observer = new Observer(this); }
         protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { observer = new Observer(this); }
-        protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { observer = new Observer(this); }
 
         internal IAdapter RawAdapter { get; private set; }
         internal void SetRawAdapter(IAdapter adapter)
@@ -202,26 +133,14 @@ namespace Android.Widget
         // The last child whose top is above the bottom edge; before the first layout, the last child.
         public int LastVisiblePosition { get { var i = ChildCount - 1; while (Height > 0 && i > 0 && GetChildAt(i).Top >= Height - PaddingBottom) i--; return i; } }
         public View EmptyView { get; set; }
-        public virtual View SelectedView { get { return GetChildAt(selected - FirstVisiblePosition); } }
         public int SelectedItemPosition { get { return selected; } }
-        public long SelectedItemId { get { return selected < 0 || RawAdapter == null ? InvalidRowId : RawAdapter.GetItemId(selected); } }
         public Java.Lang.Object SelectedItem { get { return selected < 0 || RawAdapter == null ? null : RawAdapter.GetItem(selected); } }
-        public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter == null ? null : RawAdapter.GetItem(position); }
         public long GetItemIdAtPosition(int position) { return RawAdapter == null ? InvalidRowId : RawAdapter.GetItemId(position); }
-        public int GetPositionForView(View view)
-        {
-            for (View v = view; v != null; v = v.Parent as View)
-                if (v.Parent == this) return IndexOfChild(v) + FirstVisiblePosition;
-            return InvalidPosition;
-        }
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-        public IOnItemClickListener OnItemClickListener { get { return itemClickListener; } set { itemClickListener = value; } }
-        public IOnItemLongClickListener OnItemLongClickListener { get { return itemLongClickListener; } set { itemLongClickListener = value; } }
-        public IOnItemSelectedListener OnItemSelectedListener { get { return itemSelectedListener; } set { itemSelectedListener = value; } }
 
         public virtual bool PerformItemClick(View view, int position, long id)
         {
@@ -229,15 +148,6 @@ namespace Android.Widget
             if (itemClickListener != null) { itemClickListener.OnItemClick(this, view, position, id); handled = true; }
             if (ItemClick != null) { ItemClick(this, new ItemClickEventArgs(this, view, position, id)); handled = true; }
             return handled;
-        }
-
-        internal bool PerformItemLongClick(View view, int position, long id)
-        {
-            if (itemLongClickListener != null && itemLongClickListener.OnItemLongClick(this, view, position, id)) return true;
-            if (ItemLongClick == null) return false;
-            var e = new ItemLongClickEventArgs(true, this, view, position, id);
-            ItemLongClick(this, e);
-            return e.Handled;
         }
 
         public virtual void SetSelection(int position)
@@ -330,28 +240,21 @@ namespace Android.Widget
         protected AdapterView(Context context) : base(context) { }
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public virtual T Adapter { get { return RawAdapter as T; } set { SetRawAdapter(value); } }
     }
-
-    public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
-    public enum TranscriptMode { Disabled = 0, Normal = 1, AlwaysScroll = 2 }
 
     public abstract class AbsListView : AdapterView<IListAdapter>
     {
         public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int w, int h) : base(w, h) { }
-            public LayoutParams(int w, int h, int viewType) : base(w, h) { }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
         }
 
         public interface IOnScrollListener : IJavaObject
         {
             void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
-            void OnScrollStateChanged(AbsListView view, int scrollState);
         }
 
         public class ScrollEventArgs : EventArgs
@@ -363,41 +266,14 @@ namespace Android.Widget
             public int TotalItemCount { get; private set; }
         }
 
-        public class ScrollStateChangedEventArgs : EventArgs
-        {
-            public ScrollStateChangedEventArgs(AbsListView view, int scrollState) { View = view; ScrollState = scrollState; }
-            public AbsListView View { get; private set; }
-            public int ScrollState { get; private set; }
-        }
-
         IOnScrollListener scrollListener;
 
         protected AbsListView(Context context) : base(context) { }
         protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected AbsListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<ScrollEventArgs> Scroll;
-        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
-        public void SetOnScrollListener(IOnScrollListener l) { scrollListener = l; }
-        public bool FastScrollEnabled { get; set; }
-        public bool FastScrollAlwaysVisible { get; set; }
-        public bool SmoothScrollbarEnabled { get; set; }
-        public bool ScrollingCacheEnabled { get; set; }
-        public bool StackFromBottom { get; set; }
-        public ChoiceMode ChoiceMode { get; set; }
-        public TranscriptMode TranscriptMode { get; set; }
-        public Drawable Selector { get; set; }
-        public void SetSelector(int resId) { }
-        public Android.Graphics.Color CacheColorHint { get; set; }
-        public int CheckedItemPosition { get; private set; } = InvalidPosition;
-        public void SetItemChecked(int position, bool value) { CheckedItemPosition = value ? position : InvalidPosition; }
-        public void SmoothScrollToPosition(int position) { SetSelection(position); }
         public void SmoothScrollToPositionFromTop(int position, int offset) { SetSelection(position); }
-        public void SmoothScrollToPositionFromTop(int position, int offset, int duration) { SetSelection(position); }
-        public void SmoothScrollBy(int distance, int duration) { }
-        public void ScrollListBy(int y) { }
-        public void InvalidateViews() { DataChanged(); }
 
         // A drag past the touch slop scrolls the items (the row under the finger gets no tap), as AbsListView moves its
         // children, and then calls OnScrollChanged and the scroll listeners.
@@ -448,22 +324,13 @@ namespace Android.Widget
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public Drawable Divider { get; set; }
-        public int DividerHeight { get; set; }
-        public bool ItemsCanFocus { get; set; }
         public int HeaderViewsCount { get { return headers.Count; } }
-        public int FooterViewsCount { get { return footers.Count; } }
         internal override int HeaderCount { get { return headers.Count; } }
         public void AddHeaderView(View v) { headers.Add(v); DataChanged(); }
         public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) { AddHeaderView(v); }
-        public bool RemoveHeaderView(View v) { var r = headers.Remove(v); DataChanged(); return r; }
         public void AddFooterView(View v) { footers.Add(v); DataChanged(); }
         public void AddFooterView(View v, Java.Lang.Object data, bool isSelectable) { AddFooterView(v); }
-        public bool RemoveFooterView(View v) { var r = footers.Remove(v); DataChanged(); return r; }
         public void SetSelectionFromTop(int position, int y) { SetSelection(position); var c = GetChildAt(position); ScrollItemsTo(c == null ? 0 : c.Top + ItemsScrolled - PaddingTop - y); }
-        public void SetSelectionAfterHeaderView() { SetSelection(headers.Count); }
 
         internal override void Populate()
         {
@@ -476,10 +343,7 @@ namespace Android.Widget
 
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
-        protected AbsSpinner(Context context) : base(context) { }
         protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected AbsSpinner(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected AbsSpinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public override ISpinnerAdapter Adapter
         {
@@ -491,13 +355,7 @@ namespace Android.Widget
     // A spinner shows its selected item; the launcher picks another by tapping an item (SetSelection).
     public class Spinner : AbsSpinner
     {
-        public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public Spinner(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        protected Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public string Prompt { get; set; }
-        public int DropDownWidth { get; set; }
         public override bool PerformItemClick(View view, int position, long id) { SetSelection(position); return true; }
     }
 }

@@ -73,16 +73,12 @@ namespace Java.Lang
         public Class(Type type) { Type = type; }
         public Type Type { get; private set; }
         public string Name { get { return Type.FullName; } }
-        public string SimpleName { get { return Type.Name; } }
-        public string CanonicalName { get { return Type.FullName; } }
-        public static Class FromType(Type type) { return new Class(type); }
         public override string ToString() { return "class " + Name; }
     }
 
     public interface ICharSequence : IJavaObject, System.Collections.Generic.IEnumerable<char>
     {
         int Length();
-        char CharAt(int index);
         ICharSequence SubSequenceFormatted(int start, int end);
     }
 
@@ -96,9 +92,7 @@ namespace Java.Lang
     {
         readonly string value;
         public String(string value) { this.value = value ?? ""; }
-        public String() : this("") { }
         public int Length() { return value.Length; }
-        public char CharAt(int index) { return value[index]; }
         public ICharSequence SubSequenceFormatted(int start, int end) { return new String(value.Substring(start, end - start)); }
         public System.Collections.Generic.IEnumerator<char> GetEnumerator() { return value.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -110,11 +104,8 @@ namespace Java.Lang
     public abstract class Number : Object
     {
         protected Number() { }
-        protected Number(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
         public abstract double DoubleValue();
         public int IntValue() { return (int)DoubleValue(); }
-        public long LongValue() { return (long)DoubleValue(); }
-        public float FloatValue() { return (float)DoubleValue(); }
         public override bool Equals(object obj) { return obj != null && obj.GetType() == GetType() && ((Number)obj).DoubleValue() == DoubleValue(); }
         public override int GetHashCode() { return DoubleValue().GetHashCode(); }
         public override string ToString() { return DoubleValue().ToString(System.Globalization.CultureInfo.InvariantCulture); }
@@ -125,7 +116,6 @@ namespace Java.Lang
         readonly int value;
         public Integer(int value) { this.value = value; }
         public override double DoubleValue() { return value; }
-        public static Integer ValueOf(int value) { return new Integer(value); }
         public override string ToString() { return value.ToString(); }
         public static explicit operator int(Integer value) { return value.value; }
     }
@@ -146,18 +136,10 @@ namespace Java.Lang
         public override double DoubleValue() { return value; }
     }
 
-    public sealed class Float : Number
-    {
-        readonly float value;
-        public Float(float value) { this.value = value; }
-        public override double DoubleValue() { return value; }
-    }
-
     public sealed class Boolean : Object
     {
         readonly bool value;
         public Boolean(bool value) { this.value = value; }
-        public bool BooleanValue() { return value; }
         public override bool Equals(object obj) { return obj is Boolean && ((Boolean)obj).value == value; }
         public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value ? "true" : "false"; }
@@ -169,44 +151,12 @@ namespace Java.Lang
     public abstract class Enum : Object
     {
         protected Enum(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
-        public string Name() { return ToString(); }
-        public int Ordinal() { return 0; }
-    }
-
-    public class Runnable : Object, IRunnable
-    {
-        readonly Action action;
-        public Runnable(Action action) { this.action = action; }
-        public Runnable() { }
-        public virtual void Run() { if (action != null) action(); }
-    }
-
-    public class Thread : Object
-    {
-        readonly IRunnable runnable;
-        public Thread(IRunnable runnable) { this.runnable = runnable; }
-        public Thread(Action action) { runnable = new Runnable(action); }
-        public void Start() { new System.Threading.Thread(() => runnable.Run()) { IsBackground = true }.Start(); }
-        public static void Sleep(long ms) { System.Threading.Thread.Sleep((int)ms); }
-    }
-
-    public static class JavaSystem
-    {
-        public static long CurrentTimeMillis() { return Android.App.AndroidHost.CurrentTimeMillis; }
-        public static long NanoTime() { return Android.App.AndroidHost.CurrentTimeMillis * 1000000L; }
-        public static void Gc() { GC.Collect(); }
-        public static string GetProperty(string key) { return null; }
     }
 
     public static class Math
     {
-        public static int Abs(int a) { return System.Math.Abs(a); }
         public static float Abs(float a) { return System.Math.Abs(a); }
-        public static double Abs(double a) { return System.Math.Abs(a); }
-        public static int Max(int a, int b) { return System.Math.Max(a, b); }
         public static float Max(float a, float b) { return System.Math.Max(a, b); }
-        public static int Min(int a, int b) { return System.Math.Min(a, b); }
-        public static float Min(float a, float b) { return System.Math.Min(a, b); }
     }
 
     public sealed class Runtime : Object
@@ -214,28 +164,20 @@ namespace Java.Lang
         static readonly Runtime runtime = new Runtime();
         public static Runtime GetRuntime() { return runtime; }
         public long MaxMemory() { return 256L * 1024 * 1024; }
-        public long TotalMemory() { return GC.GetTotalMemory(false); }
-        public long FreeMemory() { return MaxMemory() - TotalMemory(); }
-        public int AvailableProcessors() { return Environment.ProcessorCount; }
     }
 
     public class Throwable : System.Exception, IJavaObject
     {
         public Throwable() { }
         public Throwable(string message) : base(message) { }
-        public Throwable(string message, System.Exception inner) : base(message, inner) { }
         public IntPtr Handle { get { return IntPtr.Zero; } }
         public void Dispose() { }
-        public string LocalizedMessage { get { return Message; } }
-        public void PrintStackTrace() { Console.Error.WriteLine(this); }
-        public static Throwable FromException(System.Exception e) { return e as Throwable ?? new Throwable(e.Message, e); }
     }
 
     public class Exception : Throwable
     {
         public Exception() { }
         public Exception(string message) : base(message) { }
-        public Exception(string message, System.Exception inner) : base(message, inner) { }
     }
 
     public class RuntimeException : Exception
@@ -251,26 +193,16 @@ namespace Java.Lang
 
     public class NullPointerException : RuntimeException
     {
-        public NullPointerException() { }
-        public NullPointerException(string message) : base(message) { }
     }
 
     public class IllegalStateException : RuntimeException
     {
-        public IllegalStateException() { }
         public IllegalStateException(string message) : base(message) { }
     }
 
     public class IllegalArgumentException : RuntimeException
     {
-        public IllegalArgumentException() { }
         public IllegalArgumentException(string message) : base(message) { }
-    }
-
-    public class OutOfMemoryError : Throwable
-    {
-        public OutOfMemoryError() { }
-        public OutOfMemoryError(string message) : base(message) { }
     }
 }
 
@@ -281,13 +213,6 @@ namespace Java.Lang.Ref
         readonly Java.Lang.Object target;
         public SoftReference(Java.Lang.Object referent) { target = referent; }
         public Java.Lang.Object Get() { return target; }
-    }
-
-    public class WeakReference : Java.Lang.Object
-    {
-        readonly System.WeakReference target;
-        public WeakReference(Java.Lang.Object referent) { target = new System.WeakReference(referent); }
-        public Java.Lang.Object Get() { return (Java.Lang.Object)target.Target; }
     }
 }
 

@@ -15,8 +15,6 @@ namespace Android.App
         static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
         static int startId;
 
-        public static IList<Service> RunningServices { get { lock (services) return services.Values.ToList(); } }
-
         internal static ComponentName StartService(Context from, Intent intent)
         {
             var type = Resolve(intent, typeof(Service));
@@ -45,15 +43,6 @@ namespace Android.App
                 catch (Exception e) { ReportCrash(type.Name + " start", e); }
             });
             return new ComponentName(from, type);
-        }
-
-        internal static bool StopService(Intent intent)
-        {
-            var type = Resolve(intent, typeof(Service));
-            Service s;
-            lock (services) if (type == null || !services.TryGetValue(type, out s)) return false;
-            StopService(s);
-            return true;
         }
 
         internal static void StopService(Service service)

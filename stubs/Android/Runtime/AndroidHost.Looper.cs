@@ -63,16 +63,6 @@ namespace Android.App
             lock (queueLock) queue.RemoveAll(m => m.Owner == owner && (token == null || Equals(m.Token, token)));
         }
 
-        internal static void RemoveMessages(object owner, Func<object, bool> match)
-        {
-            lock (queueLock) queue.RemoveAll(m => m.Owner == owner && match(m.Token));
-        }
-
-        internal static bool HasMessages(object owner, Func<object, bool> match)
-        {
-            lock (queueLock) return queue.Any(m => m.Owner == owner && match(m.Token));
-        }
-
         // Work off the main thread (IntentService, AsyncTask, loaders) that the looper waits for before it counts as idle.
         internal static void RunInBackground(Action work)
         {
@@ -170,12 +160,6 @@ namespace Android.App
             var rest = target - CurrentTimeMillis;
             if (rest > 0) Interlocked.Add(ref offsetMillis, rest);
             RunUntilIdle();
-        }
-
-        // The milliseconds until the next queued message or alarm, or null when the queue is empty.
-        public static long? NextDueInMillis
-        {
-            get { lock (queueLock) return queue.Count == 0 ? (long?)null : Math.Max(0, queue.Min(m => m.Due) - CurrentTimeMillis); }
         }
 
         // The main thread's context: awaits in app code resume on the looper, as on Android.

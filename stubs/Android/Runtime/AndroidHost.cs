@@ -200,8 +200,6 @@ namespace Android.App
             if (h != null) h(e);
         }
 
-        public static IList<LogEntry> LogEntries { get { lock (log) return log.ToList(); } }
-
         // An exception that would crash the app on a phone is logged and kept, so the launcher can show it.
         public static IList<Exception> Crashes { get { lock (crashes) return crashes.ToList(); } }
         static readonly List<Exception> crashes = new List<Exception>();
@@ -252,13 +250,6 @@ namespace Android.App
         {
             lock (notifications) notifications[(tag ?? "") + ":" + id] = n;
             Log("NotificationManager", "notify " + (tag ?? "") + ":" + id + " " + n);
-        }
-
-        internal static void CancelNotification(string tag, int? id)
-        {
-            lock (notifications)
-                foreach (var key in notifications.Keys.ToList())
-                    if (id == null || key == (tag ?? "") + ":" + id) notifications.Remove(key);
         }
 
         // The user taps a notification: its content intent is sent; an auto-cancel one goes away.

@@ -6,10 +6,7 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        DoNotRegister = 16,
-        TransferGlobalRef = 2,
+        DoNotTransfer = 0, TransferLocalRef = 1,
     }
 
     public interface IJavaObject : IDisposable
@@ -26,14 +23,11 @@ namespace Android.Runtime
         public string Signature { get; set; }
         public string Connector { get; set; }
         public bool DoNotGenerateAcw { get; set; }
-        public int ApiSince { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
     public sealed class PreserveAttribute : Attribute
     {
-        public bool AllMembers { get; set; }
-        public bool Conditional { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -42,7 +36,6 @@ namespace Android.Runtime
     public struct JValue
     {
         public readonly object Value;
-        public JValue(object value) { Value = value; }
         public JValue(IJavaObject value) { Value = value; }
         public JValue(bool value) { Value = value; }
         public JValue(int value) { Value = value; }
@@ -57,7 +50,6 @@ namespace Android.Runtime
     {
         public static IntPtr FindClass(string name) { return IntPtr.Zero; }
         public static IntPtr FindClass(string name, ref IntPtr cached) { return cached; }
-        public static IntPtr FindClass(Type type) { return IntPtr.Zero; }
         public static IntPtr GetMethodID(IntPtr kls, string name, string signature) { return IntPtr.Zero; }
         public static IntPtr GetStaticMethodID(IntPtr kls, string name, string signature) { return IntPtr.Zero; }
         public static IntPtr GetFieldID(IntPtr kls, string name, string signature) { return IntPtr.Zero; }
@@ -93,7 +85,6 @@ namespace Android.Runtime
         public static IntPtr GetStaticObjectField(IntPtr kls, IntPtr field) { return IntPtr.Zero; }
         public static void SetField(IntPtr handle, IntPtr field, bool value) { }
         public static void SetField(IntPtr handle, IntPtr field, int value) { }
-        public static void SetField(IntPtr handle, IntPtr field, long value) { }
         public static void SetField(IntPtr handle, IntPtr field, float value) { }
         public static void SetField(IntPtr handle, IntPtr field, IntPtr value) { }
         public static void SetStaticField(IntPtr kls, IntPtr field, long value) { }
@@ -167,11 +158,8 @@ namespace Java.Interop
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
     public sealed class ExportAttribute : Attribute
     {
-        public ExportAttribute() { }
         public ExportAttribute(string name) { Name = name; }
         public string Name { get; private set; }
-        public string SuperArgumentsString { get; set; }
-        public Type[] Throws { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

@@ -23,7 +23,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
         int DropDownItemTemplateId { get; set; }
         IEnumerable ItemsSource { get; set; }
         object GetRawItem(int position);
-        int GetPosition(object item);
     }
 
     // Holds a .NET item where Android expects a Java object.
@@ -109,11 +108,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             get { return _context; }
         }
 
-        protected IMvxAndroidBindingContext BindingContext
-        {
-            get { return _bindingContext; }
-        }
-
         public int ItemTemplateId
         {
             get { return _itemTemplateId; }
@@ -175,19 +169,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             return _itemsSource == null ? null : _itemsSource.Cast<object>().ElementAtOrDefault(position);
         }
 
-        public virtual int GetPosition(object item)
-        {
-            var index = 0;
-            if (_itemsSource != null)
-                foreach (var o in _itemsSource)
-                {
-                    if (Equals(o, item))
-                        return index;
-                    index++;
-                }
-            return -1;
-        }
-
         public override Java.Lang.Object GetItem(int position)
         {
             return new MvxJavaContainer(GetRawItem(position));
@@ -203,21 +184,11 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             return GetView(position, convertView, parent, ItemTemplateId);
         }
 
-        public override View GetDropDownView(int position, View convertView, ViewGroup parent)
-        {
-            return GetView(position, convertView, parent, DropDownItemTemplateId != 0 ? DropDownItemTemplateId : ItemTemplateId);
-        }
-
         protected virtual View GetView(int position, View convertView, ViewGroup parent, int templateId)
         {
             if (_itemsSource == null)
                 return null;
             return GetBindableView(convertView, GetRawItem(position), templateId);
-        }
-
-        protected virtual View GetBindableView(View convertView, object dataContext)
-        {
-            return GetBindableView(convertView, dataContext, ItemTemplateId);
         }
 
         // Reuses the recycled item view when it has the same template, else makes a new one; no template gives a plain text view.
@@ -249,11 +220,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
     {
         public MvxAdapterWithChangedEvent(Context context)
             : base(context)
-        {
-        }
-
-        public MvxAdapterWithChangedEvent(Context context, IMvxAndroidBindingContext bindingContext)
-            : base(context, bindingContext)
         {
         }
 
@@ -303,11 +269,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             base.ItemLongClick += OnItemLongClick;
         }
 
-        protected MvxListView(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
         // Setting another adapter hands it the items and template of the one before.
         public new IMvxAdapter Adapter
         {
@@ -338,18 +299,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
                     _adapter.ItemsSource = value;
                 else
                     _pendingItemsSource = value;
-            }
-        }
-
-        public int ItemTemplateId
-        {
-            get { return _adapter != null ? _adapter.ItemTemplateId : _pendingTemplateId; }
-            set
-            {
-                if (_adapter != null)
-                    _adapter.ItemTemplateId = value;
-                else
-                    _pendingTemplateId = value;
             }
         }
 
@@ -422,17 +371,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
 
         public ICommand HandleItemSelected { get; set; }
 
-        public new object SelectedItem
-        {
-            get { return Adapter.GetRawItem(SelectedItemPosition); }
-            set
-            {
-                var position = Adapter.GetPosition(value);
-                if (position >= 0 && position != SelectedItemPosition)
-                    SetSelection(position);
-            }
-        }
-
         public event EventHandler SelectedItemChanged;
 
         protected virtual void HandleSelected(int position)
@@ -459,11 +397,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
 
         public MvxImageView(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        protected MvxImageView(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
         {
         }
 

@@ -178,12 +178,6 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
             return this;
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> To(string sourcePath)
-        {
-            Description.SourcePath = sourcePath;
-            return this;
-        }
-
         public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourceProperty)
         {
             Description.SourcePath = PathOf(sourceProperty);

@@ -26,7 +26,7 @@ namespace Cirrious.MvvmCross.Binding
         }
     }
 
-    public enum MvxBindingMode { Default, TwoWay, OneWay, OneTime, OneWayToSource }
+    public enum MvxBindingMode { Default, TwoWay, OneWay, OneWayToSource }
 
     // What one binding joins: a target property name, a source path, an optional converter and fallback.
     public class MvxBindingDescription

@@ -286,11 +286,6 @@ namespace Cirrious.MvvmCross.Droid.Platform
             }
         }
 
-        public MvxAndroidSetup Setup
-        {
-            get { return _setup; }
-        }
-
         public void EnsureInitialized()
         {
             EnsureInitialized(null);

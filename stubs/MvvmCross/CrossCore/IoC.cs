@@ -91,7 +91,6 @@ namespace Cirrious.CrossCore.Exceptions
 
     public class MvxIoCResolveException : MvxException
     {
-        public MvxIoCResolveException() { }
         public MvxIoCResolveException(string message) : base(message) { }
         public MvxIoCResolveException(string messageFormat, params object[] messageFormatArguments)
             : base(messageFormat, messageFormatArguments) { }

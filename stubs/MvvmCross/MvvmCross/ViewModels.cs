@@ -31,8 +31,6 @@ namespace Cirrious.MvvmCross.ViewModels
     {
         public static readonly MvxRequestedBy Unknown = new MvxRequestedBy(MvxRequestedByType.Unknown);
         public static readonly MvxRequestedBy UserAction = new MvxRequestedBy(MvxRequestedByType.UserAction);
-        public static readonly MvxRequestedBy Bookmark = new MvxRequestedBy(MvxRequestedByType.Bookmark);
-        public static readonly MvxRequestedBy AutomatedService = new MvxRequestedBy(MvxRequestedByType.AutomatedService);
 
         public MvxRequestedBy()
             : this(MvxRequestedByType.Unknown)
@@ -293,8 +291,6 @@ namespace Cirrious.MvvmCross.ViewModels
     public interface IMvxCommand : ICommand
     {
         void RaiseCanExecuteChanged();
-        void Execute();
-        bool CanExecute();
     }
 
     public abstract class MvxCommandBase : MvxMainThreadDispatchingObject
@@ -324,8 +320,6 @@ namespace Cirrious.MvvmCross.ViewModels
         }
 
         public bool CanExecute(object parameter) { return _canExecute == null || _canExecute(); }
-        public bool CanExecute() { return CanExecute(null); }
-        public void Execute() { Execute(null); }
 
         public void Execute(object parameter)
         {
@@ -348,8 +342,6 @@ namespace Cirrious.MvvmCross.ViewModels
         private static T Cast(object parameter) { return parameter == null ? default(T) : (T)parameter; }
 
         public bool CanExecute(object parameter) { return _canExecute == null || _canExecute(Cast(parameter)); }
-        public bool CanExecute() { return CanExecute(null); }
-        public void Execute() { Execute(null); }
 
         public void Execute(object parameter)
         {

@@ -20,26 +20,6 @@ namespace Cirrious.MvvmCross.Views
         void Add(Type viewModelType, Type viewType);
         Type GetViewType(Type viewModelType);
     }
-
-    public class MvxViewsContainer : IMvxViewsContainer
-    {
-        private readonly Dictionary<Type, Type> _views = new Dictionary<Type, Type>();
-
-        public void Add(Type viewModelType, Type viewType)
-        {
-            lock (_views)
-                _views[viewModelType] = viewType;
-        }
-
-        public Type GetViewType(Type viewModelType)
-        {
-            Type viewType;
-            lock (_views)
-                if (viewModelType != null && _views.TryGetValue(viewModelType, out viewType))
-                    return viewType;
-            throw new KeyNotFoundException("Could not find view for " + viewModelType);
-        }
-    }
 }
 
 namespace Cirrious.MvvmCross.ViewModels

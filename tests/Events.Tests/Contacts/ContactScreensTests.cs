@@ -12,6 +12,7 @@ using Events.DAL;
 using Events.Domain.Entities;
 using Events.ViewModels;
 using Xunit;
+using static Events.Tests.Phone;
 using SearchView = Android.Support.V7.Widget.SearchView;
 
 namespace Events.Tests.Contacts
@@ -22,43 +23,7 @@ namespace Events.Tests.Contacts
     [Collection("Android host")]
     public class ContactScreensTests
     {
-        private static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
-        }
-
-        private static IEnumerable<View> Shown()
-        {
-            return Descendants(AndroidHost.CurrentActivity.Window.DecorView).Where(v => v.IsShown);
-        }
-
-        private static global::Android.Support.V4.App.Fragment Page()
-        {
-            return ((ConferencePresentationView)AndroidHost.CurrentActivity).SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer);
-        }
-
-        private static IEnumerable<string> Texts(View view)
-        {
-            return Descendants(view).Where(v => v.IsShown).OfType<TextView>().Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t));
-        }
-
-        // A finger on a text: the nearest view that takes taps, or the row of the list that holds it.
-        private static void Tap(string text)
-        {
-            for (View v = Shown().OfType<TextView>().First(t => t.Text == text); v != null; v = v.Parent as View)
-            {
-                var list = v.Parent as AdapterView;
-                if (v.Clickable) { v.PerformClick(); break; }
-                if (list != null) { var n = list.IndexOfChild(v); list.PerformItemClick(v, n, list.GetItemIdAtPosition(n)); break; }
-            }
-            AndroidHost.RunUntilIdle();
-        }
-
-        private static void Tap(int id)
+        private static void TapId(int id)
         {
             Shown().First(v => v.Id == id).PerformClick();
             AndroidHost.RunUntilIdle();
@@ -72,7 +37,7 @@ namespace Events.Tests.Contacts
         [Fact]
         public void SpeakersAreListedInSectionsAndACardHandsItsPageToAnotherApp()
         {
-            AndroidHost.RunUntilIdle();
+            ToMenu();
             Tap("Speakers");
 
             Assert.IsType<SpeakerListView>(Page());
@@ -92,7 +57,7 @@ namespace Events.Tests.Contacts
             Assert.Equal(2, Descendants(Page().View).OfType<ListView>().Single().ChildCount);
             var intents = AndroidHost.ExternalIntents.Count;
             // Her e-mail's domain fails the card's address check, so mail stays off.
-            Tap(Resource.Id.contact_list_email_icon);
+            TapId(Resource.Id.contact_list_email_icon);
             Tap("anna_dev");
             var sent = AndroidHost.ExternalIntents.Skip(intents).Single();
             Assert.Equal("android.intent.action.VIEW", sent.Action);
@@ -106,7 +71,7 @@ namespace Events.Tests.Contacts
         [Fact]
         public void AttendeesAreSearchedAsTypedAndACardCallsWritesAndBecomesAFavourite()
         {
-            AndroidHost.RunUntilIdle();
+            ToMenu();
             Tap("Networking list");
             Assert.IsType<MintAttendeesView>(Page());
             var lists = Descendants(Page().View).OfType<ListView>().ToList();
@@ -123,10 +88,10 @@ namespace Events.Tests.Contacts
             Assert.IsType<SpeakerView>(Page());
             Assert.Contains("Attendee", Texts(Page().View));
             var intents = AndroidHost.ExternalIntents.Count;
-            Tap(Resource.Id.contact_phone);
-            Tap(Resource.Id.contact_list_sms_icon);
-            Tap(Resource.Id.contact_list_email_icon);
-            Tap(Resource.Id.contact_add_icon);
+            TapId(Resource.Id.contact_phone);
+            TapId(Resource.Id.contact_list_sms_icon);
+            TapId(Resource.Id.contact_list_email_icon);
+            TapId(Resource.Id.contact_add_icon);
             var sent = AndroidHost.ExternalIntents.Skip(intents).ToList();
             Assert.Equal(new[] { "android.intent.action.DIAL", "android.intent.action.VIEW", "android.intent.action.VIEW", "android.intent.action.INSERT" },
                 sent.Select(i => i.Action));
@@ -135,7 +100,7 @@ namespace Events.Tests.Contacts
             Assert.Equal("mailto:pavel@example.org", sent[2].DataString);
             Assert.Equal("Pavel Orlov", sent[3].GetStringExtra("name"));
 
-            Tap(Resource.Id.contact_favorite_icon);
+            TapId(Resource.Id.contact_favorite_icon);
             AndroidHost.Back();
             AndroidHost.RunUntilIdle();
             lists = Descendants(Page().View).OfType<ListView>().ToList();
@@ -145,7 +110,7 @@ namespace Events.Tests.Contacts
         [Fact]
         public void ATrackShowsItsSessionsAndItsHosts()
         {
-            AndroidHost.RunUntilIdle();
+            ToMenu();
             var track = Mvx.Resolve<ITrackAccessor>().AllWithReports().Single(t => t.Name == "Mobile");
             AndroidHost.Post(() => TrackShortViewModel.CreateForTrack(track).ShowSelfCommand.Execute(null));
             AndroidHost.RunUntilIdle();

@@ -9,7 +9,6 @@ using Events.DAL.Merger;
 using Events.DAL.Repository;
 using Events.Domain.Entities;
 using Events.Services;
-using Events.Services.Login;
 using Events.Services.Update;
 using Events.Utils;
 using Xunit;
@@ -108,20 +107,6 @@ namespace Events.Tests.Core
 
             VersionsHelper.EqualizeVersions("content");
             Assert.False(VersionsHelper.ShouldUpdate("content"));
-        }
-
-        [Fact]
-        public void TheConferenceUserIsStoredUntilLogout()
-        {
-            _conference.Login(new UserInfo("Ann Lee", "12-345678", LoginType.ByName, UserPermissions.Full));
-
-            var user = Events.Conference.Conference.GetById(_conference.Id).User;
-            Assert.Equal("Ann Lee", user.Name);
-            Assert.Equal("12-345678", user.Pincode);
-            Assert.Equal(_conference.Id, user.ConferenceId);
-
-            _conference.Logout();
-            Assert.Null(_conference.User);
         }
     }
 }

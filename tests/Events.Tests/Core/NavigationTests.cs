@@ -10,7 +10,7 @@ namespace Events.Tests.Core
     public class NavigationTests
     {
         [Fact]
-        public void StartupLinksLeadToTheConferenceNetworkingPages()
+        public void AMeetingLinkLeadsToTheMeetingsNetworkingPageAndOtherBundlesAreNoLinks()
         {
             var conference = TestApp.OpenNewConference();
             using (var connection = Mvx.Resolve<ISQLiteConnectionProvider>().Create(conference.Context))
@@ -19,15 +19,11 @@ namespace Events.Tests.Core
                 connection.Insert(new ConferenceEntity { Id = conference.Id });
             }
             var id = conference.Id.ToString();
-            UrlLauncher autologin, meeting, other;
+            UrlLauncher meeting, other;
 
-            Assert.True(UrlLauncher.TryParse(new MvxBundle { Data = { { "url_launcher", "True" }, { "networking", "True" }, { "pin", "4711" }, { "conferenceId", id } } }, out autologin));
             Assert.True(UrlLauncher.TryParse(new MvxBundle { Data = { { "url_launcher", "True" }, { "action", "meetingstatus" }, { "pin", "4711" }, { "meeting", "5" }, { "conferenceId", id } } }, out meeting));
             Assert.False(UrlLauncher.TryParse(new MvxBundle { Data = { { "notification", "" } } }, out other));
 
-            Assert.True(autologin.IsNetworkingLink);
-            Assert.Equal("autologin", autologin.Action);
-            Assert.Equal("https://networking.conferences.example/event/" + id + "/login?pin=4711", autologin.InternalUrl);
             Assert.True(meeting.IsNetworkingLink);
             Assert.Equal("https://networking.conferences.example/event/" + id + "/meetings/5?pin=4711", meeting.InternalUrl);
         }

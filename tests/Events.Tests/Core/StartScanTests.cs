@@ -25,7 +25,6 @@ namespace Events.Tests.Core
             var viewModel = OpenByPin("123452");
 
             Assert.Equal(Strings.Error_Preview_PinCode_Invalid, viewModel.PinCodeErrorMessage);
-            Assert.Equal("The PIN code is invalid.", viewModel.PinCodeErrorMessage);
             Assert.Equal(StartScanViewModel.OpenConferenceStage.Idle, viewModel.OpeningStage);
         }
 

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Android.App;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
-using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Plugins.File;
 using Events.Android;
 using Events.Android.Controls;
 using Events.Android.Views;
@@ -21,62 +18,44 @@ using MapView = Android.Gms.Maps.MapView;
 namespace Events.Tests.Docs
 {
     /// <summary>
-    /// The content host on this machine that EVENTS_SERVER points the app at: files by path (counted in Requests), 404
-    /// for the rest. A file goes out in two parts, the second once Gate is open, so a download can be seen under way.
+    /// The content host that EVENTS_SERVER points the app at: files by path (counted in Requests), 404 for the rest. A
+    /// file goes out in two parts, the second once Gate is open, so a download can be seen under way.
     /// </summary>
     internal sealed class DocsServer : IDisposable
     {
-        private readonly HttpListener _listener = new HttpListener();
+        private readonly Listener _listener;
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
         public int Requests;
 
         public DocsServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _listener.Prefixes.Add("http://*:" + port + "/");
-            _listener.Start();
-            new Thread(() =>
-            {
-                while (_listener.IsListening)
-                    try { var c = _listener.GetContext(); ThreadPool.QueueUserWorkItem(_ => Answer(c)); } catch (Exception) { }
-            }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + port);
+            _listener = new Listener(Answer);
         }
 
         private void Answer(HttpListenerContext context)
         {
-            try
+            byte[] body;
+            lock (Files)
+                Files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+            if (body == null)
+                context.Response.StatusCode = 404;
+            else
             {
-                byte[] body;
-                lock (Files)
-                    Files.TryGetValue(context.Request.Url.AbsolutePath, out body);
-                if (body == null)
-                    context.Response.StatusCode = 404;
-                else
-                {
-                    Interlocked.Increment(ref Requests);
-                    context.Response.ContentLength64 = body.Length;
-                    context.Response.OutputStream.Write(body, 0, body.Length / 4);
-                    context.Response.OutputStream.Flush();
-                    Gate.Wait(20000);
-                    context.Response.OutputStream.Write(body, body.Length / 4, body.Length - body.Length / 4);
-                }
-                context.Response.Close();
+                Interlocked.Increment(ref Requests);
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length / 4);
+                context.Response.OutputStream.Flush();
+                Gate.Wait(20000);
+                context.Response.OutputStream.Write(body, body.Length / 4, body.Length - body.Length / 4);
             }
-            catch (Exception)
-            {
-            }
+            context.Response.Close();
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
             Gate.Set();
-            _listener.Stop();
+            _listener.Dispose();
         }
 
         /// <summary>The start of a PNG file of that size, as much as a decoder reads of it.</summary>
@@ -88,58 +67,6 @@ namespace Events.Tests.Docs
             BitConverter.GetBytes(IPAddress.HostToNetworkOrder(height)).CopyTo(png, 20);
             return png;
         }
-    }
-
-    /// <summary>The user's view of the app started on the Android host.</summary>
-    internal static class Phone
-    {
-        public static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
-        }
-
-        public static global::Android.Support.V4.App.Fragment Page()
-        {
-            return ((ConferencePresentationView)AndroidHost.CurrentActivity).SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer);
-        }
-
-        public static IEnumerable<string> Texts(View view)
-        {
-            return Descendants(view).Where(v => v.IsShown).OfType<TextView>().Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t));
-        }
-
-        /// <summary>A finger on the menu's row of that name.</summary>
-        public static void Menu(string name)
-        {
-            AndroidHost.RunUntilIdle();
-            while (!(AndroidHost.CurrentActivity is ConferencePresentationView) && AndroidHost.Back())
-                AndroidHost.RunUntilIdle();
-            View row = Descendants(AndroidHost.CurrentActivity.FindViewById(Resource.Id.NavigationMenuList)).OfType<TextView>().Single(t => t.Text == name);
-            while (!row.Clickable)
-                row = (View)row.Parent;
-            row.PerformClick();
-            AndroidHost.RunUntilIdle();
-        }
-
-        /// <summary>Runs the looper until the condition holds, for up to ten seconds of background work.</summary>
-        public static bool Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !condition(); i++)
-                AndroidHost.RunUntilIdle(20, 50);
-            return condition();
-        }
-
-        /// <summary>A finger on a list row: the first view in the row's own layout that takes taps.</summary>
-        public static void Tap(View row)
-        {
-            Descendants(row).Skip(1).First(v => v.Clickable && v.IsShown).PerformClick();
-        }
-
-        public static string DocumentsFolder { get { return Mvx.Resolve<IMvxFileStore>().NativePath("Documents"); } }
     }
 
     /// <summary>
@@ -165,7 +92,7 @@ namespace Events.Tests.Docs
                 Assert.Equal(new[] { "Conference program", "397 B" }, Phone.Texts(list.GetChildAt(0)));
                 var intents = AndroidHost.ExternalIntents.Count;
 
-                Phone.Tap(list.GetChildAt(0));
+                Phone.TapRow(list.GetChildAt(0));
                 var bar = (ProgressBar)list.GetChildAt(0).FindViewById(Resource.Id.ProgressBar);
                 Assert.True(Phone.Until(() => bar.IsShown && bar.Progress > 0));
                 Assert.InRange(bar.Progress, 1, 99);
@@ -182,7 +109,7 @@ namespace Events.Tests.Docs
                 Assert.False(bar.IsShown);
 
                 var requests = server.Requests;
-                Phone.Tap(list.GetChildAt(0));
+                Phone.TapRow(list.GetChildAt(0));
                 AndroidHost.RunUntilIdle();
                 Assert.Equal(intents + 2, AndroidHost.ExternalIntents.Count);
                 Assert.Equal(opened.DataString, AndroidHost.ExternalIntents.Last().DataString);

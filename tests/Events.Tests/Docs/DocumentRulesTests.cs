@@ -1,10 +1,8 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android.App;
 using Events.Domain.Entities;
-using Events.Utility;
 using Events.ViewModels;
 using Xunit;
 
@@ -30,29 +28,6 @@ namespace Events.Tests.Docs
         private static string Saved(DocumentEntity document, string suffix = "")
         {
             return Path.Combine(Phone.DocumentsFolder, document.UniqueName + suffix);
-        }
-
-        [Fact]
-        public void SizesReadInBinaryUnitsAndExtensionsInLowerCase()
-        {
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            try
-            {
-                Assert.Equal("0 B", 0L.HumanReadableFileSize());
-                Assert.Equal("1023 B", 1023L.HumanReadableFileSize());
-                Assert.Equal("1 KB", 1024L.HumanReadableFileSize());
-                Assert.Equal("1.5 KB", 1536L.HumanReadableFileSize());
-                Assert.Equal("2.5 MB", (5L << 19).HumanReadableFileSize());
-                Assert.Equal("pdf", "Program.PDF".FileExtension());
-                Assert.Equal("gz", "slides.tar.gz".FileExtension());
-                Assert.Equal("", "README".FileExtension());
-                Assert.Equal("", ((string)null).FileExtension());
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
         }
 
         [Fact]

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views;
@@ -23,87 +21,54 @@ namespace Events.Tests.News
     public class NewsFeedTests : IDisposable
     {
         private const int PageSize = 20;
-        private readonly HttpListener _server = new HttpListener();
-        private readonly int _port = FreePort();
+        private readonly Listener _server;
         private readonly List<long> _ids = new List<long>();
 
         public NewsFeedTests()
         {
-            _server.Prefixes.Add("http://*:" + _port + "/");
-            _server.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            _server = new Listener(Answer);
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
-            _server.Stop();
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            _server.Dispose();
         }
 
         // The account's tweets between since_id and max_id, newest first, one page at a time.
-        private void Serve()
+        private void Answer(HttpListenerContext context)
         {
-            while (_server.IsListening)
+            var query = context.Request.QueryString;
+            string body;
+            if (context.Request.Url.AbsolutePath == "/oauth2/token")
+                body = "{\"token_type\":\"bearer\",\"access_token\":\"t\"}";
+            else
             {
-                try
-                {
-                    var context = _server.GetContext();
-                    var query = context.Request.QueryString;
-                    string body;
-                    if (context.Request.Url.AbsolutePath == "/oauth2/token")
-                        body = "{\"token_type\":\"bearer\",\"access_token\":\"t\"}";
-                    else
-                    {
-                        List<long> page;
-                        lock (_ids)
-                            page = _ids.Where(id => id > long.Parse(query["since_id"] ?? "0") && id <= long.Parse(query["max_id"] ?? long.MaxValue.ToString()))
-                                .OrderByDescending(id => id).Take(PageSize).ToList();
-                        var tweets = string.Join(",", page.Select(id => "{\"id_str\":\"" + id + "\",\"created_at\":\"Tue Dec 01 " + (id % 24).ToString("00")
-                            + ":00:00 +0000 2026\",\"text\":\"Tweet " + id + "\",\"user\":{\"name\":\"DevConf\",\"screen_name\":\"devconf\",\"profile_image_url\":\"https://img.example/d.png\"}}"));
-                        body = context.Request.Url.AbsolutePath.EndsWith("user_timeline.json") ? "[" + tweets + "]" : "{\"statuses\":[" + tweets + "]}";
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                }
+                List<long> page;
+                lock (_ids)
+                    page = _ids.Where(id => id > long.Parse(query["since_id"] ?? "0") && id <= long.Parse(query["max_id"] ?? long.MaxValue.ToString()))
+                        .OrderByDescending(id => id).Take(PageSize).ToList();
+                var tweets = string.Join(",", page.Select(id => "{\"id_str\":\"" + id + "\",\"created_at\":\"Tue Dec 01 " + (id % 24).ToString("00")
+                    + ":00:00 +0000 2026\",\"text\":\"Tweet " + id + "\",\"user\":{\"name\":\"DevConf\",\"screen_name\":\"devconf\",\"profile_image_url\":\"https://img.example/d.png\"}}"));
+                body = context.Request.Url.AbsolutePath.EndsWith("user_timeline.json") ? "[" + tweets + "]" : "{\"statuses\":[" + tweets + "]}";
             }
-        }
-
-        private static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
+            var bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
         }
 
         private static string[] Rows(AdapterView list)
         {
-            return Enumerable.Range(0, list.ChildCount).Select(i => Descendants(list.GetChildAt(i)).OfType<TextView>().Last().Text).ToArray();
+            return Enumerable.Range(0, list.ChildCount).Select(i => Phone.Descendants(list.GetChildAt(i)).OfType<TextView>().Last().Text).ToArray();
         }
 
         private static void Choose(AdapterView list, string text)
         {
-            Tap(Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).First(row => Descendants(row).OfType<TextView>().Any(t => t.Text == text)));
+            Tap(Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).First(row => Phone.Descendants(row).OfType<TextView>().Any(t => t.Text == text)));
         }
 
-        // A finger on the row reaches the first view in it that takes taps, else the row.
         private static void Tap(View row)
         {
-            (Descendants(row).Skip(1).FirstOrDefault(v => v.Clickable && v.IsShown) ?? row).PerformClick();
+            Phone.TapRow(row);
             AndroidHost.RunUntilIdle(300);
         }
 
@@ -119,7 +84,7 @@ namespace Events.Tests.News
 
         private void Online(bool online)
         {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + (online ? _port : FreePort()));
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", online ? _server.Address : "http://127.0.0.1:" + ServerStandIn.FreePort());
         }
 
         // The first visit to the news screen in the app's run: the services' caches are empty.
@@ -127,12 +92,11 @@ namespace Events.Tests.News
         public void TheNewsScreenShowsPullsAndPagesTheTweetsAndKeepsThemWhenTheServerIsGone()
         {
             Online(false);
-            AndroidHost.RunUntilIdle();
+            var activity = Phone.ToMenu();
             var crashes = AndroidHost.Crashes.Count;
-            var activity = AndroidHost.CurrentActivity;
             Choose((AdapterView)activity.FindViewById(Resource.Id.NavigationMenuList), "News");
             var list = (AdapterView)activity.FindViewById(Resource.Id.TweetListView);
-            var message = Descendants(activity.Window.DecorView).OfType<TextView>().Single(t => t.Text == Strings.Error_noConnectionMessage);
+            var message = Phone.Descendants(activity.Window.DecorView).OfType<TextView>().Single(t => t.Text == Strings.Error_noConnectionMessage);
             Assert.Equal(0, list.Count);
             Assert.True(message.IsShown);
 
@@ -159,7 +123,7 @@ namespace Events.Tests.News
 
             // Without the server, the other tab has nothing to show, and this one still has all.
             Online(false);
-            var tabs = Descendants(activity.Window.DecorView).OfType<ColoredSpinner>().Single();
+            var tabs = Phone.Descendants(activity.Window.DecorView).OfType<ColoredSpinner>().Single();
             Choose(tabs, "#devconf2026");
             Assert.Equal(0, list.Count);
             Assert.True(message.IsShown);

@@ -15,8 +15,7 @@ namespace Events.Tests.News
         private static string Tweet(long id, string created, string text, string retweeted = null)
         {
             return "{\"id_str\":\"" + id + "\",\"created_at\":\"" + created + "\",\"text\":\"" + text + "\","
-                + "\"user\":{\"name\":\"N" + id + "\",\"screen_name\":\"u" + id + "\",\"profile_image_url\":\"https://img.example/a_normal.png\"},"
-                + "\"entities\":{\"hashtags\":[{\"text\":\"conf\",\"indices\":[0,5]}]}"
+                + "\"user\":{\"name\":\"N" + id + "\",\"screen_name\":\"u" + id + "\",\"profile_image_url\":\"https://img.example/a_normal.png\"}"
                 + (retweeted == null ? "" : ",\"retweeted_status\":" + retweeted) + "}";
         }
 
@@ -34,7 +33,6 @@ namespace Events.Tests.News
             Assert.Equal("The whole original text #conf", plain.Text);
             Assert.Equal(new DateTime(2008, 8, 27, 13, 8, 45), plain.Timestamp);
             Assert.Equal("2", retweet.Id);
-            Assert.Equal("conf", retweet.Entities.Hashtags.Single().Text);
             Assert.Equal(new Uri("https://img.example/a_reasonably_small.png"), retweet.UserInfo.ImageUrl);
         }
 

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Android.App;
 using Android.Content;
-using Android.Views;
 using Android.Webkit;
 using Cirrious.CrossCore;
 using Events.Android.Services;
@@ -21,9 +18,6 @@ using Events.PlatformBridge;
 using Events.Server;
 using Events.Services;
 using Events.Services.Login;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.Extensions.Logging;
 using PushSharp.Client;
 using Xunit;
 
@@ -38,46 +32,23 @@ namespace Events.Tests.Push
     {
         private const string Hub = "events";
         private static readonly XNamespace Bus = "http://schemas.microsoft.com/netservices/2010/10/servicebus/connect";
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "events-push-" + Guid.NewGuid().ToString("N"));
-        private readonly WebApplication _server;
+        private readonly ServerStandIn _server = new ServerStandIn((app, data) =>
+        {
+            NotificationHub.Map(app, data);
+            Tables.Map(app, data);
+        });
 
         public PushTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var builder = WebApplication.CreateBuilder();
-            builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls(address);
-            _server = builder.Build();
-            NotificationHub.Map(_server, _root);
-            Tables.Map(_server, _root);
-            Await(_server.StartAsync());
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", address);
-            ToMenu();
-        }
-
-        private static void ToMenu()
-        {
-            Settle();
-            while (!(AndroidHost.CurrentActivity is ConferencePresentationView) && AndroidHost.Back())
-                Settle();
+            Phone.CloseDialogs();
+            Phone.ToMenu();
         }
 
         public void Dispose()
         {
-            foreach (var dialog in AndroidHost.Dialogs)
-                AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Keys.First());
-            ToMenu();
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
-            Await(_server.StopAsync());
-            Directory.Delete(_root, true);
-        }
-
-        private static void Settle()
-        {
-            AndroidHost.RunUntilIdle(300, 10000);
+            Phone.CloseDialogs();
+            Phone.ToMenu();
+            _server.Dispose();
         }
 
         /// <summary>A push as Google's service delivers it: the c2dm RECEIVE broadcast with the message's extras.</summary>
@@ -87,7 +58,7 @@ namespace Events.Tests.Push
             for (var i = 0; i < extras.Length; i += 2)
                 intent.PutExtra(extras[i], extras[i + 1]);
             AndroidHost.SendSystemBroadcast(intent);
-            Settle();
+            Phone.Settle();
         }
 
         /// <summary>Waits for the app's work as the phone's main thread does: running what it posts meanwhile.</summary>
@@ -96,12 +67,6 @@ namespace Events.Tests.Push
             while (!task.IsCompleted)
                 AndroidHost.RunUntilIdle(20, 200);
             task.GetAwaiter().GetResult();
-        }
-
-        private static IEnumerable<View> Descendants(View view)
-        {
-            var group = view as ViewGroup;
-            return new[] { view }.Concat(Enumerable.Range(0, group == null ? 0 : group.ChildCount).SelectMany(i => Descendants(group.GetChildAt(i))));
         }
 
         /// <summary>The hub's settings, as the decrypted app settings would give them, pointing at the server stand-in.</summary>
@@ -120,7 +85,7 @@ namespace Events.Tests.Push
         /// <summary>The registrations the hub keeps.</summary>
         private List<XElement> Kept()
         {
-            var path = Path.Combine(_root, "hubs", Hub + ".xml");
+            var path = Path.Combine(_server.Data, "hubs", Hub + ".xml");
             return File.Exists(path) ? XElement.Load(path).Descendants(Bus + "GcmTemplateRegistrationDescription").ToList() : new List<XElement>();
         }
 
@@ -153,7 +118,7 @@ namespace Events.Tests.Push
             try
             {
                 PushNotificationHelper.RegisterForRemoteNotifications(context);
-                Settle();
+                Phone.Settle();
 
                 Assert.True(PushClient.IsRegistered(context));
                 Await(Mvx.Resolve<IPushNotificationService>().AddTag("user-123451"));
@@ -162,25 +127,10 @@ namespace Events.Tests.Push
             finally
             {
                 PushClient.UnRegister(context);
-                Settle();
+                Phone.Settle();
                 settings.RemoveNotificationTag("android-user-123451");
                 Environment.SetEnvironmentVariable("EVENTS_PUSH_DEVICE", null);
             }
-        }
-
-        [Fact]
-        public void TheHubKeepsOneTemplateRegistrationOfTheDeviceWithItsLatestTags()
-        {
-            var push = new PushNotificationService(new HubSettings());
-            push.SetToken("device-a");
-
-            Await(push.RegisterTags(new List<string> { "conference-1001", "android-user-123451" }));
-            Await(push.RegisterTags(new List<string> { "conference-1001" }));
-
-            Assert.Equal(new[] { "device-a conference-1001" }, Registrations());
-            var kept = Kept().Single();
-            Assert.Equal(Constants.SmsTemplateName, kept.Element(Bus + "TemplateName").Value);
-            Assert.Contains("\"inAppMessage\":\"$(inAppMessage)\",\"url\":\"$(url)\",\"events_push\":\"true\"", kept.Element(Bus + "BodyTemplate").Value);
         }
 
         [Fact]
@@ -197,7 +147,7 @@ namespace Events.Tests.Push
                 Thread.Sleep(100);
 
             Assert.DoesNotContain(pending.GetAll(), p => p.SessionId == 107);
-            Assert.Contains("\"SessionId\": 107", File.ReadAllText(Path.Combine(_root, "tables", "SessionRating.json")));
+            Assert.Contains("\"SessionId\": 107", File.ReadAllText(Path.Combine(_server.Data, "tables", "SessionRating.json")));
         }
 
         [Fact]
@@ -224,12 +174,12 @@ namespace Events.Tests.Push
             Push("alert", "Live", "inAppMessage", "dropped", "url", "https://storage.conferences.example/event-1001/pages/live.html");
 
             var modal = Assert.IsType<ModalView>(AndroidHost.CurrentActivity);
-            Assert.Equal("https://storage.conferences.example/event-1001/pages/live.html", Descendants(modal.Window.DecorView).OfType<WebView>().Single().Url);
+            Assert.Equal("https://storage.conferences.example/event-1001/pages/live.html", Phone.Descendants(modal.Window.DecorView).OfType<WebView>().Single().Url);
             Assert.Empty(AndroidHost.Dialogs);
         }
 
         [Fact]
-        public void TheTagListIsTheUsersTagsPrefixedOnceAndRegisteredWholeEachTime()
+        public void TheHubKeepsOneTemplateRegistrationOfTheDeviceWithTheUsersTagsPrefixedOnce()
         {
             var settings = new HubSettings();
             var push = new PushNotificationService(settings);
@@ -242,6 +192,9 @@ namespace Events.Tests.Push
             Await(push.AddTag("user-1"));
             Await(push.AddTag("user-2"));
             Assert.Equal(new[] { "device-b android-user-1,android-user-2" }, Registrations());
+            var kept = Kept().Single();
+            Assert.Equal(Constants.SmsTemplateName, kept.Element(Bus + "TemplateName").Value);
+            Assert.Contains("\"inAppMessage\":\"$(inAppMessage)\",\"url\":\"$(url)\",\"events_push\":\"true\"", kept.Element(Bus + "BodyTemplate").Value);
             Await(push.RemoveTag("user-1"));
             Assert.Equal(new[] { "device-b android-user-2" }, Registrations());
             Assert.Equal(new[] { "android-user-2" }, settings.Custom);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -22,9 +20,6 @@ using Events.Server;
 using Events.Services;
 using Events.Services.Login;
 using Events.ViewModels;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.Extensions.Logging;
 using Xunit;
 
 namespace Events.Tests.Questions
@@ -38,48 +33,27 @@ namespace Events.Tests.Questions
     public sealed class QuestionsTests : IDisposable
     {
         private const int ConferenceId = 1001;
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "events-tables-" + Guid.NewGuid().ToString("N"));
-        private readonly WebApplication _server;
-        private readonly string _address;
+        private readonly ServerStandIn _server = new ServerStandIn(Tables.Map);
 
         public QuestionsTests()
         {
-            _address = "http://127.0.0.1:" + FreePort();
-            var builder = WebApplication.CreateBuilder();
-            builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls(_address);
-            _server = builder.Build();
-            Tables.Map(_server, _root);
-            Wait(() => _server.StartAsync());
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", _address);
+            Phone.CloseDialogs();
             AndroidHost.RunUntilIdle();
             Mvx.Resolve<ILoginService>().Logout(ConferenceId);
         }
 
         public void Dispose()
         {
-            foreach (var dialog in AndroidHost.Dialogs)
-                AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Keys.First());
+            Phone.CloseDialogs();
             Mvx.Resolve<ILoginService>().Logout(ConferenceId);
             Leave();
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
-            Wait(() => _server.StopAsync());
-            Directory.Delete(_root, true);
+            _server.Dispose();
         }
 
         // Waits off this thread, whose synchronization context is the main looper's, which does not run while it waits.
         private static void Wait(Func<Task> work)
         {
             Task.Run(work).Wait();
-        }
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         // ---- the server's tables ----
@@ -92,29 +66,24 @@ namespace Events.Tests.Questions
 
         private void Seed(string table, params object[] rows)
         {
-            Directory.CreateDirectory(Path.Combine(_root, "tables"));
-            File.WriteAllText(Path.Combine(_root, "tables", table + ".json"), JsonSerializer.Serialize(rows));
+            Directory.CreateDirectory(Path.Combine(_server.Data, "tables"));
+            File.WriteAllText(Path.Combine(_server.Data, "tables", table + ".json"), JsonSerializer.Serialize(rows));
         }
 
         private List<JsonObject> Rows(string table)
         {
-            var path = Path.Combine(_root, "tables", table + ".json");
+            var path = Path.Combine(_server.Data, "tables", table + ".json");
             return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsArray().Select(n => n.AsObject()).ToList() : new List<JsonObject>();
         }
 
         // ---- the screen ----
 
-        private static void Settle()
-        {
-            AndroidHost.RunUntilIdle(300, 10000);
-        }
-
         // Back to the conference screen and out of this job's pages, as the presenter shows nothing for the type already on screen.
         private static void Leave()
         {
-            while ((!(AndroidHost.CurrentActivity is ConferencePresentationView) || Page() is EventQuestionsView || Page() is SignUpView
-                || Page() is ReportView) && AndroidHost.Back())
-                Settle();
+            while ((!(AndroidHost.CurrentActivity is ConferencePresentationView) || Phone.Page() is EventQuestionsView || Phone.Page() is SignUpView
+                || Phone.Page() is ReportView) && AndroidHost.Back())
+                Phone.Settle();
         }
 
         // A session's details, as its row in the schedule shows them, then its questions button.
@@ -124,27 +93,13 @@ namespace Events.Tests.Questions
             var parameters = new MvxBundle(new Dictionary<string, string> { { "eventId", eventId.ToString() } });
             var request = new MvxViewModelRequest(typeof(TimeTableItemViewModel), parameters, null, new MvxRequestedBy(MvxRequestedByType.UserAction));
             AndroidHost.Post(() => Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(request));
-            Settle();
+            Phone.Settle();
             Tap(Shown(Resource.Id.qaBtn));
-        }
-
-        private static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
-        }
-
-        private static global::Android.Support.V4.App.Fragment Page()
-        {
-            return ((ConferencePresentationView)AndroidHost.CurrentActivity).SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer);
         }
 
         private static View Shown(int id)
         {
-            return Descendants(Page().View).First(v => v.Id == id && v.IsShown);
+            return Phone.Descendants(Phone.Page().View).First(v => v.Id == id && v.IsShown);
         }
 
         private static void Tap(View view)
@@ -152,12 +107,12 @@ namespace Events.Tests.Questions
             while (!view.Clickable)
                 view = (View)view.Parent;
             view.PerformClick();
-            Settle();
+            Phone.Settle();
         }
 
         private static void Tap(string text)
         {
-            Tap(Descendants(Page().View).OfType<TextView>().First(t => t.IsShown && t.Text == text));
+            Tap(Phone.Descendants(Phone.Page().View).OfType<TextView>().First(t => t.IsShown && t.Text == text));
         }
 
         private static void Type(int id, string text)
@@ -170,7 +125,7 @@ namespace Events.Tests.Questions
         {
             var list = (ListView)Shown(Resource.Id.questions_list);
             return Enumerable.Range(0, list.ChildCount)
-                .Select(i => Descendants(list.GetChildAt(i)).OfType<TextView>().Where(t => t.IsShown).ElementAt(1).Text).ToArray();
+                .Select(i => Phone.Descendants(list.GetChildAt(i)).OfType<TextView>().Where(t => t.IsShown).ElementAt(1).Text).ToArray();
         }
 
         private static string Alert()
@@ -183,7 +138,7 @@ namespace Events.Tests.Questions
         {
             var dialog = AndroidHost.Dialogs.Last();
             AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Single(b => b.Value == button).Key);
-            Settle();
+            Phone.Settle();
         }
 
         private static void Ask(string text)
@@ -200,15 +155,15 @@ namespace Events.Tests.Questions
             Seed("EventQuestion", Question("q1", 104, 30, "Will the slides be shared?"));
             OpenQuestions(104);
 
-            Assert.IsType<EventQuestionsView>(Page());
+            Assert.IsType<EventQuestionsView>(Phone.Page());
             Assert.Equal(new[] { "Will the slides be shared?" }, Listed());
 
             Ask("Is there a recording?");
-            Assert.IsType<SignUpView>(Page());
+            Assert.IsType<SignUpView>(Phone.Page());
             Type(Resource.Id.searchEdit, "John Smith");
             Tap(Shown(Resource.Id.signup_registration_button));
 
-            Assert.IsType<EventQuestionsView>(Page());
+            Assert.IsType<EventQuestionsView>(Phone.Page());
             Assert.Equal(new[] { "Will the slides be shared?", "Is there a recording?" }, Listed());
             var posted = Rows("EventQuestion").Single(r => (string)r["Question"] == "Is there a recording?");
             Assert.Equal("John Smith", (string)posted["UserName"]);
@@ -227,7 +182,7 @@ namespace Events.Tests.Questions
         {
             OpenQuestions(102);
             Tap(Strings.Auth_buttonLogin);
-            Assert.IsType<SignUpView>(Page());
+            Assert.IsType<SignUpView>(Phone.Page());
 
             Tap(Shown(Resource.Id.facebook_login_button));
             Assert.Equal(Strings.Error_authFailedTitle + ": " + Strings.Error_facebookAuthFailedMessage, Alert());
@@ -238,7 +193,7 @@ namespace Events.Tests.Questions
 
             // VK's refusal has no alert of its own: the screen stays.
             Tap(Shown(Resource.Id.vk_login_button));
-            Assert.IsType<SignUpView>(Page());
+            Assert.IsType<SignUpView>(Phone.Page());
             Assert.Empty(AndroidHost.Dialogs);
             Assert.False(Mvx.Resolve<ILoginService>().IsLoggedIn(ConferenceId));
         }
@@ -262,7 +217,7 @@ namespace Events.Tests.Questions
         [Fact]
         public void ARatingTheServerMissedWaitsInPendingRatingAndTheRetrySendsItOnceTheServerIsBack()
         {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + FreePort());
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + ServerStandIn.FreePort());
             Wait(() => Mvx.Resolve<IRatingService>().SubmitRatingAsync(106, 2));
 
             var pending = Mvx.Resolve<IPendingRatingAccessor>();
@@ -270,7 +225,7 @@ namespace Events.Tests.Questions
             Assert.Equal(2f, Task.Run(() => Mvx.Resolve<IRatingService>().GetUserRatingAsync(106)).Result);
 
             // The next start's retry timer fires at once, with the server back.
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", _address);
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", _server.Address);
             Wait(() => Mvx.IocConstruct<RatingService>().StartAsync());
             for (var waited = 0; waited < 10000 && pending.GetAll().Any(p => p.SessionId == 106); waited += 100)
                 Thread.Sleep(100);

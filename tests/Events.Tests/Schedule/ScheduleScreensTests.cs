@@ -14,6 +14,7 @@ using Events.Domain.Entities;
 using Events.Services;
 using Events.Utils;
 using Xunit;
+using static Events.Tests.Phone;
 
 namespace Events.Tests.Schedule
 {
@@ -24,45 +25,6 @@ namespace Events.Tests.Schedule
     [Collection("Android host")]
     public class ScheduleScreensTests
     {
-        internal static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
-        }
-
-        private static IEnumerable<View> Shown()
-        {
-            return Descendants(AndroidHost.CurrentActivity.Window.DecorView).Where(v => v.IsShown);
-        }
-
-        private static global::Android.Support.V4.App.Fragment Page()
-        {
-            return ((ConferencePresentationView)AndroidHost.CurrentActivity).SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer);
-        }
-
-        private static List<string> Texts(View view)
-        {
-            return Descendants(view).Where(v => v.IsShown).OfType<TextView>().Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t))
-                .Select(t => t.Replace('\u202F', ' ')).ToList();
-        }
-
-        // A finger on the view: the nearest one that takes taps, or the list row that holds it.
-        private static void Click(View v)
-        {
-            for (; v != null; v = v.Parent as View)
-            {
-                var list = v.Parent as AdapterView;
-                if (v.Clickable) { v.PerformClick(); break; }
-                if (list != null) { var n = list.IndexOfChild(v); list.PerformItemClick(v, n, list.GetItemIdAtPosition(n)); break; }
-            }
-            AndroidHost.RunUntilIdle();
-        }
-
-        private static void Tap(string text) { Click(Shown().OfType<TextView>().First(t => t.Text == text)); }
-
         private static void TapImage(string drawable)
         {
             Click(Shown().OfType<ImageView>().First(i => ("" + i.Drawable).Contains("@drawable/" + drawable + ")")));
@@ -73,6 +35,13 @@ namespace Events.Tests.Schedule
             var dialog = AndroidHost.Dialogs.Last(d => AndroidHost.DialogMessage(d) == message);
             AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).First(b => b.Value == button).Key);
             AndroidHost.RunUntilIdle();
+        }
+
+        // The schedule's page on its timetable tab: the page keeps the tab of the last visit.
+        private static void ShowTimetable()
+        {
+            Tap("Schedule");
+            Click(Shown().OfType<TabView>().Single().GetChildAt(0));
         }
 
         // The session's screen, as its tile in the timetable opens it.
@@ -97,8 +66,8 @@ namespace Events.Tests.Schedule
         [Fact]
         public void TheTimetableShowsDaysHallsAndSessionsAndATileOpensTheSession()
         {
-            AndroidHost.RunUntilIdle();
-            Tap("Schedule");
+            ToMenu();
+            ShowTimetable();
             Assert.IsType<ScheduleView>(Page());
             Assert.Equal(new[] { "Main Hall", "Room A", "Room B" }, Texts(Shown().First(v => v.Id == Resource.Id.locationListLayout)));
             var grid = Shown().OfType<ScheduleViewNew>().Single();
@@ -111,8 +80,10 @@ namespace Events.Tests.Schedule
 
             Click(keynote);
             Assert.IsType<ReportView>(Page());
+            // The rating button's text is the rating test's, when it has rated the keynote already.
+            var rating = ((Button)Page().View.FindViewById(Resource.Id.importantRatingBtn)).Text;
             Assert.Equal(new[] { "Session", "Opening keynote", "10:00 AM", "11:00 AM", "Main Hall", "Anna Petrova", "Example Mobile", "Ivan Sidorov", "Example Cloud", "Where mobile events go next." },
-                Texts(Page().View).Where(t => t != "Continue reading"));
+                Texts(Page().View).Where(t => t != "Continue reading" && t != rating));
             // Its questions button opens the session's questions.
             Click(Page().View.FindViewById(Resource.Id.qaBtn));
             Assert.IsType<EventQuestionsView>(Page());
@@ -121,8 +92,8 @@ namespace Events.Tests.Schedule
         [Fact]
         public void TheStarOnATileMakesAFavouriteThatTheTabsAndTheMenuShow()
         {
-            AndroidHost.RunUntilIdle();
-            Tap("Schedule");
+            ToMenu();
+            ShowTimetable();
             Shown().First(v => v.Id == Resource.Id.ScrollView).ScrollTo(0, 1500);
             AndroidHost.RunUntilIdle();
             var keynote = Shown().OfType<ScheduleReportView>().Single(t => Texts(t).Contains("Opening keynote"));
@@ -154,7 +125,7 @@ namespace Events.Tests.Schedule
         [Fact]
         public void AFavouriteRemindsInTheStatusBarOrOnTheConferenceScreenAndOpensTheSession()
         {
-            AndroidHost.RunUntilIdle();
+            ToMenu();
             // The next two sessions still to be reminded of, each alone at its time.
             var sessions = Mvx.Resolve<ISessionsAccessor>().All()
                 .Where(s => s.Style == EventStyle.SessionEvent && s.RealStartTimeUtc.AddMinutes(-5) > AndroidHost.Now.AddMinutes(1))
@@ -195,7 +166,7 @@ namespace Events.Tests.Schedule
         [Fact]
         public void ARatingIsTakenOnceTheSessionHasStartedAndStored()
         {
-            AndroidHost.RunUntilIdle();
+            ToMenu();
             var first = Mvx.Resolve<ISessionsAccessor>().All().Where(s => s.Style == EventStyle.SessionEvent).OrderBy(s => s.RealStartTimeUtc).First();
             ShowSession(first.Id);
             if (first.RealStartTimeUtc > AndroidHost.Now)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
-using Android.Views;
 using Android.Widget;
 using Events.Android;
 using Events.Android.Views;
@@ -54,15 +53,6 @@ namespace Events.Tests.Start
             _host = host;
         }
 
-        private static IEnumerable<View> Descendants(View view)
-        {
-            yield return view;
-            var group = view as ViewGroup;
-            for (var i = 0; group != null && i < group.ChildCount; i++)
-                foreach (var child in Descendants(group.GetChildAt(i)))
-                    yield return child;
-        }
-
         [Fact]
         public void TheAppOpensOnTheMenuOfTheBundledConference()
         {
@@ -71,7 +61,7 @@ namespace Events.Tests.Start
             // Header, one row per component of Settings.xml that shows in a menu, footer.
             var menu = (ListView)activity.FindViewById(Resource.Id.NavigationMenuList);
             var rows = Enumerable.Range(1, menu.ChildCount - 2)
-                .Select(i => Descendants(menu.GetChildAt(i)).OfType<TextView>().Last().Text);
+                .Select(i => Phone.Descendants(menu.GetChildAt(i)).OfType<TextView>().Last().Text);
             Assert.Equal(new[] { "Schedule", "What's on", "Favorites", "Talks", "Speakers", "People", "Networking list", "News",
                 "#keynote", "Gallery", "Documents", "Floor plan", "Map", "Live", "About" }, rows);
             // The first page, the timetable, stands in the page area.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -17,7 +18,8 @@ namespace Events.Tests.Update
 {
     /// <summary>
     /// A conference opened for the first time is loaded from the server stand-in's content host
-    /// by ConferenceLoader, with every strategy, and its images land in the conference folder.
+    /// by ConferenceLoader, with every strategy: its data in its time zone, its notifications
+    /// scheduled, and its images in the conference folder.
     /// </summary>
     public class ConferenceLoaderTests
     {
@@ -28,9 +30,10 @@ namespace Events.Tests.Update
             public void ThrowIfNetworkIsUnreachable() { }
         }
 
-        private sealed class NoNotifications : AbstractNotificationService
+        private sealed class RecordingNotifications : AbstractNotificationService
         {
-            public override void ScheduleNotification(int eventId, NotificationType type, int objectId) { }
+            public readonly List<string> Scheduled = new List<string>();
+            public override void ScheduleNotification(int eventId, NotificationType type, int objectId) { Scheduled.Add(type + ":" + objectId); }
             public override void StopScheluleNotification(int eventId, NotificationType type, int objectId) { }
             public override void StopAllScheduleNotifications(int eventId, NotificationType type) { }
         }
@@ -41,27 +44,37 @@ namespace Events.Tests.Update
         }
 
         [Fact]
-        public void ANewConferenceGetsTheServersContentAndImages()
+        public void ANewConferenceGetsTheServersContentNotificationsAndImagesInItsTimeZone()
         {
             var conference = TestApp.OpenNewConference();
             Mvx.RegisterSingleton<INetworkReachability>(new Online());
-            Mvx.RegisterSingleton<AbstractNotificationService>(new NoNotifications());
+            var notifications = new RecordingNotifications();
+            Mvx.RegisterSingleton<AbstractNotificationService>(notifications);
+            Mvx.LazyConstructAndRegisterSingleton<NotificationController, NotificationController>();
             Mvx.RegisterSingleton<IMvxCacheLoader>(new NoCache());
             using (var connection = Mvx.Resolve<ISQLiteConnectionProvider>().Create(conference.Context))
             {
                 connection.CreateTable(typeof(ConferenceEntity));
                 connection.Insert(new ConferenceEntity { Id = conference.Id });
             }
-            using (var server = new ContentServer())
+            using (var server = ServerStandIn.ContentHost())
             {
-                var settings = Path.Combine(server.AddConference(conference.Id, "event-1001"), "Settings.xml");
+                var copy = server.AddConference(conference.Id, "event-1001");
+                var settings = Path.Combine(copy, "Settings.xml");
                 File.WriteAllText(settings, File.ReadAllText(settings).Replace("id=\"1001\"", "id=\"" + conference.Id + "\""));
+                // A notification still to come, whatever the day the test runs.
+                File.WriteAllText(Path.Combine(copy, "NotificationsContent.json"), "[{\"id\":7,\"Time\":\"2099-06-01T09:00:00\",\"Title\":\"Doors open\"}]");
 
                 Mvx.Resolve<IConferenceLoader>().LoadAsync(conference).Wait();
 
                 Assert.Contains("Closing keynote: what comes next", Mvx.Resolve<ISessionsAccessor>().All().Select(s => s.Title));
                 Assert.Contains("Smirnova", Mvx.Resolve<IContactAccessor>().AllSpeakers<ContactShortEntity>().Select(c => c.LastName));
                 Assert.Equal(3, Mvx.Resolve<ILocationAccessor>().All().Count());
+                // Times of the content are the conference's (UTC+3).
+                Assert.Equal(TimeSpan.FromHours(3), Mvx.Resolve<IConferenceAccessor>().GetById(conference.Id).TimeZone.BaseUtcOffset);
+                Assert.Equal(new DateTime(2026, 12, 20, 7, 0, 0, DateTimeKind.Utc), Mvx.Resolve<ISessionsAccessor>().Find(102).StartTimeUtc);
+                Assert.Equal(new[] { "Conference program", "Venue guide" }, Mvx.Resolve<IDocumentAccessor>().All().Select(d => d.Name));
+                Assert.Contains("Conference:7", notifications.Scheduled);
                 Assert.False(VersionsHelper.ShouldUpdate("content"));
                 var image = Path.Combine(conference.Context.Root, "speaker205_s.png");
                 for (var i = 0; i < 100 && !File.Exists(image); i++)

@@ -2,12 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.App;
-using Android.Views;
-using Android.Widget;
 using Cirrious.CrossCore;
-using Events.Android;
 using Events.Android.Services;
-using Events.Android.Views;
 using Events.DAL;
 using Events.Services;
 using Xunit;
@@ -26,7 +22,7 @@ namespace Events.Tests.Update
         private const string Bundled = "Building offline-first apps";
         private const string Revised = "Building offline-first apps, revised";
 
-        private readonly ContentServer _server = new ContentServer();
+        private readonly ServerStandIn _server = ServerStandIn.ContentHost();
         private readonly string _event;
         private readonly System.Collections.Generic.List<AndroidHost.LogEntry> _log = new System.Collections.Generic.List<AndroidHost.LogEntry>();
 
@@ -45,6 +41,7 @@ namespace Events.Tests.Update
         public void Dispose()
         {
             AndroidHost.Logged -= OnLogged;
+            Phone.CloseDialogs();
             _server.Dispose();
         }
 
@@ -63,33 +60,13 @@ namespace Events.Tests.Update
             return Mvx.Resolve<IScheduleCalculatorService>().Schedule.EventsAndVisibleTracks.Select(e => e.Title).ToArray();
         }
 
-        private static ConferencePresentationView ConferenceScreen()
-        {
-            while (!(AndroidHost.CurrentActivity is ConferencePresentationView) && AndroidHost.Back())
-                AndroidHost.RunUntilIdle();
-            return Assert.IsType<ConferencePresentationView>(AndroidHost.CurrentActivity);
-        }
-
         /// <summary>
         /// The user goes to another page of the menu and then to the talks' timetable.
         /// </summary>
         private static void ReturnToTimetable()
         {
-            foreach (var page in new[] { "What's on", "Talks" })
-            {
-                View view = Descendants(ConferenceScreen().FindViewById(Resource.Id.NavigationMenuList))
-                    .OfType<TextView>().Single(t => t.Text == page);
-                while (!view.Clickable)
-                    view = (View)view.Parent;
-                view.PerformClick();
-                AndroidHost.RunUntilIdle();
-            }
-        }
-
-        private static System.Collections.Generic.IEnumerable<View> Descendants(View view)
-        {
-            var group = view as ViewGroup;
-            return new[] { view }.Concat(Enumerable.Range(0, group == null ? 0 : group.ChildCount).SelectMany(i => Descendants(group.GetChildAt(i))));
+            Phone.Menu("What's on");
+            Phone.Menu("Talks");
         }
 
         /// <summary>
@@ -146,7 +123,7 @@ namespace Events.Tests.Update
         public void ANewerVersionOnTheServerReachesTheScheduleThenTheAlarmBringsTheNextOne()
         {
             AndroidHost.RunUntilIdle();
-            var screen = ConferenceScreen();
+            var screen = Phone.ToMenu();
             var crashes = AndroidHost.Crashes.Count;
             Assert.Contains(Bundled, ScheduleTitles());
             Publish("2026-01-02T00:00:00Z", Bundled, Revised);
@@ -184,10 +161,10 @@ namespace Events.Tests.Update
         public void WithTheServerUnreachableTheAppKeepsItsDataAndLogsTheFailure()
         {
             AndroidHost.RunUntilIdle();
-            var screen = ConferenceScreen();
+            var screen = Phone.ToMenu();
             var before = ScheduleTitles();
             var dialogs = AndroidHost.Dialogs.Count;
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + ContentServer.FreePort());
+            Environment.SetEnvironmentVariable("EVENTS_SERVER", "http://127.0.0.1:" + ServerStandIn.FreePort());
 
             Assert.Equal(CheckEnded + "False", Check(() => AndroidUpdateService.RequestUpdate(screen)));
             Assert.Single(Logged("Failed to check for updates: System.Net.WebException"));

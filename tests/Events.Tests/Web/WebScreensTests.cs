@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -21,51 +19,11 @@ using Events.DAL;
 using Events.Server;
 using Events.Services.Login;
 using Events.Services.Update.Behavior;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Events.Tests.Web
 {
-    /// <summary>
-    /// The server stand-in (content and networking) on a free port of this machine, which EVENTS_SERVER points the app at.
-    /// </summary>
-    internal sealed class ServerStandIn : IDisposable
-    {
-        private readonly WebApplication _server;
-        public readonly string Data = Path.Combine(Path.GetTempPath(), "events-web-" + Guid.NewGuid().ToString("N"));
-
-        public ServerStandIn()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs/Server/Content")))
-                dir = dir.Parent;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var builder = WebApplication.CreateBuilder();
-            builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls(address);
-            _server = builder.Build();
-            var content = new ContentStore(Path.Combine(dir.FullName, "stubs/Server/Content"));
-            content.Map(_server);
-            Networking.Map(_server, content, Data);
-            Task.Run(() => _server.StartAsync()).Wait();
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", address);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", null);
-            Task.Run(() => _server.StopAsync()).Wait();
-            if (Directory.Exists(Data))
-                Directory.Delete(Data, true);
-        }
-    }
-
     /// <summary>
     /// The bundled conference opened again with a Networking component, as its Settings.xml turns networking on; the
     /// conference before it comes back, with no user and no meetings, when the test ends.
@@ -87,41 +45,33 @@ namespace Events.Tests.Web
         {
             Web.LogOut();
             Mvx.Resolve<IConferenceManager>().OpenConference(_previous);
-            Web.Open(null);
+            Phone.Open(null);
         }
     }
 
     internal static class Web
     {
-        public static IEnumerable<View> Descendants(View view)
+        /// <summary>The server stand-in's content host and networking API.</summary>
+        public static ServerStandIn Server()
         {
-            var group = view as ViewGroup;
-            return new[] { view }.Concat(Enumerable.Range(0, group == null ? 0 : group.ChildCount).SelectMany(i => Descendants(group.GetChildAt(i))));
-        }
-
-        public static void ToMenu()
-        {
-            if (!AndroidHost.Activities.Any(a => a is ConferencePresentationView))
-                Open(null);
-            AndroidHost.RunUntilIdle();
-            while (!(AndroidHost.CurrentActivity is ConferencePresentationView) && AndroidHost.Back())
-                AndroidHost.RunUntilIdle();
+            return new ServerStandIn((app, data) =>
+            {
+                var content = new ContentStore(ServerStandIn.Content);
+                content.Map(app);
+                Networking.Map(app, content, data);
+            });
         }
 
         /// <summary>A finger on the menu's row of that name; returns the page it opens.</summary>
         public static UniversalWebView Menu(string name)
         {
-            ToMenu();
-            var menu = (AdapterView)AndroidHost.CurrentActivity.FindViewById(Resource.Id.NavigationMenuList);
-            var row = Enumerable.Range(0, menu.ChildCount).Select(menu.GetChildAt).First(r => Descendants(r).OfType<TextView>().Any(t => t.Text == name));
-            Descendants(row).Skip(1).First(v => v.Clickable).PerformClick();
-            AndroidHost.RunUntilIdle();
-            return (UniversalWebView)((ConferencePresentationView)AndroidHost.CurrentActivity).SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer);
+            Phone.Menu(name);
+            return (UniversalWebView)Phone.Page();
         }
 
         public static WebView Page(Activity activity)
         {
-            return Descendants(activity.Window.DecorView).OfType<WebView>().Single();
+            return Phone.Descendants(activity.Window.DecorView).OfType<WebView>().Single();
         }
 
         public static JavascriptSDKNativeWrapper Bridge(WebView page)
@@ -129,32 +79,11 @@ namespace Events.Tests.Web
             return (JavascriptSDKNativeWrapper)page.JavascriptInterfaces["BravodorSDKImpl"];
         }
 
-        public static bool Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !condition(); i++)
-                AndroidHost.RunUntilIdle(20, 50);
-            return condition();
-        }
-
         public static void LogOut()
         {
             Mvx.Resolve<ILoginService>().Logout(1001);
-            Until(() => !Mvx.Resolve<ILoginService>().IsLoggedIn(1001));
+            Phone.Until(() => !Mvx.Resolve<ILoginService>().IsLoggedIn(1001));
             Mvx.Resolve<IMeetingAccessor>().Clear();
-        }
-
-        /// <summary>
-        /// A link clicked in another app while the app's screens are closed, or the app's icon when the URL is null.
-        /// </summary>
-        public static void Open(string url)
-        {
-            foreach (var activity in AndroidHost.Activities.Reverse())
-                activity.Finish();
-            AndroidHost.RunUntilIdle();
-            var app = AndroidHost.Application;
-            app.StartActivity((url == null ? app.PackageManager.GetLaunchIntentForPackage(app.PackageName)
-                : new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(url)).AddCategory(Intent.CategoryBrowsable)).AddFlags(ActivityFlags.NewTask));
-            AndroidHost.RunUntilIdle();
         }
     }
 
@@ -177,7 +106,7 @@ namespace Events.Tests.Web
             var dialog = AndroidHost.Dialogs.Last();
             Assert.Equal(Strings.Error_noConnectionMessage, AndroidHost.DialogMessage(dialog));
 
-            using (new ServerStandIn())
+            using (Web.Server())
             {
                 AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Single(b => b.Value == Strings.Alert_retry).Key);
                 AndroidHost.RunUntilIdle();
@@ -220,14 +149,14 @@ namespace Events.Tests.Web
             bridge.SetTitle("Live now");
             bridge.SetLeftButtonText("Done");
             AndroidHost.RunUntilIdle();
-            var texts = Web.Descendants(header).OfType<TextView>().Where(t => t.IsShown).Select(t => t.Text).ToList();
+            var texts = Phone.Descendants(header).OfType<TextView>().Where(t => t.IsShown).Select(t => t.Text).ToList();
             Assert.Contains("Live now", texts);
             Assert.Contains("Done", texts);
 
             var scripts = new List<string>();
             Action<AndroidHost.LogEntry> log = e => { if (e.Tag == "WebView") scripts.Add(e.Message); };
             AndroidHost.Logged += log;
-            View done = Web.Descendants(header).OfType<TextView>().Single(t => t.Text == "Done");
+            View done = Phone.Descendants(header).OfType<TextView>().Single(t => t.Text == "Done");
             while (!done.Clickable)
                 done = (View)done.Parent;
             done.PerformClick();
@@ -245,9 +174,9 @@ namespace Events.Tests.Web
         public void WithNetworkingTheStartLeadsToTheLoginPageWhereAPinLoginLoadsTheMeetings()
         {
             using (var networking = new NetworkingOn())
-            using (new ServerStandIn())
+            using (Web.Server())
             {
-                Web.Open(null);
+                Phone.Open(null);
                 Assert.IsType<NetworkingLoginStartView>(AndroidHost.CurrentActivity).FindViewById(Resource.Id.login_button).PerformClick();
                 AndroidHost.RunUntilIdle();
                 var web = Web.Page(Assert.IsType<NetworkingLoginView>(AndroidHost.CurrentActivity));
@@ -258,11 +187,11 @@ namespace Events.Tests.Web
                 Assert.Equal(new object[] { "Ann Lee", "123451", UserPermissions.Full }, new object[] { user.Name, user.Pincode, user.Permissions });
                 var conference = Mvx.Resolve<IConferenceManager>().CurrentConference;
                 var update = Task.Run(() => Mvx.Resolve<IUpdateStrategyFactory>().GetMeetingsUpdate(conference.Context).UpdateAsync(CancellationToken.None));
-                Assert.True(Web.Until(() => update.IsCompleted));
+                Assert.True(Phone.Until(() => update.IsCompleted));
                 Assert.Equal(new[] { 601, 602 }, Mvx.Resolve<IMeetingAccessor>().All().Select(m => m.Id).OrderBy(id => id));
 
                 Web.Bridge(web).ToMainScreen();
-                Assert.True(Web.Until(() => AndroidHost.CurrentActivity is ConferencePresentationView));
+                Assert.True(Phone.Until(() => AndroidHost.CurrentActivity is ConferencePresentationView));
             }
         }
 
@@ -270,16 +199,16 @@ namespace Events.Tests.Web
         public void AMeetingLinkOpensItsStatusWithNetworkingOnlyAndAStartupLinkTheModalLogin()
         {
             const string meeting = "https://networking.example/7/1001/redirect/meetings/601/123451";
-            Web.Open(meeting);
+            Phone.Open(meeting);
             Assert.IsType<ConferencePresentationView>(AndroidHost.CurrentActivity);
 
             using (new NetworkingOn())
             {
-                Web.Open(meeting);
+                Phone.Open(meeting);
                 Assert.Equal("https://networking.conferences.example/event/1001/meetings/601?pin=123451",
                     Web.Page(Assert.IsType<NetworkingLoginView>(AndroidHost.CurrentActivity)).Url);
 
-                Web.Open("bravodor1://bravodor.com/startup/1001/networking?pin=123451");
+                Phone.Open("bravodor1://bravodor.com/startup/1001/networking?pin=123451");
                 Assert.Equal("https://networking.conferences.example/event/1001/login?pin=123451",
                     Web.Page(Assert.IsType<StartedByLinkModalView>(AndroidHost.CurrentActivity)).Url);
             }
@@ -290,13 +219,13 @@ namespace Events.Tests.Web
         {
             Web.Menu("Live");
             var bridge = Web.Bridge(Web.Page(AndroidHost.CurrentActivity));
-            using (var server = new ServerStandIn())
+            using (var server = Web.Server())
             {
                 var upload = Task.Run(() => bridge.UploadProfilePhoto(1001, "123451").ToString());
-                Assert.True(Web.Until(() => AndroidHost.Dialogs.Any(d => AndroidHost.DialogTitle(d) == "Choose profile photo")));
+                Assert.True(Phone.Until(() => AndroidHost.Dialogs.Any(d => AndroidHost.DialogTitle(d) == "Choose profile photo")));
                 var dialog = AndroidHost.Dialogs.Last();
                 AndroidHost.ClickDialog(dialog, AndroidHost.DialogItems(dialog).IndexOf(Strings.Android_selectPhoto_chooseImage));
-                Assert.True(Web.Until(() => upload.IsCompleted));
+                Assert.True(Phone.Until(() => upload.IsCompleted));
 
                 var image = JObject.Parse(upload.Result)["image"];
                 Assert.StartsWith("https://conferences.example/networking/api/profileImage/1001/", (string)image["url"]);

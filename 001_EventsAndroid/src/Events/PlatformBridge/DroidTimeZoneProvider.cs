@@ -9,7 +9,7 @@ namespace Events.PlatformBridge
     internal sealed class DroidTimeZoneProvider : ITimeZoneProvider
     {
         private readonly IConferenceAccessor _conferenceAccessor;
-        public DroidTimeZoneProvider(IConferenceAccessor conferenceAccessor)
+        public DroidTimeZoneProvider(IConferenceAccessor conferenceAccessor, IConference conference)
         {
             _conferenceAccessor = conferenceAccessor;
         }

@@ -40,13 +40,11 @@ namespace Events.Components.Twitter
         public IList<TweetHashtag> Hashtags { get { return _JHashtags; } }
     }
 
+    /// <summary>
+    /// A hashtag of the tweet; the app reads nothing of it.
+    /// </summary>
     public class TweetHashtag
     {
-        [JsonProperty("text")]
-        public string Text { get; set; }
-
-        [JsonProperty("indices")]
-        public List<int> Indices { get; set; }
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-namespace Events.AppSettings.Configuration
+namespace Events.AppSettings
 {
     /// <summary>
     /// Settings fixed when the application is built, read from the AppSettings.xml asset; the
