@@ -21,8 +21,6 @@ namespace Events
 
         public LimitedConcurrencyLevelTaskScheduler(int maxDegreeOfParallelism)
         {
-            if (maxDegreeOfParallelism < 1)
-                throw new ArgumentOutOfRangeException("maxDegreeOfParallelism");
             _maxDegreeOfParallelism = maxDegreeOfParallelism;
         }
 
@@ -82,11 +80,6 @@ namespace Events
         {
             lock (_tasks)
                 return _tasks.Remove(task);
-        }
-
-        public sealed override int MaximumConcurrencyLevel
-        {
-            get { return _maxDegreeOfParallelism; }
         }
 
         protected sealed override IEnumerable<Task> GetScheduledTasks()

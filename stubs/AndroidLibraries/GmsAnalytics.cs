@@ -1,4 +1,4 @@
-// Stand-in for Google Play services Analytics v4 (an analytics service): trackers keep their fields and record each hit in memory; nothing is sent.
+// Stand-in for Google Play services Analytics v4 (an analytics service): trackers keep their fields and log each hit; nothing is sent.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Runtime;
@@ -26,8 +26,6 @@ namespace Android.Gms.Analytics
 		}
 
 		public ILogger Logger { get; set; }
-		public bool DryRun { get; private set; }
-		public int LocalDispatchPeriod { get; private set; }
 
 		public Tracker NewTracker(string trackingId)
 		{
@@ -36,12 +34,10 @@ namespace Android.Gms.Analytics
 
 		public void SetDryRun(bool dryRun)
 		{
-			DryRun = dryRun;
 		}
 
 		public void SetLocalDispatchPeriod(int dispatchPeriodInSeconds)
 		{
-			LocalDispatchPeriod = dispatchPeriodInSeconds;
 		}
 
 		internal void Log(string message)
@@ -56,7 +52,6 @@ namespace Android.Gms.Analytics
 	{
 		private readonly GoogleAnalytics _analytics;
 		private readonly Dictionary<string, string> _fields = new Dictionary<string, string>();
-		private readonly List<IDictionary<string, string>> _hits = new List<IDictionary<string, string>>();
 
 		internal Tracker(GoogleAnalytics analytics, string trackingId)
 		{
@@ -91,7 +86,7 @@ namespace Android.Gms.Analytics
 			}
 		}
 
-		/// <summary>The hit, with the tracker's fields under its own, is kept in memory as the dispatch queue would.</summary>
+		/// <summary>The hit, with the tracker's fields under its own, goes to the log.</summary>
 		public void Send(IDictionary<string, string> parameters)
 		{
 			Dictionary<string, string> hit;
@@ -100,7 +95,6 @@ namespace Android.Gms.Analytics
 				hit = new Dictionary<string, string>(_fields);
 				foreach (var parameter in parameters)
 					hit[parameter.Key] = parameter.Value;
-				_hits.Add(hit);
 			}
 			_analytics.Log("Hit recorded: " + string.Join(", ", hit));
 		}

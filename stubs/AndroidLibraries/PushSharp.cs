@@ -95,10 +95,7 @@ namespace PushSharp.Client
 
 		protected PushHandlerServiceBase(params string[] senderIds)
 		{
-			SenderIds = senderIds;
 		}
-
-		public string[] SenderIds { get; private set; }
 
 		protected abstract void OnRegistered(Context context, string registrationId);
 		protected abstract void OnUnRegistered(Context context, string registrationId);

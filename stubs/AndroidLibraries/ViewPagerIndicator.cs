@@ -1,4 +1,4 @@
-// Stand-in for ViewPagerIndicator's CirclePageIndicator: follows its pager's current page, draws nothing.
+// Stand-in for ViewPagerIndicator's CirclePageIndicator: a page indicator that draws nothing, so it only checks its pager.
 using Android.Content;
 using Android.Support.V4.View;
 using Android.Util;
@@ -6,11 +6,8 @@ using Android.Views;
 
 namespace DK.Ostebaronen.Droid.ViewPagerIndicator
 {
-	public class CirclePageIndicator : View, ViewPager.IOnPageChangeListener
+	public class CirclePageIndicator : View
 	{
-		private ViewPager _viewPager;
-		private int _currentPage;
-
 		public CirclePageIndicator(Context context) : base(context)
 		{
 		}
@@ -24,20 +21,8 @@ namespace DK.Ostebaronen.Droid.ViewPagerIndicator
 
 		public void SetViewPager(ViewPager view)
 		{
-			if (_viewPager == view)
-				return;
 			if (view.Adapter == null)
 				throw new Java.Lang.IllegalStateException("ViewPager does not have adapter instance.");
-			_viewPager = view;
-			_viewPager.AddOnPageChangeListener(this);
-			_currentPage = _viewPager.CurrentItem;
-			Invalidate();
-		}
-
-		public void OnPageSelected(int position)
-		{
-			_currentPage = position;
-			Invalidate();
 		}
 	}
 }

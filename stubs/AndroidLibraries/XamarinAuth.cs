@@ -26,17 +26,8 @@ namespace Xamarin.Auth
 
 	public class OAuth2Authenticator
 	{
-		private readonly string _clientId;
-		private readonly string _scope;
-		private readonly Uri _authorizeUrl;
-		private readonly Uri _redirectUrl;
-
 		public OAuth2Authenticator(string clientId, string scope, Uri authorizeUrl, Uri redirectUrl)
 		{
-			_clientId = clientId;
-			_scope = scope;
-			_authorizeUrl = authorizeUrl;
-			_redirectUrl = redirectUrl;
 		}
 
 		public bool AllowCancel { get; set; }

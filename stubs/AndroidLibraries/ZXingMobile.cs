@@ -13,11 +13,8 @@ namespace ZXing.Mobile
 
 	public class MobileBarcodeScanner
 	{
-		private readonly Context _context;
-
 		public MobileBarcodeScanner(Context context)
 		{
-			_context = context;
 		}
 
 		/// <summary>There is no camera to open, so the scan is cancelled at once: the result is null.</summary>

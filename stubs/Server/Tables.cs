@@ -1,4 +1,4 @@
-// Stand-in for the mobile-service tables backend: /tables/{Table} rows kept as JSON files, queried with OData v3 $filter/$orderby/$top/$skip.
+// Stand-in for the mobile-service tables backend: /tables/{Table} rows kept as JSON files, queried with OData v3 $filter/$orderby/$top.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -178,8 +178,6 @@ namespace Events.Server
             }
             rows = ordered ?? rows;
             int count;
-            if (int.TryParse(query["$skip"], out count))
-                rows = rows.Skip(count);
             if (int.TryParse(query["$top"], out count))
                 rows = rows.Take(count);
             return rows.ToArray();

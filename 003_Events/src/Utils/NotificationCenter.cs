@@ -7,8 +7,8 @@ namespace Events.Utils
 {
     /// <summary>
     /// In-process messages: observers register a handler for a notification name and get every
-    /// post of that name that their filter (if any) accepts, on the posting thread unless a
-    /// synchronization context is given.
+    /// post of that name that their filter (if any) accepts, on the posting thread. No caller
+    /// gives a synchronization context.
     /// </summary>
     public sealed class NotificationCenter
     {
@@ -16,7 +16,6 @@ namespace Events.Utils
         {
             public EventHandler<NotificationEventArgs> Handler;
             public Func<object, NotificationEventArgs, bool> Filter;
-            public SynchronizationContext Context;
         }
 
         private readonly Dictionary<StandartNotificationsList, List<Observer>> _observers = new Dictionary<StandartNotificationsList, List<Observer>>();
@@ -24,14 +23,12 @@ namespace Events.Utils
         public void AddObserverForNotification(StandartNotificationsList name, EventHandler<NotificationEventArgs> handler,
             Func<object, NotificationEventArgs, bool> filter = null, SynchronizationContext context = null)
         {
-            if (handler == null)
-                throw new ArgumentNullException("handler");
             lock (_observers)
             {
                 List<Observer> list;
                 if (!_observers.TryGetValue(name, out list))
                     _observers[name] = list = new List<Observer>();
-                list.Add(new Observer { Handler = handler, Filter = filter, Context = context });
+                list.Add(new Observer { Handler = handler, Filter = filter });
             }
         }
 
@@ -75,13 +72,7 @@ namespace Events.Utils
             }
             var args = new NotificationEventArgs { UserInfo = userInfo ?? new Dictionary<StandartNotificationKeys, object>() };
             foreach (var observer in observers.Where(o => o.Filter == null || o.Filter(sender, args)))
-            {
-                var handler = observer.Handler;
-                if (observer.Context != null)
-                    observer.Context.Post(s => handler(sender, args), null);
-                else
-                    handler(sender, args);
-            }
+                observer.Handler(sender, args);
         }
     }
 }

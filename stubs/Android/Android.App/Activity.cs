@@ -45,8 +45,8 @@ namespace Android.App
         public virtual string Title { get { return title; } set { title = value; } }
         string title;
 
-        public virtual void SetContentView(int layoutResID) { Window.SetContentView(LayoutInflater.Inflate(layoutResID, Window.ContentFrame, false)); OnContentChanged(); }
-        public virtual void SetContentView(View view) { Window.SetContentView(view); OnContentChanged(); }
+        public virtual void SetContentView(int layoutResID) { Window.SetContentView(LayoutInflater.Inflate(layoutResID, Window.ContentFrame, false)); }
+        public virtual void SetContentView(View view) { Window.SetContentView(view); }
         public virtual View FindViewById(int id) { return Window.FindViewById(id); }
         public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
 
@@ -56,11 +56,9 @@ namespace Android.App
         public virtual void StartActivityForResult(Intent intent, int requestCode) { AndroidHost.StartActivity(this, intent, requestCode, this); }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { if (Application != null) Application.Dispatch(c => c.OnActivityCreated(this, savedInstanceState)); }
-        protected virtual void OnPostCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { if (Application != null) Application.Dispatch(c => c.OnActivityStarted(this)); }
         protected virtual void OnRestart() { }
         protected virtual void OnResume() { if (Application != null) Application.Dispatch(c => c.OnActivityResumed(this)); }
-        protected virtual void OnPostResume() { }
         protected virtual void OnPause() { if (Application != null) Application.Dispatch(c => c.OnActivityPaused(this)); }
         protected virtual void OnStop() { if (Application != null) Application.Dispatch(c => c.OnActivityStopped(this)); }
         protected virtual void OnDestroy() { if (Application != null) Application.Dispatch(c => c.OnActivityDestroyed(this)); }
@@ -68,7 +66,6 @@ namespace Android.App
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         protected virtual void OnSaveInstanceState(Bundle outState) { if (Application != null) Application.Dispatch(c => c.OnActivitySaveInstanceState(this, outState)); }
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
-        public virtual void OnContentChanged() { }
         public virtual void OnBackPressed() { Finish(); }
         public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
         {
@@ -76,16 +73,14 @@ namespace Android.App
             return false;
         }
         public virtual bool OnTouchEvent(MotionEvent e) { return false; }
-        public virtual bool DispatchKeyEvent(KeyEvent e) { return e.Action == KeyEventActions.Down && OnKeyDown(e.KeyCode, e); }
         public virtual bool OnCreateOptionsMenu(IMenu menu) { return true; }
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) { return true; }
         public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
 
         // Entry points for the host, which calls the protected callbacks as Android's ActivityThread does.
-        internal void PerformCreate(Bundle state) { State = ActivityState.Created; OnCreate(state); OnPostCreate(state); }
+        internal void PerformCreate(Bundle state) { State = ActivityState.Created; OnCreate(state); }
         internal void PerformStart() { State = ActivityState.Started; OnStart(); }
         internal void PerformRestart() { OnRestart(); PerformStart(); }
-        internal void PerformResume() { State = ActivityState.Resumed; OnResume(); OnPostResume(); }
+        internal void PerformResume() { State = ActivityState.Resumed; OnResume(); }
         internal void PerformPause() { State = ActivityState.Paused; OnPause(); }
         internal void PerformStop() { State = ActivityState.Stopped; OnStop(); }
         internal void PerformDestroy() { State = ActivityState.Destroyed; OnDestroy(); Window.ContentFrame.DispatchDetached(); }

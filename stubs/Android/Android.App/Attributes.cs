@@ -41,9 +41,7 @@ namespace Android.App
         public string[] Actions { get; private set; }
         public string[] Categories { get; set; }
         public string DataScheme { get; set; }
-        public string[] DataSchemes { get; set; }
         public string DataHost { get; set; }
-        public string[] DataHosts { get; set; }
         public string DataPathPrefix { get; set; }
         public string DataPathPattern { get; set; }
         public int Priority { get; set; }

@@ -25,7 +25,6 @@ namespace Android.App
 
         public event EventHandler CancelEvent;
         public event EventHandler DismissEvent;
-        public event EventHandler ShowEvent;
 
         public virtual void SetTitle(string title) { Title = title; }
         public void SetContentView(View view) { Window.SetContentView(view); }
@@ -47,7 +46,6 @@ namespace Android.App
             IsShowing = true;
             AndroidHost.ShowDialog(this);
             OnStart();
-            if (ShowEvent != null) ShowEvent(this, EventArgs.Empty);
         }
 
         public virtual void Hide() { IsShowing = false; AndroidHost.HideDialog(this); }
@@ -105,12 +103,10 @@ namespace Android.App
         {
             readonly Context context;
             string title, message;
-            View view;
             string[] items;
             EventHandler<DialogClickEventArgs> itemClick;
             bool cancelable = true;
             IDialogInterfaceOnCancelListener cancelListener;
-            IDialogInterfaceOnDismissListener dismissListener;
             readonly Dictionary<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>> buttons = new Dictionary<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>();
 
             public Builder(Context context) { this.context = context; }
@@ -142,9 +138,7 @@ namespace Android.App
                 d.SetTitle(title);
                 d.SetCancelable(cancelable);
                 d.SetOnCancelListener(cancelListener);
-                d.SetOnDismissListener(dismissListener);
                 foreach (var b in buttons) d.Buttons[b.Key] = b.Value;
-                if (view != null) d.SetContentView(view);
                 return d;
             }
 

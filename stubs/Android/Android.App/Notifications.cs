@@ -13,11 +13,8 @@ namespace Android.App
 
     public sealed class PendingIntent : Java.Lang.Object
     {
-        internal enum Kind { Activity, Broadcast, Service }
-
         sealed class Record
         {
-            public Kind Kind;
             public int RequestCode;
             public Intent Intent;
             public bool Cancelled;
@@ -29,12 +26,12 @@ namespace Android.App
 
         PendingIntent(Context context, Record record) { this.context = context; this.record = record; }
 
-        // Android's identity of a pending intent: kind, request code and the intent's filter (extras left out).
-        static PendingIntent Get(Context context, Kind kind, int requestCode, Intent intent, PendingIntentFlags flags)
+        // Android's identity of a pending intent: request code and the intent's filter (extras left out); all here start services.
+        public static PendingIntent GetService(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags)
         {
             lock (records)
             {
-                var existing = records.FirstOrDefault(r => !r.Cancelled && r.Kind == kind && r.RequestCode == requestCode && r.Intent.FilterEquals(intent));
+                var existing = records.FirstOrDefault(r => !r.Cancelled && r.RequestCode == requestCode && r.Intent.FilterEquals(intent));
                 if (existing != null && (flags & PendingIntentFlags.CancelCurrent) != 0)
                 {
                     existing.Cancelled = true;
@@ -44,7 +41,7 @@ namespace Android.App
                 if (existing == null)
                 {
                     if ((flags & PendingIntentFlags.NoCreate) != 0) return null;
-                    existing = new Record { Kind = kind, RequestCode = requestCode, Intent = new Intent(intent) };
+                    existing = new Record { RequestCode = requestCode, Intent = new Intent(intent) };
                     records.Add(existing);
                 }
                 else if ((flags & PendingIntentFlags.UpdateCurrent) != 0)
@@ -52,7 +49,6 @@ namespace Android.App
                 return new PendingIntent(context.ApplicationContext, existing);
             }
         }
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) { return Get(context, Kind.Service, requestCode, intent, flags); }
         internal bool Cancelled { get { return record.Cancelled; } }
         internal bool SameAs(PendingIntent other) { return other != null && other.record == record; }
 
@@ -60,18 +56,12 @@ namespace Android.App
         public void Send(int code)
         {
             if (record.Cancelled) throw new CanceledException();
-            var intent = new Intent(record.Intent);
-            switch (record.Kind)
-            {
-                case Kind.Activity: context.StartActivity(intent.AddFlags(ActivityFlags.NewTask)); break;
-                case Kind.Broadcast: context.SendBroadcast(intent); break;
-                case Kind.Service: context.StartService(intent); break;
-            }
+            context.StartService(new Intent(record.Intent));
         }
 
         public override bool Equals(object obj) { var p = obj as PendingIntent; return p != null && p.record == record; }
         public override int GetHashCode() { return record.GetHashCode(); }
-        public override string ToString() { return "PendingIntent{" + record.Kind + " " + record.Intent + "}"; }
+        public override string ToString() { return "PendingIntent{" + record.Intent + "}"; }
 
         public class CanceledException : Android.Util.AndroidException { }
     }
@@ -154,14 +144,8 @@ namespace Android.App
 
     public class Notification : Java.Lang.Object
     {
-        public Notification() { When = AndroidHost.CurrentTimeMillis; }
-
-        public int Icon;
-        public long When;
-        public int Number;
         public NotificationFlags Flags;
         public PendingIntent ContentIntent;
-        public Android.Graphics.Bitmap LargeIcon;
         public Bundle Extras = new Bundle();
 
         public string ContentTitle { get { return Extras.GetString("android.title"); } }
@@ -186,18 +170,11 @@ namespace Android.App
         public sealed class MemoryInfo : Java.Lang.Object
         {
             public long AvailMem;
-            public long TotalMem;
-            public long Threshold;
-            public bool LowMemory;
         }
 
         public void GetMemoryInfo(MemoryInfo outInfo)
         {
-            var total = Java.Lang.Runtime.GetRuntime().MaxMemory() * 8;
-            outInfo.TotalMem = total;
-            outInfo.AvailMem = total - GC.GetTotalMemory(false);
-            outInfo.Threshold = total / 16;
-            outInfo.LowMemory = outInfo.AvailMem < outInfo.Threshold;
+            outInfo.AvailMem = Java.Lang.Runtime.GetRuntime().MaxMemory() * 8 - GC.GetTotalMemory(false);
         }
         protected override void Dispose(bool disposing) { }
     }

@@ -18,10 +18,7 @@ namespace Android.Content
         public const string AlarmService = "alarm";
         public const string ConnectivityService = "connectivity";
         public const string InputMethodService = "input_method";
-        public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
-        public const string WindowService = "window";
-        public const string AccountService = "account";
 
         protected Context() { }
         protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
@@ -50,13 +47,13 @@ namespace Android.Content
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) { return SharedPreferences.Get(name); }
 
-        public virtual Java.Lang.Object GetSystemService(string name) { return AndroidHost.GetSystemService(this, name); }
+        public virtual Java.Lang.Object GetSystemService(string name) { return AndroidHost.GetSystemService(name); }
         public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs) { return Theme.ObtainStyledAttributes(set, attrs, 0, 0); }
 
-        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { return AndroidHost.RegisterReceiver(this, receiver, filter); }
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { return AndroidHost.RegisterReceiver(receiver, filter); }
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) { AndroidHost.UnregisterReceiver(receiver); }
-        public virtual void SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(this, intent, false, null, 0, null, null); }
-        public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission) { AndroidHost.SendBroadcast(this, intent, true, null, 0, null, null); }
+        public virtual void SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(this, intent, false); }
+        public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission) { AndroidHost.SendBroadcast(this, intent, true); }
 
         public virtual void StartActivity(Intent intent) { AndroidHost.StartActivity(this, intent, -1, null); }
         public virtual ComponentName StartService(Intent service) { return AndroidHost.StartService(this, service); }
@@ -70,8 +67,7 @@ namespace Android.Content
         protected ContextWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public Context BaseContext { get { return baseContext ?? this; } }
-        protected virtual void AttachBaseContext(Context @base) { baseContext = @base; }
-        internal void Attach(Context @base) { AttachBaseContext(@base); }
+        internal void Attach(Context @base) { baseContext = @base; }
     }
 
     public sealed class ContentResolver : Java.Lang.Object

@@ -20,21 +20,14 @@ namespace Android.Content
     {
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionEdit = "android.intent.action.EDIT";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionCall = "android.intent.action.CALL";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionInsert = "android.intent.action.INSERT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionTimeSet = "android.intent.action.TIME_SET";
         public const string ActionTimezoneChanged = "android.intent.action.TIMEZONE_CHANGED";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
 
         Bundle extras;
         readonly List<string> categories = new List<string>();
@@ -136,16 +129,14 @@ namespace Android.Content
             foreach (var action in a.Actions ?? new string[0]) f.AddAction(action);
             foreach (var c in a.Categories ?? new string[0]) f.AddCategory(c);
             if (a.DataScheme != null) f.schemes.Add(a.DataScheme);
-            if (a.DataSchemes != null) f.schemes.AddRange(a.DataSchemes);
             if (a.DataHost != null) f.hosts.Add(a.DataHost);
-            if (a.DataHosts != null) f.hosts.AddRange(a.DataHosts);
             if (a.DataPathPrefix != null) f.pathPrefixes.Add(a.DataPathPrefix);
             if (a.DataPathPattern != null) f.pathPatterns.Add(a.DataPathPattern);
             return f;
         }
 
         // Android's rules: the action must be listed, every category of the intent must be listed, and data must fit the filter's scheme, host and path.
-        public bool Matches(Intent intent, bool activity)
+        public bool Matches(Intent intent)
         {
             if (intent.Action == null ? actions.Count == 0 : !actions.Contains(intent.Action))
                 return false;

@@ -24,7 +24,6 @@ namespace Android.Content.PM
 
     public class ApplicationInfo : PackageItemInfo
     {
-        public string DataDir;
     }
 
     public class ActivityInfo : PackageItemInfo
@@ -62,7 +61,7 @@ namespace Android.Content.PM
                 PackageName = packageName,
                 VersionCode = AndroidHost.VersionCode,
                 VersionName = AndroidHost.VersionName,
-                ApplicationInfo = new ApplicationInfo { PackageName = packageName, DataDir = AndroidHost.DataPath() },
+                ApplicationInfo = new ApplicationInfo { PackageName = packageName },
             };
         }
 

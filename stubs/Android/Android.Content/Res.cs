@@ -54,17 +54,8 @@ namespace Android.Content.Res
             return Color.ParseColor(AppResources.Resolve(Value(id, "color").Value).Trim());
         }
 
-        public ColorStateList GetColorStateList(int id)
-        {
-            var file = AppResources.FileOf(id, "color");
-            if (file == null) return ColorStateList.ValueOf(GetColor(id));
-            var android = XNamespace.Get("http://schemas.android.com/apk/res/android");
-            var items = XDocument.Load(file).Root.Elements("item").ToList();
-            var states = items.Select(i => i.Attributes().Where(a => a.Name.LocalName.StartsWith("state_"))
-                .Select(a => (a.Value == "true" ? 1 : -1) * AppResources.IdOf("attr", string.Concat(a.Name.LocalName.Split('_').Select(w => char.ToUpperInvariant(w[0]) + w.Substring(1))), true)).ToArray()).ToArray();
-            var colors = items.Select(i => Color.ParseColor(AppResources.Resolve((string)i.Attribute(android + "color") ?? "#000000")).ToArgb()).ToArray();
-            return new ColorStateList(states, colors);
-        }
+        // The app has no colour state list files (Resources/color): each id is one colour.
+        public ColorStateList GetColorStateList(int id) { return ColorStateList.ValueOf(GetColor(id)); }
 
         // "16dp", "14sp", "3px", "2.5dip" in pixels, at the stand-in's display density.
         internal static float ParseDimension(string text)
@@ -74,15 +65,8 @@ namespace Android.Content.Res
             while (unitAt > 0 && char.IsLetter(text[unitAt - 1])) unitAt--;
             float value;
             if (!float.TryParse(text.Substring(0, unitAt), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return 0;
-            switch (text.Substring(unitAt))
-            {
-                case "dp": case "dip": return value * metrics.Density;
-                case "sp": return value * metrics.ScaledDensity;
-                case "pt": return value * metrics.Xdpi / 72f;
-                case "in": return value * metrics.Xdpi;
-                case "mm": return value * metrics.Xdpi / 25.4f;
-                default: return value;
-            }
+            var unit = text.Substring(unitAt) == "dip" ? "dp" : text.Substring(unitAt);
+            return TypedValue.ApplyDimension((ComplexUnitType)Math.Max(0, Array.IndexOf(new[] { "px", "dp", "sp", "pt", "in", "mm" }, unit)), value, metrics);
         }
 
         public float GetDimension(int id) { return ParseDimension(Value(id, "dimen").Value); }
@@ -136,7 +120,6 @@ namespace Android.Content.Res
             {
                 if (resid == Android.Resource.Attribute.ActionBarSize || resid == AppResources.IdOf("attr", "actionBarSize"))
                 {
-                    outValue.Type = DataType.Dimension;
                     outValue.Data = TypedValue.CreateComplexDimension(56, ComplexUnitType.Dip);
                     return true;
                 }

@@ -33,8 +33,6 @@ namespace Android
         public sealed class Interpolator
         {
             public const int AccelerateDecelerate = 0x010a0004;
-            public const int Accelerate = 0x010a0005;
-            public const int Decelerate = 0x010a0006;
             public const int Linear = 0x010a0008;
         }
 

@@ -29,16 +29,10 @@ namespace Android.Content
         ISharedPreferencesEditor Remove(string key);
     }
 
-    public interface ISharedPreferencesOnSharedPreferenceChangeListener : IJavaObject
-    {
-        void OnSharedPreferenceChanged(ISharedPreferences sharedPreferences, string key);
-    }
-
     internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
         static readonly Dictionary<string, SharedPreferences> instances = new Dictionary<string, SharedPreferences>();
         readonly Dictionary<string, object> values;
-        readonly List<ISharedPreferencesOnSharedPreferenceChangeListener> listeners = new List<ISharedPreferencesOnSharedPreferenceChangeListener>();
         readonly string file;
 
         internal static SharedPreferences Get(string name)
@@ -74,10 +68,7 @@ namespace Android.Content
                 {
                     case "string": map[name] = e.Value; break;
                     case "int": map[name] = int.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "long": map[name] = long.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "float": map[name] = float.Parse(value, CultureInfo.InvariantCulture); break;
                     case "boolean": map[name] = value == "true"; break;
-                    case "set": map[name] = e.Elements("string").Select(s => s.Value).ToList(); break;
                 }
             }
             return map;
@@ -92,9 +83,8 @@ namespace Android.Content
                     var v = kv.Value;
                     var name = new XAttribute("name", kv.Key);
                     if (v is string) root.Add(new XElement("string", name, (string)v));
-                    else if (v is ICollection<string>) root.Add(new XElement("set", name, ((ICollection<string>)v).Select(s => new XElement("string", s))));
                     else if (v is bool) root.Add(new XElement("boolean", name, new XAttribute("value", (bool)v ? "true" : "false")));
-                    else root.Add(new XElement(v is int ? "int" : v is long ? "long" : "float", name, new XAttribute("value", Convert.ToString(v, CultureInfo.InvariantCulture))));
+                    else root.Add(new XElement("int", name, new XAttribute("value", Convert.ToString(v, CultureInfo.InvariantCulture))));
                 }
             lock (instances)
                 new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root).Save(file);
@@ -126,7 +116,6 @@ namespace Android.Content
             readonly SharedPreferences owner;
             readonly Dictionary<string, object> changes = new Dictionary<string, object>();
             readonly HashSet<string> removals = new HashSet<string>();
-            bool clear;
 
             public Editor(SharedPreferences owner) { this.owner = owner; }
 
@@ -144,19 +133,12 @@ namespace Android.Content
 
             public bool Commit()
             {
-                var changed = new List<string>();
                 lock (owner.values)
                 {
-                    if (clear) owner.values.Clear();
-                    foreach (var key in removals) if (owner.values.Remove(key)) changed.Add(key);
-                    foreach (var kv in changes) { owner.values[kv.Key] = kv.Value; changed.Add(kv.Key); }
+                    foreach (var key in removals) owner.values.Remove(key);
+                    foreach (var kv in changes) owner.values[kv.Key] = kv.Value;
                 }
                 owner.Save();
-                ISharedPreferencesOnSharedPreferenceChangeListener[] ls;
-                lock (owner.listeners) ls = owner.listeners.ToArray();
-                foreach (var key in changed)
-                    foreach (var l in ls)
-                        AndroidHost.Post(() => l.OnSharedPreferenceChanged(owner, key));
                 return true;
             }
         }

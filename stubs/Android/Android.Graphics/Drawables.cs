@@ -1,4 +1,4 @@
-// Stand-in for Android.Graphics.Drawables: drawables keep what they are made of (colour, bitmap, layers, states, bounds); none draws.
+// Stand-in for Android.Graphics.Drawables: drawables keep what they are made of (colour, bitmap, layers); none draws.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,32 +9,16 @@ namespace Android.Graphics.Drawables
 {
     public abstract class Drawable : Java.Lang.Object
     {
-        public interface ICallback : IJavaObject
-        {
-        }
-
-        Rect bounds = new Rect();
-        int[] state = new int[0];
-
         protected Drawable() { }
         protected Drawable(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        internal int ResourceId { get; set; }
         internal string ResourceName { get; set; }
         public virtual int IntrinsicWidth { get { return -1; } }
         public virtual int IntrinsicHeight { get { return -1; } }
         public virtual int MinimumWidth { get { return Math.Max(0, IntrinsicWidth); } }
         public virtual int MinimumHeight { get { return Math.Max(0, IntrinsicHeight); } }
-        public ColorFilter ColorFilter { get; private set; }
-        public ICallback Callback { get; set; }
-        public virtual Drawable Current { get { return this; } }
-        public void SetBounds(int left, int top, int right, int bottom) { bounds = new Rect(left, top, right, bottom); OnBoundsChange(bounds); }
-        public virtual void SetColorFilter(ColorFilter filter) { ColorFilter = filter; }
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) { SetColorFilter(new PorterDuffColorFilter(color, mode)); }
-        public virtual bool SetState(int[] stateSet) { state = stateSet ?? new int[0]; return OnStateChange(state); }
-        public int[] GetState() { return state; }
-        protected virtual void OnBoundsChange(Rect bounds) { }
-        protected virtual bool OnStateChange(int[] state) { return false; }
+        public void SetBounds(int left, int top, int right, int bottom) { }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
 
         // A drawable resource: a colour value, or a file under Resources/drawable (a bitmap is measured).
         internal static Drawable FromResource(int id, string name)
@@ -45,7 +29,6 @@ namespace Android.Graphics.Drawables
                 d = new BitmapDrawable(BitmapFactory.DecodeFile(file));
             else
                 d = new GradientDrawable();
-            d.ResourceId = id;
             d.ResourceName = name;
             return d;
         }
@@ -80,15 +63,11 @@ namespace Android.Graphics.Drawables
         public enum Orientation { TopBottom, LeftRight }
 
         public GradientDrawable() { }
-        public GradientDrawable(Orientation orientation, int[] colors) { GradientOrientation = orientation; Colors = colors; }
+        public GradientDrawable(Orientation orientation, int[] colors) { }
 
-        public Orientation GradientOrientation { get; private set; }
-        public int[] Colors { get; private set; }
-        public ShapeType Shape { get; private set; }
-        public float CornerRadius { get; private set; }
-        public void SetColor(int argb) { Colors = new[] { argb }; }
-        public void SetCornerRadius(float radius) { CornerRadius = radius; }
-        public void SetShape(ShapeType shape) { Shape = shape; }
+        public void SetColor(int argb) { }
+        public void SetCornerRadius(float radius) { }
+        public void SetShape(ShapeType shape) { }
     }
 
     public class LayerDrawable : Drawable
@@ -109,23 +88,9 @@ namespace Android.Graphics.Drawables
         public void SetLayerInset(int index, int l, int t, int r, int b) { }
     }
 
-    public class DrawableContainer : Drawable
+    public class StateListDrawable : Drawable
     {
-        protected Drawable current;
-        public override Drawable Current { get { return current ?? this; } }
-    }
-
-    public class StateListDrawable : DrawableContainer
-    {
-        readonly List<KeyValuePair<int[], Drawable>> states = new List<KeyValuePair<int[], Drawable>>();
-        public StateListDrawable() { }
-        public void AddState(int[] stateSet, Drawable drawable) { states.Add(new KeyValuePair<int[], Drawable>(stateSet ?? new int[0], drawable)); SetState(GetState()); }
-        protected override bool OnStateChange(int[] state)
-        {
-            var match = states.FirstOrDefault(s => s.Key.All(x => x > 0 ? state.Contains(x) : !state.Contains(-x)));
-            current = match.Value;
-            return true;
-        }
+        public void AddState(int[] stateSet, Drawable drawable) { }
     }
 
     public class ClipDrawable : Drawable
@@ -139,8 +104,7 @@ namespace Android.Graphics.Drawables
 
     public class RippleDrawable : LayerDrawable
     {
-        public RippleDrawable(ColorStateList color, Drawable content, Drawable mask) : base(content == null ? new Drawable[0] : new[] { content }) { Color = color; }
-        public ColorStateList Color { get; private set; }
+        public RippleDrawable(ColorStateList color, Drawable content, Drawable mask) : base(content == null ? new Drawable[0] : new[] { content }) { }
     }
 
 }

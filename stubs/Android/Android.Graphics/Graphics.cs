@@ -175,25 +175,21 @@ namespace Android.Graphics
             public Bitmap.Config InPreferredConfig;
             public int OutWidth;
             public int OutHeight;
-            public string OutMimeType;
         }
 
-        static bool Measure(byte[] d, out int w, out int h, out string mime)
+        static bool Measure(byte[] d, out int w, out int h)
         {
             w = h = 0;
-            mime = null;
             if (d.Length > 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
             {
                 w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
                 h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
-                mime = "image/png";
                 return true;
             }
             if (d.Length > 10 && d[0] == 'G' && d[1] == 'I' && d[2] == 'F')
             {
                 w = d[6] | (d[7] << 8);
                 h = d[8] | (d[9] << 8);
-                mime = "image/gif";
                 return true;
             }
             if (d.Length > 4 && d[0] == 0xFF && d[1] == 0xD8)
@@ -208,7 +204,6 @@ namespace Android.Graphics
                     {
                         h = (d[i + 5] << 8) | d[i + 6];
                         w = (d[i + 7] << 8) | d[i + 8];
-                        mime = "image/jpeg";
                         return true;
                     }
                     i += 2 + len;
@@ -221,8 +216,7 @@ namespace Android.Graphics
         {
             if (data == null) return null;
             int w, h;
-            string mime;
-            if (!Measure(data, out w, out h, out mime)) { w = h = 1; }
+            if (!Measure(data, out w, out h)) { w = h = 1; }
             var sample = opts != null && opts.InSampleSize > 1 ? opts.InSampleSize : 1;
             w = Math.Max(1, w / sample);
             h = Math.Max(1, h / sample);
@@ -230,7 +224,6 @@ namespace Android.Graphics
             {
                 opts.OutWidth = w;
                 opts.OutHeight = h;
-                opts.OutMimeType = mime;
                 if (opts.InJustDecodeBounds) return null;
             }
             return new Bitmap(w, h, opts == null ? null : opts.InPreferredConfig, opts != null && opts.InMutable) { Source = data };
@@ -277,17 +270,16 @@ namespace Android.Graphics
 
     public class Typeface : Java.Lang.Object
     {
-        Typeface(string source, TypefaceStyle style) { Source = source; Style = style; }
+        Typeface(string source) { Source = source; }
         internal string Source { get; private set; }
-        public TypefaceStyle Style { get; private set; }
 
         // The font file must exist among the assets, as on Android ("native typeface cannot be made" otherwise).
         public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path)
         {
             using (mgr.Open(path)) { }
-            return new Typeface(path, TypefaceStyle.Normal);
+            return new Typeface(path);
         }
-        public static Typeface Create(Typeface family, TypefaceStyle style) { return new Typeface(family == null ? "sans-serif" : family.Source, style); }
+        public static Typeface Create(Typeface family, TypefaceStyle style) { return new Typeface(family == null ? "sans-serif" : family.Source); }
     }
 
     public class Paint : Java.Lang.Object
@@ -309,23 +301,12 @@ namespace Android.Graphics
     }
 
 
-    public class ColorFilter : Java.Lang.Object { }
-
-    public class PorterDuffColorFilter : ColorFilter
-    {
-        public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { Color = color; Mode = mode; }
-        public Color Color { get; private set; }
-        public PorterDuff.Mode Mode { get; private set; }
-    }
-
     public class PorterDuff : Java.Lang.Object
     {
         public sealed class Mode : Java.Lang.Object
         {
-            readonly string name;
-            Mode(string name) { this.name = name; }
-            public static readonly Mode SrcIn = new Mode("SRC_IN");
-            public override string ToString() { return name; }
+            Mode() { }
+            public static readonly Mode SrcIn = new Mode();
         }
     }
 
@@ -356,29 +337,10 @@ namespace Android.Graphics
     {
     }
 
-    // A 3x3 affine matrix that computes for real (the image zoom binding and bitmap scaling read it back).
+    // A matrix nothing reads back: the image views never draw.
     public class Matrix : Java.Lang.Object
     {
-        readonly float[] v = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
-
-        public Matrix() { }
-        void Load(float[] values) { Array.Copy(values, v, 9); }
-
-        static float[] Multiply(float[] a, float[] b)
-        {
-            var r = new float[9];
-            for (int i = 0; i < 3; i++)
-                for (int j = 0; j < 3; j++)
-                    r[i * 3 + j] = a[i * 3] * b[j] + a[i * 3 + 1] * b[3 + j] + a[i * 3 + 2] * b[6 + j];
-            return r;
-        }
-
-        static float[] Translation(float dx, float dy) { return new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 }; }
-        static float[] Scaling(float sx, float sy, float px, float py) { return new float[] { sx, 0, px - sx * px, 0, sy, py - sy * py, 0, 0, 1 }; }
-        public void SetScale(float sx, float sy) { Load(Scaling(sx, sy, 0, 0)); }
-        public bool PostTranslate(float dx, float dy) { Load(Multiply(Translation(dx, dy), v)); return true; }
-
-        public override bool Equals(object obj) { var m = obj as Matrix; return m != null && System.Linq.Enumerable.SequenceEqual(m.v, v); }
-        public override int GetHashCode() { return v[0].GetHashCode() ^ v[2].GetHashCode() ^ v[5].GetHashCode(); }
+        public void SetScale(float sx, float sy) { }
+        public bool PostTranslate(float dx, float dy) { return true; }
     }
 }

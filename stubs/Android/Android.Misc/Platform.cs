@@ -112,11 +112,8 @@ namespace Android.Text
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(Java.Lang.ICharSequence text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
+        public TextChangedEventArgs(Java.Lang.ICharSequence text, int start, int before, int after) { Text = text; }
         public IEnumerable<char> Text { get; private set; }
-        public int Start { get; private set; }
-        public int BeforeCount { get; private set; }
-        public int AfterCount { get; private set; }
     }
 
     public class AfterTextChangedEventArgs : EventArgs
@@ -127,12 +124,17 @@ namespace Android.Text
 
     public class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
     {
-        public InputFilterLengthFilter(int max) { Max = max; }
-        public int Max { get; private set; }
+        public InputFilterLengthFilter(int max) { }
     }
 
-    [Flags]
-    public enum InputTypes { ClassText = 1, ClassNumber = 2, TextVariationPassword = 128 }
+    public static class TextUtils
+    {
+        public sealed class TruncateAt : Java.Lang.Object
+        {
+            TruncateAt() { }
+            public static readonly TruncateAt End = new TruncateAt();
+        }
+    }
 
     public class TextPaint : Paint
     {
@@ -164,21 +166,6 @@ namespace Android.Text
         public StaticLayout(string source, TextPaint paint, int width, Alignment align, float spacingmult, float spacingadd, bool includepad) : base(source, paint, width) { }
     }
 
-    public static class TextUtils
-    {
-        public sealed class TruncateAt : Java.Lang.Object
-        {
-            readonly string name;
-            TruncateAt(string name) { this.name = name; }
-            public static readonly TruncateAt Start = new TruncateAt("start");
-            public static readonly TruncateAt Middle = new TruncateAt("middle");
-            public static readonly TruncateAt End = new TruncateAt("end");
-            public static readonly TruncateAt Marquee = new TruncateAt("marquee");
-            internal static TruncateAt ValueOf(string s) { return new[] { Start, Middle, End, Marquee }.FirstOrDefault(t => t.name == s); }
-            public override string ToString() { return name.ToUpperInvariant(); }
-        }
-    }
-
     public static class Html
     {
         // The text of an HTML fragment: tags dropped (<br> and </p> as line breaks), entities decoded.
@@ -201,15 +188,6 @@ namespace Android.Text
             public override string ToString() { return text; }
         }
     }
-
-}
-
-namespace Android.Text.Util
-{
-}
-
-namespace Android.Text.Method
-{
 
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Android.OS: Bundle (a real key/value map), Handler/Looper/Message over the host's main queue, Build, Parcel, AsyncTask, SystemClock.
+// Stand-in for Android.OS: Bundle (a real key/value map), Handler/Looper/Message over the host's main queue, Build, Parcel, AsyncTask.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -98,7 +98,6 @@ namespace Android.OS
     public sealed class Message : Java.Lang.Object
     {
         public Handler Target { get; set; }
-        internal Action Callback;
         Bundle data;
         public Bundle Data { get { return data ?? (data = new Bundle()); } set { data = value; } }
     }
@@ -135,9 +134,7 @@ namespace Android.OS
 
         public void DispatchMessage(Message msg)
         {
-            if (msg.Callback != null)
-                msg.Callback();
-            else if (callback == null || !callback.HandleMessage(msg))
+            if (callback == null || !callback.HandleMessage(msg))
                 HandleMessage(msg);
         }
 
@@ -155,22 +152,14 @@ namespace Android.OS
         }
     }
 
-    public enum AsyncTaskStatus { }
-
-    // Runs RunInBackground on a worker thread and OnPostExecute back on the main looper.
+    // The task's callbacks only: nothing in the app starts one.
     public abstract class AsyncTask<TParams, TProgress, TResult> : Java.Lang.Object
     {
         protected AsyncTask() { }
         protected AsyncTask(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        public AsyncTaskStatus Status { get; private set; }
-
         protected abstract TResult RunInBackground(params TParams[] @params);
         protected virtual void OnPostExecute(TResult result) { }
     }
 
-}
-
-namespace Java.Lang
-{
 }

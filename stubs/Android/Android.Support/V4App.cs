@@ -32,15 +32,10 @@ namespace Android.Support.V4.App
         public string Tag { get; internal set; }
         public bool IsAdded { get { return Host != null && Manager != null && Manager.Contains(this); } }
         public bool IsDetached { get; internal set; }
-        public bool IsRemoving { get; internal set; }
         public bool IsHidden { get; internal set; }
-        public bool HasOptionsMenu { get; private set; }
 
-        public virtual void OnAttach(Android.App.Activity activity) { }
-        public virtual void OnAttach(Context context) { var a = context as Android.App.Activity; if (a != null) OnAttach(a); }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
         public virtual void OnActivityCreated(Bundle savedInstanceState) { }
         public virtual void OnViewStateRestored(Bundle savedInstanceState) { }
         public virtual void OnStart() { }
@@ -52,10 +47,7 @@ namespace Android.Support.V4.App
         public virtual void OnDetach() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnLowMemory() { }
-        public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
-        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
 
         // Moves this fragment up or down its lifecycle to the state given, as Android's FragmentManager does.
         internal void MoveToState(FragmentState target)
@@ -64,7 +56,6 @@ namespace Android.Support.V4.App
             {
                 if (State == FragmentState.Initializing)
                 {
-                    OnAttach((Context)Host);
                     OnCreate(null);
                     State = FragmentState.Created;
                     if (childManager != null) childManager.DispatchState(State);
@@ -79,7 +70,6 @@ namespace Android.Support.V4.App
                     {
                         if (container != null && View.Parent == null) container.AddView(View);
                         if (IsHidden) View.Visibility = ViewStates.Gone;
-                        OnViewCreated(View, null);
                     }
                     OnActivityCreated(null);
                     if (View != null) OnViewStateRestored(null);
@@ -134,7 +124,6 @@ namespace Android.Support.V4.App
             if (IsHidden == hidden) return;
             IsHidden = hidden;
             if (View != null) View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-            OnHiddenChanged(hidden);
         }
 
         internal void PerformSaveInstanceState(Bundle outState)
@@ -153,7 +142,6 @@ namespace Android.Support.V4.App
         public FragmentActivity() { }
 
         public FragmentManager SupportFragmentManager { get { return fragments ?? (fragments = new FragmentManager(this, null)); } }
-        public virtual void OnAttachFragment(Fragment fragment) { }
 
         protected override void OnCreate(Bundle savedInstanceState) { base.OnCreate(savedInstanceState); SupportFragmentManager.DispatchState(FragmentState.Created); }
         protected override void OnStart()
@@ -172,19 +160,6 @@ namespace Android.Support.V4.App
         public override void OnBackPressed()
         {
             if (!SupportFragmentManager.PopBackStackImmediate()) base.OnBackPressed();
-        }
-
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            var r = base.OnCreateOptionsMenu(menu);
-            foreach (var f in SupportFragmentManager.Fragments.Where(f => f.HasOptionsMenu && !f.IsHidden)) f.OnCreateOptionsMenu(menu, MenuInflater);
-            return r;
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (base.OnOptionsItemSelected(item)) return true;
-            return SupportFragmentManager.Fragments.Any(f => f.HasOptionsMenu && !f.IsHidden && f.OnOptionsItemSelected(item));
         }
 
         Fragment resultFragment;
@@ -273,19 +248,15 @@ namespace Android.Support.V4.App
             if (added.Contains(f)) throw new Java.Lang.IllegalStateException("Fragment already added: " + f);
             f.Manager = this;
             f.Host = host;
-            f.IsRemoving = false;
             added.Add(f);
-            if (host != null) host.OnAttachFragment(f);
             f.MoveToState(State);
         }
 
         internal void RemoveFragment(Fragment f)
         {
             if (!added.Contains(f)) return;
-            f.IsRemoving = true;
             f.MoveToState(FragmentState.Initializing);
             added.Remove(f);
-            f.IsRemoving = false;
         }
 
         internal void DetachFragment(Fragment f, bool detach)
@@ -514,18 +485,17 @@ namespace Android.Support.V4.App
 
         public class Builder : Java.Lang.Object
         {
-            readonly Context context;
             readonly Notification n = new Notification();
 
-            public Builder(Context context) { this.context = context; }
+            public Builder(Context context) { }
 
             public Builder SetContentTitle(string title) { n.Extras.PutString("android.title", title); return this; }
             public Builder SetContentText(string text) { n.Extras.PutString("android.text", text); return this; }
-            public Builder SetSmallIcon(int icon) { n.Icon = icon; return this; }
-            public Builder SetLargeIcon(Android.Graphics.Bitmap icon) { n.LargeIcon = icon; return this; }
+            public Builder SetSmallIcon(int icon) { return this; }
+            public Builder SetLargeIcon(Android.Graphics.Bitmap icon) { return this; }
             public Builder SetAutoCancel(bool autoCancel) { if (autoCancel) n.Flags |= NotificationFlags.AutoCancel; else n.Flags &= ~NotificationFlags.AutoCancel; return this; }
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
-            public Builder SetNumber(int number) { n.Number = number; return this; }
+            public Builder SetNumber(int number) { return this; }
             public Notification Build() { return n; }
         }
 
@@ -539,9 +509,9 @@ namespace Android.Support.V4.Content
     {
         static LocalBroadcastManager instance;
         public static LocalBroadcastManager GetInstance(Context context) { return instance ?? (instance = new LocalBroadcastManager()); }
-        public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidHost.RegisterReceiver(null, receiver, filter, "local"); }
+        public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidHost.RegisterReceiver(receiver, filter, "local"); }
         public void UnregisterReceiver(BroadcastReceiver receiver) { AndroidHost.UnregisterReceiver(receiver, "local"); }
-        public bool SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(AndroidHost.Application, intent, false, null, 0, null, null, "local"); return true; }
+        public bool SendBroadcast(Intent intent) { AndroidHost.SendBroadcast(AndroidHost.Application, intent, false, "local"); return true; }
     }
 
 }

@@ -17,10 +17,6 @@ namespace Android.Support.V4.View
 
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        public const int PositionUnchanged = -1;
-        public const int PositionNone = -2;
-        readonly List<DataSetObserver> observers = new List<DataSetObserver>();
-
         protected PagerAdapter() { }
 
         public abstract int Count { get; }
@@ -33,20 +29,11 @@ namespace Android.Support.V4.View
         public virtual void StartUpdate(View container) { }
         public virtual void FinishUpdate(ViewGroup container) { FinishUpdate((View)container); }
         public virtual void FinishUpdate(View container) { }
-        public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
-        public virtual int GetItemPosition(Java.Lang.Object @object) { return PositionUnchanged; }
-        public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
-        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
     }
 
     // Keeps its current page (and OffscreenPageLimit pages either side) instantiated through its adapter.
     public class ViewPager : ViewGroup
     {
-        public interface IOnPageChangeListener : IJavaObject
-        {
-            void OnPageSelected(int position);
-        }
-
         public interface IPageTransformer : IJavaObject { void TransformPage(View page, float position); }
 
         public class PageSelectedEventArgs : EventArgs
@@ -55,30 +42,20 @@ namespace Android.Support.V4.View
             public int Position { get; private set; }
         }
 
-        sealed class Observer : DataSetObserver
-        {
-            readonly ViewPager pager;
-            public Observer(ViewPager pager) { this.pager = pager; }
-            public override void OnChanged() { pager.DataChanged(); }
-        }
-
         readonly Dictionary<int, Java.Lang.Object> items = new Dictionary<int, Java.Lang.Object>();
-        readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
-        readonly Observer observer;
         PagerAdapter adapter;
         IPageTransformer transformer;
         int current;
         // As on Android, the pages come with the pager's first layout, for the item current then.
         bool laidOut;
 
-        public ViewPager(Context context) : base(context) { observer = new Observer(this); }
-        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { observer = new Observer(this); }
-        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { observer = new Observer(this); }
+        public ViewPager(Context context) : base(context) { }
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
         public int OffscreenPageLimit { get; set; } = 1;
         public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) { this.transformer = transformer; }
-        public void AddOnPageChangeListener(IOnPageChangeListener l) { listeners.Add(l); }
 
         public PagerAdapter Adapter
         {
@@ -87,7 +64,6 @@ namespace Android.Support.V4.View
             {
                 if (adapter != null)
                 {
-                    adapter.UnregisterDataSetObserver(observer);
                     adapter.StartUpdate(this);
                     foreach (var kv in items.ToList()) adapter.DestroyItem(this, kv.Key, kv.Value);
                     adapter.FinishUpdate(this);
@@ -98,7 +74,6 @@ namespace Android.Support.V4.View
                 current = 0;
                 if (adapter != null)
                 {
-                    adapter.RegisterDataSetObserver(observer);
                     if (laidOut) Populate(); else RequestLayout();
                 }
             }
@@ -114,25 +89,7 @@ namespace Android.Support.V4.View
             current = item;
             if (laidOut) Populate(); else RequestLayout();
             if (!changed) return;
-            foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
             if (PageSelected != null) PageSelected(this, new PageSelectedEventArgs(item));
-        }
-
-        void DataChanged()
-        {
-            foreach (var kv in items.ToList())
-            {
-                var p = adapter.GetItemPosition(kv.Value);
-                if (p == PagerAdapter.PositionNone || kv.Key >= adapter.Count)
-                {
-                    adapter.StartUpdate(this);
-                    adapter.DestroyItem(this, kv.Key, kv.Value);
-                    adapter.FinishUpdate(this);
-                    items.Remove(kv.Key);
-                }
-            }
-            if (current >= adapter.Count) current = Math.Max(0, adapter.Count - 1);
-            if (laidOut) Populate();
         }
 
         void Populate()
@@ -147,8 +104,6 @@ namespace Android.Support.V4.View
                 }
             for (int i = Math.Max(0, current - OffscreenPageLimit); i <= Math.Min(count - 1, current + OffscreenPageLimit); i++)
                 if (!items.ContainsKey(i)) items[i] = adapter.InstantiateItem(this, i);
-            Java.Lang.Object primary;
-            if (items.TryGetValue(current, out primary)) adapter.SetPrimaryItem(this, current, primary);
             adapter.FinishUpdate(this);
             if (transformer != null)
                 for (int i = 0; i < ChildCount; i++) transformer.TransformPage(GetChildAt(i), PositionOf(GetChildAt(i)) - current);
@@ -188,13 +143,6 @@ namespace Android.Support.V4.Widget
         public const int LockModeUnlocked = 0;
         public const int LockModeLockedClosed = 1;
 
-        public interface IDrawerListener : IJavaObject
-        {
-            void OnDrawerClosed(View drawerView);
-            void OnDrawerOpened(View drawerView);
-            void OnDrawerSlide(View drawerView, float slideOffset);
-        }
-
         public class DrawerClosedEventArgs : EventArgs
         {
             public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
@@ -207,33 +155,22 @@ namespace Android.Support.V4.Widget
             public View DrawerView { get; private set; }
         }
 
-        public class DrawerSlideEventArgs : EventArgs
-        {
-            public DrawerSlideEventArgs(View drawerView, float slideOffset) { DrawerView = drawerView; SlideOffset = slideOffset; }
-            public View DrawerView { get; private set; }
-            public float SlideOffset { get; private set; }
-        }
-
         public new class LayoutParams : ViewGroup.MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) Gravity = l.Gravity; }
-            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = (int)new LayoutAttributes(attrs).Gravity("layout_gravity"); }
-            public int Gravity { get; set; }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
         }
 
         readonly HashSet<View> open = new HashSet<View>();
-        readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
-        int lockMode;
 
         public DrawerLayout(Context context) : base(context) { }
         public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
         public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-        public event EventHandler<DrawerSlideEventArgs> DrawerSlide;
         public void SetDrawerShadow(int resId, int gravity) { }
-        public void SetDrawerLockMode(int mode) { lockMode = mode; if (mode == LockModeLockedClosed) CloseDrawers(); }
+        public void SetDrawerLockMode(int mode) { if (mode == LockModeLockedClosed) CloseDrawers(); }
 
         public bool IsDrawerOpen(View drawer) { return open.Contains(drawer); }
 
@@ -243,8 +180,6 @@ namespace Android.Support.V4.Widget
             if (!open.Add(drawerView)) return;
             AndroidHost.Post(() =>
             {
-                foreach (var l in listeners.ToArray()) { l.OnDrawerSlide(drawerView, 1); l.OnDrawerOpened(drawerView); }
-                if (DrawerSlide != null) DrawerSlide(this, new DrawerSlideEventArgs(drawerView, 1));
                 if (DrawerOpened != null) DrawerOpened(this, new DrawerOpenedEventArgs(drawerView));
             });
         }
@@ -254,8 +189,6 @@ namespace Android.Support.V4.Widget
             if (!open.Remove(drawerView)) return;
             AndroidHost.Post(() =>
             {
-                foreach (var l in listeners.ToArray()) { l.OnDrawerSlide(drawerView, 0); l.OnDrawerClosed(drawerView); }
-                if (DrawerSlide != null) DrawerSlide(this, new DrawerSlideEventArgs(drawerView, 0));
                 if (DrawerClosed != null) DrawerClosed(this, new DrawerClosedEventArgs(drawerView));
             });
         }

@@ -24,10 +24,8 @@ namespace Android.Support.V7.App
         internal ActionBar(Toolbar toolbar) { this.toolbar = toolbar; }
 
         public string Title { get { return toolbar == null ? title : toolbar.Title; } set { if (toolbar == null) title = value; else toolbar.Title = value; } }
-        public bool IsShowing { get; private set; } = true;
-        public bool DisplayHomeAsUpEnabled { get; private set; }
-        public void Hide() { IsShowing = false; if (toolbar != null) toolbar.Visibility = ViewStates.Gone; }
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { DisplayHomeAsUpEnabled = showHomeAsUp; }
+        public void Hide() { if (toolbar != null) toolbar.Visibility = ViewStates.Gone; }
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
         public void SetDisplayShowCustomEnabled(bool showCustom) { }
         public void SetDisplayShowTitleEnabled(bool showTitle) { }
         public void SetHomeAsUpIndicator(Drawable indicator) { if (toolbar != null) toolbar.NavigationIcon = indicator; }
@@ -42,15 +40,10 @@ namespace Android.Support.V7.App
 
         public ActionBar SupportActionBar { get { return supportActionBar ?? (supportActionBar = new ActionBar(null)); } }
 
-        // The toolbar's navigation button acts as the action bar's home (up) item, as AppCompat wires it.
         public void SetSupportActionBar(Toolbar toolbar)
         {
             supportActionBar = new ActionBar(toolbar);
-            if (toolbar != null)
-            {
-                if (toolbar.Title == null) toolbar.Title = Title;
-                toolbar.NavigationClick += (s, e) => OnOptionsItemSelected(new Android.Views.MenuItem { ItemId = Android.Resource.Id.Home });
-            }
+            if (toolbar != null && toolbar.Title == null) toolbar.Title = Title;
         }
     }
 
@@ -58,10 +51,6 @@ namespace Android.Support.V7.App
     {
         public ActionBarActivity() { }
     }
-}
-
-namespace Android.Support.V7.View
-{
 }
 
 namespace Android.Support.V7.Widget
@@ -76,10 +65,6 @@ namespace Android.Support.V7.Widget
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
         }
 
-        public class NavigationClickEventArgs : EventArgs
-        {
-        }
-
         public Toolbar(Context context) : base(context) { }
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
@@ -92,10 +77,7 @@ namespace Android.Support.V7.Widget
 
         public string Title { get; set; }
         public Drawable NavigationIcon { get; set; }
-        public int ContentInsetLeft { get; private set; }
-        public int ContentInsetRight { get; private set; }
-        public void SetContentInsetsAbsolute(int contentInsetLeft, int contentInsetRight) { ContentInsetLeft = contentInsetLeft; ContentInsetRight = contentInsetRight; }
-        public event EventHandler<NavigationClickEventArgs> NavigationClick;
+        public void SetContentInsetsAbsolute(int contentInsetLeft, int contentInsetRight) { }
 
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent); }
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) { return new LayoutParams(Context, attrs); }

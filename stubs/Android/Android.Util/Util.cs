@@ -105,11 +105,8 @@ namespace Android.Util
 
     public enum ComplexUnitType { Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
 
-    public enum DataType { Dimension = 5 }
-
     public class TypedValue : Java.Lang.Object
     {
-        public DataType Type;
         public int Data;
 
         internal static int CreateComplexDimension(int value, ComplexUnitType unit) { return (value << 8) | (int)unit; }
@@ -140,14 +137,13 @@ namespace Android.Util
 
         public LruCache(int maxSize) { this.maxSize = maxSize; }
 
-        int hitCount, missCount, putCount, evictionCount;
+        int hitCount, missCount;
         public int HitCount() { return hitCount; }
         public int MissCount() { return missCount; }
         public int Size() { lock (map) return size; }
 
         protected virtual int SizeOf(Java.Lang.Object key, Java.Lang.Object value) { return 1; }
         protected virtual void EntryRemoved(bool evicted, Java.Lang.Object key, Java.Lang.Object oldValue, Java.Lang.Object newValue) { }
-        protected virtual Java.Lang.Object Create(Java.Lang.Object key) { return null; }
 
         public Java.Lang.Object Get(Java.Lang.Object key)
         {
@@ -162,10 +158,8 @@ namespace Android.Util
                     return node.Value.Value;
                 }
                 missCount++;
+                return null;
             }
-            var created = Create(key);
-            if (created != null) Put(key, created);
-            return created;
         }
 
         public Java.Lang.Object Put(Java.Lang.Object key, Java.Lang.Object value)
@@ -173,7 +167,6 @@ namespace Android.Util
             Java.Lang.Object previous = null;
             lock (map)
             {
-                putCount++;
                 LinkedListNode<KeyValuePair<Java.Lang.Object, Java.Lang.Object>> node;
                 if (map.TryGetValue(key, out node))
                 {
@@ -217,7 +210,6 @@ namespace Android.Util
                     order.RemoveLast();
                     map.Remove(last.Key);
                     size -= SizeOf(last.Key, last.Value);
-                    evictionCount++;
                 }
                 EntryRemoved(true, last.Key, last.Value, null);
             }

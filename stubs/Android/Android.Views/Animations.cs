@@ -14,20 +14,12 @@ namespace Android.Views.Animations
 
     public class LinearInterpolator : Java.Lang.Object, IInterpolator { }
     public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { }
-    public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { }
-    public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { }
 
     public static class AnimationUtils
     {
         public static IInterpolator LoadInterpolator(Context context, int id)
         {
-            switch (id)
-            {
-                case Android.Resource.Interpolator.Linear: return new LinearInterpolator();
-                case Android.Resource.Interpolator.Accelerate: return new AccelerateInterpolator();
-                case Android.Resource.Interpolator.Decelerate: return new DecelerateInterpolator();
-                default: return new AccelerateDecelerateInterpolator();
-            }
+            return id == Android.Resource.Interpolator.Linear ? new LinearInterpolator() : new AccelerateDecelerateInterpolator();
         }
     }
 
@@ -38,26 +30,11 @@ namespace Android.Views.Animations
 
     public abstract class Animation : Java.Lang.Object
     {
-        public interface IAnimationListener : IJavaObject
-        {
-            void OnAnimationEnd(Animation animation);
-            void OnAnimationStart(Animation animation);
-        }
-
         public class AnimationEndEventArgs : EventArgs
         {
             public AnimationEndEventArgs(Animation animation) { Animation = animation; }
             public Animation Animation { get; private set; }
         }
-
-        public class AnimationStartEventArgs : EventArgs
-        {
-            public AnimationStartEventArgs(Animation animation) { Animation = animation; }
-            public Animation Animation { get; private set; }
-        }
-
-        IAnimationListener listener;
-        bool cancelled;
 
         protected Animation() { }
 
@@ -65,31 +42,18 @@ namespace Android.Views.Animations
         public bool FillAfter { get; set; }
         public int RepeatCount { get; set; }
         public IInterpolator Interpolator { get; set; }
-        public bool HasStarted { get; private set; }
-        public bool HasEnded { get; private set; }
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
-        public event EventHandler<AnimationStartEventArgs> AnimationStart;
-        public virtual void Initialize(int width, int height, int parentWidth, int parentHeight) { }
-        public void Reset() { HasStarted = HasEnded = cancelled = false; }
         protected virtual void ApplyTransformation(float interpolatedTime, Transformation t) { }
 
-        // Started on a view: from the main looper it starts, jumps to its last frame and, unless it repeats forever, ends.
+        // Started on a view: from the main looper it jumps to its last frame and, unless it repeats forever, ends.
         internal void Run(View view)
         {
-            Reset();
             AndroidHost.Enqueue(view, this, () =>
             {
-                if (cancelled) return;
-                HasStarted = true;
-                Initialize(view.Width, view.Height, view.Parent is View ? ((View)view.Parent).Width : 0, view.Parent is View ? ((View)view.Parent).Height : 0);
-                if (listener != null) listener.OnAnimationStart(this);
-                if (AnimationStart != null) AnimationStart(this, new AnimationStartEventArgs(this));
                 var t = new Transformation();
                 ApplyTransformation(1f, t);
                 if (FillAfter) view.Alpha = t.Alpha;
                 if (RepeatCount < 0) return;
-                HasEnded = true;
-                if (listener != null) listener.OnAnimationEnd(this);
                 if (AnimationEnd != null) AnimationEnd(this, new AnimationEndEventArgs(this));
             }, 0);
         }
@@ -123,40 +87,17 @@ namespace Android.Animation
             void OnAnimationStart(Animator animation);
         }
 
-        readonly List<IAnimatorListener> listeners = new List<IAnimatorListener>();
-        public event EventHandler AnimationEnd;
-        public event EventHandler AnimationStart;
-
         public virtual long Duration { get; set; } = 300;
-        public bool IsRunning { get; private set; }
-        public bool IsStarted { get; private set; }
         public virtual void SetInterpolator(ITimeInterpolator value) { }
         protected virtual void ApplyEnd() { }
-        bool cancelled;
 
-        // Ends at once: from the main looper it starts, takes its end values and ends.
-        public virtual void Start()
-        {
-            cancelled = false;
-            IsStarted = IsRunning = true;
-            AndroidHost.Post(() =>
-            {
-                if (cancelled) return;
-                foreach (var l in listeners.ToArray()) l.OnAnimationStart(this);
-                if (AnimationStart != null) AnimationStart(this, EventArgs.Empty);
-                ApplyEnd();
-                IsStarted = IsRunning = false;
-                foreach (var l in listeners.ToArray()) l.OnAnimationEnd(this);
-                if (AnimationEnd != null) AnimationEnd(this, EventArgs.Empty);
-            });
-        }
+        // Ends at once: from the main looper it takes its end values.
+        public virtual void Start() { AndroidHost.Post(ApplyEnd); }
     }
 
     public class ValueAnimator : Animator
     {
         protected float[] Values = new float[0];
-        public float AnimatedFraction { get; private set; }
-        protected override void ApplyEnd() { AnimatedFraction = 1; }
     }
 
     // Sets the named property of its target (a view's alpha, translationX/Y, scaleX/Y, rotation, x, y or a C# property) to its last value.
@@ -172,7 +113,6 @@ namespace Android.Animation
 
         protected override void ApplyEnd()
         {
-            base.ApplyEnd();
             if (Values.Length == 0 || Target == null) return;
             var v = Values[Values.Length - 1];
             var view = Target as View;

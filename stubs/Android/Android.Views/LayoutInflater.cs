@@ -1,4 +1,4 @@
-// Stand-in for Android.Views.LayoutInflater: builds view trees from the app's Resources/layout/*.xml (widget short names, full class names, <include>, <merge>).
+// Stand-in for Android.Views.LayoutInflater: builds view trees from the app's Resources/layout/*.xml (widget short names, full class names).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,22 +19,14 @@ namespace Android.Views
     }
 
     // View creation hook, as Android's LayoutInflater.Factory: MvvmCross's Android binding sets one on the inflater it
-    // inflates with (inflater.Factory = ..., or LayoutInflater.GlobalFactory for every inflater) to create or bind each view;
-    // a factory may call LayoutInflater.CreateViewFromTag for the plain creation and then bind what it got back.
+    // inflates with (inflater.Factory = ...) to create or bind each view; a factory may call LayoutInflater.CreateViewFromTag
+    // for the plain creation and then bind what it got back.
     public class LayoutInflater : Java.Lang.Object
     {
         public interface IFactory : IJavaObject
         {
             View OnCreateView(string name, Context context, IAttributeSet attrs);
         }
-
-        public interface IFactory2 : IFactory
-        {
-            View OnCreateView(View parent, string name, Context context, IAttributeSet attrs);
-        }
-
-        // Consulted for every inflater that has no Factory of its own; null by default.
-        public static IFactory GlobalFactory { get; set; }
 
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, XDocument> documents = new Dictionary<string, XDocument>();
@@ -70,57 +62,18 @@ namespace Android.Views
 
         View Inflate(XElement element, ViewGroup root, bool attachToRoot, string file)
         {
-            if (element.Name.LocalName == "merge")
-            {
-                if (root == null || !attachToRoot) throw new InflateException("<merge /> can be used only with a valid ViewGroup root and attachToRoot=true");
-                InflateChildren(element, root, file);
-                return root;
-            }
             var attrs = Attributes(element, file);
-            var view = CreateView(root, element.Name.LocalName == "view" ? (string)element.Attribute("class") : element.Name.LocalName, attrs);
+            var view = CreateView(element.Name.LocalName, attrs);
             ViewGroup.LayoutParams p = root == null ? null : root.GenerateLayoutParams(attrs);
             if (p != null && !attachToRoot) view.LayoutParameters = p;
             var group = view as ViewGroup;
-            if (group != null) InflateChildren(element, group, file);
-            view.PerformFinishInflate();
+            if (group != null) foreach (var child in element.Elements()) Inflate(child, group, true, file);
             if (root != null && attachToRoot)
             {
                 root.AddView(view, p);
                 return root;
             }
             return view;
-        }
-
-        void InflateChildren(XElement element, ViewGroup parent, string file)
-        {
-            foreach (var child in element.Elements())
-            {
-                switch (child.Name.LocalName)
-                {
-                    case "requestFocus":
-                        parent.RequestFocus();
-                        break;
-                    case "include":
-                        var layout = AppResources.IdOfReference((string)child.Attribute("layout"));
-                        var includeFile = AppResources.FileOf(layout, "layout");
-                        if (includeFile == null) throw new InflateException(file + ": <include> of a missing layout " + (string)child.Attribute("layout"));
-                        var included = XDocument.Load(includeFile, LoadOptions.SetLineInfo).Root;
-                        if (included.Name.LocalName == "merge")
-                        {
-                            InflateChildren(included, parent, System.IO.Path.GetFileName(includeFile));
-                            break;
-                        }
-                        // The <include>'s own android:id, visibility and layout_* attributes override the included root's.
-                        var merged = new XElement(included);
-                        foreach (var a in child.Attributes().Where(a => a.Name.Namespace == Namespaces.Android))
-                            merged.SetAttributeValue(a.Name, a.Value);
-                        Inflate(merged, parent, true, System.IO.Path.GetFileName(includeFile));
-                        break;
-                    default:
-                        Inflate(child, parent, true, file);
-                        break;
-                }
-            }
         }
 
         static XmlAttributeSet Attributes(XElement element, string file)
@@ -136,21 +89,13 @@ namespace Android.Views
             return new XmlAttributeSet(items, file + ":" + line + " <" + element.Name.LocalName + ">");
         }
 
-        View CreateView(View parent, string name, IAttributeSet attrs)
+        View CreateView(string name, IAttributeSet attrs)
         {
-            View view = null;
-            var factory = Factory ?? GlobalFactory;
-            if (factory != null)
-            {
-                var f2 = factory as IFactory2;
-                view = f2 != null ? f2.OnCreateView(parent, name, Context, attrs) : factory.OnCreateView(name, Context, attrs);
-            }
-            if (view == null) view = OnCreateView(name, attrs);
+            var view = Factory == null ? null : Factory.OnCreateView(name, Context, attrs);
+            if (view == null) view = CreateViewFromTag(name, Context, attrs);
             if (view == null) throw new InflateException(attrs.PositionDescription + ": Error inflating class " + name);
             return view;
         }
-
-        protected virtual View OnCreateView(string name, IAttributeSet attrs) { return CreateViewFromTag(name, Context, attrs); }
 
         // The view class for a layout tag: a widget's short name (Android.Widget, Android.Views, Android.Webkit) or a full class
         // name, matched case-insensitively against the loaded assemblies, or against a type's [Register] Java name.
@@ -295,19 +240,6 @@ namespace Android.Views
             if (id == 0) return null;
             try { return Android.Content.Res.Resources.Instance.GetDrawable(id); }
             catch (Android.Content.Res.Resources.NotFoundException) { return null; }
-        }
-
-        public GravityFlags Gravity(string name)
-        {
-            var v = String(name);
-            if (v == null) return GravityFlags.NoGravity;
-            GravityFlags g = 0;
-            foreach (var part in v.Split('|'))
-            {
-                GravityFlags f;
-                if (Enum.TryParse(part.Replace("_", ""), true, out f)) g |= f;
-            }
-            return g;
         }
     }
 }

@@ -26,11 +26,10 @@ namespace Android.Views
         void RequestLayout();
     }
 
-    public class View : Java.Lang.Object, Drawable.ICallback
+    public class View : Java.Lang.Object
     {
         public interface IOnClickListener : IJavaObject { void OnClick(View v); }
         public interface IOnTouchListener : IJavaObject { bool OnTouch(View v, MotionEvent e); }
-        public interface IOnFocusChangeListener : IJavaObject { void OnFocusChange(View v, bool hasFocus); }
 
         public class TouchEventArgs : EventArgs
         {
@@ -53,16 +52,12 @@ namespace Android.Views
         {
             public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
             {
-                Left = left; Top = top; Right = right; Bottom = bottom; OldLeft = oldLeft; OldTop = oldTop; OldRight = oldRight; OldBottom = oldBottom;
+                Left = left; Top = top; Right = right; Bottom = bottom;
             }
             public int Left { get; private set; }
             public int Top { get; private set; }
             public int Right { get; private set; }
             public int Bottom { get; private set; }
-            public int OldLeft { get; private set; }
-            public int OldTop { get; private set; }
-            public int OldRight { get; private set; }
-            public int OldBottom { get; private set; }
         }
 
         public static class MeasureSpec
@@ -86,7 +81,6 @@ namespace Android.Views
         Drawable background;
         IOnClickListener clickListener;
         IOnTouchListener touchListener;
-        IOnFocusChangeListener focusListener;
         ViewTreeObserver floatingObserver;
         Dictionary<int, Java.Lang.Object> keyedTags;
         internal IViewParent parent;
@@ -119,14 +113,10 @@ namespace Android.Views
             if (s != null) enabled = s == "true";
             s = a.String("clickable");
             if (s != null) Clickable = s == "true";
-            s = a.String("focusable");
-            if (s != null) Focusable = s == "true";
             s = a.String("tag");
             if (s != null) Tag = new Java.Lang.String(s);
             s = a.String("alpha");
             if (s != null) alpha = a.Float("alpha", 1);
-            s = a.String("contentDescription");
-            if (s != null) ContentDescription = s;
             var p = a.Dimension("padding", -1);
             SetPadding(a.Dimension("paddingLeft", a.Dimension("paddingStart", p < 0 ? 0 : p)), a.Dimension("paddingTop", p < 0 ? 0 : p),
                 a.Dimension("paddingRight", a.Dimension("paddingEnd", p < 0 ? 0 : p)), a.Dimension("paddingBottom", p < 0 ? 0 : p));
@@ -142,7 +132,6 @@ namespace Android.Views
         public Java.Lang.Object Tag { get; set; }
         public Java.Lang.Object GetTag(int key) { Java.Lang.Object v; return keyedTags != null && keyedTags.TryGetValue(key, out v) ? v : null; }
         public void SetTag(int key, Java.Lang.Object tag) { (keyedTags ?? (keyedTags = new Dictionary<int, Java.Lang.Object>()))[key] = tag; }
-        public string ContentDescription { get; set; }
 
         public virtual ViewStates Visibility
         {
@@ -151,7 +140,6 @@ namespace Android.Views
             {
                 if (visibility == value) return;
                 visibility = value;
-                OnVisibilityChanged(this, value);
                 RequestLayout();
             }
         }
@@ -162,8 +150,6 @@ namespace Android.Views
         public virtual bool Pressed { get { return pressed; } set { pressed = value; RefreshDrawableState(); } }
         public virtual bool Selected { get { return selected; } set { selected = value; RefreshDrawableState(); } }
         public bool Clickable { get; set; }
-        public bool LongClickable { get; set; }
-        public bool Focusable { get; set; }
         public bool IsFocused { get { return window != null && window.focused == this; } }
         public virtual bool HasFocus { get { return IsFocused; } }
         public bool IsShown
@@ -220,9 +206,7 @@ namespace Android.Views
         public Drawable Background { get { return background; } set { SetBackgroundDrawable(value); } }
         public virtual void SetBackgroundDrawable(Drawable d)
         {
-            if (background != null) background.Callback = null;
             background = d;
-            if (d != null) { d.Callback = this; d.SetState(GetDrawableState()); }
             Invalidate();
         }
         public void SetBackground(Drawable d) { SetBackgroundDrawable(d); }
@@ -281,8 +265,6 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
-        public event EventHandler<ViewAttachedToWindowEventArgs> ViewAttachedToWindow;
-        public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
 
         public void SetOnClickListener(IOnClickListener l) { clickListener = l; if (l != null) Clickable = true; }
         public void SetOnTouchListener(IOnTouchListener l) { touchListener = l; }
@@ -313,13 +295,12 @@ namespace Android.Views
         {
             if (!enabled) return Clickable;
             if (e.Action == MotionEventActions.Up && (Clickable || HasClickHandler)) { PerformClick(); return true; }
-            return Clickable || LongClickable;
+            return Clickable;
         }
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
 
-        public bool RequestFocus() { return RequestFocus(FocusSearchDirection.Down); }
-        public bool RequestFocus(FocusSearchDirection direction)
+        public bool RequestFocus()
         {
             if (visibility != ViewStates.Visible) return false;
             if (window != null) window.SetFocus(this);
@@ -327,14 +308,10 @@ namespace Android.Views
         }
         internal void DispatchFocusChanged(bool gained)
         {
-            OnFocusChanged(gained, FocusSearchDirection.Down, null);
-            if (focusListener != null) focusListener.OnFocusChange(this, gained);
             if (FocusChange != null) FocusChange(this, new FocusChangeEventArgs(gained));
         }
-        protected virtual void OnFocusChanged(bool gainFocus, [GeneratedEnum] FocusSearchDirection direction, Rect previouslyFocusedRect) { }
 
-        public int[] GetDrawableState() { return OnCreateDrawableState(0); }
-        protected virtual int[] OnCreateDrawableState(int extraSpace)
+        public int[] GetDrawableState()
         {
             var states = new List<int>();
             if (enabled) states.Add(Android.Resource.Attribute.StateEnabled);
@@ -345,7 +322,7 @@ namespace Android.Views
             return states.ToArray();
         }
         public void RefreshDrawableState() { DrawableStateChanged(); }
-        protected virtual void DrawableStateChanged() { if (background != null) background.SetState(GetDrawableState()); }
+        protected virtual void DrawableStateChanged() { }
 
         public virtual void Invalidate() { }
         public bool IsLayoutRequested { get; private set; }
@@ -382,21 +359,16 @@ namespace Android.Views
             int ol = left, ot = top, or = right, ob = bottom;
             bool changed = l != ol || t != ot || r != or || b != ob;
             left = l; top = t; right = r; bottom = b;
-            if (changed) OnSizeChanged(r - l, b - t, or - ol, ob - ot);
             OnLayout(changed, l, t, r, b);
             IsLayoutRequested = false;
             if (changed && LayoutChange != null) LayoutChange(this, new LayoutChangeEventArgs(l, t, r, b, ol, ot, or, ob));
         }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
-        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
         protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
-        protected virtual void OnVisibilityChanged(View changedView, [GeneratedEnum] ViewStates visibility) { }
-        protected virtual void OnFinishInflate() { }
-        internal void PerformFinishInflate() { OnFinishInflate(); }
         protected virtual void OnDraw(Canvas canvas) { }
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
-        protected virtual IParcelable OnSaveInstanceState() { return AbsSavedState.EmptyState; }
+        protected virtual IParcelable OnSaveInstanceState() { return null; }
         protected virtual void OnRestoreInstanceState(IParcelable state) { }
 
         internal virtual void DispatchAttached(Window w)
@@ -405,7 +377,6 @@ namespace Android.Views
             window = w;
             if (floatingObserver != null) { w.Observer.Merge(floatingObserver); floatingObserver = null; }
             OnAttachedToWindow();
-            if (ViewAttachedToWindow != null) ViewAttachedToWindow(this, new ViewAttachedToWindowEventArgs(this));
         }
 
         internal virtual void DispatchDetached()
@@ -414,7 +385,6 @@ namespace Android.Views
             if (IsFocused) window.focused = null;
             window = null;
             OnDetachedFromWindow();
-            if (ViewDetachedFromWindow != null) ViewDetachedFromWindow(this, new ViewDetachedFromWindowEventArgs(this));
         }
 
         public override string ToString()
@@ -424,26 +394,8 @@ namespace Android.Views
         }
     }
 
-    public class ViewAttachedToWindowEventArgs : EventArgs
-    {
-        public ViewAttachedToWindowEventArgs(View attachedView) { AttachedView = attachedView; }
-        public View AttachedView { get; private set; }
-    }
-
-    public class ViewDetachedFromWindowEventArgs : EventArgs
-    {
-        public ViewDetachedFromWindowEventArgs(View detachedView) { DetachedView = detachedView; }
-        public View DetachedView { get; private set; }
-    }
-
-    public enum FocusSearchDirection { Down = 130 }
-
     public abstract class AbsSavedState : Java.Lang.Object, IParcelable
     {
-        internal static readonly AbsSavedState EmptyState = new EmptyImpl();
-        sealed class EmptyImpl : AbsSavedState { }
-
-        AbsSavedState() { }
         protected AbsSavedState(IParcelable superState) { SuperState = superState; }
         protected AbsSavedState(Parcel source) { }
 
@@ -454,25 +406,17 @@ namespace Android.Views
 
     public class TouchDelegate : Java.Lang.Object
     {
-        public TouchDelegate(Rect bounds, View delegateView) { Bounds = bounds; DelegateView = delegateView; }
-        public Rect Bounds { get; private set; }
-        public View DelegateView { get; private set; }
+        public TouchDelegate(Rect bounds, View delegateView) { }
     }
 
     // Layout listeners of a window; the host calls them after each layout pass.
     public sealed class ViewTreeObserver : Java.Lang.Object
     {
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
-        public interface IOnPreDrawListener : IJavaObject { bool OnPreDraw(); }
-        public interface IOnScrollChangedListener : IJavaObject { }
 
         readonly List<IOnGlobalLayoutListener> layout = new List<IOnGlobalLayoutListener>();
-        readonly List<IOnPreDrawListener> preDraw = new List<IOnPreDrawListener>();
-        readonly List<IOnScrollChangedListener> scroll = new List<IOnScrollChangedListener>();
 
         public bool IsAlive { get; private set; } = true;
-        public event EventHandler GlobalLayout;
-        public event EventHandler<PreDrawEventArgs> PreDraw;
 
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Add(l); AndroidHost.RequestLayout(); }
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Remove(l); }
@@ -484,25 +428,12 @@ namespace Android.Views
         internal void Merge(ViewTreeObserver floating)
         {
             layout.AddRange(floating.layout);
-            preDraw.AddRange(floating.preDraw);
-            scroll.AddRange(floating.scroll);
-            GlobalLayout += floating.GlobalLayout;
-            PreDraw += floating.PreDraw;
             floating.IsAlive = false;
         }
 
         public void DispatchOnGlobalLayout()
         {
             foreach (var l in layout.ToArray()) l.OnGlobalLayout();
-            if (GlobalLayout != null) GlobalLayout(this, EventArgs.Empty);
-            foreach (var l in preDraw.ToArray()) l.OnPreDraw();
-            if (PreDraw != null) PreDraw(this, new PreDrawEventArgs(true));
-        }
-
-        public class PreDrawEventArgs : EventArgs
-        {
-            public PreDrawEventArgs(bool handled) { Handled = handled; }
-            public bool Handled { get; set; }
         }
     }
 }

@@ -8,7 +8,7 @@ using Android.Util;
 
 namespace Android.Views
 {
-    public abstract class ViewGroup : View, IViewParent, IViewManager
+    public abstract class ViewGroup : View, IViewParent
     {
         public class LayoutParams : Java.Lang.Object
         {
@@ -53,19 +53,6 @@ namespace Android.Views
             public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
 
-        public interface IOnHierarchyChangeListener : IJavaObject
-        {
-            void OnChildViewAdded(View parent, View child);
-            void OnChildViewRemoved(View parent, View child);
-        }
-
-        public class ChildViewAddedEventArgs : EventArgs
-        {
-            public ChildViewAddedEventArgs(View parent, View child) { Parent = parent; Child = child; }
-            public View Parent { get; private set; }
-            public View Child { get; private set; }
-        }
-
         readonly List<View> children = new List<View>();
 
         protected ViewGroup(Context context) : base(context) { }
@@ -79,11 +66,7 @@ namespace Android.Views
         public int IndexOfChild(View child) { return children.IndexOf(child); }
         internal IList<View> Children { get { return children; } }
         public override bool HasFocus { get { return IsFocused || children.Any(c => c.HasFocus); } }
-        public event EventHandler<ChildViewAddedEventArgs> ChildViewAdded;
-        public event EventHandler<ChildViewAddedEventArgs> ChildViewRemoved;
-        bool addStatesFromChildren;
-        public void SetAddStatesFromChildren(bool addsStates) { addStatesFromChildren = addsStates; }
-        IOnHierarchyChangeListener hierarchyListener;
+        public void SetAddStatesFromChildren(bool addsStates) { }
 
         public virtual void AddView(View child) { AddView(child, -1); }
         public virtual void AddView(View child, int index) { AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams()); }
@@ -105,9 +88,6 @@ namespace Android.Views
             if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
             child.parent = this;
             if (window != null) child.DispatchAttached(window);
-            OnViewAdded(child);
-            if (hierarchyListener != null) hierarchyListener.OnChildViewAdded(this, child);
-            if (ChildViewAdded != null) ChildViewAdded(this, new ChildViewAddedEventArgs(this, child));
         }
 
         public virtual void RemoveView(View view)
@@ -122,16 +102,11 @@ namespace Android.Views
             children.RemoveAt(index);
             child.parent = null;
             child.DispatchDetached();
-            OnViewRemoved(child);
-            if (hierarchyListener != null) hierarchyListener.OnChildViewRemoved(this, child);
-            if (ChildViewRemoved != null) ChildViewRemoved(this, new ChildViewAddedEventArgs(this, child));
             RequestLayout();
         }
         public virtual void RemoveViews(int start, int count) { for (int i = 0; i < count; i++) RemoveViewAt(start); }
         public virtual void RemoveAllViews() { while (children.Count > 0) RemoveViewAt(children.Count - 1); }
         public void RemoveAllViewsInLayout() { RemoveAllViews(); }
-        public virtual void OnViewAdded(View child) { }
-        public virtual void OnViewRemoved(View child) { }
         public virtual void BringChildToFront(View child)
         {
             if (children.Remove(child)) { children.Add(child); RequestLayout(); }
@@ -187,8 +162,6 @@ namespace Android.Views
             return base.DispatchTouchEvent(e);
         }
 
-        public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
-
         internal override void DispatchAttached(Window w)
         {
             base.DispatchAttached(w);
@@ -200,8 +173,6 @@ namespace Android.Views
             foreach (var c in children.ToArray()) c.DispatchDetached();
             base.DispatchDetached();
         }
-
-        public override void Invalidate() { }
 
         // Plain measuring: each child gets the space its params ask for (MatchParent: all of it), the group wraps its children.
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -253,13 +224,5 @@ namespace Android.Views
                 c.Layout(x, y, x + c.MeasuredWidth, y + c.MeasuredHeight);
             }
         }
-
-        public override void RequestLayout() { base.RequestLayout(); }
-    }
-
-    public interface IViewManager : IJavaObject
-    {
-        void AddView(View view, ViewGroup.LayoutParams @params);
-        void RemoveView(View view);
     }
 }

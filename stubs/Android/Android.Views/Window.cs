@@ -38,17 +38,13 @@ namespace Android.Views
         public int Y { get; set; }
         public float HorizontalMargin { get; set; }
         public float VerticalMargin { get; set; }
-        public float DimAmount { get; set; }
         public float Alpha { get; set; } = 1;
         public WindowManagerFlags Flags { get; set; }
-        public SoftInput SoftInputMode { get; set; }
-        public int WindowAnimations { get; set; }
 
         public int CopyFrom(WindowManagerLayoutParams o)
         {
             Width = o.Width; Height = o.Height; Gravity = o.Gravity; X = o.X; Y = o.Y; HorizontalMargin = o.HorizontalMargin;
-            VerticalMargin = o.VerticalMargin; DimAmount = o.DimAmount; Alpha = o.Alpha; Flags = o.Flags; SoftInputMode = o.SoftInputMode;
-            WindowAnimations = o.WindowAnimations;
+            VerticalMargin = o.VerticalMargin; Alpha = o.Alpha; Flags = o.Flags;
             return 1;
         }
     }
@@ -77,14 +73,12 @@ namespace Android.Views
         internal FrameLayout ContentFrame { get { return content; } }
         public View CurrentFocus { get { return focused; } }
         public WindowManagerLayoutParams Attributes { get { return attributes; } set { attributes = value; } }
-        public Color StatusBarColor { get; set; }
-        public Drawable BackgroundDrawable { get; private set; }
 
-        public void SetStatusBarColor(Color color) { StatusBarColor = color; }
+        public void SetStatusBarColor(Color color) { }
         public void AddFlags(WindowManagerFlags flags) { attributes.Flags |= flags; }
         public void ClearFlags(WindowManagerFlags flags) { attributes.Flags &= ~flags; }
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { attributes.Flags = (attributes.Flags & ~mask) | (flags & mask); }
-        public void SetBackgroundDrawable(Drawable drawable) { BackgroundDrawable = drawable; }
+        public void SetBackgroundDrawable(Drawable drawable) { }
         public View FindViewById(int id) { return decor.FindViewById(id); }
         public void SetContentView(View view)
         {
@@ -111,7 +105,7 @@ namespace Android.Views
         }
     }
 
-    public interface IWindowManager : IViewManager
+    public interface IWindowManager : IJavaObject
     {
         Display DefaultDisplay { get; }
     }
@@ -121,8 +115,6 @@ namespace Android.Views
         internal static readonly WindowManager Instance = new WindowManager();
         readonly Display display = new Display();
         public Display DefaultDisplay { get { return display; } }
-        public void AddView(View view, ViewGroup.LayoutParams @params) { }
-        public void RemoveView(View view) { }
     }
 
     public class Display : Java.Lang.Object
@@ -142,8 +134,6 @@ namespace Android.Views
 
         public MotionEventActions Action { get; set; }
         public MotionEventActions ActionMasked { get { return Action & MotionEventActions.Mask; } }
-        public long DownTime { get; private set; }
-        public long EventTime { get; private set; }
         public float RawX { get; private set; }
         public float RawY { get; private set; }
         public float GetX() { return x; }
@@ -152,42 +142,31 @@ namespace Android.Views
 
         internal MotionEvent Offset(float localX, float localY)
         {
-            return new MotionEvent { Action = Action, DownTime = DownTime, EventTime = EventTime, RawX = RawX, RawY = RawY, x = localX, y = localY };
+            return new MotionEvent { Action = Action, RawX = RawX, RawY = RawY, x = localX, y = localY };
         }
 
         public static MotionEvent Obtain(long downTime, long eventTime, [GeneratedEnum] MotionEventActions action, float x, float y, int metaState)
         {
-            return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y, RawX = x, RawY = y };
+            return new MotionEvent { Action = action, x = x, y = y, RawX = x, RawY = y };
         }
 
         public static MotionEvent Obtain(MotionEvent other) { return other.Offset(other.x, other.y); }
         public static MotionEvent ObtainNoHistory(MotionEvent other) { return Obtain(other); }
     }
 
-    public enum KeyEventActions { Down = 0 }
-
     public enum Keycode
     {
         Back = 4,
     }
 
-    public class KeyEvent : Java.Lang.Object
-    {
-        public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
-        public KeyEventActions Action { get; private set; }
-        public Keycode KeyCode { get; private set; }
-    }
+    public class KeyEvent : Java.Lang.Object { }
 
     public interface IMenuItem : IJavaObject
     {
         int ItemId { get; }
-        int GroupId { get; }
-        int Order { get; }
         Java.Lang.ICharSequence TitleFormatted { get; }
         bool IsVisible { get; }
-        View ActionView { get; }
         IMenuItem SetVisible(bool visible);
-        IMenuItem SetActionView(View view);
     }
 
     public interface IMenu : IJavaObject
@@ -204,7 +183,7 @@ namespace Android.Views
         public IMenuItem Add(string title) { return Add(0, 0, 0, title); }
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
-            var item = new MenuItem { ItemId = itemId, GroupId = groupId, Order = order, Title = title };
+            var item = new MenuItem { ItemId = itemId, Title = title };
             Items.Add(item);
             return item;
         }
@@ -213,22 +192,17 @@ namespace Android.Views
     internal sealed class MenuItem : Java.Lang.Object, IMenuItem
     {
         public int ItemId { get; set; }
-        public int GroupId { get; set; }
-        public int Order { get; set; }
         public string Title { get; set; }
         public Java.Lang.ICharSequence TitleFormatted { get { return new Java.Lang.String(Title ?? ""); } }
         public bool IsVisible { get; set; } = true;
-        public View ActionView { get; set; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
-        public IMenuItem SetActionView(View view) { ActionView = view; return this; }
         public override string ToString() { return Title; }
     }
 
-    // Reads Resources/menu/<name>.xml: each <item> with its id, title, visibility and action view class.
+    // Reads Resources/menu/<name>.xml: each <item> with its id, title and visibility.
     public class MenuInflater : Java.Lang.Object
     {
-        readonly Context context;
-        public MenuInflater(Context context) { this.context = context; }
+        public MenuInflater(Context context) { }
 
         public void Inflate(int menuRes, IMenu menu)
         {
@@ -241,12 +215,6 @@ namespace Android.Views
                 var title = (string)e.Attribute(android + "title");
                 var item = menu.Add(0, AppResources.IdOfReference((string)e.Attribute(android + "id")), order++, AppResources.Resolve(title));
                 if ((string)e.Attribute(android + "visible") == "false") item.SetVisible(false);
-                var actionClass = (string)e.Attributes().FirstOrDefault(a => a.Name.LocalName == "actionViewClass");
-                if (actionClass != null)
-                {
-                    var view = LayoutInflater.CreateViewFromTag(actionClass, context, null);
-                    if (view != null) item.SetActionView(view);
-                }
             }
         }
     }
@@ -263,11 +231,7 @@ namespace Android.Views
             bool OnSingleTapUp(MotionEvent e);
         }
 
-        public interface IOnDoubleTapListener : IJavaObject
-        {
-        }
-
-        public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener, IOnDoubleTapListener
+        public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener
         {
             public SimpleOnGestureListener() { }
             protected SimpleOnGestureListener(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -279,9 +243,7 @@ namespace Android.Views
             public virtual bool OnSingleTapUp(MotionEvent e) { return false; }
         }
 
-        readonly IOnGestureListener listener;
-
-        public GestureDetector(IOnGestureListener listener) { this.listener = listener; }
+        public GestureDetector(IOnGestureListener listener) { }
     }
 
     public class ScaleGestureDetector : Java.Lang.Object

@@ -51,10 +51,8 @@ namespace Android.Webkit
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) { return ShouldOverrideUrlLoading(view, request.Url.ToString()); }
         public virtual WebResourceResponse ShouldInterceptRequest(WebView view, string url) { return null; }
         public virtual WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request) { return ShouldInterceptRequest(view, request.Url.ToString()); }
-        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
         public virtual void OnReceivedError(WebView view, [GeneratedEnum] ClientError errorCode, string description, string failingUrl) { }
-        public virtual void DoUpdateVisitedHistory(WebView view, string url, bool isReload) { }
     }
 
     public class WebChromeClient : Java.Lang.Object
@@ -128,7 +126,6 @@ namespace Android.Webkit
             AndroidHost.Enqueue(this, "load", () =>
             {
                 if (Url != url) return;
-                client.OnPageStarted(this, url, null);
                 ClientError error = 0;
                 var html = data ?? Fetch(url, out error);
                 if (error != 0)
@@ -142,7 +139,6 @@ namespace Android.Webkit
                     }
                 Progress = 100;
                 chrome.OnProgressChanged(this, 100);
-                client.DoUpdateVisitedHistory(this, url, false);
                 client.OnPageFinished(this, url);
             }, 0);
         }

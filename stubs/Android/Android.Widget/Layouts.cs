@@ -21,7 +21,7 @@ namespace Android.Widget
             public new const int MatchParent = -1;
             public LayoutParams(int width, int height) : base(width, height) { }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Gravity = new LayoutAttributes(attrs).Gravity("layout_gravity"); }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
             public GravityFlags Gravity { get; set; }
         }
 
@@ -41,15 +41,10 @@ namespace Android.Widget
         {
             public LayoutParams(int width, int height) : base(width, height) { }
             public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) { Weight = l.Weight; Gravity = l.Gravity; } }
-            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
-            {
-                var a = new LayoutAttributes(attrs);
-                Weight = a.Float("layout_weight", 0);
-                Gravity = a.Gravity("layout_gravity");
-            }
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { var l = source as LayoutParams; if (l != null) Weight = l.Weight; }
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { Weight = new LayoutAttributes(attrs).Float("layout_weight", 0); }
             public float Weight { get; set; }
-            public GravityFlags Gravity { get; set; } = GravityFlags.NoGravity;
+            public GravityFlags Gravity { get; set; }
         }
 
         public LinearLayout(Context context) : base(context) { }
@@ -62,14 +57,12 @@ namespace Android.Widget
             base.ApplyAttributes(attrs);
             var a = new LayoutAttributes(attrs);
             Orientation = a.String("orientation") == "vertical" ? Orientation.Vertical : Orientation.Horizontal;
-            Gravity = a.Gravity("gravity");
             WeightSum = a.Float("weightSum", -1);
         }
 
         public Orientation Orientation { get; set; }
-        public GravityFlags Gravity { get; private set; }
         public float WeightSum { get; set; } = -1;
-        public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
+        public void SetGravity(GravityFlags gravity) { }
 
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
         {
@@ -174,35 +167,13 @@ namespace Android.Widget
     {
         public sealed class ScaleType : Java.Lang.Object
         {
-            readonly string name;
-            ScaleType(string name) { this.name = name; }
-            public static readonly ScaleType Matrix = new ScaleType("MATRIX");
-            public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
-            public static readonly ScaleType FitStart = new ScaleType("FIT_START");
-            public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-            public static readonly ScaleType FitEnd = new ScaleType("FIT_END");
-            public static readonly ScaleType Center = new ScaleType("CENTER");
-            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
-            internal static ScaleType Parse(string s)
-            {
-                switch (s)
-                {
-                    case "matrix": return Matrix;
-                    case "fitXY": return FitXy;
-                    case "fitStart": return FitStart;
-                    case "fitEnd": return FitEnd;
-                    case "center": return Center;
-                    case "centerCrop": return CenterCrop;
-                    case "centerInside": return CenterInside;
-                    default: return FitCenter;
-                }
-            }
-            public override string ToString() { return name; }
+            ScaleType() { }
+            public static readonly ScaleType FitXy = new ScaleType();
+            public static readonly ScaleType FitCenter = new ScaleType();
+            public static readonly ScaleType Center = new ScaleType();
         }
 
         Drawable drawable;
-        Matrix imageMatrix = new Matrix();
 
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -216,25 +187,17 @@ namespace Android.Widget
             var a = new LayoutAttributes(attrs);
             var src = a.Drawable("src");
             if (src != null) drawable = src;
-            var st = a.String("scaleType");
-            if (st != null) scaleType = ScaleType.Parse(st);
-            AdjustViewBounds = a.Bool("adjustViewBounds") == true;
         }
 
-        ScaleType scaleType = ScaleType.FitCenter;
         public Drawable Drawable { get { return drawable; } }
-        public Matrix ImageMatrix { get { return imageMatrix; } set { imageMatrix = value ?? new Matrix(); Invalidate(); } }
-        public bool AdjustViewBounds { get; set; }
-        public int MaxWidth { get; private set; } = int.MaxValue;
-        public int MaxHeight { get; private set; } = int.MaxValue;
-        public ColorFilter ColorFilter { get; private set; }
-        public void SetScaleType(ScaleType st) { scaleType = st; }
-        public virtual void SetMaxWidth(int maxWidth) { MaxWidth = maxWidth; }
-        public virtual void SetMaxHeight(int maxHeight) { MaxHeight = maxHeight; }
+        public Matrix ImageMatrix { get; set; }
+        public void SetScaleType(ScaleType st) { }
+        public virtual void SetMaxWidth(int maxWidth) { }
+        public virtual void SetMaxHeight(int maxHeight) { }
         public virtual void SetImageDrawable(Drawable d) { drawable = d; RequestLayout(); }
         public virtual void SetImageBitmap(Bitmap bm) { SetImageDrawable(bm == null ? null : new BitmapDrawable(Resources, bm)); }
         public virtual void SetImageResource(int resId) { SetImageDrawable(resId == 0 ? null : Resources.GetDrawable(resId)); }
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) { ColorFilter = new PorterDuffColorFilter(color, mode); }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
         public override string ToString() { return base.ToString() + (drawable == null ? "" : " [" + drawable + "]"); }
     }
 
@@ -271,10 +234,9 @@ namespace Android.Widget
         int progress;
         public virtual bool Indeterminate { get; set; } = true;
         public int Max { get; set; } = 100;
-        public virtual int Progress { get { return progress; } set { progress = Math.Max(0, Math.Min(Max, value)); OnProgressChanged(); } }
+        public virtual int Progress { get { return progress; } set { progress = Math.Max(0, Math.Min(Max, value)); } }
         public Drawable IndeterminateDrawable { get; set; }
         public Drawable ProgressDrawable { get; set; }
-        internal virtual void OnProgressChanged() { }
     }
 
     public class ScrollView : FrameLayout
@@ -282,13 +244,7 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
         public virtual void Fling(int velocityY) { }
-        protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
-        {
-            base.OnScrollChanged(l, t, oldl, oldt);
-            if (ScrollChange != null) ScrollChange(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
-        }
         public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
         public override bool OnTouchEvent(MotionEvent e) { return true; }
 
@@ -308,13 +264,7 @@ namespace Android.Widget
         public HorizontalScrollView(Context context) : base(context) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
         public void SmoothScrollTo(int x, int y) { ScrollTo(x, y); }
-        protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
-        {
-            base.OnScrollChanged(l, t, oldl, oldt);
-            if (ScrollChange != null) ScrollChange(this, new ScrollChangeEventArgs(this, l, t, oldl, oldt));
-        }
         public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
         public override bool OnTouchEvent(MotionEvent e) { return true; }
 
@@ -326,16 +276,6 @@ namespace Android.Widget
                     c.Measure(MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified),
                         GetChildMeasureSpec(heightMeasureSpec, PaddingTop + PaddingBottom, c.LayoutParameters == null ? ViewGroup.LayoutParams.MatchParent : c.LayoutParameters.Height));
         }
-    }
-
-    public class ScrollChangeEventArgs : EventArgs
-    {
-        public ScrollChangeEventArgs(View v, int scrollX, int scrollY, int oldScrollX, int oldScrollY) { V = v; ScrollX = scrollX; ScrollY = scrollY; OldScrollX = oldScrollX; OldScrollY = oldScrollY; }
-        public View V { get; private set; }
-        public int ScrollX { get; private set; }
-        public int ScrollY { get; private set; }
-        public int OldScrollX { get; private set; }
-        public int OldScrollY { get; private set; }
     }
 
 }

@@ -62,13 +62,6 @@ namespace Android.Widget
         public const int InvalidPosition = -1;
         public const long InvalidRowId = long.MinValue;
 
-        public interface IOnItemClickListener : IJavaObject { void OnItemClick(AdapterView parent, View view, int position, long id); }
-        public interface IOnItemSelectedListener : IJavaObject
-        {
-            void OnItemSelected(AdapterView parent, View view, int position, long id);
-            void OnNothingSelected(AdapterView parent);
-        }
-
         public class ItemClickEventArgs : EventArgs
         {
             public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
@@ -76,12 +69,6 @@ namespace Android.Widget
             public View View { get; private set; }
             public int Position { get; private set; }
             public long Id { get; private set; }
-        }
-
-        public class ItemLongClickEventArgs : EventArgs
-        {
-            public bool Handled { get; set; }
-            public int Position { get; private set; }
         }
 
         public class ItemSelectedEventArgs : EventArgs
@@ -93,12 +80,6 @@ namespace Android.Widget
             public long Id { get; private set; }
         }
 
-        public class NothingSelectedEventArgs : EventArgs
-        {
-            public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-            public AdapterView Parent { get; private set; }
-        }
-
         sealed class Observer : DataSetObserver
         {
             readonly AdapterView owner;
@@ -106,8 +87,6 @@ namespace Android.Widget
             public override void OnChanged() { owner.DataChanged(); }
         }
 
-        IOnItemClickListener itemClickListener;
-        IOnItemSelectedListener itemSelectedListener;
         readonly Observer observer;
         internal bool Dirty;
         internal int ItemsScrolled;
@@ -132,37 +111,27 @@ namespace Android.Widget
         public int FirstVisiblePosition { get { return 0; } }
         // The last child whose top is above the bottom edge; before the first layout, the last child.
         public int LastVisiblePosition { get { var i = ChildCount - 1; while (Height > 0 && i > 0 && GetChildAt(i).Top >= Height - PaddingBottom) i--; return i; } }
-        public View EmptyView { get; set; }
         public int SelectedItemPosition { get { return selected; } }
         public Java.Lang.Object SelectedItem { get { return selected < 0 || RawAdapter == null ? null : RawAdapter.GetItem(selected); } }
         public long GetItemIdAtPosition(int position) { return RawAdapter == null ? InvalidRowId : RawAdapter.GetItemId(position); }
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
         public virtual bool PerformItemClick(View view, int position, long id)
         {
-            var handled = false;
-            if (itemClickListener != null) { itemClickListener.OnItemClick(this, view, position, id); handled = true; }
-            if (ItemClick != null) { ItemClick(this, new ItemClickEventArgs(this, view, position, id)); handled = true; }
-            return handled;
+            if (ItemClick == null) return false;
+            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            return true;
         }
 
         public virtual void SetSelection(int position)
         {
             if (selected == position) return;
             selected = position;
-            if (position < 0 || RawAdapter == null || position >= RawAdapter.Count)
-            {
-                if (itemSelectedListener != null) itemSelectedListener.OnNothingSelected(this);
-                if (NothingSelected != null) NothingSelected(this, new NothingSelectedEventArgs(this));
-                return;
-            }
+            if (position < 0 || RawAdapter == null || position >= RawAdapter.Count) return;
             var id = RawAdapter.GetItemId(position);
             var view = GetChildAt(position - FirstVisiblePosition);
-            if (itemSelectedListener != null) itemSelectedListener.OnItemSelected(this, view, position, id);
             if (ItemSelected != null) ItemSelected(this, new ItemSelectedEventArgs(this, view, position, id));
         }
 
@@ -174,7 +143,6 @@ namespace Android.Widget
             Dirty = false;
             var old = Enumerable.Range(0, ChildCount).Select(GetChildAt).ToList();
             RemoveAllViewsInLayout();
-            if (EmptyView != null) EmptyView.Visibility = Count == 0 ? ViewStates.Visible : ViewStates.Gone;
             if (RawAdapter == null) return;
             var count = RawAdapter.Count;
             for (int i = 0; i < count; i++)
@@ -252,31 +220,14 @@ namespace Android.Widget
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
         }
 
-        public interface IOnScrollListener : IJavaObject
-        {
-            void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
-        }
-
-        public class ScrollEventArgs : EventArgs
-        {
-            public ScrollEventArgs(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount) { View = view; FirstVisibleItem = firstVisibleItem; VisibleItemCount = visibleItemCount; TotalItemCount = totalItemCount; }
-            public AbsListView View { get; private set; }
-            public int FirstVisibleItem { get; private set; }
-            public int VisibleItemCount { get; private set; }
-            public int TotalItemCount { get; private set; }
-        }
-
-        IOnScrollListener scrollListener;
-
         protected AbsListView(Context context) : base(context) { }
         protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 
-        public event EventHandler<ScrollEventArgs> Scroll;
         public void SmoothScrollToPositionFromTop(int position, int offset) { SetSelection(position); }
 
         // A drag past the touch slop scrolls the items (the row under the finger gets no tap), as AbsListView moves its
-        // children, and then calls OnScrollChanged and the scroll listeners.
+        // children, and then calls OnScrollChanged.
         const int TouchSlop = 24;
         int motionY;
         bool dragging;
@@ -300,15 +251,6 @@ namespace Android.Widget
             ItemsScrolled = y;
             OnLayout(false, Left, Top, Right, Bottom);
             OnScrollChanged(0, 0, 0, 0);
-            if (scrollListener != null) scrollListener.OnScroll(this, FirstVisiblePosition, ChildCount, Count);
-            if (Scroll != null) Scroll(this, new ScrollEventArgs(this, FirstVisiblePosition, ChildCount, Count));
-        }
-
-        internal override void Populate()
-        {
-            base.Populate();
-            if (scrollListener != null) scrollListener.OnScroll(this, FirstVisiblePosition, ChildCount, Count);
-            if (Scroll != null) Scroll(this, new ScrollEventArgs(this, FirstVisiblePosition, ChildCount, Count));
         }
 
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent); }

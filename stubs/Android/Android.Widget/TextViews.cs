@@ -42,18 +42,11 @@ namespace Android.Widget
             var a = new LayoutAttributes(attrs);
             var s = a.String("text");
             if (s != null) text = s;
-            s = a.String("hint");
-            if (s != null) Hint = s;
             var c = a.Color("textColor");
             if (c.HasValue) textColors = ColorStateList.ValueOf(c.Value);
             var size = a.Dimension("textSize", 0);
             if (size > 0) paint.TextSize = size;
-            Gravity = a.Gravity("gravity");
             MaxLines = a.Int("maxLines", a.Bool("singleLine") == true ? 1 : a.Int("lines", int.MaxValue));
-            var ellipsize = a.String("ellipsize");
-            if (ellipsize != null) Ellipsize = TextUtils.TruncateAt.ValueOf(ellipsize);
-            s = a.String("inputType");
-            if (s != null) InputType = s.Contains("textPassword") ? InputTypes.ClassText | InputTypes.TextVariationPassword : s.Contains("number") ? InputTypes.ClassNumber : InputTypes.ClassText;
         }
 
         public virtual string Text
@@ -87,7 +80,6 @@ namespace Android.Widget
         public event EventHandler<EditorActionEventArgs> EditorAction;
         public void AddTextChangedListener(ITextWatcher watcher) { watchers.Add(watcher); }
 
-        public string Hint { get; set; }
         public Color CurrentTextColor { get { return new Color(textColors.GetColorForState(GetDrawableState(), textColors.DefaultColor)); } }
         public void SetTextColor(Color color) { textColors = ColorStateList.ValueOf(color); }
         public void SetTextColor(ColorStateList colors) { textColors = colors ?? ColorStateList.ValueOf(Color.Black); }
@@ -101,9 +93,7 @@ namespace Android.Widget
         public void SetLines(int lines) { MaxLines = lines; RequestLayout(); }
         public int LineHeight { get { return (int)(paint.FontSpacing + 0.5f); } }
         public int LineCount { get { return Math.Min(MaxLines, Math.Max(1, EstimatedLines())); } }
-        public InputTypes InputType { get; set; }
-        public void SetFilters(IInputFilter[] filters) { Filters = filters; }
-        public IInputFilter[] Filters { get; private set; }
+        public void SetFilters(IInputFilter[] filters) { }
         public virtual int CompoundPaddingLeft { get { return PaddingLeft; } }
         public virtual int CompoundPaddingTop { get { return PaddingTop; } }
         public virtual int CompoundPaddingRight { get { return PaddingRight; } }
@@ -137,8 +127,8 @@ namespace Android.Widget
 
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context) { Focusable = true; }
-        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
+        public EditText(Context context) : base(context) { }
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class Button : TextView
@@ -186,10 +176,9 @@ namespace Android.Widget
     // A shown toast is recorded by the host (its text, or the texts of its custom view).
     public class Toast : Java.Lang.Object
     {
-        readonly Context context;
         string text;
 
-        public Toast(Context context) { this.context = context; }
+        public Toast(Context context) { }
 
         public View View { get; set; }
         public ToastLength Duration { get; set; }

@@ -44,13 +44,12 @@ namespace Android.App
             if (intent.Package != null && intent.Package != PackageName) return null;
             var forActivity = baseType == typeof(Activity);
             return Components(baseType).FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>(false)
-                .Any(f => IntentFilter.FromAttribute(f).Matches(forActivity && !intent.HasCategory(Intent.CategoryDefault) ? new Intent(intent).AddCategory(Intent.CategoryDefault) : intent, forActivity)));
+                .Any(f => IntentFilter.FromAttribute(f).Matches(forActivity && !intent.HasCategory(Intent.CategoryDefault) ? new Intent(intent).AddCategory(Intent.CategoryDefault) : intent)));
         }
 
         static readonly string[] systemActions =
         {
-            Intent.ActionView, Intent.ActionDial, Intent.ActionCall, Intent.ActionSend, Intent.ActionSendto, Intent.ActionInsert,
-            Intent.ActionEdit, Intent.ActionPick, Intent.ActionGetContent, Intent.ActionChooser, "android.media.action.IMAGE_CAPTURE",
+            Intent.ActionView, Intent.ActionDial, Intent.ActionInsert, Intent.ActionGetContent, Android.Provider.MediaStore.ActionImageCapture,
         };
 
         // An app activity that takes the intent; otherwise, for the actions a phone's own apps take (browser, dialer, mail...), theirs.
@@ -65,7 +64,7 @@ namespace Android.App
         // The phone's gallery answers a request for a picture with its one picture, a blank 1x1 PNG.
         static Intent GalleryPick(Intent intent)
         {
-            if (intent.Action != Intent.ActionPick && intent.Action != Intent.ActionGetContent || !(intent.Type ?? "").StartsWith("image/")) return null;
+            if (intent.Action != Intent.ActionGetContent || !(intent.Type ?? "").StartsWith("image/")) return null;
             var file = System.IO.Path.Combine(DataPath("gallery"), "picture.png");
             if (!System.IO.File.Exists(file))
                 System.IO.File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
@@ -79,8 +78,6 @@ namespace Android.App
             var target = Resolve(intent, typeof(Activity));
             if (target == null)
             {
-                if (intent.Action == Intent.ActionChooser && intent.GetParcelableExtra(Intent.ExtraIntent) is Intent)
-                    intent = (Intent)intent.GetParcelableExtra(Intent.ExtraIntent);
                 HandToOtherApp(new Intent(intent), "activity");
                 if (resultTo != null && requestCode >= 0)
                 {
@@ -265,7 +262,7 @@ namespace Android.App
                 if (top == null) return false;
                 try
                 {
-                    if (!top.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)))
+                    if (!top.OnKeyDown(Keycode.Back, new KeyEvent()))
                         top.OnBackPressed();
                 }
                 catch (Exception e) { ReportCrash(top.GetType().Name + ".OnBackPressed", e); }
@@ -277,7 +274,7 @@ namespace Android.App
         internal static void CreateOptionsMenu(Activity a)
         {
             var menu = new Menu();
-            if (a.OnCreateOptionsMenu(menu) && a.OnPrepareOptionsMenu(menu)) a.OptionsMenu = menu;
+            if (a.OnCreateOptionsMenu(menu)) a.OptionsMenu = menu;
             else a.OptionsMenu = null;
         }
 

@@ -65,14 +65,10 @@ namespace Android.App
         {
             public bool Ordered;
             public bool Aborted;
-            public int Code;
-            public string Data;
-            public Bundle Extras;
         }
 
         sealed class Registration
         {
-            public Context Context;
             public BroadcastReceiver Receiver;
             public IntentFilter Filter;
             public string Scope;
@@ -80,9 +76,9 @@ namespace Android.App
 
         static readonly List<Registration> registrations = new List<Registration>();
 
-        internal static Intent RegisterReceiver(Context context, BroadcastReceiver receiver, IntentFilter filter, string scope = "global")
+        internal static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, string scope = "global")
         {
-            lock (registrations) registrations.Add(new Registration { Context = context, Receiver = receiver, Filter = filter, Scope = scope });
+            lock (registrations) registrations.Add(new Registration { Receiver = receiver, Filter = filter, Scope = scope });
             return null;
         }
 
@@ -95,18 +91,18 @@ namespace Android.App
             }
         }
 
-        // Delivers on the main looper: an ordered broadcast goes to one receiver at a time by priority (highest first), each
-        // seeing the result the one before left, until one aborts; the result receiver hears it last. Others go to all.
-        internal static void SendBroadcast(Context from, Intent intent, bool ordered, BroadcastReceiver resultReceiver, int code, string data, Bundle extras, string scope = "global")
+        // Delivers on the main looper: an ordered broadcast goes to one receiver at a time by priority (highest first),
+        // until one aborts. Others go to all.
+        internal static void SendBroadcast(Context from, Intent intent, bool ordered, string scope = "global")
         {
             var copy = new Intent(intent);
             Log("ActivityManager", (ordered ? "ORDERED BROADCAST " : "BROADCAST ") + copy + (scope == "global" ? "" : " (" + scope + ")"));
             Post(() =>
             {
-                var record = new BroadcastRecord { Ordered = ordered, Code = code, Data = data, Extras = extras };
+                var record = new BroadcastRecord { Ordered = ordered };
                 var targets = new List<KeyValuePair<int, Func<BroadcastReceiver>>>();
                 lock (registrations)
-                    foreach (var r in registrations.Where(r => r.Scope == scope && (copy.Component == null) && r.Filter.Matches(copy, false)))
+                    foreach (var r in registrations.Where(r => r.Scope == scope && (copy.Component == null) && r.Filter.Matches(copy)))
                     {
                         var receiver = r.Receiver;
                         targets.Add(new KeyValuePair<int, Func<BroadcastReceiver>>(r.Filter.Priority, () => receiver));
@@ -121,7 +117,7 @@ namespace Android.App
                                 targets.Add(new KeyValuePair<int, Func<BroadcastReceiver>>(0, () => (BroadcastReceiver)Activator.CreateInstance(type, true)));
                             continue;
                         }
-                        var filter = t.GetCustomAttributes<IntentFilterAttribute>(false).Select(IntentFilter.FromAttribute).FirstOrDefault(f => f.Matches(copy, false));
+                        var filter = t.GetCustomAttributes<IntentFilterAttribute>(false).Select(IntentFilter.FromAttribute).FirstOrDefault(f => f.Matches(copy));
                         if (filter != null)
                             targets.Add(new KeyValuePair<int, Func<BroadcastReceiver>>(filter.Priority, () => (BroadcastReceiver)Activator.CreateInstance(type, true)));
                     }
@@ -139,21 +135,13 @@ namespace Android.App
                     finally { if (receiver != null) receiver.Pending = null; }
                     if (record.Aborted) break;
                 }
-                if (resultReceiver != null)
-                {
-                    record.Aborted = false;
-                    resultReceiver.Pending = record;
-                    try { resultReceiver.OnReceive(context, copy); }
-                    catch (Exception e) { ReportCrash(resultReceiver.GetType().Name + ".OnReceive", e); }
-                    finally { resultReceiver.Pending = null; }
-                }
             });
         }
 
         // Sends a broadcast as the system or another app would (connectivity change, time set...).
         public static void SendSystemBroadcast(Intent intent)
         {
-            SendBroadcast(Application, intent, false, null, 0, null, null);
+            SendBroadcast(Application, intent, false);
             RunUntilIdle();
         }
     }

@@ -63,7 +63,7 @@ namespace Android.App
             lock (queueLock) queue.RemoveAll(m => m.Owner == owner && (token == null || Equals(m.Token, token)));
         }
 
-        // Work off the main thread (IntentService, AsyncTask, loaders) that the looper waits for before it counts as idle.
+        // Work off the main thread (IntentService, loaders) that the looper waits for before it counts as idle.
         internal static void RunInBackground(Action work)
         {
             Interlocked.Increment(ref busy);

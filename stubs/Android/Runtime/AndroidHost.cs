@@ -177,7 +177,6 @@ namespace Android.App
 
         public sealed class LogEntry
         {
-            public long TimeMillis;
             public string Tag;
             public string Message;
             public override string ToString() { return Tag + ": " + Message; }
@@ -194,7 +193,7 @@ namespace Android.App
 
         internal static void Log(string tag, string message)
         {
-            var e = new LogEntry { TimeMillis = CurrentTimeMillis, Tag = tag, Message = message };
+            var e = new LogEntry { Tag = tag, Message = message };
             lock (log) { log.Add(e); if (log.Count > 2000) log.RemoveAt(0); }
             var h = Logged;
             if (h != null) h(e);
@@ -266,7 +265,7 @@ namespace Android.App
             return true;
         }
 
-        internal static Java.Lang.Object GetSystemService(Context context, string name)
+        internal static Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
             {
@@ -275,9 +274,6 @@ namespace Android.App
                 case Context.ActivityService: return ActivityManager.Instance;
                 case Context.ConnectivityService: return Android.Net.ConnectivityManager.Instance;
                 case Context.InputMethodService: return Android.Views.InputMethods.InputMethodManager.Instance;
-                case Context.LayoutInflaterService: return LayoutInflater.From(context);
-                case Context.WindowService: return WindowManager.Instance;
-                case Context.AccountService: return Android.Accounts.AccountManager.Get(context);
                 default: return null;
             }
         }

@@ -129,16 +129,13 @@ namespace Cirrious.MvvmCross.Binding.Droid
         }
     }
 
-    // The bindings the layouts use that reflection alone does not give: two-way text and checked state, visibility from ViewStates or bool.
+    // The bindings the layouts use that reflection alone does not give: two-way text, visibility from ViewStates or bool.
     public static class MvxAndroidTargetBindings
     {
         public static void Register(IMvxTargetBindingFactoryRegistry registry)
         {
             registry.RegisterCustomBindingFactory<TextView>("Text", v => new MvxTextViewTextTargetBinding(v));
-            registry.RegisterCustomBindingFactory<CompoundButton>("Checked", v => new MvxCompoundButtonCheckedTargetBinding(v));
-            registry.RegisterCustomBindingFactory<View>("Visibility", v => new MvxViewVisibleTargetBinding(v, false));
-            registry.RegisterCustomBindingFactory<View>("Visible", v => new MvxViewVisibleTargetBinding(v, false));
-            registry.RegisterCustomBindingFactory<View>("Hidden", v => new MvxViewVisibleTargetBinding(v, true));
+            registry.RegisterCustomBindingFactory<View>("Visibility", v => new MvxViewVisibleTargetBinding(v));
         }
     }
 }
@@ -195,54 +192,12 @@ namespace Cirrious.MvvmCross.Binding.Droid.Target
         }
     }
 
-    public class MvxCompoundButtonCheckedTargetBinding : MvxAndroidTargetBinding
-    {
-        private readonly CompoundButton _view;
-
-        public MvxCompoundButtonCheckedTargetBinding(CompoundButton view)
-            : base(view)
-        {
-            _view = view;
-            view.CheckedChange += OnCheckedChange;
-        }
-
-        public override Type TargetType
-        {
-            get { return typeof(bool); }
-        }
-
-        public override MvxBindingMode DefaultMode
-        {
-            get { return MvxBindingMode.TwoWay; }
-        }
-
-        protected override void SetValueImpl(object target, object value)
-        {
-            if (((CompoundButton)target).Checked != (bool)value)
-                ((CompoundButton)target).Checked = (bool)value;
-        }
-
-        private void OnCheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
-        {
-            FireValueChanged(_view.Checked);
-        }
-
-        protected override void Dispose(bool isDisposing)
-        {
-            _view.CheckedChange -= OnCheckedChange;
-            base.Dispose(isDisposing);
-        }
-    }
-
-    // "Visible" shows the view for true and hides it (Gone) otherwise, "Hidden" the other way round; "Visibility" takes ViewStates, or a bool as "Visible" does.
+    // "Visibility" takes ViewStates, or a bool: true shows the view, false hides it (Gone).
     public class MvxViewVisibleTargetBinding : MvxAndroidTargetBinding
     {
-        private readonly bool _inverted;
-
-        public MvxViewVisibleTargetBinding(View view, bool inverted)
+        public MvxViewVisibleTargetBinding(View view)
             : base(view)
         {
-            _inverted = inverted;
         }
 
         public override Type TargetType
@@ -253,7 +208,7 @@ namespace Cirrious.MvvmCross.Binding.Droid.Target
         protected override void SetValueImpl(object target, object value)
         {
             ((View)target).Visibility = value is ViewStates ? (ViewStates)value
-                : (value is bool && (bool)value) != _inverted ? ViewStates.Visible : ViewStates.Gone;
+                : value is bool && (bool)value ? ViewStates.Visible : ViewStates.Gone;
         }
     }
 }

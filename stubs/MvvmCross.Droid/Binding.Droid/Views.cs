@@ -41,14 +41,8 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
         }
     }
 
-    public interface IMvxListItemView
-    {
-        int TemplateId { get; }
-        object DataContext { get; set; }
-    }
-
     // One list item: its template inflated into it with bindings to the item as data context.
-    public class MvxListItemView : FrameLayout, IMvxListItemView, IMvxBindingContextOwner
+    public class MvxListItemView : FrameLayout, IMvxBindingContextOwner
     {
         private readonly IMvxAndroidBindingContext _bindingContext;
 
@@ -200,11 +194,11 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
                 text.Text = dataContext == null ? string.Empty : dataContext.ToString();
                 return text;
             }
-            var itemView = convertView as IMvxListItemView;
+            var itemView = convertView as MvxListItemView;
             if (itemView != null && itemView.TemplateId == templateId)
             {
                 itemView.DataContext = dataContext;
-                return (View)itemView;
+                return itemView;
             }
             return CreateBindableView(dataContext, templateId);
         }
@@ -247,7 +241,7 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
         }
     }
 
-    // A ListView over an IMvxAdapter: ItemsSource and the item template (local:MvxItemTemplate) go to the adapter; item clicks run the ItemClick/ItemLongClick commands with the item.
+    // A ListView over an IMvxAdapter: ItemsSource and the item template (local:MvxItemTemplate) go to the adapter; item clicks run the ItemClick command with the item.
     public class MvxListView : ListView
     {
         private IMvxAdapter _adapter;
@@ -266,7 +260,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             if (adapter != null)
                 Adapter = adapter;
             base.ItemClick += OnItemClick;
-            base.ItemLongClick += OnItemLongClick;
         }
 
         // Setting another adapter hands it the items and template of the one before.
@@ -304,17 +297,9 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
 
         public new ICommand ItemClick { get; set; }
 
-        public new ICommand ItemLongClick { get; set; }
-
         private void OnItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             ExecuteCommandOnItem(ItemClick, e.Position);
-        }
-
-        private void OnItemLongClick(object sender, AdapterView.ItemLongClickEventArgs e)
-        {
-            e.Handled = ItemLongClick != null;
-            ExecuteCommandOnItem(ItemLongClick, e.Position);
         }
 
         // The position counts the header views before the adapter's items.
@@ -328,7 +313,7 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
         }
     }
 
-    // A Spinner over an IMvxAdapter (local:MvxItemTemplate, local:MvxDropDownItemTemplate); a selection runs HandleItemSelected with the item.
+    // A Spinner over an IMvxAdapter (local:MvxItemTemplate, local:MvxDropDownItemTemplate); a selection calls HandleSelected.
     public class MvxSpinner : Spinner
     {
         public MvxSpinner(Context context, IAttributeSet attrs)
@@ -369,19 +354,8 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             set { Adapter.DropDownItemTemplateId = value; }
         }
 
-        public ICommand HandleItemSelected { get; set; }
-
-        public event EventHandler SelectedItemChanged;
-
         protected virtual void HandleSelected(int position)
         {
-            var item = Adapter.GetRawItem(position);
-            var handler = SelectedItemChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-            var command = HandleItemSelected;
-            if (command != null && item != null && command.CanExecute(item))
-                command.Execute(item);
         }
     }
 

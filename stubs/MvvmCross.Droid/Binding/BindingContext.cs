@@ -9,7 +9,6 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
     public interface IMvxBindingContext
     {
         object DataContext { get; set; }
-        event EventHandler DataContextChanged;
         void RegisterBinding(object target, IMvxUpdateableBinding binding);
         void ClearAllBindings();
     }
@@ -33,8 +32,6 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
             _dataContext = dataContext;
         }
 
-        public event EventHandler DataContextChanged;
-
         public object DataContext
         {
             get { return _dataContext; }
@@ -43,17 +40,9 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
                 if (ReferenceEquals(_dataContext, value))
                     return;
                 _dataContext = value;
-                OnDataContextChanged();
+                foreach (var binding in _bindings.ToArray())
+                    binding.Value.DataContext = _dataContext;
             }
-        }
-
-        protected virtual void OnDataContextChanged()
-        {
-            foreach (var binding in _bindings.ToArray())
-                binding.Value.DataContext = _dataContext;
-            var handler = DataContextChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
         }
 
         public void RegisterBinding(object target, IMvxUpdateableBinding binding)
@@ -184,15 +173,15 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
             return this;
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
+        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName)
         {
-            return WithConversion(MvxBindingDescriptionParser.FindConverter(converterName), converterParameter);
+            return WithConversion(MvxBindingDescriptionParser.FindConverter(converterName), null);
         }
 
+        // The callers pass no converter parameter.
         public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter)
         {
             Description.Converter = converter;
-            Description.ConverterParameter = converterParameter;
             return this;
         }
     }

@@ -26,18 +26,14 @@ namespace Cirrious.MvvmCross.Binding
         }
     }
 
-    public enum MvxBindingMode { Default, TwoWay, OneWay, OneWayToSource }
+    public enum MvxBindingMode { TwoWay, OneWay }
 
-    // What one binding joins: a target property name, a source path, an optional converter and fallback.
+    // What one binding joins: a target property name, a source path and an optional converter.
     public class MvxBindingDescription
     {
         public string TargetName { get; set; }
         public string SourcePath { get; set; }
         public IMvxValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
-        public object FallbackValue { get; set; }
-        public bool HasFallback { get; set; }
-        public MvxBindingMode Mode { get; set; }
 
         public override string ToString()
         {
@@ -45,7 +41,7 @@ namespace Cirrious.MvvmCross.Binding
         }
     }
 
-    // Parses MvxBind text: "Target Path[, Converter=Name][, ConverterParameter=X][, FallbackValue=Y][, Mode=TwoWay]; Target2 Path2".
+    // Parses MvxBind text: "Target Path[, Converter=Name]; Target2 Path2".
     public static class MvxBindingDescriptionParser
     {
         public static List<MvxBindingDescription> Parse(string text)
@@ -72,24 +68,8 @@ namespace Cirrious.MvvmCross.Binding
                     var eq = pieces[i].IndexOf('=');
                     if (eq < 0)
                         continue;
-                    var key = pieces[i].Substring(0, eq).Trim();
-                    var value = Unquote(pieces[i].Substring(eq + 1).Trim());
-                    switch (key)
-                    {
-                        case "Converter":
-                            description.Converter = FindConverter(value);
-                            break;
-                        case "ConverterParameter":
-                            description.ConverterParameter = value;
-                            break;
-                        case "FallbackValue":
-                            description.FallbackValue = value;
-                            description.HasFallback = true;
-                            break;
-                        case "Mode":
-                            description.Mode = (MvxBindingMode)Enum.Parse(typeof(MvxBindingMode), value, true);
-                            break;
-                    }
+                    if (pieces[i].Substring(0, eq).Trim() == "Converter")
+                        description.Converter = FindConverter(Unquote(pieces[i].Substring(eq + 1).Trim()));
                 }
                 result.Add(description);
             }
@@ -345,8 +325,7 @@ namespace Cirrious.MvvmCross.Binding
                 MvxTrace.Warning("Failed to create target binding for {0} on {1}", description.TargetName, target == null ? "null" : target.GetType().Name);
                 return;
             }
-            var mode = description.Mode == MvxBindingMode.Default ? _target.DefaultMode : description.Mode;
-            if (mode == MvxBindingMode.TwoWay || mode == MvxBindingMode.OneWayToSource)
+            if (_target.DefaultMode == MvxBindingMode.TwoWay)
                 _target.ValueChanged += OnTargetValueChanged;
         }
 
@@ -362,27 +341,19 @@ namespace Cirrious.MvvmCross.Binding
 
         private void UpdateTarget()
         {
-            if (_target == null || _description.Mode == MvxBindingMode.OneWayToSource)
-                return;
             object value;
-            if (!_source.TryGetValue(out value))
-            {
-                if (!_description.HasFallback)
-                    return;
-                value = _description.FallbackValue;
-            }
-            else if (_description.Converter != null)
+            if (_target == null || !_source.TryGetValue(out value))
+                return;
+            if (_description.Converter != null)
             {
                 try
                 {
-                    value = _description.Converter.Convert(value, _target.TargetType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+                    value = _description.Converter.Convert(value, _target.TargetType, null, CultureInfo.CurrentUICulture);
                 }
                 catch (Exception e)
                 {
                     MvxTrace.Warning("Converter failed for {0}: {1}", _description, e.Message);
-                    if (!_description.HasFallback)
-                        return;
-                    value = _description.FallbackValue;
+                    return;
                 }
             }
             try
@@ -408,7 +379,7 @@ namespace Cirrious.MvvmCross.Binding
             {
                 var value = e.Value;
                 if (_description.Converter != null)
-                    value = _description.Converter.ConvertBack(value, _source.LeafType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+                    value = _description.Converter.ConvertBack(value, _source.LeafType, null, CultureInfo.CurrentUICulture);
                 _source.SetValue(value);
             }
             catch (Exception ex)

@@ -77,17 +77,12 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target
             var target = Target;
             if (target == null)
                 return;
-            var safe = MakeSafeValue(value);
+            var safe = MvxReflection.MakeSafe(value, TargetType);
             IMvxMainThreadDispatcher dispatcher;
             if (MvxSafe.TryResolve(out dispatcher))
                 dispatcher.RequestMainThreadAction(() => SetValueImpl(target, safe));
             else
                 SetValueImpl(target, safe);
-        }
-
-        protected virtual object MakeSafeValue(object value)
-        {
-            return MvxReflection.MakeSafe(value, TargetType);
         }
 
         protected abstract void SetValueImpl(object target, object value);

@@ -15,14 +15,8 @@ namespace Cirrious.MvvmCross.Droid.Fragging
 
 namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
 {
-    public interface IMvxFragmentView : IMvxBindingContextOwner
-    {
-        object DataContext { get; set; }
-        IMvxViewModel ViewModel { get; set; }
-    }
-
     // The binding context inflates with the inflater given to OnCreateView (the activity's before that).
-    public class MvxFragment : Android.Support.V4.App.Fragment, IMvxFragmentView, IMvxLayoutInflater
+    public class MvxFragment : Android.Support.V4.App.Fragment, IMvxBindingContextOwner, IMvxLayoutInflater
     {
         private LayoutInflater _inflater;
 

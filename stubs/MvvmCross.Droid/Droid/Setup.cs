@@ -108,10 +108,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
             InitializeLastChance();
         }
 
-        protected virtual IMvxIoCProvider CreateIocProvider()
-        {
-            return new MvxSimpleIoCContainer(null);
-        }
+        protected abstract IMvxIoCProvider CreateIocProvider();
 
         protected virtual void InitializeFirstChance()
         {

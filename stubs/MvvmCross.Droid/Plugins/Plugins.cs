@@ -27,18 +27,9 @@ using Newtonsoft.Json;
 
 namespace Cirrious.MvvmCross.Plugins.DownloadCache.Droid
 {
+    // The app's Setup always gives one.
     public class MvxDownloadCacheConfiguration : IMvxPluginConfiguration
     {
-        public MvxDownloadCacheConfiguration()
-        {
-            CacheName = "Pictures.MvvmCross";
-            MaxFiles = 500;
-            MaxFileAge = TimeSpan.FromDays(7);
-            MaxInMemoryFiles = 30;
-            MaxInMemoryBytes = 4000000;
-            MaxConcurrentDownloads = 30;
-        }
-
         public string CacheName { get; set; }
         public string CacheFolderPath { get; set; }
         public int MaxFiles { get; set; }
@@ -59,10 +50,7 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache.Droid
 
         public void Load()
         {
-            var configuration = _configuration ?? new MvxDownloadCacheConfiguration();
-            if (configuration.CacheFolderPath == null)
-                configuration.CacheFolderPath = Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext.CacheDir.AbsolutePath;
-            var cache = new MvxImageCache(configuration);
+            var cache = new MvxImageCache(_configuration);
             Mvx.RegisterSingleton<IMvxImageCache<Bitmap>>(cache);
             Mvx.RegisterType<Cirrious.CrossCore.Core.IMvxImageHelper<Bitmap>, MvxDynamicImageHelper>();
         }

@@ -81,8 +81,6 @@ namespace Cirrious.CrossCore.Exceptions
 {
     public class MvxException : Exception
     {
-        public MvxException() { }
-        public MvxException(string message) : base(message) { }
         public MvxException(string messageFormat, params object[] messageFormatArguments)
             : base(string.Format(messageFormat, messageFormatArguments)) { }
         public MvxException(Exception innerException, string messageFormat, params object[] formatArguments)
@@ -91,7 +89,6 @@ namespace Cirrious.CrossCore.Exceptions
 
     public class MvxIoCResolveException : MvxException
     {
-        public MvxIoCResolveException(string message) : base(message) { }
         public MvxIoCResolveException(string messageFormat, params object[] messageFormatArguments)
             : base(messageFormat, messageFormatArguments) { }
         public MvxIoCResolveException(Exception innerException, string messageFormat, params object[] formatArguments)
@@ -124,7 +121,8 @@ namespace Cirrious.CrossCore.IoC
     {
     }
 
-    public class MvxSimpleIoCContainer : MvxSingleton<IMvxIoCProvider>, IMvxIoCProvider
+    // The app's container derives from it and fills the constructor parameters.
+    public abstract class MvxSimpleIoCContainer : MvxSingleton<IMvxIoCProvider>, IMvxIoCProvider
     {
         // A registration: how to get the object, and whether it is one shared instance.
         private sealed class Resolver
@@ -256,23 +254,7 @@ namespace Cirrious.CrossCore.IoC
             throw failure;
         }
 
-        protected virtual List<object> GetIoCParameterValues(Type type, ConstructorInfo firstConstructor)
-        {
-            var parameters = new List<object>();
-            foreach (var parameterInfo in firstConstructor.GetParameters())
-            {
-                object parameterValue;
-                if (!TryResolve(parameterInfo.ParameterType, out parameterValue))
-                {
-                    if (!parameterInfo.IsOptional)
-                        throw new MvxIoCResolveException("Failed to resolve parameter for parameter {0} of type {1} when creating {2}",
-                            parameterInfo.Name, parameterInfo.ParameterType.Name, type.FullName);
-                    parameterValue = Type.Missing;
-                }
-                parameters.Add(parameterValue);
-            }
-            return parameters;
-        }
+        protected abstract List<object> GetIoCParameterValues(Type type, ConstructorInfo firstConstructor);
     }
 
     public static class MvxTypeExtensions

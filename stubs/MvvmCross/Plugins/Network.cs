@@ -174,13 +174,11 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
         public MvxJsonRestRequest(Uri uri, string verb = "POST", string accept = "application/json", string tag = null)
             : base(uri, verb, accept, tag)
         {
-            JsonConverterProvider = () => Mvx.Resolve<IMvxJsonConverter>();
         }
 
         public T Body { get; set; }
-        public Func<IMvxJsonConverter> JsonConverterProvider { get; set; }
 
-        protected override string BodyText { get { return Body == null ? null : JsonConverterProvider().SerializeObject(Body); } }
+        protected override string BodyText { get { return Body == null ? null : Mvx.Resolve<IMvxJsonConverter>().SerializeObject(Body); } }
     }
 
     public class MvxMultiPartFormRestRequest : MvxRestRequest
@@ -298,7 +296,6 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
 
     public interface IMvxJsonRestClient
     {
-        Func<IMvxJsonConverter> JsonConverterProvider { get; set; }
         IMvxAbortable MakeRequestFor<T>(MvxRestRequest restRequest, Action<MvxDecodedRestResponse<T>> successAction, Action<Exception> errorAction);
     }
 
@@ -395,13 +392,6 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
 
     public class MvxJsonRestClient : MvxRestClient, IMvxJsonRestClient
     {
-        public MvxJsonRestClient()
-        {
-            JsonConverterProvider = () => Mvx.Resolve<IMvxJsonConverter>();
-        }
-
-        public Func<IMvxJsonConverter> JsonConverterProvider { get; set; }
-
         public IMvxAbortable MakeRequestFor<T>(MvxRestRequest restRequest, Action<MvxDecodedRestResponse<T>> successAction, Action<Exception> errorAction)
         {
             return MakeRequest(restRequest, response =>
@@ -427,7 +417,7 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
                 Tag = response.Tag,
                 StatusCode = response.StatusCode,
                 CookieCollection = response.CookieCollection,
-                Result = JsonConverterProvider().DeserializeObject<T>(response.ReadToEnd())
+                Result = Mvx.Resolve<IMvxJsonConverter>().DeserializeObject<T>(response.ReadToEnd())
             };
         }
     }

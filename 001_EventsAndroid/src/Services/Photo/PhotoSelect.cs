@@ -2,16 +2,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
-using Android.Graphics;
 using Android.OS;
 using Cirrious.CrossCore.Droid.Platform;
-using Events.Android.Utils;
 
 namespace Events.Android.Services.Photo
 {
     internal sealed class PhotoSelect
     {
-        private const int JpegQuality = 90;
         private readonly Context _context;
 
         public PhotoSelect(Context context)
@@ -55,35 +52,13 @@ namespace Events.Android.Services.Photo
         }
 
         /// <summary>
-        /// Lets the user pick a photo under the given dialog title and opens it for upload. A
-        /// positive width and height bound the picture, which is then stored as JPEG; -1 keeps it
-        /// as it is.
+        /// Lets the user pick a photo under the given dialog title and opens it for upload; the
+        /// only caller asks for the picture as it is (-1, -1).
         /// </summary>
         public static async Task<PhotoUpload> SelectAndUploadAsync(Activity activity, string title, int width, int height)
         {
             var photo = await new PhotoSelect(activity).SelectAsync(title).ConfigureAwait(false);
-            if (width > 0 && height > 0)
-            {
-                Shrink(photo.File, width, height);
-            }
             return new PhotoUpload(photo);
-        }
-
-        private static void Shrink(string file, int width, int height)
-        {
-            var options = new BitmapFactory.Options { InJustDecodeBounds = true };
-            BitmapFactory.DecodeFile(file, options);
-            options.InSampleSize = BitmapUtils.CalculateInSampleSize(options, width, height);
-            options.InJustDecodeBounds = false;
-            using (var bitmap = BitmapFactory.DecodeFile(file, options))
-            {
-                if (bitmap == null)
-                    return;
-                using (var stream = System.IO.File.Create(file))
-                {
-                    bitmap.Compress(Bitmap.CompressFormat.Jpeg, JpegQuality, stream);
-                }
-            }
         }
     }
 }
