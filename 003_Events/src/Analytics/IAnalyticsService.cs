@@ -25,7 +25,6 @@ namespace Events.Analytics
         void TrackSpeakerDetailsViewed(string fromScreen, string speakerName);
         /// <summary>
         /// The logged-in state is passed as a string, not a bool.
-        /// isLoggedIn is passed as a string, not a bool.
         /// </summary>
         void TrackQuestionSent(string isLoggedIn, string sessionTitle);
         void TrackAlertPushNotificationViewed();
@@ -53,7 +52,6 @@ namespace Events.Analytics
         void TrackSessionDetailsViewedEvent(string fromScreen, string sessionTitle);
         /// <summary>
         /// The flag reports whether the list was empty when it was viewed.
-        /// empty reports whether the Now On list had no sessions.
         /// </summary>
         void TrackNowOnViewedEventActive(bool empty);
         void TrackNowOnViewedEventInactive(bool empty);

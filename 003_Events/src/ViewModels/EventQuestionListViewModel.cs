@@ -533,25 +533,25 @@ namespace Events.ViewModels
 				{
 					// The place is found on the main thread, after the removals queued above.
 					InvokeOnMainThread(() => {
-					bool added = false;
+						bool added = false;
 
-					// Each new item goes before the first item with a later Timestamp, so the list
-					// stays in ascending time order. Example: timestamps 10, 20, 30 and a new 25
-					// give an insert at index 2.
-					for (int i = 0; i < this.Items.Count; ++i)
-					{
-						if (Items[i].Model.Timestamp > item.Model.Timestamp)
+						// Each new item goes before the first item with a later Timestamp, so the list
+						// stays in ascending time order. Example: timestamps 10, 20, 30 and a new 25
+						// give an insert at index 2.
+						for (int i = 0; i < this.Items.Count; ++i)
 						{
-							this.Items.Insert(i, item);
-							added = true;
-							break;
+							if (Items[i].Model.Timestamp > item.Model.Timestamp)
+							{
+								this.Items.Insert(i, item);
+								added = true;
+								break;
+							}
 						}
-					}
 
-					if (!added)
-					{
-						this.Items.Add(item);
-					}
+						if (!added)
+						{
+							this.Items.Add(item);
+						}
 					});
 
 					++addItemsCount;

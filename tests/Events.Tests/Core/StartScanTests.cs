@@ -1,21 +1,20 @@
-using System.Threading;
-using Events.Logging;
+using Cirrious.CrossCore;
 using Events.ViewModels;
 using Xunit;
 
 namespace Events.Tests.Core
 {
+    /// <summary>The PIN screen's view model, built with the services that the app's Setup registers.</summary>
+    [Collection("Android host")]
     public class StartScanTests
     {
         private static StartScanViewModel OpenByPin(string pin)
         {
-            TestApp.Start();
-            // Only the logger is used until the PIN has been checked and sent.
-            var viewModel = new StartScanViewModel(null, null, null, LoggerFactory.Create<StartScanTests>(), null, null, null);
+            Phone.ToMenu();
+            var viewModel = Mvx.IocConstruct<StartScanViewModel>();
             viewModel.PinCode = pin;
             viewModel.OpenByPinCommand.Execute(null);
-            for (var i = 0; i < 500 && viewModel.PinCodeErrorMessage == null; i++)
-                Thread.Sleep(20);
+            Phone.Until(() => viewModel.PinCodeErrorMessage != null);
             return viewModel;
         }
 
@@ -34,6 +33,7 @@ namespace Events.Tests.Core
             // 1, 1^2=3, 3^3=0, 0^4=4, 4^5=1: the check digit is 1. No server answers here.
             var viewModel = OpenByPin("123451");
 
+            Assert.Equal(StartScanViewModel.OpenConferenceStage.Idle, viewModel.OpeningStage);
             Assert.Equal(Strings.Error_Preview_ConferenceNotFound, viewModel.PinCodeErrorMessage);
         }
     }
