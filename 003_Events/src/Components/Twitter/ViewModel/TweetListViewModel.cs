@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -30,11 +31,12 @@ namespace Events.Components.Twitter.ViewModel
 
 		/// <summary>
 		/// Refresh flags are kept per service, so a fetch still running on one tab does not block
-		/// or show as refreshing on the other.
+		/// or show as refreshing on the other. Failed requests of both tabs read and set them on
+		/// worker threads at once, so they are concurrent dictionaries.
 		/// </summary>
-		private volatile IDictionary<ITwitterService, bool> _isRefreshingHead = new Dictionary<ITwitterService, bool>();
+		private volatile IDictionary<ITwitterService, bool> _isRefreshingHead = new ConcurrentDictionary<ITwitterService, bool>();
 
-		private volatile IDictionary<ITwitterService, bool> _isRefreshingTail = new Dictionary<ITwitterService, bool>();
+		private volatile IDictionary<ITwitterService, bool> _isRefreshingTail = new ConcurrentDictionary<ITwitterService, bool>();
 
 		private bool _isNetworkUnReachable;
 
