@@ -117,7 +117,7 @@ namespace Events.Launcher
 
         static void Print(View v, int depth)
         {
-            var line = new string(' ', depth * 2) + v.GetType().Name + IdPart(v) + TextPart(v);
+            var line = new string(' ', depth * 2) + v.GetType().Name + IdPart(v) + TextPart(v) + (v.Enabled ? "" : " [disabled]");
             if (v.Visibility != ViewStates.Visible)
             {
                 Console.WriteLine(line + (v.Visibility == ViewStates.Gone ? " [gone]" : " [invisible]"));
@@ -133,7 +133,8 @@ namespace Events.Launcher
             }
             Console.WriteLine(line);
             var group = v as ViewGroup;
-            for (int i = 0; group != null && i < group.ChildCount; i++) Print(group.GetChildAt(i), depth + 1);
+            for (int i = 0; group != null && i < group.ChildCount; i++)
+                if (!OffScreen(group.GetChildAt(i))) Print(group.GetChildAt(i), depth + 1);
         }
 
         static string IdPart(View v)
@@ -175,7 +176,15 @@ namespace Events.Launcher
             yield return v;
             var g = v as ViewGroup;
             for (int i = 0; g != null && i < g.ChildCount; i++)
-                foreach (var c in Descendants(g.GetChildAt(i))) yield return c;
+                if (!OffScreen(g.GetChildAt(i)))
+                    foreach (var c in Descendants(g.GetChildAt(i))) yield return c;
+        }
+
+        // A ViewPager shows its current page; the pages either side stand off the screen.
+        static bool OffScreen(View v)
+        {
+            var pager = v.Parent as global::Android.Support.V4.View.ViewPager;
+            return pager != null && (v.Right <= 0 || v.Left >= pager.Width);
         }
 
         // ---- the user's touches ----
@@ -218,7 +227,8 @@ namespace Events.Launcher
             Console.WriteLine("! no view '" + target + "' on the screen");
         }
 
-        // A swipe over a scrolling view by dx, dy pixels; a list's drag otherwise.
+        // A swipe over a scrolling view by dx, dy pixels (over a ViewPager, a finger moving the other way, which turns its
+        // page); a list's drag otherwise.
         static void Scroll(string args)
         {
             var parts = args.Split(' ');
@@ -226,7 +236,8 @@ namespace Events.Launcher
             if (parts.Length < 3 || !int.TryParse(parts[1], out dx) || !int.TryParse(parts[2], out dy)) { Drag(args); return; }
             var view = Find(parts[0]);
             if (view == null) { Console.WriteLine("! no view '" + parts[0] + "' on the screen"); return; }
-            view.ScrollBy(dx, dy);
+            if (view is global::Android.Support.V4.View.ViewPager) Swipe(view, view.Width / 2, view.Height / 2, -dx, -dy);
+            else view.ScrollBy(dx, dy);
         }
 
         static void Item(string args)
@@ -237,18 +248,22 @@ namespace Events.Launcher
             var n = int.Parse(parts[1]);
             var child = list.GetChildAt(n);
             if (child == null) { Console.WriteLine("! the list has no item " + n); return; }
-            // A finger on the item reaches the first clickable view in it, else the list's item click.
-            var inner = Descendants(child).Skip(1).FirstOrDefault(v => v.Clickable && v.IsShown);
-            if (!(inner ?? child).PerformClick()) list.PerformItemClick(child, n, list.GetItemIdAtPosition(n));
+            // A finger on the middle of the row: the view there that takes taps (the row's own layout when it takes them),
+            // else the row itself, which is the list's item click.
+            float x = child.Left + child.Width / 2, y = child.Top + child.Height / 2;
+            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y, 0));
         }
 
-        // The tap goes to the view, or the nearest parent that takes taps, or else a child that does.
+        // The tap goes to the view, or the nearest parent that takes taps, or else a child that does; a disabled one
+        // takes it and does nothing.
         static void Click(View view)
         {
             var target = view;
             while (target != null && !target.Clickable) target = target.Parent as View;
             target = target ?? Descendants(view).FirstOrDefault(v => v.Clickable && v.IsShown);
-            if (target == null || !target.PerformClick()) Console.WriteLine("(nothing happens)");
+            if (target != null && !target.Enabled) Console.WriteLine("(it is disabled: nothing happens)");
+            else if (target == null || !target.PerformClick()) Console.WriteLine("(nothing happens)");
         }
 
         // A finger drags the list: "pull" down a third of the screen from its top edge; "end" ("top") up (down) until its
@@ -265,10 +280,16 @@ namespace Events.Launcher
             else if (parts[1] == "end") dy = last == null ? 0 : Math.Min(0, list.Height - list.PaddingBottom - last.Bottom);
             else dy = first == null ? 0 : Math.Max(0, list.PaddingTop - first.Top);
             if (dy == 0 && parts[1] != "pull") { Console.WriteLine("(the list does not move)"); return; }
-            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+            Swipe(list, x, y, 0, dy);
+        }
+
+        // A finger put down at x, y on the view and moved by dx, dy in ten steps.
+        static void Swipe(View view, float x, float y, float dx, float dy)
+        {
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
             for (int i = 1; i <= 10; i++)
-                list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x, y + dy * i / 10, 0));
-            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y + dy, 0));
+                view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * i / 10, y + dy * i / 10, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0));
         }
 
         static void Type(string args)

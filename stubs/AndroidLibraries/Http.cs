@@ -13,9 +13,13 @@ namespace AndroidLibraries
 		/// <summary>
 		/// Sends one request and returns the response body. When EVENTS_SERVER is set the request goes there, with the
 		/// original host in the Host header; HTTP and network failures surface as the WebException that HttpWebRequest throws.
+		/// While the phone's network is off (AndroidHost.SetOnline), it fails as for a host that doesn't resolve.
 		/// </summary>
 		public static async Task<string> SendAsync(string method, Uri uri, string contentType, string body, IDictionary<string, string> headers)
 		{
+			bool offline;
+			if (AppContext.TryGetSwitch(Android.App.AndroidHost.OfflineSwitch, out offline) && offline)
+				throw new WebException("Name or service not known (" + uri.Host + ":" + uri.Port + ")", WebExceptionStatus.NameResolutionFailure);
 			var server = Environment.GetEnvironmentVariable("EVENTS_SERVER");
 			var target = string.IsNullOrEmpty(server) ? uri : new Uri(new Uri(server), uri.PathAndQuery);
 			var request = (HttpWebRequest)WebRequest.Create(target);

@@ -67,10 +67,13 @@ namespace Events.Tests
             Click(Shown().OfType<TextView>().First(t => t.Text == text));
         }
 
-        /// <summary>A finger on a list row: the first view in the row's own layout that takes taps, else the row.</summary>
+        /// <summary>A finger on the middle of a list row: the view there that takes taps, else the row (the list's item click).</summary>
         public static void TapRow(View row)
         {
-            (Descendants(row).Skip(1).FirstOrDefault(v => v.Clickable && v.IsShown) ?? row).PerformClick();
+            var list = (View)row.Parent;
+            float x = row.Left + row.Width / 2, y = row.Top + row.Height / 2;
+            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y, 0));
         }
 
         /// <summary>Back to the conference screen; the app's icon starts it when it is closed.</summary>

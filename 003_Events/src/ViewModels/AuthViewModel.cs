@@ -94,9 +94,11 @@ namespace Events.ViewModels
                 _userName = value;
 
                 RaisePropertyChanged(() => UserName);
-                // CanSignUp depends on UserName, so it must be re-notified whenever the name
-                // changes.
+                // CanSignUp and the sign-up command depend on UserName, so they must be
+                // re-notified whenever the name changes.
                 RaisePropertyChanged(() => CanSignUp);
+                if (_canSignUpCommand != null)
+                    _canSignUpCommand.RaiseCanExecuteChanged();
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content.PM: the package manager knows only this app (version from AndroidManifest.xml) and resolves intents through the host.
+// Stand-in for Android.Content.PM: the package manager knows this app (version from AndroidManifest.xml) and the other apps that EVENTS_PHONE_APPS names, and resolves intents through the host.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -53,14 +53,16 @@ namespace Android.Content.PM
             public NameNotFoundException(string name) : base(name) { }
         }
 
+        // Other apps are installed when EVENTS_PHONE_APPS names their packages, comma-separated (e.g. com.facebook.katana).
         public PackageInfo GetPackageInfo(string packageName, [Android.Runtime.GeneratedEnum] PackageInfoFlags flags)
         {
-            if (packageName != AndroidHost.PackageName) throw new NameNotFoundException(packageName);
+            var other = packageName != AndroidHost.PackageName;
+            if (other && Array.IndexOf((Environment.GetEnvironmentVariable("EVENTS_PHONE_APPS") ?? "").Split(','), packageName) < 0) throw new NameNotFoundException(packageName);
             return new PackageInfo
             {
                 PackageName = packageName,
-                VersionCode = AndroidHost.VersionCode,
-                VersionName = AndroidHost.VersionName,
+                VersionCode = other ? 0 : AndroidHost.VersionCode,
+                VersionName = other ? null : AndroidHost.VersionName,
                 ApplicationInfo = new ApplicationInfo { PackageName = packageName },
             };
         }

@@ -53,8 +53,7 @@ namespace Android.Net
     {
         public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
         internal static readonly ConnectivityManager Instance = new ConnectivityManager();
-        internal bool Online = true;
-        public NetworkInfo ActiveNetworkInfo { get { return Online ? new NetworkInfo { IsConnected = true } : null; } }
+        public NetworkInfo ActiveNetworkInfo { get { bool offline; return AppContext.TryGetSwitch(AndroidHost.OfflineSwitch, out offline) && offline ? null : new NetworkInfo { IsConnected = true }; } }
         protected override void Dispose(bool disposing) { }
     }
 }
@@ -70,10 +69,13 @@ namespace Android.App
 {
     public static partial class AndroidHost
     {
+        // The process-wide switch that the stand-ins' HTTP senders read: while it is on, they fail as with no network.
+        public const string OfflineSwitch = "Events.PhoneOffline";
+
         // Switches the phone's network on or off and sends CONNECTIVITY_CHANGE, as the system would.
         public static void SetOnline(bool online)
         {
-            Android.Net.ConnectivityManager.Instance.Online = online;
+            AppContext.SetSwitch(OfflineSwitch, !online);
             SendSystemBroadcast(new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
         }
     }

@@ -116,14 +116,39 @@ namespace Android.Support.V4.View
             return -1;
         }
 
+        // The pages stand side by side, a pager's width apart, scrolled so that the current one fills the pager.
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             if (!laidOut && adapter != null) { laidOut = true; Populate(); }
-            base.OnLayout(changed, l, t, r, b);
+            for (int i = 0; i < ChildCount; i++)
+            {
+                var c = GetChildAt(i);
+                var x = PaddingLeft + (PositionOf(c) - current) * (r - l);
+                c.Layout(x, PaddingTop, x + c.MeasuredWidth, PaddingTop + c.MeasuredHeight);
+            }
         }
 
-        public override bool OnInterceptTouchEvent(MotionEvent ev) { return false; }
-        public override bool OnTouchEvent(MotionEvent e) { return false; }
+        // A finger's sideways drag past the touch slop is the pager's (its pages get no tap); let go past half the pager's
+        // width, it turns to the neighbouring page through SetCurrentItem: the adapter's update, then PageSelected.
+        const int TouchSlop = 24;
+        float motionX;
+        bool dragging;
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev) { var was = dragging; Track(ev); return was || dragging; }
+        public override bool OnTouchEvent(MotionEvent e) { Track(e); return true; }
+
+        void Track(MotionEvent e)
+        {
+            var x = e.GetX();
+            if (e.ActionMasked == MotionEventActions.Down) { motionX = x; dragging = false; }
+            else if (e.ActionMasked == MotionEventActions.Move) dragging |= Math.Abs(x - motionX) > TouchSlop;
+            else if (dragging)
+            {
+                dragging = false;
+                if (Math.Abs(x - motionX) > Width / 2) SetCurrentItem(current + (x < motionX ? 1 : -1), true);
+            }
+        }
+
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
             base.AddView(child, index, @params ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));

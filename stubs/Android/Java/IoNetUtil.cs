@@ -73,7 +73,8 @@ namespace Java.Net
     }
 
     // Sends the request with HttpClient. When EVENTS_SERVER is set, the request goes to that address instead, keeping the
-    // original host in the Host header so that the server stand-in can route by it.
+    // original host in the Host header so that the server stand-in can route by it. While the phone's network is off
+    // (AndroidHost.SetOnline), it fails as for a host that doesn't resolve.
     public class HttpURLConnection : URLConnection
     {
         static readonly HttpClient client = new HttpClient();
@@ -99,6 +100,9 @@ namespace Java.Net
             foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
             try
             {
+                bool offline;
+                if (AppContext.TryGetSwitch(Android.App.AndroidHost.OfflineSwitch, out offline) && offline)
+                    throw new HttpRequestException(HttpRequestError.NameResolutionError, "Name or service not known (" + target.Host + ":" + target.Port + ")");
                 response = client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult();
             }
             catch (HttpRequestException e)

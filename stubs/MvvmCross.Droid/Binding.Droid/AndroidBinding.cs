@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Input;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -129,13 +130,15 @@ namespace Cirrious.MvvmCross.Binding.Droid
         }
     }
 
-    // The bindings the layouts use that reflection alone does not give: two-way text, visibility from ViewStates or bool.
+    // The bindings the layouts use that reflection alone does not give: two-way text, visibility from ViewStates or bool,
+    // a click that keeps the view enabled as its command can execute.
     public static class MvxAndroidTargetBindings
     {
         public static void Register(IMvxTargetBindingFactoryRegistry registry)
         {
             registry.RegisterCustomBindingFactory<TextView>("Text", v => new MvxTextViewTextTargetBinding(v));
             registry.RegisterCustomBindingFactory<View>("Visibility", v => new MvxViewVisibleTargetBinding(v));
+            registry.RegisterCustomBindingFactory<View>("Click", v => new MvxViewClickBinding(v));
         }
     }
 }
@@ -188,6 +191,43 @@ namespace Cirrious.MvvmCross.Binding.Droid.Target
         {
             if (_view is EditText)
                 _view.TextChanged -= OnTextChanged;
+            base.Dispose(isDisposing);
+        }
+    }
+
+    // "Click" executes the command, and keeps the view's Enabled in step with the command's CanExecute: when it is set
+    // (no command: disabled) and on each CanExecuteChanged.
+    public class MvxViewClickBinding : MvxEventTargetBinding
+    {
+        private readonly View _view;
+        private ICommand _command;
+
+        public MvxViewClickBinding(View view)
+            : base(view, typeof(View).GetEvent("Click"))
+        {
+            _view = view;
+        }
+
+        public override void SetValue(object value)
+        {
+            base.SetValue(value);
+            if (_command != null)
+                _command.CanExecuteChanged -= OnCanExecuteChanged;
+            _command = value as ICommand;
+            if (_command != null)
+                _command.CanExecuteChanged += OnCanExecuteChanged;
+            OnCanExecuteChanged(this, EventArgs.Empty);
+        }
+
+        private void OnCanExecuteChanged(object sender, EventArgs e)
+        {
+            _view.Enabled = _command != null && _command.CanExecute(null);
+        }
+
+        protected override void Dispose(bool isDisposing)
+        {
+            if (_command != null)
+                _command.CanExecuteChanged -= OnCanExecuteChanged;
             base.Dispose(isDisposing);
         }
     }

@@ -300,7 +300,8 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
     }
 
     // Callbacks run on a worker thread. A failed connection or an error status reaches the error callback
-    // as a WebException, as it did from the platform's HttpWebRequest.
+    // as a WebException, as it did from the platform's HttpWebRequest. While the phone's network is off (the
+    // "Events.PhoneOffline" switch that the Android host sets), every request fails as for a host that doesn't resolve.
     public class MvxRestClient : IMvxRestClient
     {
         private sealed class Abortable : IMvxAbortable
@@ -360,6 +361,9 @@ namespace Cirrious.MvvmCross.Plugins.Network.Rest
                 HttpResponseMessage response;
                 try
                 {
+                    bool offline;
+                    if (AppContext.TryGetSwitch("Events.PhoneOffline", out offline) && offline)
+                        throw new HttpRequestException(HttpRequestError.NameResolutionError, "Name or service not known (" + restRequest.Uri.Host + ":" + restRequest.Uri.Port + ")");
                     response = await client.SendAsync(message, cancellationToken).ConfigureAwait(false);
                 }
                 catch (HttpRequestException exception)

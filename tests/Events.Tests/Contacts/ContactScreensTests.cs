@@ -48,7 +48,9 @@ namespace Events.Tests.Contacts
             Assert.Equal(2, sections.GetPositionForSection(2));
             Assert.Equal(2, sections.GetSectionForPosition(3));
 
-            Tap("Anna Petrova");
+            // A finger on her row, not on its favourite star.
+            TapRow(list.GetChildAt(1));
+            AndroidHost.RunUntilIdle();
             Assert.IsType<SpeakerView>(Page());
             var card = Texts(Page().View).ToList();
             Assert.Contains("Speaker", card);
@@ -57,6 +59,7 @@ namespace Events.Tests.Contacts
             Assert.Equal(2, Descendants(Page().View).OfType<ListView>().Single().ChildCount);
             var intents = AndroidHost.ExternalIntents.Count;
             // Her e-mail's domain fails the card's address check, so mail stays off.
+            Assert.False(Shown().First(v => v.Id == Resource.Id.contact_list_email_icon).Enabled);
             TapId(Resource.Id.contact_list_email_icon);
             Tap("anna_dev");
             var sent = AndroidHost.ExternalIntents.Skip(intents).Single();

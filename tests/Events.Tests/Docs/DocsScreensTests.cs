@@ -194,16 +194,27 @@ namespace Events.Tests.Docs
             using (var server = new DocsServer())
             {
                 for (var i = 1; i <= 3; i++)
-                    server.Files["/event-1001/media/gallery" + i + ".png"] = DocsServer.Png(4, 3);
+                    server.Files["/event-1001/media/gallery" + i + ".png"] = DocsServer.Png(i, 3);
                 Phone.Menu("Gallery");
                 var view = Phone.Page().View;
                 Assert.True(view.FindViewById(Resource.Id.viewPagerIndicator).IsShown);
                 var pager = (global::Android.Support.V4.View.ViewPager)view.FindViewById(Resource.Id.viewPager);
-                var first = (ViewGroup)pager.GetChildAt(0);
-                Assert.Equal(new[] { "Registration desk" }, Phone.Texts(first));
-                var image = Assert.IsType<ImageViewTouch>(first.FindViewById(Resource.Id.ImageView));
-                Assert.True(Phone.Until(() => image.Drawable is BitmapDrawable));
-                Assert.False(first.FindViewById(Resource.Id.ProgressBar).IsShown);
+                var descriptions = new[] { "Registration desk", "Opening keynote", "Afterparty" };
+                for (var i = 0; i < 3; i++)
+                {
+                    // The page on the screen, then a finger swiping left to the next.
+                    var page = (ViewGroup)Enumerable.Range(0, pager.ChildCount).Select(pager.GetChildAt).Single(p => p.Left == 0);
+                    Assert.Equal(new[] { descriptions[i] }, Phone.Texts(page));
+                    var image = Assert.IsType<ImageViewTouch>(page.FindViewById(Resource.Id.ImageView));
+                    Assert.True(Phone.Until(() => image.Drawable is BitmapDrawable));
+                    Assert.Equal(i + 1, ((BitmapDrawable)image.Drawable).Bitmap.Width);
+                    Assert.False(page.FindViewById(Resource.Id.ProgressBar).IsShown);
+                    pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 900, 100, 0));
+                    pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, 500, 100, 0));
+                    pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 100, 100, 0));
+                    AndroidHost.RunUntilIdle();
+                }
+                Assert.Equal(2, pager.CurrentItem);
             }
         }
     }

@@ -31,6 +31,7 @@ namespace Events.Tests.News
 
         public void Dispose()
         {
+            AndroidHost.SetOnline(true);
             _server.Dispose();
         }
 
@@ -82,16 +83,11 @@ namespace Events.Tests.News
             AndroidHost.RunUntilIdle(300);
         }
 
-        private void Online(bool online)
-        {
-            Environment.SetEnvironmentVariable("EVENTS_SERVER", online ? _server.Address : "http://127.0.0.1:" + ServerStandIn.FreePort());
-        }
-
         // The first visit to the news screen in the app's run: the services' caches are empty.
         [Fact]
-        public void TheNewsScreenShowsPullsAndPagesTheTweetsAndKeepsThemWhenTheServerIsGone()
+        public void TheNewsScreenShowsPullsAndPagesTheTweetsAndKeepsThemOffline()
         {
-            Online(false);
+            AndroidHost.SetOnline(false);
             var activity = Phone.ToMenu();
             var crashes = AndroidHost.Crashes.Count;
             Choose((AdapterView)activity.FindViewById(Resource.Id.NavigationMenuList), "News");
@@ -102,7 +98,7 @@ namespace Events.Tests.News
 
             lock (_ids)
                 _ids.AddRange(Enumerable.Range(1, 25).Select(i => (long)i));
-            Online(true);
+            AndroidHost.SetOnline(true);
             Drag(list, 1, 600);
             Assert.Equal(Enumerable.Range(6, PageSize).Reverse().Select(i => "Tweet " + i), Rows(list));
             Assert.False(message.IsShown);
@@ -121,8 +117,8 @@ namespace Events.Tests.News
             Assert.Equal(Intent.ActionView, page.Action);
             Assert.Equal("https://twitter.com/devconf", page.DataString);
 
-            // Without the server, the other tab has nothing to show, and this one still has all.
-            Online(false);
+            // Offline, the other tab has nothing to show, and this one still has all.
+            AndroidHost.SetOnline(false);
             var tabs = Phone.Descendants(activity.Window.DecorView).OfType<ColoredSpinner>().Single();
             Choose(tabs, "#devconf2026");
             Assert.Equal(0, list.Count);

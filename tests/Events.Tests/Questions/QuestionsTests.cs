@@ -106,6 +106,7 @@ namespace Events.Tests.Questions
         {
             while (!view.Clickable)
                 view = (View)view.Parent;
+            Assert.True(view.Enabled, "a finger on a disabled view does nothing");
             view.PerformClick();
             Phone.Settle();
         }
@@ -183,7 +184,20 @@ namespace Events.Tests.Questions
             OpenQuestions(102);
             Tap(Strings.Auth_buttonLogin);
             Assert.IsType<SignUpView>(Phone.Page());
+            // Facebook's button is off unless the Facebook app is on the phone.
+            Assert.False(Shown(Resource.Id.facebook_login_button).Enabled);
+            AndroidHost.Back();
+            Environment.SetEnvironmentVariable("EVENTS_PHONE_APPS", "com.facebook.katana");
+            try
+            {
+                Tap(Strings.Auth_buttonLogin);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("EVENTS_PHONE_APPS", null);
+            }
 
+            Assert.True(Shown(Resource.Id.facebook_login_button).Enabled);
             Tap(Shown(Resource.Id.facebook_login_button));
             Assert.Equal(Strings.Error_authFailedTitle + ": " + Strings.Error_facebookAuthFailedMessage, Alert());
             Press(AndroidHost.DialogButtons(AndroidHost.Dialogs.Last()).Values.Single());

@@ -97,17 +97,26 @@ namespace Events.Tests.Web
         [Fact]
         public void TheMenusWebPageShowsTheErrorOfflineAndOnRetryLoadsWithTheAppsSdk()
         {
-            var page = Web.Menu("Live");
-            var web = Web.Page(AndroidHost.CurrentActivity);
-            var error = page.View.FindViewById(Resource.Id.error_placeholder);
-            Assert.Equal("https://storage.conferences.example/event-1001/pages/live.html", web.Url);
-            Assert.Equal(ViewStates.Visible, error.Visibility);
-            Assert.False(web.IsShown);
-            var dialog = AndroidHost.Dialogs.Last();
-            Assert.Equal(Strings.Error_noConnectionMessage, AndroidHost.DialogMessage(dialog));
-
             using (Web.Server())
             {
+                AndroidHost.SetOnline(false);
+                UniversalWebView page;
+                try
+                {
+                    page = Web.Menu("Live");
+                }
+                finally
+                {
+                    AndroidHost.SetOnline(true);
+                }
+                var web = Web.Page(AndroidHost.CurrentActivity);
+                var error = page.View.FindViewById(Resource.Id.error_placeholder);
+                Assert.Equal("https://storage.conferences.example/event-1001/pages/live.html", web.Url);
+                Assert.Equal(ViewStates.Visible, error.Visibility);
+                Assert.False(web.IsShown);
+                var dialog = AndroidHost.Dialogs.Last();
+                Assert.Equal(Strings.Error_noConnectionMessage, AndroidHost.DialogMessage(dialog));
+
                 AndroidHost.ClickDialog(dialog, AndroidHost.DialogButtons(dialog).Single(b => b.Value == Strings.Alert_retry).Key);
                 AndroidHost.RunUntilIdle();
                 Assert.Equal(ViewStates.Gone, error.Visibility);
