@@ -13,7 +13,7 @@ namespace Events.Android.Bindings
     {
         public ViewVisibilityWithAnimation(View target) : base(target) { }
 
-        public override Type TargetType { get { return typeof(View); } }
+        public override Type TargetType { get { return typeof(ViewStates); } }
 
         sealed class AnimationListener : Java.Lang.Object, Animator.IAnimatorListener
         {
