@@ -25,6 +25,7 @@ namespace Events.Android.Controls.Adapters
 		{
 			// Only a List of FavoriteReportViewModel is accepted. Anything else clears the list.
 			// The contents come from viewModel.DayDates and Cells, not from this list.
+			sectionsPositions = null;
 			var reports = list as List<FavoriteReportViewModel>;
 			if (reports == null)
 			{
@@ -51,7 +52,7 @@ namespace Events.Android.Controls.Adapters
 		{
 			get
 			{
-				// Computed once and cached; it is not reset when the items source changes.
+				// Computed once and cached until the items source changes.
 				if (sectionsPositions == null)
 				{
 					sectionsPositions = GetSectionsPositions();
