@@ -20,6 +20,7 @@ namespace Events.Android.Controls.Adapters {
         }
 
         protected override void SetItemsSource(System.Collections.IEnumerable list) {
+            SectionsPositions = null;
             var products = list as List<FavoriteReportViewModel>;
             if (products == null) {
                 base.SetItemsSource(null);
