@@ -1,4 +1,5 @@
 namespace Events.Android.Controls {
+    using System;
     using System.Windows.Input;
     using global::Android.Content;
     using global::Android.Runtime;
@@ -7,6 +8,9 @@ namespace Events.Android.Controls {
 
     [Preserve]
     public class ListItem : RelativeLayout {
+        protected ListItem(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer) {
+        }
         public ListItem(Context context)
             : base(context) {
         }
