@@ -323,11 +323,13 @@ namespace Events.Android.Controls
             }
             else if (_rightButtonAdditionalType == NavbarButtonType.Icon && _additionalView is TextView)
             {
-                // Unlike the left button, this branch sets the font and text at once, without
-                // posting to the handler.
-                var font = _typefaceManager.GetTypeface("schedule");
-                (_additionalView as TextView).SetTypeface(font, TypefaceStyle.Normal);
-                (_additionalView as TextView).Text = _additionalText;
+                // Like the left button, this branch sets the font and text by posting to the
+                // handler.
+                _handler.Post(() => {
+                    var font = _typefaceManager.GetTypeface("schedule");
+                    (_additionalView as TextView).SetTypeface(font, TypefaceStyle.Normal);
+                    (_additionalView as TextView).Text = _additionalText;
+                });
             }
             else if (_rightButtonAdditionalType != NavbarButtonType.None)
             {
@@ -466,8 +468,13 @@ namespace Events.Android.Controls
                 if (_segmentedSelectedItem != value)
                 {
                     _segmentedSelectedItem = value;
+                    var source = SegmentedItemsSource;
+                    if (source == null)
+                    {
+                        return;
+                    }
                     //this cast should always be valid
-                    var items = SegmentedItemsSource.Cast<SegmentItemViewModel>().ToList();
+                    var items = source.Cast<SegmentItemViewModel>().ToList();
                     var index = items.IndexOf(value);
                     var presenter = _actionView as IItemsContainer;
                     if (presenter != null)
