@@ -131,6 +131,7 @@ namespace Events.Android.Controls
 
                         mIntercepted = false;
                         mDragging = false;
+                        mPrevMoveEvent = null;
                         mCallbacks.OnUpOrCancelMotionEvent(mScrollState);
 
                         break;
