@@ -239,7 +239,7 @@ namespace Events.Android.Controls
 
         /// <summary>
         /// Handles only changes in pressed state. Filler tiles are not tinted on press and return
-        /// to transparent on release. Colors are read once and then reused.
+        /// to transparent on release. Colors are read once per bound node and then reused.
         /// </summary>
         protected override void DrawableStateChanged()
         {
@@ -328,6 +328,8 @@ namespace Events.Android.Controls
             Layouted = false;
 
             Node = node;
+            _defaultColor = default(Color);
+            _highlightedColor = default(Color);
 
             if (model != null)
             {
