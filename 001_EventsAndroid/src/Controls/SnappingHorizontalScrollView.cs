@@ -143,12 +143,14 @@ namespace Events.Android.Controls
                 case MotionEventActions.Down:
                     SmoothingRightNow = false;
                     InvokeTouched(true);
+                    prevScrollX = scrollX;
+                    start = true;
                     break;
                 case MotionEventActions.Move:
                     SmoothingRightNow = false;
                     InvokeTouched(true);
-                    // Only the first Move after a lift records the start point; start is reset
-                    // only on Up with snapping enabled, so with snapping off it stays false.
+                    // Down records the start point and the first Move after it records it again;
+                    // start is reset on Down and on Up with snapping enabled.
                     if (start)
                     {
                         prevScrollX = scrollX;
