@@ -206,11 +206,11 @@ namespace Events.Android.Controls
 				AddView(view);
 			}
 
-			// Children are never emptied without a reset, but _selectedIndex keeps its old value;
-			// if it is already 0, the equality check skips the rehighlight. The new tabs then stay
-			// unhighlighted.
+			// Children are never emptied without a reset; _selectedIndex is cleared first so the
+			// equality check does not skip highlighting the new first tab.
 			if (ChildCount > 0)
 			{
+				_selectedIndex = -1;
 				SelectedIndex = 0;
 			}
 
