@@ -161,7 +161,8 @@ namespace Events.Android
                         _logger.Warning ("Trying to open menu when host is null");
                         _logger.Debug ("request: " + MvxRequestToString (request));
                     }
-                    host.ShowMenu(request);
+                    else
+                        host.ShowMenu(request);
                 }
                 else
                 {
