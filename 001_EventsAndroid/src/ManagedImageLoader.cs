@@ -19,6 +19,7 @@ namespace Events.Android {
 		private readonly IResource _resource;
 		private readonly Dimension _dimensions;
 		bool _cancelled;
+		bool _fromCache;
 
 		public ManagedImageLoader(ManagedImageLoaderCallback callback, IResource resource, Dimension dimension) {
 			this._callback = callback;
@@ -87,7 +88,7 @@ namespace Events.Android {
 					bmp = BitmapFactory.DecodeStream(s, null, options);
 				}
 
-				return GetScaledIfPossible(bmp, dim, resource.Id);
+				return bmp == null ? null : GetScaledIfPossible(bmp, dim, resource.Id);
 			}
 		}
 
@@ -95,6 +96,7 @@ namespace Events.Android {
 			var cached = ImagesCache.Instance.GetBitmapFromMemoryCache(_resource.Id) as ManagedBitmapDrawable;
 			if (cached != null) {
 				cached.SetIsDisplayed(true);
+				_fromCache = true;
 			} else {
 				cached = DecodeBitmap(_resource, _dimensions);
 				if (cached != null) {
@@ -107,7 +109,9 @@ namespace Events.Android {
 		protected override void OnPostExecute(ManagedBitmapDrawable result) {
 			if (result != null && !_cancelled) {
 				this._callback(result);
-				result.SetIsDisplayed(true);
+				if (!_fromCache) {
+					result.SetIsDisplayed(true);
+				}
 			}
 		}
 
