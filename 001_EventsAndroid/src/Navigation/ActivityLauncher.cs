@@ -202,16 +202,14 @@ namespace Events.Android.Navigation
         }
 
         /// <summary>
-        /// The intent is disposed right after Launch returns, while the copy in the dictionary is
+        /// The intent is not disposed when Launch returns, because the copy in the dictionary is
         /// used later from OnCreate.
         /// </summary>
         public Task<Intent> Launch<TActivity>()
         {
             TaskCompletionSource<Intent> taskSource = new TaskCompletionSource<Intent>();
-            using (Intent intent = new Intent(_context, typeof(TActivity)))
-            {
-                LauncherActivityImpl.Launch(_context, intent, taskSource);
-            }
+            Intent intent = new Intent(_context, typeof(TActivity));
+            LauncherActivityImpl.Launch(_context, intent, taskSource);
 
             return taskSource.Task;
         }
