@@ -9,8 +9,8 @@ using FragmentManager = Android.Support.V4.App.FragmentManager;
 namespace Events.Android.PlatformBridge.Alert
 {
 	/// <summary>
-	/// Non-cancelable dialog fragment. The fields are not saved, so a fragment recreated by the
-	/// system through the empty constructor has no title, text or callbacks.
+	/// Non-cancelable dialog fragment. The texts are kept in the arguments, so a fragment recreated
+	/// by the system through the empty constructor still shows them, but it has no callbacks.
 	/// </summary>
 	internal sealed class Alert
 		: DialogFragment
@@ -21,6 +21,11 @@ namespace Events.Android.PlatformBridge.Alert
 		private readonly String _negativeBtn;
 		private readonly Action _positiveClick;
 		private readonly Action _negativeClick;
+
+		private const String TitleKey = "title";
+		private const String MessageKey = "message";
+		private const String PositiveBtnKey = "positiveBtn";
+		private const String NegativeBtnKey = "negativeBtn";
 
 		public Alert()
 		{
@@ -39,20 +44,29 @@ namespace Events.Android.PlatformBridge.Alert
 			_negativeBtn = negativeBtn;
 			_positiveClick = positiveClick;
 			_negativeClick = negativeClick;
+
+			var args = new Bundle();
+			args.PutString( TitleKey, title );
+			args.PutString( MessageKey, message );
+			args.PutString( PositiveBtnKey, positiveBtn );
+			args.PutString( NegativeBtnKey, negativeBtn );
+			Arguments = args;
 		}
 
 		public override Dialog OnCreateDialog( Bundle savedInstanceState )
 		{					
+			var args = Arguments ?? new Bundle();
+			var negativeBtn = args.GetString( NegativeBtnKey, _negativeBtn );
 			var builder = new AlertDialog.Builder( Activity );
-			builder.SetTitle( _title )
-				.SetMessage( _message )
-				.SetPositiveButton( _positiveBtn, OnPositiveButtonClick )
+			builder.SetTitle( args.GetString( TitleKey, _title ) )
+				.SetMessage( args.GetString( MessageKey, _message ) )
+				.SetPositiveButton( args.GetString( PositiveBtnKey, _positiveBtn ), OnPositiveButtonClick )
 				.SetCancelable( false );
 			
 			// A null negative text leaves only the positive button.
-			if ( _negativeBtn != null )
+			if ( negativeBtn != null )
 			{
-				builder.SetNegativeButton( _negativeBtn, OnNegativeButtonClick );
+				builder.SetNegativeButton( negativeBtn, OnNegativeButtonClick );
 			}
 			var dialog = builder.Create();
 			dialog.SetCanceledOnTouchOutside( false );
