@@ -33,13 +33,13 @@ namespace Events.Android.PlatformBridge
         /// Raises ReachabilityChanged to every live subscriber. The status is read once before the
         /// loop, so all handlers see the same value. Handlers run while the list lock is held, so a
         /// handler that subscribes or unsubscribes re-enters a lock this thread already owns and
-        /// then edits the list during enumeration.
+        /// edits the list, while the loop runs over a snapshot of it.
         /// </summary>
         public void NotifyStatusChanged()
         {
             var args = new NetworkReachabilityStatusChangedEventArgs(GetStatus());
             lock (_weakSubscriptionList) {
-                foreach (var weakReference in _weakSubscriptionList) {
+                foreach (var weakReference in _weakSubscriptionList.ToArray()) {
                     EventHandler<NetworkReachabilityStatusChangedEventArgs> target;
                     if (weakReference.TryGetTarget(out target)) {
                         target(this, args);
