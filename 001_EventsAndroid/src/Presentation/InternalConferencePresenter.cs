@@ -38,7 +38,7 @@ namespace Events.Android.Presentation
         /// when no fragment change is needed.
         /// </summary>
         private bool showComplete = true;
-        private readonly Queue<MvxViewModelRequest> _showQueue = new Queue<MvxViewModelRequest>();
+        private readonly Queue<Tuple<MvxViewModelRequest, bool>> _showQueue = new Queue<Tuple<MvxViewModelRequest, bool>>();
 
         public InternalConferencePresenter(
             FragmentManager fragmentManager,
@@ -184,7 +184,8 @@ namespace Events.Android.Presentation
             {
                 // Only one queued request runs per load; the next one runs when that show
                 // completes.
-                Show(_showQueue.Dequeue());
+                var next = _showQueue.Dequeue();
+                Show(next.Item1, next.Item2);
             }
         }
 
@@ -199,7 +200,7 @@ namespace Events.Android.Presentation
             // waiting if no show is in progress.
             if (!CompatibilityBridge.IsStarted || !showComplete)
             {
-                _showQueue.Enqueue(request);
+                _showQueue.Enqueue(Tuple.Create(request, pop));
                 return false;
             }
 
