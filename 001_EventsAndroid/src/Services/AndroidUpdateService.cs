@@ -28,14 +28,21 @@ namespace Events.Android.Services
         private const string UpdateScheduledKey = "Events.Android.Services.AndroidUpdateService#UpdateScheduled";
         private const int _defaultUpdateIntervalMinutes = 5;
 
-        // OnHandleIntent returns at the first await, so the service may stop before the update
-        // check finishes.
-        private async void StartUpdate() // Should be async void, see IntentService.
+        // OnHandleIntent waits here until the update check finishes, so the service stays alive
+        // for the whole check.
+        private void StartUpdate() // Runs synchronously on the IntentService worker thread.
         {
             var updateService = Cirrious.CrossCore.Mvx.Resolve<IUpdateService>();
             _logger.Debug("Starting updates");
-            await updateService.CheckForUpdatesAsync();
-            _logger.Debug("Updates finished");
+            try
+            {
+                updateService.CheckForUpdatesAsync().GetAwaiter().GetResult();
+                _logger.Debug("Updates finished");
+            }
+            catch (Exception ex)
+            {
+                _logger.Debug("Updates failed: " + ex.Message);
+            }
         }
 
         protected override void OnHandleIntent(Intent intent)
