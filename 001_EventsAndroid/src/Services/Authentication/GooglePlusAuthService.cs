@@ -28,7 +28,7 @@ namespace Events.Android.Services.Authentication
         {
             get
             {
-                return _topActivity ?? (_topActivity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity);
+                return (_topActivity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity);
             }
         }
 
