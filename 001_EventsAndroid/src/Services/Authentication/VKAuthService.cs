@@ -51,11 +51,13 @@ namespace Events.Android.Services.Authentication
 				}
 				else
 				{
+					Task.Run(() => {
+					try {
 					var access_token = ee.Account.Properties["access_token"].ToString();
 					var id = ee.Account.Properties["user_id"].ToString();
 					var doc = new XmlDocument();
-					// The profile request is synchronous and blocks whichever thread raised
-					// Completed until the response arrives.
+					// The profile request is synchronous and runs on a worker thread so the
+					// thread that raised Completed is not blocked until the response arrives.
 					WebRequest request = WebRequest.Create("https://api.vk.com/method/users.get.xml?&access_token=" + access_token);
 					WebResponse response = request.GetResponse();
 					System.IO.Stream dataStream = response.GetResponseStream();
@@ -70,6 +72,10 @@ namespace Events.Android.Services.Authentication
 						LastName = str_last_name
 					};
 					_taskSource.SetResult(user);
+					} catch (Exception ex) {
+						_taskSource.SetException(ex);
+					}
+					});
 				}
 			};
 
