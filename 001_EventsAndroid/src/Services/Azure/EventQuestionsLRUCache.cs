@@ -115,9 +115,14 @@ namespace Events.Android.Services.Azure
 		{
 			if (((IEventQuestionsCache)this).Contains (eventId)) {
 				using (var eventIdKey = new Java.Lang.Integer (eventId)) {
-					// The action receives the cached list itself, so changes it makes alter the
-					// cache contents without updating the tracked size.
-					action.Invoke (Get (eventIdKey).JavaCast<CacheHolder> ().Value);
+					// The action receives the cached list itself; the entry is taken out while it
+					// runs and put back afterwards, so the tracked size follows any change.
+					var list = Get (eventIdKey).JavaCast<CacheHolder> ().Value;
+					Remove (eventIdKey);
+					action.Invoke (list);
+					Put (eventIdKey, new CacheHolder () {
+						Value = list
+					});
 				}
 			}
 		}
