@@ -162,9 +162,16 @@ namespace Events.Tests.Schedule
             var start2 = AndroidHost.Now.AddMinutes(10);
             scheduler.ScheduleFavoriteNotification(reminder(9203, start2), 5d);
             scheduler.ScheduleFavoriteNotification(reminder(9204, start2), 5d);
+            scheduler.ScheduleFavoriteNotification(reminder(9205, start2), 5d);
+            // Two more at the next minute: each start time keeps its own combined reminder.
+            scheduler.ScheduleFavoriteNotification(reminder(9206, start2.AddMinutes(1)), 5d);
+            scheduler.ScheduleFavoriteNotification(reminder(9207, start2.AddMinutes(1)), 5d);
             AndroidHost.AdvanceTime(5 * 60 * 1000 + 1000);
+            Assert.Single(AndroidHost.Dialogs, d => AndroidHost.DialogMessage(d) == Strings.Notification_some_reports_title);
+            Assert.False(Shows("Session 9203") || Shows("Session 9204") || Shows("Session 9205"));
+            Dismiss(Strings.Notification_some_reports_title);
+            AndroidHost.AdvanceTime(60 * 1000);
             Assert.True(Shows(Strings.Notification_some_reports_title));
-            Assert.False(Shows("Session 9203") || Shows("Session 9204"));
             Dismiss(Strings.Notification_some_reports_title);
         }
     }

@@ -78,9 +78,9 @@ namespace Events.Android.Services.Notifications
 
         private static int WhatsOnRequestCode(Entities.WhatsOnNotification notification)
         {
-            // Request code depends on which favourites it covers; Favorites is still empty when
-            // this is called, so every combined reminder gets the seed value 409.
-            return notification.Favorites.Aggregate(409, (acc, item) => acc * 3571 + item.Id);
+            // Request code depends on the start time only, so a later combined reminder for the
+            // same time replaces the earlier one, and reminders for other times stay.
+            return unchecked(409 * 3571 + (int)(notification.TimeUtc.Ticks / TimeSpan.TicksPerMinute));
         }
 
         private void ScheduleWhatsOnNotification(DateTime time)
@@ -98,15 +98,19 @@ namespace Events.Android.Services.Notifications
                 // time becomes empty.
                 StopSchedulingNotification(n, NotificationKind.Favorites);
             }
+            lock (_favoriteNotificationsByTimeMap)
+            {
+                _favoriteNotificationsByTimeMap[time].AddRange(notificationguys);
+            }
 
             var whatsOn = new Entities.WhatsOnNotification
             {
                 TimeUtc = time,
                 Message = Strings.Notification_some_reports_title
             };
+            // Taken from the copy made before the removals above.
+            whatsOn.Favorites.AddRange(notificationguys);
             whatsOn.Id = WhatsOnRequestCode(whatsOn);
-            // Read without the lock, after the removals above.
-            whatsOn.Favorites.AddRange(_favoriteNotificationsByTimeMap[time]);
 
             // The combined reminder always fires five minutes before start, ignoring the offset
             // the caller gave.
