@@ -40,6 +40,7 @@ namespace Events.Android.BroadcastReceivers
                         () =>
                             context.SendOrderedBroadcast(
                                 new Intent(srcIntent.Action)
+                                    .SetPackage(context.PackageName)
                                     .PutExtras(srcIntent.Extras)
                                     .PutExtra("appStarted", true)
                                     .PutExtra("retryCount", retryCount - 1), null), 500);

@@ -33,6 +33,7 @@ namespace Events.Android.Services.Notifications
         {
             Log.Debug(GetType().Name, "OnHandleIntent: {0}", intent.Action);
             BaseContext.SendOrderedBroadcast(new Intent(intent.Action)
+              .SetPackage(BaseContext.PackageName)
               .PutExtras(intent.Extras), null);
         }
 
