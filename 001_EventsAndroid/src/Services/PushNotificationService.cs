@@ -62,6 +62,21 @@ namespace Events.Android.Services
                 tag = "android-" + tag;
                 _tags.Remove(tag);
                 _settings.RemoveNotificationTag(tag);
+                if (_tags.Count == 0)
+                {
+                    // The bundled tags registered at start stay; without them the registration goes.
+                    var bundled = _settings.BundledNotificationTags.ToList();
+                    if (bundled.Count > 0)
+                    {
+                        await RegisterTags(bundled).ConfigureAwait(false);
+                        return;
+                    }
+                    foreach (Registration reg in await Hub.Registrations().ConfigureAwait(false))
+                    {
+                        await Hub.Remove(reg.RegistrationId).ConfigureAwait(false);
+                    }
+                    return;
+                }
                 await RegisterTags(_tags).ConfigureAwait(false);
             }
         }

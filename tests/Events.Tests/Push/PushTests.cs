@@ -198,14 +198,15 @@ namespace Events.Tests.Push
             Await(push.RemoveTag("user-1"));
             Assert.Equal(new[] { "device-b android-user-2" }, Registrations());
             Assert.Equal(new[] { "android-user-2" }, settings.Custom);
-            // The last tag can't go: an empty list is refused.
-            Assert.Throws<InvalidOperationException>(() => Await(push.RemoveTag("user-2")));
+            // Removing the last tag drops the device's registration.
+            Await(push.RemoveTag("user-2"));
+            Assert.Empty(Registrations());
 
             // With the app's empty settings there is no hub to register with: the failure is logged, not thrown.
             var unset = new PushNotificationService(new HubSettings { Endpoint = null });
             unset.SetToken("device-c");
             Await(unset.RegisterTags(new List<string> { "android-user-3" }));
-            Assert.Equal(new[] { "device-b android-user-2" }, Registrations());
+            Assert.Empty(Registrations());
         }
     }
 }
