@@ -83,7 +83,7 @@ namespace Events.Android.UniversalComponent
 
 		public void PostNotificationAtTime (string title, string message, int target, long unixTimestamp)
 		{
-			var utcTime = DateTimeExt.UnixEpochUtc.AddMilliseconds (unixTimestamp);
+			var utcTime = DateTimeExt.UnixEpochUtc.AddSeconds (unixTimestamp);
 			ScheduleNotification (title, message, target, utcTime);
 		}
 

@@ -177,6 +177,14 @@ namespace Events.Tests.Web
             Assert.Equal("blue", bridge.GetPreference("web#color"));
             bridge.ShowToast("Hello");
             Assert.Equal("Hello", AndroidHost.Toasts.Last());
+
+            // The time is in seconds since the epoch: the reminder comes ten minutes on, not at once.
+            bridge.PostNotificationAtTime("Web", "From the page", 0, new DateTimeOffset(AndroidHost.Now.AddMinutes(10)).ToUnixTimeSeconds());
+            AndroidHost.AdvanceTime(60 * 1000);
+            Assert.DoesNotContain(AndroidHost.Dialogs, d => AndroidHost.DialogMessage(d) == "From the page");
+            AndroidHost.AdvanceTime(10 * 60 * 1000);
+            var reminder = AndroidHost.Dialogs.Single(d => AndroidHost.DialogMessage(d) == "From the page");
+            AndroidHost.ClickDialog(reminder, AndroidHost.DialogButtons(reminder).Single(b => b.Value == Strings.Common_OK).Key);
         }
 
         [Fact]
