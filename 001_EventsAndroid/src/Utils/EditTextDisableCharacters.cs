@@ -22,7 +22,7 @@ namespace Events.Android.Utils
 
         void ITextWatcher.AfterTextChanged(IEditable s)
         {
-            for (int i = s.Length(); i > 0; i--)
+            for (int i = s.Length(); i > 0; i = System.Math.Min (i - 1, s.Length()))
             {
                 var currentValue = s.SubSequenceFormatted (i - 1, i).ToString ()[0];
                 if (_disabledChars.Any (c => c == currentValue))
