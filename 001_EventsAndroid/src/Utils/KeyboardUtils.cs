@@ -9,11 +9,14 @@ namespace Events.Android.Utils
     {
         public static void HideKeyboard(this global::Android.App.Activity activity)
         {
-            // CurrentFocus is null when no view has focus, and this line then throws
-            // NullReferenceException.
+            // CurrentFocus is null when no view has focus; the window's decor view
+            // token is used then.
             using (var inputMethodManager = (global::Android.Views.InputMethods.InputMethodManager)activity.GetSystemService(Context.InputMethodService))
             {
-                inputMethodManager.HideSoftInputFromWindow(activity.CurrentFocus.WindowToken, HideSoftInputFlags.None);
+                var windowToken = activity.CurrentFocus?.WindowToken ?? activity.Window?.DecorView?.WindowToken;
+                if (windowToken == null)
+                    return;
+                inputMethodManager.HideSoftInputFromWindow(windowToken, HideSoftInputFlags.None);
             }
         }
 
