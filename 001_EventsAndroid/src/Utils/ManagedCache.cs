@@ -31,7 +31,9 @@ namespace Events.Android.Utils {
             var realkey = key ?? UUID.RandomUUID().ToString();
             this.AddBitmapToMemoryCache(realkey, new ManagedBitmapDrawable(bitmap));
 
-            reusableImages.Add(new System.Tuple<string, Bitmap>(realkey, bitmap));
+            lock (reusableImages) {
+                reusableImages.Add(new System.Tuple<string, Bitmap>(realkey, bitmap));
+            }
         }
 
         public Bitmap GetBitmapFromReusableSet(BitmapFactory.Options options) {
@@ -76,16 +78,20 @@ namespace Events.Android.Utils {
 
         void OnDisplayed(object sender, EventArgs e) {
             var drawable = sender as ManagedBitmapDrawable;
-            var elementToRemove = reusableImages.Where(k => k.Item1.Equals(drawable.UserInfo));
-            if (elementToRemove.Any()) {
-                reusableImages.Remove(elementToRemove.First());
+            lock (reusableImages) {
+                var elementToRemove = reusableImages.Where(k => k.Item1.Equals(drawable.UserInfo));
+                if (elementToRemove.Any()) {
+                    reusableImages.Remove(elementToRemove.First());
+                }
             }
         }
 
         void NoLongerDisplayed(object sender, EventArgs e) {
             var drawable = sender as ManagedBitmapDrawable;
             if (drawable.HasValidBitmap()) {
-                reusableImages.Add(new System.Tuple<string, Bitmap>(drawable.UserInfo, drawable.Bitmap));
+                lock (reusableImages) {
+                    reusableImages.Add(new System.Tuple<string, Bitmap>(drawable.UserInfo, drawable.Bitmap));
+                }
             }
         }
 
@@ -115,9 +121,11 @@ namespace Events.Android.Utils {
         protected override void EntryRemoved(bool evicted, Java.Lang.Object key, Java.Lang.Object oldValue, Java.Lang.Object newValue) {
             var drawable = oldValue as ManagedBitmapDrawable;
             drawable.SetIsCached(false);
-            var elementToRemove = reusableImages.Where(k => k.Item1.Equals(drawable.UserInfo));
-            if (elementToRemove.Any()) {
-                reusableImages.Remove(elementToRemove.First());
+            lock (reusableImages) {
+                var elementToRemove = reusableImages.Where(k => k.Item1.Equals(drawable.UserInfo));
+                if (elementToRemove.Any()) {
+                    reusableImages.Remove(elementToRemove.First());
+                }
             }
             if (drawable.HasValidBitmap()) {
                 return;
