@@ -60,6 +60,9 @@ namespace Events.Android.Views
         // non-empty bundle, so a restore after the process was killed starts fresh.
         private const string ActivityKilledKey = "MainMenuView#killed";
 
+        // Set when OnCreate drops the restore data, so OnRestoreInstanceState skips the back stack.
+        private bool _restoreDiscarded;
+
         // This stack holds all closing action callbacks
         private readonly Stack<Action<DrawerLayout.DrawerClosedEventArgs>> _onDrawerClosedStack = new Stack<Action<DrawerLayout.DrawerClosedEventArgs>>();
 
@@ -130,6 +133,7 @@ namespace Events.Android.Views
                     // side-effects - double List<T> items initialization
                     // crash on IMvxViewModelLoader.LoadViewModel attempt during BackStack restoration etc.
                     bundle = null;
+                    _restoreDiscarded = true;
                     // Reset here so only the first recreate after a destroy discards its bundle.
                     Mvx.Resolve<IPreferences>().PutPreference(ActivityKilledKey, false);
                 }
@@ -374,7 +378,7 @@ namespace Events.Android.Views
         {
             base.OnRestoreInstanceState(savedInstanceState);
 
-            if (savedInstanceState.ContainsKey("backstack"))
+            if (!_restoreDiscarded && savedInstanceState.ContainsKey("backstack"))
             {
                 // This runs after OnStart, so _internalPresenter exists. The top request is shown
                 // without being added to the stack again.
@@ -568,8 +572,8 @@ namespace Events.Android.Views
 
             var text = view.FindViewById<ImageView>(Resource.Id.tv_listview_content);
             text.SetMaxHeight(Resources.GetDimensionPixelSize(Resource.Dimension.navigation_drawer_header_menu_item_height));
-            // 280 is passed as a raw complex dimension value, not as dp.
-            text.SetMaxWidth(TypedValue.ComplexToDimensionPixelSize(280, Resources.DisplayMetrics));
+            // 280 is passed as dp and converted to pixels.
+            text.SetMaxWidth((int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 280, Resources.DisplayMetrics));
 
             return view;
         }
