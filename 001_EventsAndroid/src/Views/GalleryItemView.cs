@@ -91,6 +91,10 @@ namespace Events.Android.Views
 
         public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (BindingContext == null) {
+                BindingContext = new MvxAndroidBindingContext (Activity, new MvxSimpleLayoutInflater (inflater));
+            }
+
             var view = this.BindingInflate (Resource.Layout.gallery_list_item, null, false);
 
             _image = view.FindViewById<ImageView> (Resource.Id.ImageView);

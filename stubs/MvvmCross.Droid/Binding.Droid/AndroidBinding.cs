@@ -269,6 +269,17 @@ namespace Cirrious.MvvmCross.Binding.Droid.BindingContext
         View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
+    // Hands on the inflater it was given.
+    public class MvxSimpleLayoutInflater : IMvxLayoutInflater
+    {
+        public MvxSimpleLayoutInflater(LayoutInflater layoutInflater)
+        {
+            LayoutInflater = layoutInflater;
+        }
+
+        public LayoutInflater LayoutInflater { get; private set; }
+    }
+
     public class MvxAndroidBindingContext : MvxBindingContext, IMvxAndroidBindingContext
     {
         private readonly Context _droidContext;
