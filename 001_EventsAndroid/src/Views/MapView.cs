@@ -210,8 +210,8 @@ namespace Events.Android.Views
                         // e.g. width 1000 over a span of 0.01 gives 100000, and 1 + ln(100000) is
                         // about 12.5. Points sharing a latitude or longitude give a zero span and
                         // an infinite ratio for that axis.
-                        double dx = _view.Width / (markers.Max(m => m.Position.Latitude) - markers.Min(m => m.Position.Latitude)), 
-                            dy = _view.Height / (markers.Max(m => m.Position.Longitude) - markers.Min(m => m.Position.Longitude));
+                        double dx = _view.Width / (markers.Max(m => m.Position.Longitude) - markers.Min(m => m.Position.Longitude)), 
+                            dy = _view.Height / (markers.Max(m => m.Position.Latitude) - markers.Min(m => m.Position.Latitude));
 
                         var radius = Math.Min(dx, dy);
 
