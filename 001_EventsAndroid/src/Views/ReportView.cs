@@ -81,8 +81,15 @@ namespace Events.Android.Views
 		private async void OnRateDialogButtonClick(object sender, RateDialog.RateButtonClickedEventArgs e)
 	    {
 			_logger.Debug ($"OnRateDialogButtonClick: val={e.RatingValue}");
-			await _ratingService.SubmitRatingAsync (ViewModel.Id, e.RatingValue).ConfigureAwait (continueOnCapturedContext: false);
-			await CheckRateButtonStateAsync ().ConfigureAwait (continueOnCapturedContext: false);
+			try
+			{
+				await _ratingService.SubmitRatingAsync (ViewModel.Id, e.RatingValue).ConfigureAwait (continueOnCapturedContext: false);
+				await CheckRateButtonStateAsync ().ConfigureAwait (continueOnCapturedContext: false);
+			}
+			catch (Exception ex)
+			{
+				_logger.Warning ("OnRateDialogButtonClick: {0}", ex);
+			}
 		}
 		
 	    public override void OnResume()

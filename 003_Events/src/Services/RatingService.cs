@@ -235,7 +235,7 @@ namespace Events.Services
                 _logger.Debug("Successfully sended pending rating {0}", rating);
                 return true;
             }
-            catch(WebException exp)
+            catch(Exception exp)
             {
                 _logger.Warning("Failed to send pending rating: {0}; Exception: {1}", rating, exp.Message);
                 return false;

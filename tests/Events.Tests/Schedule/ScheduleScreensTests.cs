@@ -183,6 +183,17 @@ namespace Events.Tests.Schedule
             Assert.DoesNotContain(rate, AndroidHost.Dialogs);
             Assert.Equal(4f, Mvx.Resolve<IRatingService>().GetUserRatingAsync(first.Id).Result);
             Assert.Equal("4.0", ((Button)Page().View.FindViewById(Resource.Id.importantRatingBtn)).Text);
+
+            // A server that answers with an error: the rating is kept on the phone and the app goes on.
+            var crashes = AndroidHost.Crashes.Count;
+            using (new Listener(c => { c.Response.StatusCode = 500; c.Response.Close(); }))
+            {
+                Click(Page().View.FindViewById(Resource.Id.importantRatingBtn));
+                Click(AndroidHost.Dialogs.Last().Window.DecorView.FindViewById(Resource.Id.rate_2));
+                Settle();
+            }
+            Assert.Equal(crashes, AndroidHost.Crashes.Count);
+            Assert.Equal(2f, Mvx.Resolve<IRatingService>().GetUserRatingAsync(first.Id).Result);
         }
     }
 }
