@@ -96,9 +96,9 @@ namespace Events.Android.Views
         {
             base.OnCreate(savedInstanceState);
 
-            // Subscribed only if a selection already exists; OnDestroy tests the same condition so
+            // Subscribed whenever a view model exists; OnDestroy tests the same condition so
             // subscribe and unsubscribe stay paired.
-            if (ViewModel != null && ViewModel.SelectedItem != null)
+            if (ViewModel != null)
             {
                 ViewModel.SelectedItemChanged += OnSelectedItemChanged;
             }
@@ -108,7 +108,7 @@ namespace Events.Android.Views
 		{
 			base.OnDestroy();
 
-			if (ViewModel != null && ViewModel.SelectedItem != null)
+			if (ViewModel != null)
 			{
 				ViewModel.SelectedItemChanged -= OnSelectedItemChanged;
 			}
@@ -150,9 +150,9 @@ namespace Events.Android.Views
 			var prefs = ViewModel.Preferences;
 			int position = (int)prefs.GetPreference(this.CurrentPageKeyPrefix + KeySelectedItem);
 
-			// Guards against a saved index from an older, longer segment list; a negative saved
-			// value is not checked here.
-			if (position < _pagerAdapter.Count)
+			// Guards against a saved index from an older, longer segment list and against a
+			// negative saved value.
+			if (position >= 0 && position < _pagerAdapter.Count)
 			{
 				OnPageSelected(this, new ViewPager.PageSelectedEventArgs(position));
 			}
