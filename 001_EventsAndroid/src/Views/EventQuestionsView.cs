@@ -82,6 +82,7 @@ namespace Events.Android.Views
             // waits for the load to finish.
             if (ViewModel.LoadingNow)
             {
+                ViewModel.QuestionsLoaded -= ViewModel_QuestionsLoaded;
                 ViewModel.QuestionsLoaded += ViewModel_QuestionsLoaded;
             }
             else

@@ -57,6 +57,7 @@ namespace Events.Android.Views
             base.OnStart();
             if (View != null)
             {
+                ViewModel.PropertyChanged -= OnViewModelPropertyChanged;
                 ViewModel.PropertyChanged += OnViewModelPropertyChanged;
                 View.FindViewById<Button>(Resource.Id.signup_registration_button)
                     .SetTextColor(ViewModel.CanSignUp ? Color.ParseColor(ViewModel.CurrentConferenceColor) : Color.LightGray);
