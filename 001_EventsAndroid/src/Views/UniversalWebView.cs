@@ -316,7 +316,7 @@ namespace Events.Android.Views
 
         private void SetupToolbarView()
         {
-            global::Android.Graphics.Color color = ViewModel.TintColor != null? 
+            global::Android.Graphics.Color color = !string.IsNullOrEmpty(ViewModel.TintColor)? 
                 global::Android.Graphics.Color.ParseColor (ViewModel.TintColor)
                 : global::Android.Graphics.Color.Black;
 
@@ -469,6 +469,11 @@ namespace Events.Android.Views
         private void OnLoadingFailed(WebView view, string message)
         {
             _logger.Error("OnLoadingFailed: " + message);
+
+            if (CurrentState == State.Error)
+            {
+                return;
+            }
 
             CurrentState = NextState (TransitionAction.Fail);
 
