@@ -32,11 +32,12 @@ namespace Events.Components.Twitter
         }
 
         /// <summary>
-        /// This constructor leaves the awaiter null, so reading Cache throws.
+        /// This constructor uses an already signalled awaiter, so reading Cache does not block.
         /// </summary>
         public TweetCache(ICollection<ITweet> tweets)
         {
             _cache = new List<ITweet>();
+            _resultAwaiter = new ManualResetEvent(true);
             int index = 0;
             lock (locker)
             {
@@ -55,7 +56,11 @@ namespace Events.Components.Twitter
             {
                 // Waits for the event, then sets it again so the next reader is not blocked.
                 _resultAwaiter.WaitOne();
-                var result = _cache.ToList();
+                List<ITweet> result;
+                lock (locker)
+                {
+                    result = _cache.ToList();
+                }
                 _resultAwaiter.Set();
                 return result;
             }
@@ -100,8 +105,11 @@ namespace Events.Components.Twitter
 
         public void Clear()
         {
-            // Clears without taking the lock.
-            _cache.Clear();
+            // Clears under the lock.
+            lock (locker)
+            {
+                _cache.Clear();
+            }
         }
     }
 }
