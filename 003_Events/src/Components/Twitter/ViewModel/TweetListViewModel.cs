@@ -291,17 +291,29 @@ namespace Events.Components.Twitter.ViewModel
 
 			// The callback may run off the main thread, so list changes go through
 			// InvokeOnMainThread; a null result adds nothing but still clears the flag.
-			_twitterService.FetchOldAsync(OldestId, t =>
+			var service = _twitterService;
+			service.FetchOldAsync(OldestId, t =>
 				{
 					if (t != null)
 					{
 						InvokeOnMainThread(() =>
 							{
+								if (!ReferenceEquals(service, _twitterService))
+								{
+									return;
+								}
 								Tweets.AddRange(t.Select(tweet => new TweetViewModel(tweet)));
 								RaisePropertyChanged(() => Tweets);
 							});
 					}
-					IsRefreshingTail = false;
+					if (ReferenceEquals(service, _twitterService))
+					{
+						IsRefreshingTail = false;
+					}
+					else
+					{
+						_isRefreshingTail[service] = false;
+					}
 					_logger.Debug(LTag, "finished FetchOld");
 				});
 		}
@@ -321,12 +333,17 @@ namespace Events.Components.Twitter.ViewModel
 			}
 			RaisePropertyChanged(() => UnavailableMessageIsVisible);
 
-			_twitterService.FetchNewAsync(NewestId, t =>
+			var service = _twitterService;
+			service.FetchNewAsync(NewestId, t =>
 				{
 					if (t != null)
 					{
 						InvokeOnMainThread(() =>
 							{
+								if (!ReferenceEquals(service, _twitterService))
+								{
+									return;
+								}
 								// Each item is inserted at index 0, so the batch is walked in
 								// reverse to keep its order above the current newest tweet.
 								foreach (var tweet in t.Reverse())
@@ -336,7 +353,14 @@ namespace Events.Components.Twitter.ViewModel
 								RaisePropertyChanged(() => Tweets);
 							});
 					}
-					IsRefreshingHead = false;
+					if (ReferenceEquals(service, _twitterService))
+					{
+						IsRefreshingHead = false;
+					}
+					else
+					{
+						_isRefreshingHead[service] = false;
+					}
 					_logger.Debug(LTag, "finished FetchNew");
 				});
 		}
