@@ -193,6 +193,10 @@ namespace Events.Conference
         /// </summary>
         private void SetAdvancedSettings(XElement asNode, SimpleConferenceSettings settings)
         {                                                                       
+            if (asNode == null)
+            {
+                return;
+            }
             foreach (XElement moduleNode in asNode.Elements())
             {
                 var advancedSetting = new AdvancedSetting();

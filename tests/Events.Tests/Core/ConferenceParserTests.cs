@@ -25,6 +25,14 @@ namespace Events.Tests.Core
             Assert.False(components.IsFeatureEnabled("News"));
         }
 
+        [Fact]
+        public void AConferenceWithoutAdvancedSettingsParses()
+        {
+            var settings = new ConferenceParser().Parse("<Conference id=\"1\"><UIComponents><Documents/></UIComponents><Services/></Conference>");
+
+            Assert.IsType<DocumentsComponent>(settings.UIComponents.Single());
+        }
+
         [Theory]
         [InlineData("<Conference id=\"1\"><Conference>")]
         [InlineData("<Conference id=\"one\"/>")]
