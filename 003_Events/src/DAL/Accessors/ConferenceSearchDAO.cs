@@ -44,7 +44,7 @@ namespace Events.DAL.Accessors
 			_logger.Debug("search value: " + searchString);
             // The term is trimmed to at most 1000 characters before escaping, so the escaped query
             // can still be longer than that.
-            var query = Uri.EscapeUriString(searchString.TrimToLength(_maxSearchLength));	
+            var query = Uri.EscapeDataString(searchString.TrimToLength(_maxSearchLength));	
 			// Always queries the default server settings, not a conference-specific server.
 			var uri = Services.ServerConfig.ServerSettings.DefaultSettings.ApiUri.AppendPath("search").WithQueryFormat("query={0}", query);
 			
