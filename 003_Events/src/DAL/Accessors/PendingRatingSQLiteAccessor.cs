@@ -55,6 +55,7 @@ namespace Events.DAL.Accessors
                 catch(Exception exp)
                 {
                     con.Rollback();
+                    throw;
                 }
             }
         }
