@@ -17,7 +17,7 @@ namespace Events.DAL.Accessors
             _repositoryFactory = repositoryfactory;
         }
 
-        public TrackAccessor()
+        public TrackAccessor() : this(Mvx.Resolve<IRepositoryFactory>())
         {
             using (var unitOfWork = _repositoryFactory.NewUnitOfWork(runTransaction: false))
             {
