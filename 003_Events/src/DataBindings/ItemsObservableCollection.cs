@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 
@@ -11,6 +12,7 @@ namespace Events.DataBindings
     public class ItemsObservableCollection<T> : SimpleObservableCollection<T>
         where T : INotifyPropertyChanged
     {
+        private readonly List<INotifyPropertyChanged> _subscribedItems = new List<INotifyPropertyChanged>();
         public ItemsObservableCollection ()
         {
             // Items passed to a base constructor are never subscribed, because this handler is
@@ -25,6 +27,7 @@ namespace Events.DataBindings
                 foreach (var item in e.NewItems)
                 {
                     ((INotifyPropertyChanged)item).PropertyChanged += ItemPropertyChanged;
+                    _subscribedItems.Add((INotifyPropertyChanged)item);
                 }
             }
 
@@ -35,6 +38,21 @@ namespace Events.DataBindings
                 foreach (var item in e.OldItems)
                 {
                     ((INotifyPropertyChanged)item).PropertyChanged -= ItemPropertyChanged;
+                    _subscribedItems.Remove((INotifyPropertyChanged)item);
+                }
+            }
+
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var item in _subscribedItems)
+                {
+                    item.PropertyChanged -= ItemPropertyChanged;
+                }
+                _subscribedItems.Clear();
+                foreach (var item in (System.Collections.IEnumerable)this)
+                {
+                    ((INotifyPropertyChanged)item).PropertyChanged += ItemPropertyChanged;
+                    _subscribedItems.Add((INotifyPropertyChanged)item);
                 }
             }
         }
