@@ -119,8 +119,8 @@ namespace Events.Domain
 
         public void Reset()
         {
-            // Throws if Balanse was never called, because NodesArray is still null.
-            foreach (var node in this.NodesArray)
+            // NodesArray is still null if Balanse was never called; nothing is then disposed.
+            foreach (var node in this.NodesArray ?? new Node[0])
             {
                 if (node.Model != null)
                 {
