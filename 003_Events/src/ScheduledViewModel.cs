@@ -41,6 +41,7 @@ namespace Events
 				{
 					var storage = sender as IdStorage;
 					return currentConference.IdStorage == storage &&	
+						Id.HasValue &&
 						(int)e.UserInfo [StandartNotificationKeys.FavoriteId] == Id.Value;
 				});
 		}
