@@ -9,6 +9,7 @@ using Events.DAL.Accessors.Interface;
 using Events.Domain.Entities;
 using Events.Net.Reachability;
 using Events.Services;
+using Events.Services.LazyLoad;
 using Events.Services.Notifications;
 using Events.Services.Update;
 using Events.Tests.Core;
@@ -81,6 +82,15 @@ namespace Events.Tests.Update
                     Thread.Sleep(50);
                 Assert.True(File.Exists(image));
             }
+
+            // Downloads that fail still complete, more of them than run at once.
+            var loaders = Mvx.Resolve<ILazyLoadImageService>();
+            var failed = 0;
+            for (var i = 0; i < 15; i++)
+                loaders.AddLoadTask("http://images.example/missing" + i + ".png", Path.Combine(conference.Context.Root, "missing" + i + ".png"), (s, e) => Interlocked.Increment(ref failed));
+            for (var i = 0; i < 200 && failed < 15; i++)
+                Thread.Sleep(50);
+            Assert.Equal(15, failed);
         }
     }
 }

@@ -45,20 +45,25 @@ namespace Events.Services.LazyLoad.Loaders
             // Without ForceDownload, an existing file at LocalPath is reused as is.
             if (ForceDownload || !_fileStore.Exists(_localPath))
             {
-                // The async lambda makes StartNew return an outer task, so a failed request or
-                // write ends without Completed being raised.
+                // The async lambda makes StartNew return an outer task, so Completed is raised
+                // in a finally block even when the request or write fails.
                 _taskFactory.StartNew(async () =>
                 {
-                    var response = await Mvx.Resolve<IMvxRestClient>()
-                        .MakeStreamRequestAsync(new MvxRestRequest(_url, "GET")).ConfigureAwait(false);
-                    using (var stream = response.Stream)
+                    try
                     {
-                        // The stream is copied into the file at LocalPath, replacing any earlier
-                        // copy there.
-                        _fileStore.WriteFile(_localPath, @out => stream.CopyTo(@out));
+                        var response = await Mvx.Resolve<IMvxRestClient>()
+                            .MakeStreamRequestAsync(new MvxRestRequest(_url, "GET")).ConfigureAwait(false);
+                        using (var stream = response.Stream)
+                        {
+                            // The stream is copied into the file at LocalPath, replacing any earlier
+                            // copy there.
+                            _fileStore.WriteFile(_localPath, @out => stream.CopyTo(@out));
+                        }
                     }
-
-                    NotifyCompleted();
+                    finally
+                    {
+                        NotifyCompleted();
+                    }
                 });
             }
             else
