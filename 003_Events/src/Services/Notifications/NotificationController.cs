@@ -127,9 +127,15 @@ namespace Events.Services.Notifications
 				// Update all
 				if (_appSettings.ApplicationKind != ApplicationKind.Preview)
 				{
-					// Toggling reschedules all reminders; the empty args carry no ConferenceId, so
-					// the lookup in NotificationsUpdated must cope with that.
-					NotificationsUpdated (this, new NotificationEventArgs ());
+					// Toggling reschedules all reminders of the current conference.
+					var conference = _conferenceManager.CurrentConference;
+					if (conference != null)
+					{
+						StopConferenceNotifications (conference.Id);
+						StopReportNotifications (conference.Id);
+						ScheduleConferenceNotifications (conference.Id);
+						ScheduleReportNotifications (conference.Id);
+					}
 				}
 			}
 		}
