@@ -68,11 +68,13 @@ namespace Events.Tests.Schedule
         public void CurvatureScalesItsIntervalsADayBreakTakesNoHeightAndTheTimetableFollows()
         {
             AndroidHost.RunUntilIdle();
-            // Conference time (UTC+3); the curvature is stored in UTC: 12:00-13:00 at half height.
+            // Conference time (UTC+3); the curvature is stored in UTC: 12:00-13:00 at half height. One at
+            // 16:00-20:00 runs into the day break, which takes precedence.
             var day = new DateTime(2026, 12, 20);
             var calculator = new TimeCurvatureCalculator(Mvx.Resolve<IConferenceManager>().CurrentConference);
             calculator.AddDayBreak(new DateTimeInterval(day.AddHours(18), day.AddHours(32)));
-            calculator.LoadTimeIntervals(new Curvatures(new TimeCurvatureEntity { StartUtc = day.AddHours(9), EndUtc = day.AddHours(10), CurvatureFactor = 0.5f }));
+            calculator.LoadTimeIntervals(new Curvatures(new TimeCurvatureEntity { StartUtc = day.AddHours(9), EndUtc = day.AddHours(10), CurvatureFactor = 0.5f },
+                new TimeCurvatureEntity { StartUtc = day.AddHours(13), EndUtc = day.AddHours(17), CurvatureFactor = 0.5f }));
 
             Assert.Equal(2 * (120 + 30 + 60), calculator.CalculateHeightInPixels(day.AddHours(10), day.AddHours(14), 2f));
             Assert.Equal(60 + 0 + 60, calculator.CalculateHeightInPixels(day.AddHours(17), day.AddHours(33), 1f));

@@ -167,8 +167,8 @@ namespace Events.Services.TimeCurvature
 		}
 
 		/// <summary>
-		/// Day breaks are added first with factor 0. A source curve that contains a break, or lies
-		/// strictly inside one, is dropped, so breaks take precedence.
+		/// Day breaks are added first with factor 0. A source curve that contains a break, lies
+		/// strictly inside one, or partly overlaps one, is dropped, so breaks take precedence.
 		/// </summary>
 		private IEnumerable<TimeCurvatureEntity> MergeWithDaybreaksAndCheckForOverlaps(ICollection<TimeCurvatureEntity> source)
 		{
@@ -187,7 +187,8 @@ namespace Events.Services.TimeCurvature
 
 			foreach (var curvature in source.Where(src => !result.Any(
 						e => (e.StartUtc >= src.StartUtc && e.EndUtc <= src.EndUtc) 
-					    ||   (e.StartUtc < src.StartUtc && e.EndUtc > src.EndUtc))))
+					    ||   (e.StartUtc < src.StartUtc && e.EndUtc > src.EndUtc)
+					    ||   (e.StartUtc < src.EndUtc && e.EndUtc > src.StartUtc))))
 			{
 				result.Add(curvature);
 			}
