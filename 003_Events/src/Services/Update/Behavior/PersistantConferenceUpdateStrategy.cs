@@ -135,7 +135,7 @@ namespace Events.Services.Update.Behavior
 		public virtual async Task<bool> LoadUpdateAsync(CancellationToken cancellationToken)
 		{
 			// Set before loading so ShouldUpdate reports false while this update is under way;
-			// ApplyUpdate clears it.
+			// ApplyUpdate clears it, as does a failed load.
 			_updateInProgress = true;
 
 			try
@@ -162,6 +162,7 @@ namespace Events.Services.Update.Behavior
 			catch (Exception ex)
 			{
 				_logger.Error(ex);
+				_updateInProgress = false;
 				throw;
 			}
 
