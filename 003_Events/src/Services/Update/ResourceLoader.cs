@@ -71,9 +71,9 @@ namespace Events.Services.Update
 
 			_tasksToComplete = 0;
 
-			// Groups with no files are ignored; if all are empty, completion is raised straight
+			// Groups with no file to fetch are ignored; if all are empty, completion is raised straight
 			// away.
-			var tasksCount = _tasks.Count(t => t.Files.Count() > 0);
+			var tasksCount = _tasks.Count(t => t.Files.Any(f => !string.IsNullOrWhiteSpace(f.RemoteUrl)));
 			if (tasksCount == 0)
 			{
 				_logger.Debug("Nothing to download");
