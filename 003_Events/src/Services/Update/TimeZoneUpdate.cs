@@ -17,13 +17,14 @@ namespace Events.Services.Update
         private readonly TimeZoneInfo _timeZone;
 
         /// <summary>
-        /// A transport singleton carrying this time zone is registered at construction, so merely
-        /// creating the update replaces the one that was registered before.
+        /// A transport singleton carrying this time zone is registered at construction when the time
+        /// zone is known, so creating such an update replaces the one that was registered before.
         /// </summary>
         private TimeZoneUpdate(TimeZoneInfo timezone)
         {
             _timeZone = timezone;
-            Mvx.RegisterSingleton(new TimeZoneUpdateTransport(timezone));
+            if (timezone != null)
+                Mvx.RegisterSingleton(new TimeZoneUpdateTransport(timezone));
         }
 
         #region IUpdate
