@@ -116,9 +116,21 @@ namespace Events.ViewModels
 			}
 		}
 
+		/// <summary>
+		/// The view model currently subscribed to each running task, so only one handles its events.
+		/// </summary>
+		private static readonly Dictionary<IDownloadAsyncTask, DocumentViewModel> _taskOwners = new Dictionary<IDownloadAsyncTask, DocumentViewModel>();
+
 		private void SetDownloadAsyncTask(IDownloadAsyncTask task)
 		{
 			_currentTask = task;
+			lock (_taskOwners) {
+				DocumentViewModel previous;
+				if (_taskOwners.TryGetValue( task, out previous ) && previous != this) {
+					previous.Unsubscribe( task );
+				}
+				_taskOwners[task] = this;
+			}
 			Subscribe( _currentTask );
 			InProgress = true;
 			ShowCancel = true;
@@ -162,6 +174,12 @@ namespace Events.ViewModels
 		}
 
 		private void Unsubscribe(IDownloadAsyncTask task){
+			lock (_taskOwners) {
+				DocumentViewModel owner;
+				if (_taskOwners.TryGetValue( task, out owner ) && owner == this) {
+					_taskOwners.Remove( task );
+				}
+			}
 			task.Complete -= OnDownloadComplete;
 			task.Failed -= OnDownloadFailed;
 			task.ProgressChanged -= OnDownloadProgressChanged;

@@ -88,6 +88,8 @@ namespace Events.Tests.Docs
                 server.Gate.Set();
                 Assert.True(Phone.Until(() => again.IsDownloaded && !again.InProgress && again.Progress == 100));
                 Assert.Equal(1, server.Requests);
+                // Only the new row handles the finished download.
+                Assert.True(first.Progress < 100);
                 Assert.Equal(text, File.ReadAllBytes(Saved(document)));
                 Assert.Equal(Strings.ShowDocument, again.FileAdditionalInfo);
 
