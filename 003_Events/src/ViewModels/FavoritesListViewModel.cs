@@ -157,10 +157,9 @@ namespace Events.ViewModels
                         // runs.
                         if (!currentReport.ShouldDisplayLocation)
                         {
-                            // Min throws on an empty LocationList, which sends the whole build to
-                            // the catch.
-                            var currentHallPos = entity.LocationList.Min(l => l.Position);
-                            var previousHallPos = previousReportEntity.LocationList.Min(l => l.Position);
+                            // An empty LocationList yields null rather than throwing.
+                            var currentHallPos = entity.LocationList.Min(l => (int?)l.Position);
+                            var previousHallPos = previousReportEntity.LocationList.Min(l => (int?)l.Position);
                             // The room is shown again when the lowest-position hall changes or a
                             // new conference day starts.
                             if (currentHallPos != previousHallPos ||

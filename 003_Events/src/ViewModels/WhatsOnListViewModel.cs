@@ -136,7 +136,7 @@ namespace Events.ViewModels
 							// Location is shown again when the lowest location position changes or
 							// the conference-local day changes, so repeated rows under one room
 							// and day stay compact.
-							if (report.LocationList.Min (l => l.Position) != currentTime.LocationList.Min (l => l.Position) ||
+							if (report.LocationList.Min (l => (int?)l.Position) != currentTime.LocationList.Min (l => (int?)l.Position) ||
 								report.RealStartTimeUtc.ToConferenceTimeZone().Date != currentTime.RealStartTimeUtc.ToConferenceTimeZone().Date)
 							{
 								workItem.ShouldDisplayLocation = true;

@@ -119,20 +119,23 @@ namespace Events.Tests.Schedule
                 Session(9102, "B, overlapping A", ten.AddMinutes(30), ten.AddMinutes(90), 1),
                 Session(9103, "C, in B's room", ten.AddHours(3), ten.AddHours(4), 1),
                 Session(9104, "D, next day", ten.AddDays(1), ten.AddDays(1).AddHours(1), 1),
-                Session(9105, "Not a favourite", ten, ten.AddHours(1), 2));
-            var ids = new[] { 9101, 9102, 9103, 9104 };
+                Session(9105, "Not a favourite", ten, ten.AddHours(1), 2),
+                Session(9106, "E, no room", ten.AddHours(5), ten.AddHours(6), 0),
+                Session(9107, "F, in hall 0 after E", ten.AddHours(6), ten.AddHours(7), 0));
+            sessions[5].LocationList.Clear();
+            var ids = new[] { 9101, 9102, 9103, 9106, 9107, 9104 };
             foreach (var id in ids)
                 storage.AddIdForKey(id, IdStorageKeys.FavoriteKey);
             try
             {
                 var favourites = new FavoritesListViewModel(Mvx.Resolve<IConferenceManager>(), sessions, LoggerFactory.Create<ScheduleRulesTests>(), Mvx.Resolve<NotificationCenter>());
                 Assert.Equal(new[] { new DateTime(2026, 12, 20), new DateTime(2026, 12, 21) }, favourites.DayDates);
-                Assert.Equal(new[] { 3, 1 }, favourites.Cells.Select(c => c.Count));
+                Assert.Equal(new[] { 5, 1 }, favourites.Cells.Select(c => c.Count));
                 var rows = favourites.Reports;
                 Assert.Equal(ids, rows.Select(r => r.Id));
-                Assert.Equal(new[] { false, true, false, false }, rows.Select(r => r.IntersectionFlags.Beginning));
-                Assert.Equal(new[] { true, false, false, false }, rows.Select(r => r.IntersectionFlags.End));
-                Assert.Equal(new[] { true, true, false, true }, rows.Select(r => r.ShouldDisplayLocation));
+                Assert.Equal(new[] { false, true, false, false, false, false }, rows.Select(r => r.IntersectionFlags.Beginning));
+                Assert.Equal(new[] { true, false, false, false, false, false }, rows.Select(r => r.IntersectionFlags.End));
+                Assert.Equal(new[] { true, true, false, true, true, true }, rows.Select(r => r.ShouldDisplayLocation));
             }
             finally
             {
