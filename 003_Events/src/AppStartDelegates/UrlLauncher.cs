@@ -56,8 +56,9 @@ namespace Events.AppStartDelegates
             {
                 var conference = Conference.Conference.GetById(int.Parse(ConferenceId));
                 var pin = Value("pin");
-                if (MeetingStatusAction.Equals(Action))
-                    return NetworkingComponent.UriComposer.NotificationMeetingStatus(conference, pin, int.Parse(Value("meeting"))).AbsoluteUri;
+                int meeting;
+                if (MeetingStatusAction.Equals(Action) && int.TryParse(Value("meeting"), out meeting))
+                    return NetworkingComponent.UriComposer.NotificationMeetingStatus(conference, pin, meeting).AbsoluteUri;
                 return (pin == null
                     ? NetworkingComponent.UriComposer.StartupLogin(conference)
                     : NetworkingComponent.UriComposer.StartupAutologin(conference, pin)).AbsoluteUri;

@@ -42,16 +42,17 @@ namespace Events.ViewModels
             get
             {
                 string url = null;
+                int meetingId;
 
                 if (Action == NetworkingLoginAction.Autologin && !string.IsNullOrWhiteSpace(_pin))
                 {
                     url = Components.NetworkingComponent.UriComposer.StartupAutologin(_conference, _pin).AbsoluteUri;
                 }
-                else if (Action == NetworkingLoginAction.MeetingStatus && !string.IsNullOrWhiteSpace(_pin) && !string.IsNullOrWhiteSpace(_meetingId))
+                else if (Action == NetworkingLoginAction.MeetingStatus && !string.IsNullOrWhiteSpace(_pin) && !string.IsNullOrWhiteSpace(_meetingId) && int.TryParse(_meetingId, out meetingId))
                 {
-                    // int.Parse throws when the meeting value is not a whole number, for example
-                    // "12a".
-                    url = Components.NetworkingComponent.UriComposer.NotificationMeetingStatus(_conference, _pin, int.Parse(_meetingId)).AbsoluteUri;
+                    // A meeting value that is not a whole number, for example "12a", falls back to
+                    // the plain login page.
+                    url = Components.NetworkingComponent.UriComposer.NotificationMeetingStatus(_conference, _pin, meetingId).AbsoluteUri;
                 }
                 else
                 {
