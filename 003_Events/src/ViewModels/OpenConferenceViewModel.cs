@@ -81,6 +81,7 @@ namespace Events.ViewModels
 			// A new source per load, so CancelLoading only affects the most recent download.
 			_cancellationSource = new CancellationTokenSource();
 			IsDownloadErrorHappened = false;
+			IsDownloading = true;
 
             var appsettings = Mvx.Resolve<IAppSettings>();
 			try
@@ -103,6 +104,10 @@ namespace Events.ViewModels
 				ProcessDownloadError(ex);
 				return;
 			}
+			finally
+			{
+				IsDownloading = false;
+			}
 
             // Reached once the conference is open.
             NavigateNextPage(ConferenceId);
@@ -110,9 +115,9 @@ namespace Events.ViewModels
 
         private void NavigateNextPage(int conferenceId)
 	    {
-	        // A cancel that arrives after the download still stops navigation, but this throw
-	        // happens outside the try block and so is not caught here.
-	        _cancellationSource.Token.ThrowIfCancellationRequested();
+	        // A cancel that arrives after the download still stops navigation.
+	        if (_cancellationSource.Token.IsCancellationRequested)
+	            return;
 
             var b = new MvxBundle();
             // Clearing the back stack keeps the user from going back to this screen.
