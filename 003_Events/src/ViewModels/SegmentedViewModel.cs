@@ -90,6 +90,8 @@ namespace Events.ViewModels
 		{
 			if (value != null) {
 				_segmentItem = value;
+				foreach (var item in SegmentItems)
+					item.IsItemSelected = item == _segmentItem;
 				int seletedIndex = SegmentItems.IndexOf (_segmentItem);
 				if (notifyChanged) {
 					RaisePropertyChanged (() => SelectedItem);
