@@ -133,7 +133,7 @@ namespace Events.ViewModels
             set 
             {
                 int num;
-                bool isValidNumber = int.TryParse(value, out num) || value == string.Empty;
+                bool isValidNumber = (int.TryParse(value, out num) && value.All(char.IsDigit)) || value == string.Empty;
                 bool isValidLength = value.Length <= MaxPinLength;
 
                 if (isValidNumber && isValidLength)
@@ -264,8 +264,9 @@ namespace Events.ViewModels
             catch (Exception)
             {
                 PinCodeErrorMessage = Strings.Error_Preview_ConferenceNotFound;
-                OpeningStage = OpenConferenceStage.Idle;
             }
+
+            OpeningStage = OpenConferenceStage.Idle;
         }
 
         private async Task OpenConferenceByUri(Uri uri, ConferenceStartupBundle startupBundle)

@@ -28,6 +28,17 @@ namespace Events.Tests.Core
         }
 
         [Fact]
+        public void APinWithASignOrSpacesIsRefusedAsItIsTyped()
+        {
+            Phone.ToMenu();
+            var viewModel = Mvx.IocConstruct<StartScanViewModel>();
+            viewModel.PinCode = "-12345";
+            viewModel.PinCode = " 12345";
+
+            Assert.Null(viewModel.PinCode);
+        }
+
+        [Fact]
         public void AValidPinIsSentAndAnUnknownOneReportsNoConference()
         {
             // 1, 1^2=3, 3^3=0, 0^4=4, 4^5=1: the check digit is 1. No server answers here.
