@@ -130,8 +130,8 @@ namespace Events.ViewModels
         }
 
        /// <summary>
-       /// Only Event items are cast to EventEntity. An Event whose source is not an EventEntity
-       /// would fail at the TrackShort access.
+       /// Only Event items are checked for a track. An Event whose source is not an
+       /// EventShortEntity has no section.
        /// </summary>
        public string Section
         {
@@ -140,8 +140,8 @@ namespace Events.ViewModels
                 string trackShortName = null;
                 if (EventType == ItemType.Event)
                 {
-                    var eventSource = _source as EventEntity;
-                    if (eventSource.TrackShort != null)
+                    var eventSource = _source as EventShortEntity;
+                    if (eventSource != null && eventSource.TrackShort != null)
                         trackShortName = eventSource.TrackShort.Name;
                 }
                 return trackShortName;
@@ -271,12 +271,19 @@ namespace Events.ViewModels
         private async void SetQuestionsCountAsync()
         {
             ShowQuestionLoading = true;
-            var questions = await Mvx.Resolve<IEventQuestionsAccessor>().FetchAsync(_source.Id);
-            Mvx.Resolve<IEventQuestionsCache>().AddQuestionsToCache(_source.Id, questions);
-            if (questions != null)
-                QuestionsCount = questions.Count();
-            else
-                QuestionsCount = 0;
+            try
+            {
+                var questions = await Mvx.Resolve<IEventQuestionsAccessor>().FetchAsync(_source.Id);
+                Mvx.Resolve<IEventQuestionsCache>().AddQuestionsToCache(_source.Id, questions);
+                if (questions != null)
+                    QuestionsCount = questions.Count();
+                else
+                    QuestionsCount = 0;
+            }
+            catch (Exception)
+            {
+                ShowQuestionLoading = false;
+            }
         }
 
         #endregion
