@@ -21,10 +21,9 @@ namespace Events.Android.Presentation
         : IComponentContainer
     {
         /// <summary>
-        /// Resource id of the container view that holds the current fragment; it must match the id
-        /// in the layout.
+        /// Resource id of the container view that holds the current fragment.
         /// </summary>
-        private const int FragmentAreaId = 2131427523;
+        private const int FragmentAreaId = Resource.Id.PageContainer;
 
         private readonly FragmentManager _fragmentManager;
         private readonly IMvxViewModelLoader _loaderService;
