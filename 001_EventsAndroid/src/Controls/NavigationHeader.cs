@@ -651,8 +651,8 @@ namespace Events.Android.Controls
                     return new ColoredSpinner(Context)
                     {
                         LayoutParameters = layout,
-                        ItemTemplateId = 2130903165,
-                        DropDownItemTemplateId = 2130903105
+                        ItemTemplateId = Resource.Layout.segment_spinner_item,
+                        DropDownItemTemplateId = Resource.Layout.segment_spinner_dropdown_item
                     };
                 case ActionType.Tabbed:
                     var tabView = TabView.Create(Context);

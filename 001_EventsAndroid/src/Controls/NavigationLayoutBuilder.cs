@@ -86,7 +86,7 @@ namespace Events.Android.Controls
             // An empty FrameLayout is still returned when there is no view, so the strategy always
             // gets a non-null container.
             if(_additionalActionView != null) { 
-                _additionalLayout.SetBackgroundResource(2130837761);
+                _additionalLayout.SetBackgroundResource(Resource.Drawable.navigation_header_button_background);
 
                 if (_additionalCommand != null)
                 {
@@ -110,7 +110,7 @@ namespace Events.Android.Controls
             _actionLayout = new FrameLayout(_context);
 
             if (_actionIconView != null) { 
-                _actionLayout.SetBackgroundResource(2130837761);
+                _actionLayout.SetBackgroundResource(Resource.Drawable.navigation_header_button_background);
 
                 if (_actionClickCommand != null)
                 {

@@ -25,7 +25,7 @@ namespace Events.Android.Controls
             actionContentLayout.LayoutParameters = layout;
             actionContentLayout.SetAddStatesFromChildren(true);
             actionContentLayout.AddView(_actionContentView);
-			actionContentLayout.SetBackgroundResource(2130837761);
+			actionContentLayout.SetBackgroundResource(Resource.Drawable.navigation_header_button_background);
 
             root.AddView(_actionIconView);
             root.AddView(actionContentLayout);
