@@ -52,7 +52,7 @@ namespace Android.Content
         public string Package { get; set; }
         public ICollection<string> Categories { get { return categories.Count == 0 ? null : categories.ToList(); } }
         public Bundle Extras { get { return extras == null ? null : new Bundle(extras); } }
-        Bundle E { get { return extras ?? (extras = new Bundle()); } }
+        Bundle WritableExtras { get { return extras ?? (extras = new Bundle()); } }
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
@@ -66,13 +66,13 @@ namespace Android.Content
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
         public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
 
-        public Intent PutExtra(string name, string value) { E.PutString(name, value); return this; }
-        public Intent PutExtra(string name, int value) { E.PutInt(name, value); return this; }
-        public Intent PutExtra(string name, bool value) { E.PutBoolean(name, value); return this; }
-        public Intent PutExtra(string name, Bundle value) { E.PutBundle(name, value); return this; }
-        public Intent PutExtra(string name, IParcelable value) { E.PutParcelable(name, value); return this; }
-        public Intent PutExtras(Bundle extras) { if (extras != null) E.PutAll(extras); return this; }
-        public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) { E.PutParcelableArrayList(name, value); return this; }
+        public Intent PutExtra(string name, string value) { WritableExtras.PutString(name, value); return this; }
+        public Intent PutExtra(string name, int value) { WritableExtras.PutInt(name, value); return this; }
+        public Intent PutExtra(string name, bool value) { WritableExtras.PutBoolean(name, value); return this; }
+        public Intent PutExtra(string name, Bundle value) { WritableExtras.PutBundle(name, value); return this; }
+        public Intent PutExtra(string name, IParcelable value) { WritableExtras.PutParcelable(name, value); return this; }
+        public Intent PutExtras(Bundle extras) { if (extras != null) WritableExtras.PutAll(extras); return this; }
+        public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) { WritableExtras.PutParcelableArrayList(name, value); return this; }
 
         public string GetStringExtra(string name) { return extras == null ? null : extras.GetString(name); }
         public int GetIntExtra(string name, int defaultValue) { return extras == null ? defaultValue : extras.GetInt(name, defaultValue); }

@@ -18,17 +18,17 @@ namespace Android.Util
             return 0;
         }
 
-        static string F(string format, object[] args) { return args == null || args.Length == 0 ? format : string.Format(format, args); }
+        static string Format(string format, object[] args) { return args == null || args.Length == 0 ? format : string.Format(format, args); }
 
         public static int Verbose(string tag, string msg) { return Write(LogPriority.Verbose, tag, msg); }
-        public static int Verbose(string tag, string format, params object[] args) { return Write(LogPriority.Verbose, tag, F(format, args)); }
+        public static int Verbose(string tag, string format, params object[] args) { return Write(LogPriority.Verbose, tag, Format(format, args)); }
         public static int Debug(string tag, string msg) { return Write(LogPriority.Debug, tag, msg); }
-        public static int Debug(string tag, string format, params object[] args) { return Write(LogPriority.Debug, tag, F(format, args)); }
+        public static int Debug(string tag, string format, params object[] args) { return Write(LogPriority.Debug, tag, Format(format, args)); }
         public static int Info(string tag, string msg) { return Write(LogPriority.Info, tag, msg); }
         public static int Warn(string tag, string msg) { return Write(LogPriority.Warn, tag, msg); }
-        public static int Warn(string tag, string format, params object[] args) { return Write(LogPriority.Warn, tag, F(format, args)); }
+        public static int Warn(string tag, string format, params object[] args) { return Write(LogPriority.Warn, tag, Format(format, args)); }
         public static int Error(string tag, string msg) { return Write(LogPriority.Error, tag, msg); }
-        public static int Error(string tag, string format, params object[] args) { return Write(LogPriority.Error, tag, F(format, args)); }
+        public static int Error(string tag, string format, params object[] args) { return Write(LogPriority.Error, tag, Format(format, args)); }
         public static int WriteLine(LogPriority priority, string tag, string msg) { return Write(priority, tag, msg); }
     }
 

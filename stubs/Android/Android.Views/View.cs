@@ -414,12 +414,12 @@ namespace Android.Views
     {
         public interface IOnGlobalLayoutListener : IJavaObject { void OnGlobalLayout(); }
 
-        readonly List<IOnGlobalLayoutListener> layout = new List<IOnGlobalLayoutListener>();
+        readonly List<IOnGlobalLayoutListener> globalLayoutListeners = new List<IOnGlobalLayoutListener>();
 
         public bool IsAlive { get; private set; } = true;
 
-        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Add(l); AndroidHost.RequestLayout(); }
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); layout.Remove(l); }
+        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); globalLayoutListeners.Add(l); AndroidHost.RequestLayout(); }
+        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { CheckAlive(); globalLayoutListeners.Remove(l); }
         public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener l) { RemoveOnGlobalLayoutListener(l); }
 
         void CheckAlive() { if (!IsAlive) throw new Java.Lang.IllegalStateException("This ViewTreeObserver is not alive, call getViewTreeObserver() again"); }
@@ -427,13 +427,13 @@ namespace Android.Views
         // A detached view's observer hands its listeners to the window's one when the view is attached, and dies.
         internal void Merge(ViewTreeObserver floating)
         {
-            layout.AddRange(floating.layout);
+            globalLayoutListeners.AddRange(floating.globalLayoutListeners);
             floating.IsAlive = false;
         }
 
         public void DispatchOnGlobalLayout()
         {
-            foreach (var l in layout.ToArray()) l.OnGlobalLayout();
+            foreach (var l in globalLayoutListeners.ToArray()) l.OnGlobalLayout();
         }
     }
 }

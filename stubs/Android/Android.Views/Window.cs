@@ -119,8 +119,8 @@ namespace Android.Views
 
     public class Display : Java.Lang.Object
     {
-        Android.Util.DisplayMetrics M { get { return Android.Content.Res.Resources.Instance.DisplayMetrics; } }
-        public void GetSize(Point outSize) { outSize.X = M.WidthPixels; outSize.Y = M.HeightPixels; }
+        Android.Util.DisplayMetrics Metrics { get { return Android.Content.Res.Resources.Instance.DisplayMetrics; } }
+        public void GetSize(Point outSize) { outSize.X = Metrics.WidthPixels; outSize.Y = Metrics.HeightPixels; }
     }
 
     [Flags]

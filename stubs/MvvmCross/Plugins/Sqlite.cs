@@ -114,25 +114,25 @@ namespace Cirrious.MvvmCross.Community.Plugins.Sqlite
     // A property with a non-public setter, shown to sqlite-net as writable.
     internal sealed class WritableProperty : PropertyInfo
     {
-        private readonly PropertyInfo _p;
-        public WritableProperty(PropertyInfo p) { _p = p; }
-        public override string Name => _p.Name;
-        public override Type PropertyType => _p.PropertyType;
-        public override Type DeclaringType => _p.DeclaringType;
-        public override Type ReflectedType => _p.ReflectedType;
-        public override PropertyAttributes Attributes => _p.Attributes;
+        private readonly PropertyInfo _property;
+        public WritableProperty(PropertyInfo p) { _property = p; }
+        public override string Name => _property.Name;
+        public override Type PropertyType => _property.PropertyType;
+        public override Type DeclaringType => _property.DeclaringType;
+        public override Type ReflectedType => _property.ReflectedType;
+        public override PropertyAttributes Attributes => _property.Attributes;
         public override bool CanRead => true;
         public override bool CanWrite => true;
-        public override MethodInfo[] GetAccessors(bool nonPublic) => _p.GetAccessors(true);
-        public override MethodInfo GetGetMethod(bool nonPublic) => _p.GetGetMethod(true);
-        public override MethodInfo GetSetMethod(bool nonPublic) => _p.GetSetMethod(true);
-        public override ParameterInfo[] GetIndexParameters() => _p.GetIndexParameters();
-        public override object GetValue(object obj, BindingFlags f, Binder b, object[] i, CultureInfo c) => _p.GetValue(obj, f, b, i, c);
-        public override void SetValue(object obj, object v, BindingFlags f, Binder b, object[] i, CultureInfo c) => _p.SetValue(obj, v, f, b, i, c);
-        public override object[] GetCustomAttributes(bool inherit) => _p.GetCustomAttributes(inherit);
-        public override object[] GetCustomAttributes(Type t, bool inherit) => _p.GetCustomAttributes(t, inherit);
-        public override bool IsDefined(Type t, bool inherit) => _p.IsDefined(t, inherit);
-        public override IList<CustomAttributeData> GetCustomAttributesData() => _p.GetCustomAttributesData();
+        public override MethodInfo[] GetAccessors(bool nonPublic) => _property.GetAccessors(true);
+        public override MethodInfo GetGetMethod(bool nonPublic) => _property.GetGetMethod(true);
+        public override MethodInfo GetSetMethod(bool nonPublic) => _property.GetSetMethod(true);
+        public override ParameterInfo[] GetIndexParameters() => _property.GetIndexParameters();
+        public override object GetValue(object obj, BindingFlags f, Binder b, object[] i, CultureInfo c) => _property.GetValue(obj, f, b, i, c);
+        public override void SetValue(object obj, object v, BindingFlags f, Binder b, object[] i, CultureInfo c) => _property.SetValue(obj, v, f, b, i, c);
+        public override object[] GetCustomAttributes(bool inherit) => _property.GetCustomAttributes(inherit);
+        public override object[] GetCustomAttributes(Type t, bool inherit) => _property.GetCustomAttributes(t, inherit);
+        public override bool IsDefined(Type t, bool inherit) => _property.IsDefined(t, inherit);
+        public override IList<CustomAttributeData> GetCustomAttributesData() => _property.GetCustomAttributesData();
     }
 
     public sealed class PluginLoader : MvxPluginLoader<PluginLoader>
