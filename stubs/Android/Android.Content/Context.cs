@@ -23,7 +23,7 @@ namespace Android.Content
         protected Context() { }
         protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        public virtual Context ApplicationContext { get { return (Context)AndroidHost.Application ?? this; } }
+        public virtual Context ApplicationContext { get { return AndroidHost.Application ?? this; } }
         public virtual Resources Resources { get { return Resources.Instance; } }
         public virtual AssetManager Assets { get { return AssetManager.Instance; } }
         public virtual PackageManager PackageManager { get { return PackageManager.Instance; } }

@@ -73,7 +73,7 @@ namespace Android.Content.PM
         {
             var launcher = packageName == AndroidHost.PackageName ? AndroidHost.LauncherActivity : null;
             if (launcher == null) return null;
-            return new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetComponent(new ComponentName(null, launcher) { });
+            return new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetComponent(new ComponentName(null, launcher));
         }
 
         public ResolveInfo ResolveActivity(Intent intent, [Android.Runtime.GeneratedEnum] PackageInfoFlags flags)

@@ -141,8 +141,7 @@ namespace Android.Content.Res
             if (set == null || index < 0 || index >= attrs.Length) return null;
             string kind, name;
             if (!AppResources.TryName(attrs[index], out kind, out name)) return null;
-            var v = set.GetAttributeValue(null, name);
-            return v;
+            return set.GetAttributeValue(null, name);
         }
         public string GetString(int index) { var v = Raw(index); return v == null ? null : AppResources.Resolve(v); }
         public bool GetBoolean(int index, bool defValue) { var s = GetString(index); return s == null ? defValue : s == "true"; }

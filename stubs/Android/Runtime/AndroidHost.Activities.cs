@@ -173,7 +173,6 @@ namespace Android.App
         // An intent for an activity that is already there (single top, clear top): it is paused, gets OnNewIntent, and resumes.
         static void Deliver(Activity a, Intent intent)
         {
-            var top = CurrentActivity;
             Log("ActivityManager", "NEW INTENT " + intent + " -> " + a.GetType().FullName);
             var resumed = a.State == ActivityState.Resumed;
             if (resumed) a.PerformPause();

@@ -121,7 +121,7 @@ namespace Android.App
                         if (filter != null)
                             targets.Add(new KeyValuePair<int, Func<BroadcastReceiver>>(filter.Priority, () => (BroadcastReceiver)Activator.CreateInstance(type, true)));
                     }
-                var context = (Context)Application ?? from;
+                var context = Application ?? from;
                 foreach (var target in targets.OrderByDescending(t => t.Key).ToList())
                 {
                     BroadcastReceiver receiver = null;

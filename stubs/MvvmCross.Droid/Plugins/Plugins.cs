@@ -50,8 +50,7 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache.Droid
 
         public void Load()
         {
-            var cache = new MvxImageCache(_configuration);
-            Mvx.RegisterSingleton<IMvxImageCache<Bitmap>>(cache);
+            Mvx.RegisterSingleton<IMvxImageCache<Bitmap>>(new MvxImageCache(_configuration));
             Mvx.RegisterType<Cirrious.CrossCore.Core.IMvxImageHelper<Bitmap>, MvxDynamicImageHelper>();
         }
     }
