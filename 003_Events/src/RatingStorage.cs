@@ -58,8 +58,7 @@ namespace Events
             }
             else
             {
-                var stringWidths = Serialize(RatingForId);
-                preferences.PutPreference(_key, stringWidths);
+                preferences.PutPreference(_key, Serialize(RatingForId));
             }
 
             var pref = Mvx.Resolve<IPreferences>();

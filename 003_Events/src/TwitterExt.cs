@@ -60,16 +60,14 @@ namespace Events
         /// Returns a new list and leaves the input untouched. Elements must be comparable, or
         /// OrderBy throws when the list is enumerated.
         /// </summary>
-        public static IList<Type> SortAscending<Type>(this IList<Type> list)
+        public static IList<T> SortAscending<T>(this IList<T> list)
         {
-            IEnumerable<Type> query = list.Cast<Type>().OrderBy(e => e);
-            return query.ToList();
+            return list.OrderBy(e => e).ToList();
         }
 
-        public static IList<Type> SortDescending<Type>(this IList<Type> list)
+        public static IList<T> SortDescending<T>(this IList<T> list)
         {
-            IEnumerable<Type> query = list.Cast<Type>().OrderByDescending(e => e);
-            return query.ToList();
+            return list.OrderByDescending(e => e).ToList();
         }
     }
 }

@@ -110,8 +110,8 @@ namespace Events.ViewModels
 					lastItem.ShouldDisplayLocation = true;
 					result.Add (lastItem);
 
-					var currentTime = lastReport;
-					var currentItem = lastItem;
+					var previousReport = lastReport;
+					var previousItem = lastItem;
 					int idx = 0;
 					foreach (var report in list)
 					{
@@ -126,9 +126,9 @@ namespace Events.ViewModels
 
 						// An overlap marks both neighbours: the previous item's end flag and this
 						// item's beginning flag are set together.
-						if (report.RealStartTimeUtc < currentTime.RealEndTimeUtc)
+						if (report.RealStartTimeUtc < previousReport.RealEndTimeUtc)
 						{
-						    workItem.IntersectionFlags.Beginning = currentItem.IntersectionFlags.End = true;
+						    workItem.IntersectionFlags.Beginning = previousItem.IntersectionFlags.End = true;
 						}
 
 						if (!workItem.ShouldDisplayLocation)
@@ -136,14 +136,14 @@ namespace Events.ViewModels
 							// Location is shown again when the lowest location position changes or
 							// the conference-local day changes, so repeated rows under one room
 							// and day stay compact.
-							if (report.LocationList.Min (l => (int?)l.Position) != currentTime.LocationList.Min (l => (int?)l.Position) ||
-								report.RealStartTimeUtc.ToConferenceTimeZone().Date != currentTime.RealStartTimeUtc.ToConferenceTimeZone().Date)
+							if (report.LocationList.Min (l => (int?)l.Position) != previousReport.LocationList.Min (l => (int?)l.Position) ||
+								report.RealStartTimeUtc.ToConferenceTimeZone().Date != previousReport.RealStartTimeUtc.ToConferenceTimeZone().Date)
 							{
 								workItem.ShouldDisplayLocation = true;
 							}
 						}
-						currentTime = report;
-						currentItem = workItem;
+						previousReport = report;
+						previousItem = workItem;
 						result.Add (workItem);
 					}
 
@@ -202,12 +202,12 @@ namespace Events.ViewModels
 
 			DateTime timestamp = Events.Utils.EVDateTime.UtcNow;
 
-			var favorites = _sessionRepository.All().Where (e => e.Style != EventStyle.FillerEvent).ToList();
+			var sessions = _sessionRepository.All().Where (e => e.Style != EventStyle.FillerEvent).ToList();
 
 			// A session is "now" from its start up to but not including its end; "soon" starts
 			// strictly after now, so no session lands in both lists.
-			var now = favorites.Where (e => e.RealStartTimeUtc <= timestamp && timestamp < e.RealEndTimeUtc).ToList();
-			var soon = favorites
+			var now = sessions.Where (e => e.RealStartTimeUtc <= timestamp && timestamp < e.RealEndTimeUtc).ToList();
+			var soon = sessions
 				.Where (e => timestamp < e.RealStartTimeUtc && e.RealStartTimeUtc <= timestamp.AddMinutes (_soonDurationMinutes)).ToList();
 
 			_nowEvents = PrepareReports(now);

@@ -32,15 +32,15 @@ namespace Events.Components.Twitter
 
         protected override string PrepareNewQuery(string since_id)
         {
-            var maxId = string.Empty;
+            var sinceIdParam = string.Empty;
             if (since_id != null)
             {
                 // Parsing as an unsigned number rejects a non-numeric id with an exception instead
                 // of passing it into the URL.
                 ulong id = UInt64.Parse(since_id);
-                maxId = "&since_id=" + id;
+                sinceIdParam = "&since_id=" + id;
             }
-            return PrepareQuery(_query, maxId);
+            return PrepareQuery(_query, sinceIdParam);
         }
 
         private string PrepareQuery(string tag, string addition)

@@ -26,8 +26,7 @@ namespace Events.DAL.Repository
 
 		public IRepository<I> NewRepository <I> (IUnitOfWork session) where I : class, IEntity, new()
         {
-            var genericTypeDefinition = new GenericSQLiteRepository<I>(session);
-            return genericTypeDefinition;
+            return new GenericSQLiteRepository<I>(session);
         }
 
 		public IUnitOfWork NewUnitOfWork(bool createTransaction = true)

@@ -44,7 +44,7 @@ namespace Events.Domain.Entities
                 s.Sessions.Join(Sessions,
                     outer => outer.Id,
                     inner => inner.Id,
-                    (inner, outer) => inner.Equals(outer)
+                    (outer, inner) => outer.Equals(inner)
                     ).All(p => p);
         }
     }

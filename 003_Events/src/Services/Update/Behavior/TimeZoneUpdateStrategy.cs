@@ -41,11 +41,11 @@ namespace Events.Services.Update.Behavior
 
 
             IConferenceAccessor conferenceAccessor = Mvx.Resolve<IConferenceAccessor>();
-            var timeZoneEntity = conferenceAccessor.GetById(_context.ConferenceId);
+            var conferenceEntity = conferenceAccessor.GetById(_context.ConferenceId);
             // Only the time zone is changed; the stored conference record is read back and
             // replaced whole.
-            timeZoneEntity.TimeZone = Update.TimeZone;
-            conferenceAccessor.AddOrReplaceConference(timeZoneEntity);
+            conferenceEntity.TimeZone = Update.TimeZone;
+            conferenceAccessor.AddOrReplaceConference(conferenceEntity);
 
             // Clearing the update makes a second ApplyUpdate call return early at the null check.
             Update = null;
