@@ -38,7 +38,7 @@ namespace Events
             get
             {
                 var currentConference = Mvx.Resolve<IConferenceManager>().CurrentConference;
-                EVContext context = (EVContext)currentConference.Context;
+                EVContext context = currentConference.Context;
                 return GetResource(context);
             }
         }
@@ -47,7 +47,7 @@ namespace Events
         {
             get
             {
-                EVContext context = (EVContext)App.Context;
+                EVContext context = App.Context;
                 return GetResource(context);
             }
         }

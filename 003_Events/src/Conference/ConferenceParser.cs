@@ -282,7 +282,7 @@ namespace Events.Conference
                 {
                     // An unknown child tag yields null, and that null is still passed to
                     // AddSubcomponent.
-                    IUIComponent subComponent = ActivateUIElement(subNode) as IUIComponent;
+                    IUIComponent subComponent = ActivateUIElement(subNode);
                     ((IUIComponentGroup)uiComponent).AddSubcomponent(subComponent);
                 }
 

@@ -15,7 +15,7 @@ namespace Events.Utils
         public static IconResolver Instance {
             get
             {
-                return _instanceHolder.Value as IconResolver;
+                return _instanceHolder.Value;
             }
         }
 

@@ -281,7 +281,7 @@ namespace Events.ViewModels
 	    /// A missing meeting maps to status value 0; CanMakeAppointment treats that the same as
 	    /// None.
 	    /// </summary>
-	    public ContactNetworkingStatus NetworkingStatus => (ContactNetworkingStatus) (_model.Meeting == null ? 0 : (int) _model.Meeting.Status);
+	    public ContactNetworkingStatus NetworkingStatus => _model.Meeting == null ? ContactNetworkingStatus.None : _model.Meeting.Status;
 
 	    public string MeetingSuggestedTimeString => _model.Meeting == null ? null : _model.Meeting.SuggestedTimeString;
 

@@ -19,7 +19,7 @@ namespace Events.ViewModels
             base.OnDataAdded(data);
             // Each added item is subscribed so that its download failure is forwarded.
             // OnDataRemoved unsubscribes to match.
-            foreach (DocumentViewModel item in data.Cast<DocumentViewModel>())
+            foreach (DocumentViewModel item in data)
             {
                 item.DownloadFailed += OnDocumentDownloadFailed;
             }
@@ -28,7 +28,7 @@ namespace Events.ViewModels
         protected override void OnDataRemoved(IEnumerable<DocumentViewModel> data)
         {
             base.OnDataRemoved(data);
-            foreach (DocumentViewModel item in data.Cast<DocumentViewModel>())
+            foreach (DocumentViewModel item in data)
             {
                 item.DownloadFailed -= OnDocumentDownloadFailed;
             }

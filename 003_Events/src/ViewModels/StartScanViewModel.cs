@@ -208,7 +208,7 @@ namespace Events.ViewModels
         {
             if (pin == null) return false;
 
-            if (pin.Length != 6) return false;
+            if (pin.Length != MaxPinLength) return false;
 
             var chars = pin.Length - 1;
             // int.Parse per character is safe here because the setter only stores text that parsed

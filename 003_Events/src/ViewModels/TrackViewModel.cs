@@ -115,7 +115,7 @@ namespace Events.ViewModels
 			get {
 				if (_speakers == null)
 				{
-					_speakers = Mvx.Resolve<ITrackAccessor>().HostsForTrackWithId(FullTrack.Id).Select(ContactViewModel.CreateForSpeaker).Cast<ContactViewModel>().ToList();
+					_speakers = Mvx.Resolve<ITrackAccessor>().HostsForTrackWithId(FullTrack.Id).Select(ContactViewModel.CreateForSpeaker).ToList();
 				}
 				return _speakers;
 			}
