@@ -20,7 +20,7 @@ namespace Events.Android.PlatformBridge
         /// The dictionary indexer throws KeyNotFoundException for any AccountType that has no entry
         /// here.
         /// </summary>
-        private static readonly Dictionary<AccountType, string> AccountTypeByAndroidTypeMap = 
+        private static readonly Dictionary<AccountType, string> AndroidTypeByAccountTypeMap = 
             new Dictionary<AccountType, string>() 
             {
                 {AccountType.Facebook, "com.facebook.auth.login"},
@@ -44,11 +44,11 @@ namespace Events.Android.PlatformBridge
         /// </summary>
         bool IAccountProvider.Any(AccountType accountType)
         {
-            // This lookup is repeated below, and an unmapped type throws on this first lookup.
-            string androidType = AccountTypeByAndroidTypeMap[accountType];
+            // An unmapped type throws here.
+            string androidType = AndroidTypeByAccountTypeMap[accountType];
             var activity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
             var manager = AccountManager.Get(activity.ApplicationContext);
-            return manager.GetAccountsByType(AccountTypeByAndroidTypeMap[accountType]).Any();
+            return manager.GetAccountsByType(androidType).Any();
         }
     }
 }

@@ -90,12 +90,12 @@ namespace Events.Android.Utils
             {
                 var meetingPincode = rawData["pin"];
                 var meetingId = rawData["meetingId"];
-                var eventId = rawData["conferenceId"];
+                var conferenceId = rawData["conferenceId"];
 
                 bundle.Add("action", "meetingstatus");
                 bundle.Add("pin", meetingPincode);
                 bundle.Add("meeting", meetingId);
-                bundle.Add("conferenceId", eventId);
+                bundle.Add("conferenceId", conferenceId);
             }
 
             // These keys are always added, so even an unrecognised link yields url_launcher=True

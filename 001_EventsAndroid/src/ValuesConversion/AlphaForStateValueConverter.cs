@@ -34,7 +34,7 @@ namespace Events.Android.ValuesConversion
 				// An empty separator array makes Split divide on whitespace.
 				var parameterValues = value.Split(new char[0]);
 
-				float tmpTrueValue;
+				float parsedValue;
 				float trueValue = _defaultAlphaValues.TrueValue;
 				float falseValue = _defaultAlphaValues.FalseValue;
 
@@ -43,10 +43,10 @@ namespace Events.Android.ValuesConversion
 					var entry = v.Split(new char[] { '=' });
 					// Numbers parse with the invariant culture, so "0.5" works under any locale;
 					// entries that fail to parse keep their default.
-					if (entry.Length == 2 && float.TryParse(entry[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tmpTrueValue)) 
+					if (entry.Length == 2 && float.TryParse(entry[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsedValue)) 
 					{
-						if ("true".Equals(entry[0])) { trueValue = tmpTrueValue; }
-						else if ("false".Equals(entry[0])) { falseValue =  tmpTrueValue; }
+						if ("true".Equals(entry[0])) { trueValue = parsedValue; }
+						else if ("false".Equals(entry[0])) { falseValue =  parsedValue; }
 					}
 				}
 				return new AlphaForStateValues(trueValue, falseValue);

@@ -397,11 +397,11 @@ namespace Events.Android.Views
             {
                 // Back presses go to the current page's view model first; a true result consumes
                 // the key.
-                var viewModel = SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer) as BaseFragmentView;
+                var fragment = SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer) as BaseFragmentView;
                 
-                if (viewModel != null && viewModel.ViewModel != null)
+                if (fragment != null && fragment.ViewModel != null)
                 {
-                    if (viewModel.ViewModel.HandleBackButtonPress())
+                    if (fragment.ViewModel.HandleBackButtonPress())
                     {
                         return true;    
                     }

@@ -224,10 +224,10 @@ namespace Events.Android.Views
                     }
 	            }
 
-	            var newCameraPosition = CameraPosition.InvokeBuilder();
-                newCameraPosition.Target(sumOfPosition);
-                newCameraPosition.Zoom(zoom);
-	            var cameraUpdateFactory = CameraUpdateFactory.NewCameraPosition(newCameraPosition.Build());
+	            var cameraPositionBuilder = CameraPosition.InvokeBuilder();
+                cameraPositionBuilder.Target(sumOfPosition);
+                cameraPositionBuilder.Zoom(zoom);
+	            var cameraUpdate = CameraUpdateFactory.NewCameraPosition(cameraPositionBuilder.Build());
 
 	            if (_map != null)
 	            {
@@ -235,7 +235,7 @@ namespace Events.Android.Views
 	                {
 	                    _map.AddMarker(markerOptions);
 	                }
-	                _map.MoveCamera(cameraUpdateFactory);
+	                _map.MoveCamera(cameraUpdate);
 	                _map.MapType = GoogleMap.MapTypeHybrid;
 	            }
 	        }

@@ -68,7 +68,7 @@ namespace Events.Android.Views
 
         private const string PreferencesKeyX = "Events.Android.Views.NewTimeTableView.preferencesKeyX";
         private const string PreferencesKeyY = "Events.Android.Views.NewTimeTableView.preferencesKeyY";
-        private int ___oldY;
+        private int _previousScrollY;
 
         /// <summary>
         /// Moves the content viewport to a band around vertical offset t: starts half a screen
@@ -89,7 +89,7 @@ namespace Events.Android.Views
             }
         }
 
-        private DateTime __oldTime = Events.Utils.EVDateTime.Now;
+        private DateTime _previousScrollTime = Events.Utils.EVDateTime.Now;
 
         private ScrollViewWithScrolledEvent VerticalScrollView { get; set; }
 
@@ -444,12 +444,12 @@ namespace Events.Android.Views
         {
             var y = args.CurrentOrigin.Vertical;
             var now = Events.Utils.EVDateTime.Now;
-            var scrollSpeed = Math.Abs(y - ___oldY) / now.Subtract(__oldTime).TotalMilliseconds;
+            var scrollSpeed = Math.Abs(y - _previousScrollY) / now.Subtract(_previousScrollTime).TotalMilliseconds;
 
             RecalculateY(y);
 
-            ___oldY = y;
-            __oldTime = now;
+            _previousScrollY = y;
+            _previousScrollTime = now;
 
             if (scrollSpeed < 3 && ContentView != null)
             {

@@ -28,15 +28,15 @@ namespace Events.Android.Views
             {
                 textCompany.SetTextColor(colorConference);
             }
-            Button textEmail = view.FindViewById<Button>(Resource.Id.contact_phone);
+            Button textPhone = view.FindViewById<Button>(Resource.Id.contact_phone);
             if (textCompany != null)
             {
                 textCompany.SetTextColor(colorConference);
             }
 
-            if (textEmail != null)
+            if (textPhone != null)
             {
-                textEmail.SetTextColor(colorConference);
+                textPhone.SetTextColor(colorConference);
             }
             if (!CanUsePhone())
             {

@@ -81,9 +81,9 @@ namespace Events.Android.Controls.Adapters
 
 		public override int GetItemViewType(int position)
 		{
-			var type = GetRawItem(position);
+			var item = GetRawItem(position);
 			// Any item that is not a report, such as a date, counts as a day section.
-			if (type is FavoriteReportViewModel)
+			if (item is FavoriteReportViewModel)
 				return (int)ViewTypes.report;
 			return (int)ViewTypes.daySection;
 		}

@@ -21,8 +21,8 @@ namespace Events.Android.Controls.Adapters {
 
         protected override void SetItemsSource(System.Collections.IEnumerable list) {
             SectionsPositions = null;
-            var products = list as List<FavoriteReportViewModel>;
-            if (products == null) {
+            var reports = list as List<FavoriteReportViewModel>;
+            if (reports == null) {
                 base.SetItemsSource(null);
                 return;
             }
