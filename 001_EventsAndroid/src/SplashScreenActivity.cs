@@ -90,7 +90,7 @@ namespace Events.Android
 		{
 			// API 21 and later: lets the window draw behind the system bars. The flags are added
 			// before base.OnCreate inflates the layout.
-			if ( (int)Build.VERSION.SdkInt >= 21 )
+			if ( (int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Lollipop )
 			{
 				Window.AddFlags( WindowManagerFlags.DrawsSystemBarBackgrounds );
 				Window.AddFlags( WindowManagerFlags.LayoutInScreen );

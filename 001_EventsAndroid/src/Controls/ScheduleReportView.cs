@@ -207,7 +207,7 @@ namespace Events.Android.Controls
 			{
 			    SpeakerListView.Update(localRender.ChildRender);
 
-			    ((View)SpeakerListView).Layout(((View)SpeakerListView).Left, ((View)SpeakerListView).Top, ((View)SpeakerListView).Right, ((View)SpeakerListView).Bottom);
+			    SpeakerListView.Layout(SpeakerListView.Left, SpeakerListView.Top, SpeakerListView.Right, SpeakerListView.Bottom);
 				speakersRendered = true;
 			}
 
@@ -224,7 +224,7 @@ namespace Events.Android.Controls
 			base.Prerender(node);
 			StarImageView.Invalidate();
 
-			var model = node.Model as ScheduledViewModel;
+			var model = node.Model;
 			if (ImageView.FrontColor != (Color)model.NativeColorObject)
 			{
 				ImageView.FrontColor = (Color)model.NativeColorObject;
@@ -235,7 +235,7 @@ namespace Events.Android.Controls
 			// prerender.
 			if (SpeakerListView.ItemSource != model.Speakers)
 			{
-				SpeakerListView.ItemSource = model.Speakers.Select(vm=>new ContactsListItem((ContactShortEntity)vm, false));
+				SpeakerListView.ItemSource = model.Speakers.Select(vm=>new ContactsListItem(vm, false));
 				SpeakerListView.Minutes = model.Minutes;
 				SpeakerListView.TriggerItemsWasSet();
 				// Marks the new speaker list to be rendered on the next Update.

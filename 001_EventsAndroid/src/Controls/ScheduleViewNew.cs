@@ -316,7 +316,7 @@ namespace Events.Android.Controls
             if (childLayoutParams == null)
             {
                 childLayoutParams = new LayoutParams(
-                    (int)global::Android.Views.ViewGroup.LayoutParams.WrapContent, (int)global::Android.Views.ViewGroup.LayoutParams.WrapContent);
+                    global::Android.Views.ViewGroup.LayoutParams.WrapContent, global::Android.Views.ViewGroup.LayoutParams.WrapContent);
             }
 
             AddViewInLayout(child, -1, childLayoutParams, true);

@@ -344,7 +344,7 @@ namespace Events.Android.Controls
 
 
                     model.HighlightedColor = color;
-                    model.NativeColorObject = (Color)Color.ParseColor(model.Color);
+                    model.NativeColorObject = Color.ParseColor(model.Color);
                 }
             }
         }

@@ -92,7 +92,7 @@ namespace Events.Android.Views
             // Restricted to portrait orientation, so the toolbar dimensions read below hold for
             // the whole lifetime of the activity.
             Window.SetFlags(WindowManagerFlags.HardwareAccelerated, WindowManagerFlags.HardwareAccelerated);
-            if ((int) Build.VERSION.SdkInt >= 21)
+            if ((int) Build.VERSION.SdkInt >= (int) BuildVersionCodes.Lollipop)
             {
                 // These flags let the window draw behind the status bar, which the status bar
                 // colour set in ConfigureToolbar relies on.
@@ -302,7 +302,7 @@ namespace Events.Android.Views
             SupportActionBar.SetBackgroundDrawable(new ColorDrawable(MultiEventColor));
             // The status bar colour is a blurred variant of the event colour, applied only on API
             // 21 and later where setting it is supported.
-            if ((int) Build.VERSION.SdkInt >= 21)
+            if ((int) Build.VERSION.SdkInt >= (int) BuildVersionCodes.Lollipop)
             {
                 Window.SetStatusBarColor(ColorUtils.Blur(MultiEventColor, 0.4f));
             }

@@ -31,7 +31,7 @@ namespace Events.Android.Views
 		{
 			// API 21 and up: the window draws its own system bar backgrounds and lays out under
 			// them; these flags are set before the base OnCreate inflates anything.
-			if ((int)Build.VERSION.SdkInt >= 21) {
+			if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Lollipop) {
 				Window.AddFlags (WindowManagerFlags.DrawsSystemBarBackgrounds);
 				Window.AddFlags (WindowManagerFlags.LayoutInScreen);
 			}

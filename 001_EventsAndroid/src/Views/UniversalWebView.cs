@@ -422,7 +422,7 @@ namespace Events.Android.Views
 
         private void InvokeJavascript(string script)
         {
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 19)
+            if ((int)global::Android.OS.Build.VERSION.SdkInt >= (int)global::Android.OS.BuildVersionCodes.Kitkat)
             {
                 _webView.EvaluateJavascript(script, new DummyCallback());
             }
@@ -481,10 +481,10 @@ namespace Events.Android.Views
             var conferenceManager = Mvx.Resolve<IConferenceManager>();
             var conferenceIsOpened = conferenceManager.IsConferenceOpened && conferenceManager.CurrentConference != null;
 
-            ViewModel.BackAction = conferenceIsOpened ? 0 : 2;
+            ViewModel.BackAction = conferenceIsOpened ? (int)WebViewBackAction.Menu : (int)WebViewBackAction.Close;
             ViewModel.LeftButtonImageType = conferenceIsOpened ? 
                 WebViewImageType.BackChevron : WebViewImageType.Close;
-            ViewModel.LeftButtonType = 0;
+            ViewModel.LeftButtonType = (int)NavbarButtonType.None;
 
             ViewModel.ConfirmationService.ShowConfirmationDialog(
                 new Confirmation

@@ -45,9 +45,9 @@ namespace Events.Android.Services.Notifications
                     break;
 
                 case NotificationType.SpeakersReminder:
-                    notification = (ScheduledNotification)this.GetNotificationById(objectId);
-                    if (((ScheduledNotification)notification).TimeUtc > EVDateTime.UtcNow)
-                        _scheduler.ScheduleNotification((ScheduledNotification)notification);
+                    notification = this.GetNotificationById(objectId);
+                    if (notification.TimeUtc > EVDateTime.UtcNow)
+                        _scheduler.ScheduleNotification(notification);
                     break;
             }
         }
