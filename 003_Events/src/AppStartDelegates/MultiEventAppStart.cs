@@ -30,13 +30,11 @@ namespace Events.AppStartDelegates
       try
       {
         // Get the bundle
-        var bundle = hint ?? _config.Bundle;
-        var b = bundle as IMvxBundle;
+        var bundle = (hint ?? _config.Bundle) as IMvxBundle;
 
         // A recognised link opens the web view in place of the event list; the list is shown only
         // when no link is parsed.
-        bool handleResult = HandleNetworkingLink(b);
-        if (!handleResult)
+        if (!HandleNetworkingLink(bundle))
         {
           NavigateDefault();
         }

@@ -37,7 +37,7 @@ namespace Events.ViewModels
 		/// <summary>
 		/// Touched or selected items draw fully opaque (1.0); all others are dimmed to 0.75.
 		/// </summary>
-		public double Alpha { get { var alpha = IsItemTouched || IsItemSelected ? 1.0 : 0.75; return alpha; } }
+		public double Alpha { get { return IsItemTouched || IsItemSelected ? 1.0 : 0.75; } }
         public string Icon { get { return Component.Icon; } }
 
         public bool IsItemSelected 

@@ -157,8 +157,7 @@ namespace Events.ViewModels
         {
             get
             {
-                var ci = _conferenceAccessor.GetLastOpenedConference();
-                return ci;
+                return _conferenceAccessor.GetLastOpenedConference();
             }
         }
 

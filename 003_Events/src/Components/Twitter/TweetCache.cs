@@ -81,7 +81,6 @@ namespace Events.Components.Twitter
 
         public void AddToEnd(IList<ITweet> tweets)
         {
-            var endPosition = _cache.Count;
             lock (locker)
             {
                 // The batch is appended in reverse order.
