@@ -27,14 +27,14 @@ namespace Events.Android.Views
 
         protected override View CreateView(IMvxAndroidBindingContext bindingContext, ViewGroup root, Bundle savedState)
         {
-            var contactList = bindingContext.BindingInflate(Resource.Layout.conference_document_list_view, null, false);
+            var view = bindingContext.BindingInflate(Resource.Layout.conference_document_list_view, null, false);
 
-            var contactListView = contactList.FindViewById<MvxListView>(Resource.Id.ContactListView);
+            var documentListView = view.FindViewById<MvxListView>(Resource.Id.ContactListView);
             // The custom adapter tints each row's progress bar; the binding context is passed so
             // rows bind to the item view models.
-            contactListView.Adapter = new DocumentListAdapter(Activity.ApplicationContext, (IMvxAndroidBindingContext)BindingContext);
+            documentListView.Adapter = new DocumentListAdapter(Activity.ApplicationContext, (IMvxAndroidBindingContext)BindingContext);
 
-            return contactList;
+            return view;
         }
 
         public override void OnPause()

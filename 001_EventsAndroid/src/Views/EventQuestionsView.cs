@@ -37,11 +37,11 @@ namespace Events.Android.Views
 
         protected override View CreateView(IMvxAndroidBindingContext bindingContext, ViewGroup root, Bundle savedState)
         {
-            var contactList = bindingContext.BindingInflate(Resource.Layout.event_questions_view, null, false);
+            var view = bindingContext.BindingInflate(Resource.Layout.event_questions_view, null, false);
 
-            var message = contactList.FindViewById<EditText>(Resource.Id.NewMessageEditText);
-            var sendButton = contactList.FindViewById<ImageButton>(Resource.Id.SendButton);
-            var header = contactList.FindViewById<Controls.NavigationHeader>(Resource.Id.NavigationHeader);
+            var message = view.FindViewById<EditText>(Resource.Id.NewMessageEditText);
+            var sendButton = view.FindViewById<ImageButton>(Resource.Id.SendButton);
+            var header = view.FindViewById<Controls.NavigationHeader>(Resource.Id.NavigationHeader);
             
             // Questions are a single line, so newline characters are filtered out while the user
             // types.
@@ -62,7 +62,7 @@ namespace Events.Android.Views
                 ViewModel.AdditionalClickCommand.Execute(null);
             });
 
-            return contactList;
+            return view;
         }
 
         private void ViewModel_QuestionsLoaded(object sender, EventArgs e)

@@ -19,16 +19,16 @@ namespace Events.Android.Controls.Adapters
 
         readonly IViewFactory _viewFactory;
         readonly IMvxViewsContainer _viewContainer;
-        readonly bool _isGlobalPaddingEnabled;
+        readonly bool _isGlobalPagingEnabled;
         readonly SegmentedViewPager _pager;
 
-        public SegmentedPagerAdapter(List<SegmentItemViewModel> viewModels, IViewFactory viewFactory, IMvxViewsContainer viewContainer, FragmentManager fragmentManager, bool globalPaddingEnabled, SegmentedViewPager pager)
+        public SegmentedPagerAdapter(List<SegmentItemViewModel> viewModels, IViewFactory viewFactory, IMvxViewsContainer viewContainer, FragmentManager fragmentManager, bool globalPagingEnabled, SegmentedViewPager pager)
             : base(fragmentManager)
         {
             _segments = viewModels;
             _viewFactory = viewFactory;
             _viewContainer = viewContainer;
-            _isGlobalPaddingEnabled = globalPaddingEnabled;
+            _isGlobalPagingEnabled = globalPagingEnabled;
             _pager = pager;
         }
 
