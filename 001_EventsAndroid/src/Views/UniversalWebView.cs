@@ -206,8 +206,8 @@ namespace Events.Android.Views
             _webView.Settings.JavaScriptEnabled = true;
             _webView.Settings.AllowFileAccess = true;
             _webView.Settings.AllowContentAccess = true;
-            _webView.Settings.AllowFileAccessFromFileURLs = true;
-            _webView.Settings.AllowUniversalAccessFromFileURLs = true;
+            _webView.Settings.AllowFileAccessFromFileURLs = false;
+            _webView.Settings.AllowUniversalAccessFromFileURLs = false;
             _webView.SetWebViewClient(_webViewClient);
             _webView.SetWebChromeClient(_chromeClient);
             _webView.AddJavascriptInterface(jsInterface, JavascriptSDKClassName);
