@@ -46,12 +46,13 @@ namespace Events.Android.Services
             {
                 var defaultTag = "android-" + tag;
 
-                if (!_tags.Contains(defaultTag))
+                if (!_settings.CustomNotificationTags.Contains(defaultTag))
                 {
                     _tags.Add(defaultTag);
                     _settings.AddNotificationTag(defaultTag);
                 }
-                await RegisterTags(_tags).ConfigureAwait(false);
+                // The device's one registration carries the bundled and custom tags too.
+                await RegisterTags(_settings.BundledNotificationTags.Concat(_settings.CustomNotificationTags).ToList()).ConfigureAwait(false);
             }
         }
 
@@ -62,22 +63,17 @@ namespace Events.Android.Services
                 tag = "android-" + tag;
                 _tags.Remove(tag);
                 _settings.RemoveNotificationTag(tag);
-                if (_tags.Count == 0)
+                // The bundled and custom tags left stay; without any the registration goes.
+                var tags = _settings.BundledNotificationTags.Concat(_settings.CustomNotificationTags).ToList();
+                if (tags.Count == 0)
                 {
-                    // The bundled tags registered at start stay; without them the registration goes.
-                    var bundled = _settings.BundledNotificationTags.ToList();
-                    if (bundled.Count > 0)
-                    {
-                        await RegisterTags(bundled).ConfigureAwait(false);
-                        return;
-                    }
                     foreach (Registration reg in await Hub.Registrations().ConfigureAwait(false))
                     {
                         await Hub.Remove(reg.RegistrationId).ConfigureAwait(false);
                     }
                     return;
                 }
-                await RegisterTags(_tags).ConfigureAwait(false);
+                await RegisterTags(tags).ConfigureAwait(false);
             }
         }
 

@@ -74,7 +74,8 @@ namespace Events.Tests.Push
         {
             public readonly List<string> Custom = new List<string>();
             public string Endpoint = "sb://events-test.servicebus.windows.net/";
-            public IEnumerable<string> BundledNotificationTags { get { return new string[0]; } }
+            public readonly List<string> Bundled = new List<string>();
+            public IEnumerable<string> BundledNotificationTags { get { return Bundled; } }
             public IEnumerable<string> CustomNotificationTags { get { return Custom; } }
             public string ConnectionString { get { return Endpoint == null ? "" : "Endpoint=" + Endpoint + ";SharedAccessKeyName=DefaultFullSharedAccessSignature;SharedAccessKey=c2VjcmV0"; } }
             public string NotificationHub { get { return Endpoint == null ? "" : Hub; } }
@@ -207,6 +208,20 @@ namespace Events.Tests.Push
             unset.SetToken("device-c");
             Await(unset.RegisterTags(new List<string> { "android-user-3" }));
             Assert.Empty(Registrations());
+
+            // The bundled tags and the custom ones kept from an earlier run stay in the registration, each once.
+            var earlier = new HubSettings();
+            earlier.Bundled.Add("conference-1001");
+            earlier.Custom.Add("android-user-0");
+            push = new PushNotificationService(earlier);
+            push.SetToken("device-d");
+            Await(push.AddTag("user-0"));
+            Await(push.AddTag("user-1"));
+            Assert.Equal(new[] { "device-d conference-1001,android-user-0,android-user-1" }, Registrations());
+            Await(push.RemoveTag("user-0"));
+            Assert.Equal(new[] { "device-d conference-1001,android-user-1" }, Registrations());
+            Await(push.RemoveTag("user-1"));
+            Assert.Equal(new[] { "device-d conference-1001" }, Registrations());
         }
     }
 }
