@@ -29,8 +29,8 @@ namespace Events
                     return _currentConference;
                 }
             }
-            // The flag is recomputed only when the reference changes. Opening the same instance
-            // again after CloseConference leaves IsConferenceOpened false.
+            // The flag is recomputed on every set, so opening the same instance again after
+            // CloseConference opens it.
             private set
             {
                 lock (_lockObj)
@@ -38,8 +38,8 @@ namespace Events
                     if (_currentConference != value)
                     {
                         _currentConference = value;
-                        _isConferenceOpened = _currentConference != null;
                     }
+                    _isConferenceOpened = _currentConference != null;
                 }
             }
         }

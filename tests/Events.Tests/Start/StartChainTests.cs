@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Widget;
+using Cirrious.CrossCore;
 using Events.Android;
 using Events.Android.Views;
 using Xunit;
@@ -66,6 +67,12 @@ namespace Events.Tests.Start
                 "#keynote", "Gallery", "Documents", "Floor plan", "Map", "Live", "About" }, rows);
             // The first page, the timetable, stands in the page area.
             Assert.NotNull(activity.SupportFragmentManager.FindFragmentById(Resource.Id.PageContainer));
+
+            // A closed conference opens again.
+            var manager = Mvx.Resolve<IConferenceManager>();
+            manager.CloseConference();
+            manager.OpenConference(manager.CurrentConference);
+            Assert.True(manager.IsConferenceOpened);
         }
     }
 }
