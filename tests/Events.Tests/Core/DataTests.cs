@@ -80,6 +80,17 @@ namespace Events.Tests.Core
         }
 
         [Fact]
+        public void ContentWithoutTracksStoresItsSessions()
+        {
+            using (var session = _repositories.NewUnitOfWork(true))
+            {
+                ContentUpdate.FromJsonString("{\"Sessions\":[{\"id\":5,\"Title\":\"Keynote\"}],\"Speakers\":[]}").Apply(session);
+                session.Save();
+            }
+            Assert.Equal(new[] { 5 }, IdsInDatabase<EventEntity>());
+        }
+
+        [Fact]
         public void SpeakersAreTheContactsInTheSpeakerRoleWithTheirMeetings()
         {
             Merge(new ContactEntity { Id = 1, LastName = "B", Role = ContactShortEntity.ContactRole.Speaker },

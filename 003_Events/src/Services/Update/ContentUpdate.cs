@@ -36,7 +36,7 @@ namespace Events.Services.Update
             var mergerFactory = Mvx.Resolve<IMergerFactory> ();
 
             //include tracks sessions into the list of all sessions
-            var sessionsRelation = _content.Tracks.SelectMany (track => {
+            var sessionsRelation = (_content.Tracks ?? new List<TrackEntity> ()).SelectMany (track => {
                 var sessions = track.Sessions ?? new List<EventEntity> ();
                 foreach (var s in sessions) {
                     s.NullableTrackId = track.Id;
