@@ -257,7 +257,9 @@ namespace Events.ViewModels
 
             try
             {
-                await OpenConferenceByUri(new Uri("http://conference.example/conference/CONF-2/pin/0.xml?code=419513"), startupBundle);
+                // The server names the conference of the PIN, which is then opened by its address.
+                startupBundle = (await query.GetAsync()).AsQrCode();
+                await OpenConferenceByUri(new Uri(Strings.QrCodeDefault.Replace("{CONFERENCE_ID}", startupBundle.ConferenceId.ToString()).Replace("{BRAND}", Configuration.BrandName)), startupBundle);
                 _logger.Info("Opening by pin successfull");
             }
             catch (Exception)

@@ -1,3 +1,5 @@
+using System.Collections.Concurrent;
+using System.IO;
 using Cirrious.CrossCore;
 using Events.ViewModels;
 using Xunit;
@@ -46,6 +48,20 @@ namespace Events.Tests.Core
 
             Assert.Equal(StartScanViewModel.OpenConferenceStage.Idle, viewModel.OpeningStage);
             Assert.Equal(Strings.Error_Preview_ConferenceNotFound, viewModel.PinCodeErrorMessage);
+
+            // The server names the PIN's conference, whose address is then asked for; it has none here.
+            var requests = new ConcurrentQueue<string>();
+            using (new Listener(c =>
+            {
+                var body = new StreamReader(c.Request.InputStream).ReadToEnd();
+                requests.Enqueue(c.Request.HttpMethod + " " + c.Request.Headers["Host"] + c.Request.Url.AbsolutePath + " " + body);
+                c.Response.StatusCode = c.Request.Url.AbsolutePath == "/api/preview" ? 200 : 404;
+                using (var writer = new StreamWriter(c.Response.OutputStream))
+                    writer.Write(c.Response.StatusCode == 200 ? "{\"ConferenceId\":1002,\"Server\":0}" : "");
+            }))
+                viewModel = OpenByPin("000000");
+            Assert.Equal(Strings.Error_Preview_ConferenceNotFound, viewModel.PinCodeErrorMessage);
+            Assert.Equal(new[] { "POST conferences.example/api/preview {\"pin\":\"000000\"}", "GET conferences.example/bravodor/1002 " }, requests);
         }
     }
 }
