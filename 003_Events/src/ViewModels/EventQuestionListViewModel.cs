@@ -414,12 +414,12 @@ namespace Events.ViewModels
 				// short-polling by-design
 				List<EventQuestion> questions = await _questionsAccessor.FetchAsync(_event.Id);
 
-				// The await may finish after StopAutoUpdate, a newer load or PostQuestion has
-				// cancelled this token. In that case the result is dropped and LoadingNow is left
-				// true, so later LoadAsync calls return at once until something resets it.
+				// The await may finish after PostQuestion has cancelled this token. In that case the
+				// result is dropped and LoadingNow is reset, so later loads run.
 				if (ct.IsCancellationRequested)
 				{
 					this._logger.Debug("Loading canceled");
+					LoadingNow = false;
 					return;
 				}
 			
@@ -441,13 +441,15 @@ namespace Events.ViewModels
 								// add to persistent storage
 								_questionsCache.AddQuestionsToCache(_event.Id, questions);
 					
-								// LoadingNow is reset only when the merge runs. If the token is
-								// cancelled before the task starts or inside the check, the flag
-								// stays true.
 								LoadingNow = false;
 
 								if (QuestionsLoaded != null)
 									QuestionsLoaded(this, EventArgs.Empty);
+							}
+							else
+							{
+								// A load cancelled before its merge drops its result.
+								LoadingNow = false;
 							}
 						}, ct);
 				}

@@ -20,6 +20,7 @@ using Events.Server;
 using Events.Services;
 using Events.Services.Login;
 using Events.ViewModels;
+using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace Events.Tests.Questions
@@ -33,10 +34,23 @@ namespace Events.Tests.Questions
     public sealed class QuestionsTests : IDisposable
     {
         private const int ConferenceId = 1001;
-        private readonly ServerStandIn _server = new ServerStandIn(Tables.Map);
+        private readonly ServerStandIn _server;
+        // While set, the server holds its answers to reads until it completes.
+        private volatile TaskCompletionSource<bool> _hold;
 
         public QuestionsTests()
         {
+            _server = new ServerStandIn((app, data) =>
+            {
+                app.Use(async (context, next) =>
+                {
+                    var hold = _hold;
+                    if (hold != null && context.Request.Method == "GET")
+                        await hold.Task;
+                    await next();
+                });
+                Tables.Map(app, data);
+            });
             Phone.CloseDialogs();
             AndroidHost.RunUntilIdle();
             Mvx.Resolve<ILoginService>().Logout(ConferenceId);
@@ -260,6 +274,18 @@ namespace Events.Tests.Questions
             Tap(Shown(Resource.Id.load_more_button));
 
             Assert.Equal(new[] { "A, edited", "D", "C" }, Listed());
+
+            // A question asked while a load waits for the server leaves the next loads working.
+            Mvx.Resolve<ILoginService>().Authorize("Load Tester", ConferenceId, LoginType.ByName);
+            _hold = new TaskCompletionSource<bool>();
+            Tap(Shown(Resource.Id.load_more_button));
+            Ask("Asked meanwhile?");
+            _hold.SetResult(true);
+            _hold = null;
+            Phone.Settle();
+            Seed("EventQuestion", Question("e", 103, 10, "E"));
+            Tap(Shown(Resource.Id.load_more_button));
+            Assert.Equal(new[] { "E" }, Listed());
         }
 
         // The advanced settings that the content gives the lunch session, read again from the database.
