@@ -247,9 +247,9 @@ namespace Events.Android.UniversalComponent
         }
 
         [JavascriptInterface, Export("__getAllMeetings")]
-        public JSONArray GetAllMeetings()
+        public string GetAllMeetings()
         {
-            return new JSONArray(JsonConvert.SerializeObject(_sdkProvider.GetAllMeetings()));
+            return new JSONArray(JsonConvert.SerializeObject(_sdkProvider.GetAllMeetings())).ToString();
         }
 
         [JavascriptInterface, Export("customAlert")]
@@ -259,11 +259,12 @@ namespace Events.Android.UniversalComponent
         }
 
         [JavascriptInterface, Export("uploadProfilePhoto")]
-        public JSONObject UploadProfilePhoto(int eventId, string pinCode)
+        public string UploadProfilePhoto(int eventId, string pinCode)
         {
             var profileData = _sdkProvider.UploadProfilePhoto(eventId, pinCode);
 
-            return profileData != null ? new JSONObject(profileData) : new JSONObject();
+            // A page reads only strings and numbers that the bridge returns.
+            return (profileData != null ? new JSONObject(profileData) : new JSONObject()).ToString();
         }
     }
 }

@@ -206,6 +206,9 @@ namespace Events.Tests.Web
                 var update = Task.Run(() => Mvx.Resolve<IUpdateStrategyFactory>().GetMeetingsUpdate(conference.Context).UpdateAsync(CancellationToken.None));
                 Assert.True(Phone.Until(() => update.IsCompleted));
                 Assert.Equal(new[] { 601, 602 }, Mvx.Resolve<IMeetingAccessor>().All().Select(m => m.Id).OrderBy(id => id));
+                // The page reads them as JSON text.
+                var meetings = JArray.Parse(Assert.IsType<string>((object)Web.Bridge(web).GetAllMeetings()));
+                Assert.Equal(new[] { 601, 602 }, meetings.Select(m => (int)m["id"]).OrderBy(id => id));
 
                 Web.Bridge(web).ToMainScreen();
                 Assert.True(Phone.Until(() => AndroidHost.CurrentActivity is ConferencePresentationView));
@@ -238,13 +241,13 @@ namespace Events.Tests.Web
             var bridge = Web.Bridge(Web.Page(AndroidHost.CurrentActivity));
             using (var server = Web.Server())
             {
-                var upload = Task.Run(() => bridge.UploadProfilePhoto(1001, "123451").ToString());
+                var upload = Task.Run<object>(() => bridge.UploadProfilePhoto(1001, "123451"));
                 Assert.True(Phone.Until(() => AndroidHost.Dialogs.Any(d => AndroidHost.DialogTitle(d) == "Choose profile photo")));
                 var dialog = AndroidHost.Dialogs.Last();
                 AndroidHost.ClickDialog(dialog, AndroidHost.DialogItems(dialog).IndexOf(Strings.Android_selectPhoto_chooseImage));
                 Assert.True(Phone.Until(() => upload.IsCompleted));
 
-                var image = JObject.Parse(upload.Result)["image"];
+                var image = JObject.Parse(Assert.IsType<string>(upload.Result))["image"];
                 Assert.StartsWith("https://conferences.example/networking/api/profileImage/1001/", (string)image["url"]);
                 var picked = AndroidHost.ExternalIntents.Last();
                 Assert.Equal(Intent.ActionGetContent, picked.Action);
