@@ -40,10 +40,8 @@ namespace Events.Android.Services.Photo
                         }
                         catch (System.Exception ex)
                         {
-                            // Faulting the task lets the awaiting caller see the error, and the
-                            // rethrow still raises it on the main thread.
+                            // Faulting the task lets the awaiting caller see the error.
                             taskSource.SetException(ex);
-                            throw;
                         }
                     });
             }
