@@ -84,6 +84,13 @@ namespace Events.Android.Services.Authentication
         {
         }
 
+        public override void OnBackPressed()
+        {
+            // Dismissed before the loader delivered: the pending sign-in fails, so a later one starts anew.
+            GooglePlusAuthService.CurrentService.SessionIsClosed();
+            base.OnBackPressed();
+        }
+
         public static void StartMe(Activity starter)
         {
             var intent = new Intent(starter.Application.ApplicationContext, typeof(GooglePlusAuthActivity));
