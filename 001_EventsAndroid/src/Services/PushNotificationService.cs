@@ -16,7 +16,6 @@ namespace Events.Android.Services
     {
         private readonly ILogger _logger = LoggerFactory.Create<PushNotificationService>();
         private readonly INotificationSettingsManager _settings;
-        private readonly List<string> _tags = new List<string>();
         private string _token;
         private NotificationHub _hub;
         private NotificationHub Hub
@@ -48,7 +47,6 @@ namespace Events.Android.Services
 
                 if (!_settings.CustomNotificationTags.Contains(defaultTag))
                 {
-                    _tags.Add(defaultTag);
                     _settings.AddNotificationTag(defaultTag);
                 }
                 // The device's one registration carries the bundled and custom tags too.
@@ -61,7 +59,6 @@ namespace Events.Android.Services
             if (_token != null)
             {
                 tag = "android-" + tag;
-                _tags.Remove(tag);
                 _settings.RemoveNotificationTag(tag);
                 // The bundled and custom tags left stay; without any the registration goes.
                 var tags = _settings.BundledNotificationTags.Concat(_settings.CustomNotificationTags).ToList();

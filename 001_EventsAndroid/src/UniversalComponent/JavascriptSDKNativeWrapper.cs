@@ -2,7 +2,6 @@ using System;
 using Android.Webkit;
 using Java.Interop;
 using Newtonsoft.Json;
-using Org.Json;
 
 namespace Events.Android.UniversalComponent
 {
@@ -249,7 +248,7 @@ namespace Events.Android.UniversalComponent
         [JavascriptInterface, Export("__getAllMeetings")]
         public string GetAllMeetings()
         {
-            return new JSONArray(JsonConvert.SerializeObject(_sdkProvider.GetAllMeetings())).ToString();
+            return JsonConvert.SerializeObject(_sdkProvider.GetAllMeetings());
         }
 
         [JavascriptInterface, Export("customAlert")]
@@ -264,7 +263,7 @@ namespace Events.Android.UniversalComponent
             var profileData = _sdkProvider.UploadProfilePhoto(eventId, pinCode);
 
             // A page reads only strings and numbers that the bridge returns.
-            return (profileData != null ? new JSONObject(profileData) : new JSONObject()).ToString();
+            return profileData ?? "{}";
         }
     }
 }

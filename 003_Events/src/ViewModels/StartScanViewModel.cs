@@ -253,12 +253,11 @@ namespace Events.ViewModels
             OpeningStage = OpenConferenceStage.Opening;
 
             var query = new PreviewByPinCodeProvider(Services.ServerConfig.ServerSettings.DefaultSettings.ApiUri, PinCode);
-            var startupBundle = new ConferenceStartupBundle().AsQrCode();
 
             try
             {
                 // The server names the conference of the PIN, which is then opened by its address.
-                startupBundle = (await query.GetAsync()).AsQrCode();
+                var startupBundle = (await query.GetAsync()).AsQrCode();
                 await OpenConferenceByUri(new Uri(Strings.QrCodeDefault.Replace("{CONFERENCE_ID}", startupBundle.ConferenceId.ToString()).Replace("{BRAND}", Configuration.BrandName)), startupBundle);
                 _logger.Info("Opening by pin successfull");
             }
